@@ -57,4 +57,20 @@ namespace TORVINIA.Mailer.StgBase
         }
     }
     #endregion
+
+    #region SqlParameterAttribute
+    /// <summary>
+    /// The size of a string or binary command parameter.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter)]
+    public sealed class SqlParameterAttribute : Attribute
+    {
+        public SqlParameterAttribute(int size)
+        {
+            Size = size;
+        }
+
+        public int Size { get; }
+    }
+    #endregion
 }
