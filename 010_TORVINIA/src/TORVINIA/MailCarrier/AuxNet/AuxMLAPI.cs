@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Security;
+using System.Text;
+using MimeKit;
+using MimeKit.Utils;
 
 namespace TORVINIA.MailCarrier.AuxNet
 {
@@ -169,6 +173,7 @@ namespace TORVINIA.MailCarrier.AuxNet
         {
             Text,
             Html,
+            HTML = Html,
         }
 
         public enum EncodingType
@@ -235,6 +240,12 @@ namespace TORVINIA.MailCarrier.AuxNet
         protected string _out;
 
 
+
+        static AuxMailMaker()
+        {
+            // Code pages Mono lacks (50225, ISO-2022-KR) come from System.Text.Encoding.CodePages.
+            System.Text.Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
 
         /// <summary>
         /// AuxMailMaker를 초기화합니다.
@@ -580,6 +591,182 @@ namespace TORVINIA.MailCarrier.AuxNet
         }
 
         /// <summary>
+        /// 메일을 만들어 path에 저장합니다. size에는 저장된 파일의 크기가 들어갑니다.
+        /// On failure LastErrorCode and LastErrorDesc tell why, and false is returned.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool CreateSaveMsg(string path, ref int size)
+        {
+            _lastErrorCode = AuxMailMaker.ErrorCode.Sucess;
+            _lastErrorDesc = "";
+
+            if (string.IsNullOrEmpty(_fromAddress))
+                return SetError(AuxMailMaker.ErrorCode.NoFrom, "No sender address");
+            if (_to.Count + _cc.Count == 0)
+                return SetError(AuxMailMaker.ErrorCode.NoRcpts, "No recipients");
+
+            // An empty Charset means UTF-8. ISO-2022-KR is a body charset whose header name is
+            // euc-kr, so the headers are encoded in that.
+            System.Text.Encoding charset;
+            System.Text.Encoding headerCharset;
+            try
+            {
+                charset = System.Text.Encoding.GetEncoding(!string.IsNullOrEmpty(_charset) ? _charset : "utf-8");
+                headerCharset = charset.HeaderName != charset.BodyName ? System.Text.Encoding.GetEncoding(charset.HeaderName) : charset;
+            }
+            catch (Exception ex)
+            {
+                return SetError(AuxMailMaker.ErrorCode.NoSupportCharset, ex.Message);
+            }
+
+            MimeMessage msg = new MimeMessage();
+            try
+            {
+                msg.From.Add(new MailboxAddress(headerCharset, _fromName, _fromAddress));
+                foreach (AuxRcpt rcpt in _to)
+                    msg.To.Add(new MailboxAddress(headerCharset, rcpt.Name, rcpt.Address));
+                foreach (AuxRcpt rcpt in _cc)
+                    msg.Cc.Add(new MailboxAddress(headerCharset, rcpt.Name, rcpt.Address));
+                if (_replyTo != "")
+                    msg.ReplyTo.Add(new MailboxAddress(headerCharset, _replyToName, _replyTo));
+                if (_readNotificationAddress != "")
+                    msg.Headers.Replace(HeaderId.DispositionNotificationTo, _readNotificationAddress);
+            }
+            catch (Exception ex)
+            {
+                return SetError(AuxMailMaker.ErrorCode.InvalidInputData, ex.Message);
+            }
+            msg.Headers.Replace(HeaderId.Subject, headerCharset, _subject);
+            // A DateHeader never set means now.
+            msg.Date = _dateHeader != DateTime.MinValue ? new DateTimeOffset(_dateHeader) : DateTimeOffset.Now;
+            msg.Headers.Replace(HeaderId.XPriority, ((int)_priority).ToString());
+            try
+            {
+                foreach (KeyValuePair<string, string> extHeader in _extHeaders)
+                    msg.Headers.Replace(extHeader.Key, headerCharset, extHeader.Value);
+            }
+            catch (Exception ex)
+            {
+                return SetError(AuxMailMaker.ErrorCode.InvalidExtHeader, ex.Message);
+            }
+
+            try
+            {
+                // Related files (multipart/related) are the pictures of an HTML body: the body's
+                // src="name" becomes src="cid:id". AlterBody is the other rendition
+                // (multipart/alternative, the body last); attachments make multipart/mixed.
+                string body = _body;
+                List<MimePart> relateParts = new List<MimePart>();
+                foreach (AuxAttachFile file in _relateFiles)
+                {
+                    MimePart part = CreateFilePart(file, ContentDisposition.Inline);
+                    part.ContentId = MimeUtils.GenerateMessageId();
+                    body = body.Replace("\"" + part.FileName + "\"", "\"cid:" + part.ContentId + "\"");
+                    relateParts.Add(part);
+                }
+
+                MimeEntity entity = CreateTextPart(_bodyFormat == AuxMailMaker.BodyFormatType.Html ? "html" : "plain", charset, body);
+                if (relateParts.Count > 0)
+                {
+                    MultipartRelated related = new MultipartRelated();
+                    related.Add(entity);
+                    foreach (MimePart part in relateParts)
+                        related.Add(part);
+                    entity = related;
+                }
+                if (_alterBody != "")
+                {
+                    // Without AlterBodyContentType the alternative is the other of text and HTML.
+                    string alterType = _alterBodyContentType != "" ? ContentType.Parse(_alterBodyContentType).MediaSubtype
+                        : _bodyFormat == AuxMailMaker.BodyFormatType.Html ? "plain" : "html";
+                    MultipartAlternative alternative = new MultipartAlternative();
+                    alternative.Add(CreateTextPart(alterType, charset, _alterBody));
+                    alternative.Add(entity);
+                    entity = alternative;
+                }
+                if (_attachFiles.Count > 0)
+                {
+                    Multipart mixed = new Multipart("mixed");
+                    mixed.Add(entity);
+                    foreach (AuxAttachFile file in _attachFiles)
+                        mixed.Add(CreateFilePart(file, ContentDisposition.Attachment));
+                    entity = mixed;
+                }
+                msg.Body = entity;
+            }
+            catch (FileNotFoundException ex)
+            {
+                return SetError(AuxMailMaker.ErrorCode.NotFoundFile, ex.Message);
+            }
+            catch (DirectoryNotFoundException ex)
+            {
+                return SetError(AuxMailMaker.ErrorCode.NotFoundFile, ex.Message);
+            }
+            catch (Exception ex)
+            {
+                return SetError(AuxMailMaker.ErrorCode.InvalidInputData, ex.Message);
+            }
+
+            try
+            {
+                FormatOptions options = FormatOptions.Default.Clone();
+                options.NewLineFormat = NewLineFormat.Dos;
+                options.International = _supportUtf8Header;
+                using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write))
+                {
+                    msg.WriteTo(options, fs);
+                    size = (int)fs.Length;
+                }
+            }
+            catch (Exception ex)
+            {
+                return SetError(AuxMailMaker.ErrorCode.UnknownError, ex.Message);
+            }
+            return true;
+        }
+
+        private bool SetError(ErrorCode code, string desc)
+        {
+            _lastErrorCode = code;
+            _lastErrorDesc = desc;
+            return false;
+        }
+
+        /// <summary>
+        /// The text is labelled with the charset's body name (iso-2022-kr, not its header name).
+        /// </summary>
+        private TextPart CreateTextPart(string subtype, System.Text.Encoding charset, string text)
+        {
+            TextPart part = new TextPart(subtype);
+            part.SetText(charset, text);
+            part.ContentType.Charset = charset.BodyName;
+            part.ContentTransferEncoding = _encoding == AuxMailMaker.EncodingType.Base64 ? ContentEncoding.Base64
+                : _encoding == AuxMailMaker.EncodingType.QuotedPrintable ? ContentEncoding.QuotedPrintable : ContentEncoding.EightBit;
+            return part;
+        }
+
+        /// <summary>
+        /// DispName defaults to the file's own name, MimeType to the type of its extension.
+        /// AdditionalContentTypeAttribute holds name=value pairs separated by ';'.
+        /// </summary>
+        private static MimePart CreateFilePart(AuxAttachFile file, string disposition)
+        {
+            string name = !string.IsNullOrEmpty(file.DispName) ? file.DispName : Path.GetFileName(file.FilePath);
+            MimePart part = new MimePart(!string.IsNullOrEmpty(file.MimeType) ? file.MimeType : MimeTypes.GetMimeType(name));
+            part.Content = new MimeContent(new MemoryStream(File.ReadAllBytes(file.FilePath)));
+            part.ContentDisposition = new ContentDisposition(disposition);
+            part.FileName = name;
+            part.ContentTransferEncoding = ContentEncoding.Base64;
+            foreach (string attr in (file.AdditionalContentTypeAttribute ?? "").Split(';'))
+            {
+                int eq = attr.IndexOf('=');
+                if (eq > 0)
+                    part.ContentType.Parameters[attr.Substring(0, eq).Trim()] = attr.Substring(eq + 1).Trim().Trim('"');
+            }
+            return part;
+        }
+
+        /// <summary>
         /// 모든 값을 기본값으로 초기화합니다.
         /// </summary>
         public void Reset()
@@ -697,6 +884,7 @@ namespace TORVINIA.MailCarrier.AuxNet
         {
             Attachment = 1,
             Inline = 2,
+            INLINE = Inline,
         }
 
         private AttachType _attachType;
@@ -839,24 +1027,30 @@ namespace TORVINIA.MailCarrier.AuxNet
     public partial class AuxMailParser : IDisposable
     {
         /// <summary>
-        /// The values run 0 to 3 in declaration order.
+        /// The values run 0 to 3 in declaration order; they name how an attachment is saved
+        /// (the low two bits). PARSING and ATYPE are added to them as flags: PARSING lists the
+        /// attachments (and saves them), ATYPE tells inline parts from attached ones.
         /// </summary>
+        [Flags]
         public enum AttachFlag
         {
             ATTACH_FILENAME,
             CREATE_FOLDER,
             ATTACH_NAMEMANGLING,
             ATTACH_NOSAVE,
+            None = ATTACH_FILENAME,
+            PARSING = 4,
+            ATYPE = 8,
         }
 
-        public unsafe AuxMailParser(bool support8bitmime)
+        public AuxMailParser(bool support8bitmime)
         {
             // Set to null first, so the field stays null if Init throws before assigning it.
             _pParser = null;
             Init(support8bitmime);
         }
 
-        public unsafe AuxMailParser()
+        public AuxMailParser()
         {
             _pParser = null;
             Init(false);
@@ -886,56 +1080,46 @@ namespace TORVINIA.MailCarrier.AuxNet
             return this.ParseAllEx(msgData, attachFolder, prefix, attachFlag, false);
         }
 
-        public unsafe string FromName
+        public string FromName
         {
             get
             {
-                // Copies the native string into a new managed string on every read.
-                return new string(Module1.GetFromName(this._pParser));
+                return this._fromName;
             }
         }
 
-        public unsafe string FromAddress
+        public string FromAddress
         {
             get
             {
-                return new string(Module1.GetFromAddress(this._pParser));
+                return this._fromAddress;
             }
         }
 
-        public unsafe string Subject
+        public string Subject
         {
             get
             {
-                return new string(Module1.GetSubject(this._pParser));
+                return this._subject;
             }
         }
 
-        public unsafe int Priority
+        public int Priority
         {
             get
             {
-                return Module1.GetPriority(this._pParser);
+                return this._priority;
             }
         }
 
         /// <summary>
         /// 초기화 함수입니다 (생섣자)
         /// </summary>
-        protected unsafe void Init(bool support8bitmime)
+        protected void Init(bool support8bitmime)
         {
-            // Allocates 456 bytes for the native parser. If the constructor throws, the block is
-            // freed and the exception rethrown.
-            CMsgParserEx* parser = (CMsgParserEx*)Module1.@new(456ul);
-            try
-            {
-                _pParser = parser != null ? Module1.ConstructMsgParserEx(parser, false, support8bitmime) : null;
-            }
-            catch
-            {
-                Module1.delete(parser, 456ul);
-                throw;
-            }
+            // The message itself is read by MimeKit at parse time; until then _pParser stays null.
+            _support8bitmime = support8bitmime;
+            Clear();
         }
 
         [HandleProcessCorruptedStateExceptions]
@@ -957,6 +1141,6 @@ namespace TORVINIA.MailCarrier.AuxNet
             GC.SuppressFinalize(this);
         }
 
-        private unsafe CMsgParserEx* _pParser;
+        private MimeMessage _pParser;
     }
 }

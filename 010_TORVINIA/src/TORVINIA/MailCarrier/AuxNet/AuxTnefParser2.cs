@@ -2,6 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Security;
+using MimeKit.Tnef;
 
 namespace TORVINIA.MailCarrier.AuxNet
 {
@@ -9,7 +10,7 @@ namespace TORVINIA.MailCarrier.AuxNet
     {
         #region [ Public Methods ]
 
-        public unsafe AuxTnefParser2()
+        public AuxTnefParser2()
         {
             // Set to null so UnInit finds nothing to free if Init throws.
             _parser = null;
@@ -33,31 +34,19 @@ namespace TORVINIA.MailCarrier.AuxNet
             UnInit();
         }
 
-        protected unsafe void Init()
+        protected void Init()
         {
-            // Allocates 4688 bytes for the native parser. If the constructor throws, the block is
-            // freed and the exception rethrown.
-            CTnefParser2* parser = (CTnefParser2*)Module1.@new(4688ul);
-            try
-            {
-                _parser = parser != null ? Module1.ConstructTnefParser2(parser) : null;
-            }
-            catch
-            {
-                Module1.delete(parser, 4688ul);
-                throw;
-            }
+            // The TNEF part (winmail.dat) is read by MimeKit.
+            _parser = new TnefPart();
         }
 
-        protected unsafe void UnInit()
+        protected void UnInit()
         {
-            // The destructor runs before the memory is freed. The field is then reset to null, so
-            // a second call does nothing.
-            CTnefParser2* parser = _parser;
+            // The field is reset to null, so a second call does nothing.
+            TnefPart parser = _parser;
             if (parser != null)
             {
-                Module1.DestructTnefParser2(parser);
-                Module1.delete(parser, 4688ul);
+                parser.Dispose();
                 _parser = null;
             }
         }
@@ -85,7 +74,7 @@ namespace TORVINIA.MailCarrier.AuxNet
 
         #region [ Private Fields ]
 
-        private unsafe CTnefParser2* _parser;
+        private TnefPart _parser;
         #endregion
     }
 }
