@@ -22,3 +22,116 @@ CREATE TABLE [dbo].[McMimeMap] (
 	[mm_type] [nvarchar] (128) NOT NULL
 )
 GO
+
+-- == Domain ==
+CREATE TABLE [dbo].[McDomain] (
+	[dm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_name] [nvarchar] (128) NOT NULL,
+	[dm_desc] [nvarchar] (256) NULL,
+	[dm_default] [int] NOT NULL DEFAULT (0),
+	[dm_maxuser] [int] NOT NULL DEFAULT (-1),
+	[dm_maxmbox] [bigint] NOT NULL DEFAULT (-1),
+	[dm_maxfbox] [bigint] NOT NULL DEFAULT (-1)
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McDomain_name] ON [dbo].[McDomain] ([dm_name])
+GO
+
+-- == User ==
+CREATE TABLE [dbo].[McDomainUser] (
+	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[du_userId] [nvarchar] (64) NOT NULL,
+	[du_name] [nvarchar] (128) NOT NULL,
+	[du_pwd] [nvarchar] (256) NOT NULL,
+	[du_status] [int] NOT NULL,
+	[du_forward] [int] NOT NULL DEFAULT (0),
+	[du_forwardList] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[du_permitMboxSize] [bigint] NOT NULL,
+	[du_usedMboxSize] [bigint] NOT NULL DEFAULT (0),
+	[du_SpamOption] [int] NOT NULL DEFAULT (0),
+	[du_permitProtocol] [int] NOT NULL,
+	[du_permitFboxSize] [bigint] NOT NULL,
+	[du_maxMsgSize] [bigint] NOT NULL DEFAULT (0),
+	[du_desc] [nvarchar] (256) NULL,
+	[du_pwdSetDate] [datetime] NOT NULL DEFAULT (GETUTCDATE()),
+	[du_etcflag] [int] NULL DEFAULT (0),
+	[du_2ndUserId] [nvarchar] (64) NULL,
+	[du_pwdLen] [int] NULL,
+	[du_pwdCategory] [int] NULL,
+	[du_pwdAccountDup] [int] NULL
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McDomainUser_account] ON [dbo].[McDomainUser] ([dm_id], [du_userId])
+GO
+
+-- == Resource ==
+CREATE TABLE [dbo].[McRsMailbox] (
+	[mb_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[mb_ownerId] [uniqueidentifier] NOT NULL,
+	[mb_name] [nvarchar] (64) NOT NULL,
+	[mb_desc] [nvarchar] (256) NULL,
+	[mb_type] [int] NOT NULL,
+	[mb_order] [int] NOT NULL DEFAULT (0),
+	[mb_usedSize] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McRsAddressBook] (
+	[ab_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ab_ownerId] [uniqueidentifier] NOT NULL,
+	[ab_name] [nvarchar] (64) NOT NULL,
+	[ab_desc] [nvarchar] (256) NULL,
+	[ab_type] [int] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[McRsFileBox] (
+	[fb_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[fb_ownerId] [uniqueidentifier] NOT NULL,
+	[fb_name] [nvarchar] (64) NOT NULL,
+	[fb_desc] [nvarchar] (256) NULL,
+	[fb_type] [int] NOT NULL,
+	[fb_permitSize] [bigint] NOT NULL DEFAULT (-1),
+	[fb_order] [int] NOT NULL DEFAULT (0),
+	[fb_password] [nvarchar] (64) NULL,
+	[fb_permFlag] [int] NOT NULL DEFAULT (0),
+	[fb_usedSize] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McRsCalendar] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_owner_id] [uniqueidentifier] NOT NULL,
+	[c_name] [nvarchar] (64) NOT NULL,
+	[c_desc] [nvarchar] (256) NULL,
+	[c_type] [int] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[McResourceDomainUser] (
+	[du_id] [uniqueidentifier] NOT NULL,
+	[resourceId] [uniqueidentifier] NOT NULL,
+	[accessFlag] [int] NOT NULL,
+	CONSTRAINT [PK_McResourceDomainUser] PRIMARY KEY ([du_id], [resourceId])
+)
+GO
+
+-- == AccessGroup ==
+CREATE TABLE [dbo].[McAccessGroup] (
+	[ag_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ag_name] [nvarchar] (64) NOT NULL,
+	[ag_desc] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ag_type] [int] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[McAccessGroupUser] (
+	[ag_id] [uniqueidentifier] NOT NULL,
+	[du_id] [uniqueidentifier] NOT NULL,
+	CONSTRAINT [PK_McAccessGroupUser] PRIMARY KEY ([ag_id], [du_id])
+)
+GO

@@ -1,0 +1,37 @@
+using System;
+using System.Data.SqlClient;
+using TORVINIA.MailCarrier.StgBase;
+
+namespace TORVINIA.MailCarrier.AuxLib
+{
+	/// <summary>
+	/// Keeps a domain's accounts in the LDAP directory set on the console's LDAP page
+	/// (McGlobalConfig "LdapHost", "LdapPort", "LdapRootDn", "LdapPassword"). Without a host
+	/// there is no directory and nothing to do.
+	/// </summary>
+	public class LdapConnector
+	{
+		private string _connString;
+		private Guid _dmId;
+
+		public LdapConnector(string connString, Guid dmId)
+		{
+			_connString = connString;
+			_dmId = dmId;
+		}
+
+		public void CreateUser(string userId, string password, string name)
+		{
+			string host;
+			using (SqlConnection conn = new SqlConnection(_connString))
+			{
+				conn.Open();
+				Mcsp.McGlobalConfigGetValue(conn, "LdapHost", out host);
+			}
+			if (host.Trim() == "")
+				return;
+
+			throw new NotSupportedException("Writing accounts to the LDAP directory at " + host + " is not supported.");
+		}
+	}
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Runtime.CompilerServices;
+using TORVINIA.Mailer.StgBase;
+
+namespace TORVINIA.MailCarrier.StgBase
+{
+	/// <summary>
+	/// A domain's access groups (McAccessGroup) and their members (McAccessGroupUser).
+	/// </summary>
+	public partial class Mcsp
+	{
+		/// <summary>
+		/// ag_type of a group, and the kind of administrator logged on to the console. The code
+		/// names each kind under several names; the names of one kind share its value.
+		/// SystemAdmin (1) is the console's system administrator and belongs to no domain's
+		/// group. A new domain gets one group each of DomainAdmin (2), SubDomain (3: the domain
+		/// users, every new user's group) and FolderOwner (5).
+		/// </summary>
+		public enum AccessGroupType
+		{
+			SystemAdmin = 1,
+			Admin = SystemAdmin,
+			AdminGroup = SystemAdmin,
+			Administrator = SystemAdmin,
+			Administrators = SystemAdmin,
+			ClassicAdministrators = SystemAdmin,
+			Manage = SystemAdmin,
+			Service = SystemAdmin,
+			SuperAdmin = SystemAdmin,
+			SuperUser = SystemAdmin,
+			SystemManager = SystemAdmin,
+			TotalAdmin = SystemAdmin,
+
+			DomainAdmin = 2,
+			Domain = DomainAdmin,
+			AdminDomain = DomainAdmin,
+			ClientAdmin = DomainAdmin,
+			Customer = DomainAdmin,
+			DOMAIN_ADMINISTRATOR = DomainAdmin,
+			DomainAdministrator = DomainAdmin,
+			DomainGroup = DomainAdmin,
+			DomainManager = DomainAdmin,
+			Relay = DomainAdmin,
+
+			SubDomain = 3,
+			DOMAIN_USER = SubDomain,
+			AllUserGroup = SubDomain,
+			SecurityAdmin = SubDomain,
+
+			Custom = 4,
+			CustomAccessGroup = Custom,
+			Mailbox = Custom,
+
+			FolderOwner = 5,
+			SINGLE_USER = FolderOwner,
+
+			RelaySendOnly = 6,
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McAccessGroupSelectByDomain(
+			[NonCommandParameter] SqlConnection connection
+			, Guid dmId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, dmId
+			);
+			return Fill(command, "McAccessGroup");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McAccessGroupUserInsert(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid agId
+			, Guid duId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, agId
+				, duId
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+	}
+}
