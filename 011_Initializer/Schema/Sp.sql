@@ -120,6 +120,22 @@ AS
 	UPDATE dbo.McDomainUser SET du_pwdLen = @pwdLen, du_pwdCategory = @pwdCategory, du_pwdAccountDup = @pwdAccountDup WHERE du_id = @duId
 GO
 
+CREATE PROCEDURE [dbo].[McDomainUserSelectAll]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, dm_id, du_userId, du_name, du_pwd, du_status, du_forward, du_forwardList, du_permitMboxSize, du_usedMboxSize, du_SpamOption, du_permitProtocol, du_permitFboxSize, du_maxMsgSize, du_desc, du_pwdSetDate, du_etcflag, du_2ndUserId, du_pwdLen, du_pwdCategory, du_pwdAccountDup FROM dbo.McDomainUser WHERE dm_id = @dmId ORDER BY du_userId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserSelectByUser]
+	@userId nvarchar(64),
+	@dmName nvarchar(128)
+AS
+	SET NOCOUNT ON
+	SELECT u.du_id, u.dm_id, u.du_userId, u.du_name, u.du_pwd, u.du_status, u.du_forward, u.du_forwardList, u.du_permitMboxSize, u.du_usedMboxSize, u.du_SpamOption, u.du_permitProtocol, u.du_permitFboxSize, u.du_maxMsgSize, u.du_desc, u.du_pwdSetDate, u.du_etcflag, u.du_2ndUserId, u.du_pwdLen, u.du_pwdCategory, u.du_pwdAccountDup, d.dm_name FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON u.dm_id = d.dm_id
+		WHERE LOWER(u.du_userId) = LOWER(@userId) AND LOWER(d.dm_name) = LOWER(@dmName)
+GO
+
 -- == Resource ==
 CREATE PROCEDURE [dbo].[McRsMailboxInsert]
 	@ownerId uniqueidentifier,
@@ -133,6 +149,15 @@ AS
 	SET @mbId = NEWID()
 	INSERT INTO dbo.McRsMailbox (mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order) VALUES (@mbId, @ownerId, @name, @desc, @mbType, @mbOrder)
 	SELECT @mbId
+GO
+
+CREATE PROCEDURE [dbo].[McRsMailboxSelectByUser]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT r.resourceId, r.accessFlag, m.mb_id, m.mb_ownerId, m.mb_name, m.mb_desc, m.mb_type, m.mb_order, m.mb_usedSize
+		FROM dbo.McResourceDomainUser r INNER JOIN dbo.McRsMailbox m ON r.resourceId = m.mb_id
+		WHERE r.du_id = @duId ORDER BY m.mb_order, m.mb_name
 GO
 
 CREATE PROCEDURE [dbo].[McRsAddressBookInsert]
@@ -202,4 +227,12 @@ CREATE PROCEDURE [dbo].[McAccessGroupUserInsert]
 AS
 	SET NOCOUNT ON
 	INSERT INTO dbo.McAccessGroupUser (ag_id, du_id) VALUES (@agId, @duId)
+GO
+
+CREATE PROCEDURE [dbo].[McAccessGroupSelectByUser]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT g.ag_id, g.dm_id, g.ag_name, g.ag_desc, g.ag_type FROM dbo.McAccessGroup g INNER JOIN dbo.McAccessGroupUser gu ON g.ag_id = gu.ag_id
+		WHERE gu.du_id = @duId ORDER BY g.ag_type, g.ag_name
 GO

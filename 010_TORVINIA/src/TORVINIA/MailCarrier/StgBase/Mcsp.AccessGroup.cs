@@ -94,5 +94,24 @@ namespace TORVINIA.MailCarrier.StgBase
 
 			command.ExecuteNonQuery();
 		}
+
+		/// <summary>
+		/// The groups of a user, by ag_type: a domain administrator's DomainAdmin group comes
+		/// before the domain users group.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McAccessGroupSelectByUser(
+			[NonCommandParameter] SqlConnection connection
+			, Guid duId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+			);
+			return Fill(command, "McAccessGroup");
+		}
 	}
 }

@@ -173,5 +173,21 @@ namespace TORVINIA.MailCarrier.StgBase
 
 			command.ExecuteNonQuery();
 		}
+
+		/// <summary>The mailboxes a user has access to: resourceId, accessFlag and the mb_ columns.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McRsMailboxSelectByUser(
+			[NonCommandParameter] SqlConnection connection
+			, Guid duId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+			);
+			return Fill(command, "McRsMailbox");
+		}
 	}
 }

@@ -153,5 +153,38 @@ namespace TORVINIA.MailCarrier.StgBase
 			);
 			return Convert.ToInt32(command.ExecuteScalar()) > 0;
 		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McDomainUserSelectAll(
+			[NonCommandParameter] SqlConnection connection
+			, Guid dmId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, dmId
+			);
+			return Fill(command, "McDomainUser");
+		}
+
+		/// <summary>The user of an account and a domain name (user@domain), in any case.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McDomainUserSelectByUser(
+			[NonCommandParameter] SqlConnection connection
+			, [SqlParameter(64)] string userId
+			, [SqlParameter(128)] string dmName
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, userId
+				, dmName
+			);
+			return Fill(command, "McDomainUser");
+		}
 	}
 }
