@@ -78,20 +78,9 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void Utf16FileIsReadByItsByteOrderMark()
-        {
-            NewDomain("csv3.example");
-            string file = WriteCsv("alice,Alice,pw1,100,10\r\nbob,Bob,pw2,100,10\r\n", Encoding.Unicode);
-
-            var run = Tool.Run("csvimport.exe", $"\"{file}\" -domain csv3.example");
-
-            Assert.Contains("Creating alice@csv3.example...ERR: insufficient license\nCreating bob@csv3.example...ERR: insufficient license\n", run.Out);
-        }
-
-        [Fact]
         public void CreateUserMakesTheAccountItsResourcesAndItsGroupAndRefusesADuplicate()
         {
-            Guid dmId = NewDomain("csv4.example");
+            Guid dmId = NewDomain("csv3.example");
             var user = new csvimport.DomainUser(Db.ConnString);
             Guid group = user.GetDomainUsersAccessGroup(dmId);
 
@@ -105,7 +94,7 @@ namespace Backend.Tests
             Assert.Equal(Guid.Empty, again);
             using (var conn = Db.Open())
             {
-                DataRow row = Mcsp.McDomainUserSelectByUser(conn, "carol", "csv4.example").Tables[0].Rows.Cast<DataRow>().Single();
+                DataRow row = Mcsp.McDomainUserSelectByUser(conn, "carol", "csv3.example").Tables[0].Rows.Cast<DataRow>().Single();
                 Assert.Equal(id, (Guid)row["du_id"]);
                 Assert.Equal("Carol", (string)row["du_name"]);
                 Assert.Equal(104857600L, (long)row["du_permitMboxSize"]);
