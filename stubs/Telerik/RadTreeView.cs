@@ -1,0 +1,262 @@
+// Stand-in for the commercial Telerik UI for ASP.NET AJAX library (Telerik.Web.UI): RadTreeView and
+// its nodes. The tree renders as nested lists; a click selects the node (posted back in a hidden
+// field) and calls the OnClientNodeClicked function with Telerik's (sender, args) shape. The
+// nodes are kept in view state unless EnableViewState is off.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace Telerik.Web.UI
+{
+	public class RadTreeNode
+	{
+		public RadTreeNode()
+		{
+			Nodes = new RadTreeNodeCollection(this);
+		}
+
+		public RadTreeNode(string text) : this()
+		{
+			Text = text;
+		}
+
+		public RadTreeNode(string text, string value) : this(text)
+		{
+			Value = value;
+		}
+
+		public string Text { get; set; } = "";
+		public string Value { get; set; } = "";
+		public string Category { get; set; } = "";
+		public string ImageUrl { get; set; } = "";
+		public bool Expanded { get; set; }
+		public bool Selected { get; set; }
+		public RadTreeNodeCollection Nodes { get; }
+
+		/// <summary>The parent node, or the tree for a root node.</summary>
+		public object Parent { get; internal set; }
+
+		public RadTreeNode ParentNode => Parent as RadTreeNode;
+
+		public RadTreeView TreeView => Parent is RadTreeNode node ? node.TreeView : Parent as RadTreeView;
+
+		public void Remove()
+		{
+			if (Parent is RadTreeNode node)
+				node.Nodes.Remove(this);
+			else if (Parent is RadTreeView tree)
+				tree.Nodes.Remove(this);
+		}
+
+		internal object Save()
+		{
+			var children = new object[Nodes.Count];
+			for (int i = 0; i < Nodes.Count; i++)
+				children[i] = Nodes[i].Save();
+			return new object[] { Text, Value, Category, ImageUrl, Expanded, Selected, children };
+		}
+
+		internal static RadTreeNode Load(object state)
+		{
+			var s = (object[])state;
+			var node = new RadTreeNode((string)s[0], (string)s[1])
+			{
+				Category = (string)s[2], ImageUrl = (string)s[3], Expanded = (bool)s[4], Selected = (bool)s[5]
+			};
+			foreach (object child in (object[])s[6])
+				node.Nodes.Add(Load(child));
+			return node;
+		}
+	}
+
+	public class RadTreeNodeCollection : Collection<RadTreeNode>
+	{
+		readonly object owner;
+
+		internal RadTreeNodeCollection(object owner)
+		{
+			this.owner = owner;
+		}
+
+		protected override void InsertItem(int index, RadTreeNode item)
+		{
+			item.Parent = owner;
+			base.InsertItem(index, item);
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			this[index].Parent = null;
+			base.RemoveItem(index);
+		}
+	}
+
+	public class RadTreeNodeEditEventArgs : EventArgs
+	{
+		public RadTreeNodeEditEventArgs(RadTreeNode node, string text)
+		{
+			Node = node;
+			Text = text;
+		}
+
+		public RadTreeNode Node { get; }
+		public string Text { get; }
+	}
+
+	public delegate void RadTreeViewEditEventHandler(object sender, RadTreeNodeEditEventArgs e);
+
+	public class RadTreeView : WebControl, IPostBackDataHandler, IPostBackEventHandler
+	{
+		string postedPath;
+
+		public RadTreeView()
+		{
+			Nodes = new RadTreeNodeCollection(this);
+		}
+
+		public RadTreeNodeCollection Nodes { get; }
+
+		/// <summary>Name of the client function called as handler(sender, args) on a node click.</summary>
+		public string OnClientNodeClicked { get; set; } = "";
+
+		public bool AllowNodeEditing { get; set; }
+
+		public event RadTreeViewEditEventHandler NodeEdit;
+
+		public RadTreeNode SelectedNode
+		{
+			get
+			{
+				if (postedPath != null)
+				{
+					RadTreeNode posted = FindByPath(postedPath);
+					if (posted != null)
+					{
+						postedPath = null;
+						foreach (RadTreeNode node in AllNodes(Nodes))
+							node.Selected = node == posted;
+					}
+				}
+				foreach (RadTreeNode node in AllNodes(Nodes))
+					if (node.Selected)
+						return node;
+				return null;
+			}
+		}
+
+		public RadTreeNode FindNodeByValue(string value)
+		{
+			foreach (RadTreeNode node in AllNodes(Nodes))
+				if (node.Value == value)
+					return node;
+			return null;
+		}
+
+		static IEnumerable<RadTreeNode> AllNodes(RadTreeNodeCollection nodes)
+		{
+			foreach (RadTreeNode node in nodes)
+			{
+				yield return node;
+				foreach (RadTreeNode child in AllNodes(node.Nodes))
+					yield return child;
+			}
+		}
+
+		RadTreeNode FindByPath(string path)
+		{
+			RadTreeNode node = null;
+			RadTreeNodeCollection nodes = Nodes;
+			foreach (string part in path.Split('_'))
+			{
+				if (!int.TryParse(part, out int i) || i < 0 || i >= nodes.Count)
+					return null;
+				node = nodes[i];
+				nodes = node.Nodes;
+			}
+			return node;
+		}
+
+		protected override object SaveViewState()
+		{
+			var nodes = new object[Nodes.Count];
+			for (int i = 0; i < Nodes.Count; i++)
+				nodes[i] = Nodes[i].Save();
+			return new Pair(base.SaveViewState(), nodes);
+		}
+
+		protected override void LoadViewState(object savedState)
+		{
+			var pair = (Pair)savedState;
+			base.LoadViewState(pair.First);
+			Nodes.Clear();
+			foreach (object node in (object[])pair.Second)
+				Nodes.Add(RadTreeNode.Load(node));
+		}
+
+		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+		{
+			string path = postCollection[postDataKey];
+			if (!string.IsNullOrEmpty(path))
+				postedPath = path;
+			return false;
+		}
+
+		public void RaisePostDataChangedEvent()
+		{
+		}
+
+		/// <summary>"Edit|path|text" comes from the client's node editing.</summary>
+		public void RaisePostBackEvent(string eventArgument)
+		{
+			string[] parts = eventArgument.Split(new[] { '|' }, 3);
+			RadTreeNode node = parts.Length == 3 && parts[0] == "Edit" ? FindByPath(parts[1]) : null;
+			if (node != null)
+				NodeEdit?.Invoke(this, new RadTreeNodeEditEventArgs(node, parts[2]));
+		}
+
+		protected override void OnPreRender(EventArgs e)
+		{
+			base.OnPreRender(e);
+			ClientScript.Register(this);
+		}
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			writer.Write("<div id=\"" + ClientID + "\" class=\"RadTreeView\" data-uniqueid=\"" + UniqueID
+				+ "\" data-onclicked=\"" + HttpUtility.HtmlAttributeEncode(OnClientNodeClicked) + "\">");
+			RenderNodes(writer, Nodes, "", true);
+			writer.Write("<input type=\"hidden\" id=\"" + ClientID + "_selected\" name=\"" + UniqueID + "\" value=\"\" />");
+			writer.Write("</div>");
+			writer.Write(ClientScript.Object(ClientID, "get_id: function () { return '" + ClientID + "'; }"));
+		}
+
+		void RenderNodes(HtmlTextWriter writer, RadTreeNodeCollection nodes, string path, bool visible)
+		{
+			if (nodes.Count == 0)
+				return;
+			writer.Write(visible ? "<ul>" : "<ul style=\"display:none\">");
+			for (int i = 0; i < nodes.Count; i++)
+			{
+				RadTreeNode node = nodes[i];
+				string nodePath = path.Length == 0 ? i.ToString() : path + "_" + i;
+				writer.Write("<li data-path=\"" + nodePath + "\" data-value=\"" + HttpUtility.HtmlAttributeEncode(node.Value)
+					+ "\" data-category=\"" + HttpUtility.HtmlAttributeEncode(node.Category) + "\">");
+				writer.Write("<span class=\"rtToggle\" onclick=\"Telerik_TreeToggle(this)\">"
+					+ (node.Nodes.Count == 0 ? "" : node.Expanded ? "-" : "+") + "</span>");
+				if (node.ImageUrl.Length > 0)
+					writer.Write("<img src=\"" + HttpUtility.HtmlAttributeEncode(ResolveClientUrl(node.ImageUrl)) + "\" alt=\"\" />");
+				writer.Write("<a href=\"#\"" + (node.Selected ? " class=\"rtSelected\"" : "")
+					+ " onclick=\"return Telerik_TreeClick(this)\""
+					+ (AllowNodeEditing ? " ondblclick=\"return Telerik_TreeEdit(this)\"" : "") + ">"
+					+ HttpUtility.HtmlEncode(node.Text) + "</a>");
+				RenderNodes(writer, node.Nodes, nodePath, node.Expanded);
+				writer.Write("</li>");
+			}
+			writer.Write("</ul>");
+		}
+	}
+}
