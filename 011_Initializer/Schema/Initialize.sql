@@ -3,3 +3,8 @@
 -- == System ==
 INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'SchemaVersion', N'756')
 GO
+
+-- == SysAdmin ==
+-- The first system administrator; the README gives the initial password.
+INSERT INTO dbo.McSystemAdmin (sa_id, sa_pwd, sa_name) VALUES (N'sa', N'admin', N'System administrator')
+GO

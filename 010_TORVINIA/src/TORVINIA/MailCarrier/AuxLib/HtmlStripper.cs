@@ -1,0 +1,22 @@
+using System.Text.RegularExpressions;
+
+namespace TORVINIA.MailCarrier.AuxLib
+{
+	/// <summary>
+	/// Takes the parts of an HTML mail body that a page shows or edits.
+	/// </summary>
+	public class HtmlStripper
+	{
+		static readonly Regex Body = new Regex(@"<body[^>]*>(.*?)(</body>|$)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+
+		/// <summary>
+		/// The content of the body element, for the web editor; HTML without a body element is
+		/// returned as it is.
+		/// </summary>
+		public string GetEditableHtml(string html)
+		{
+			Match match = Body.Match(html);
+			return match.Success ? match.Groups[1].Value : html;
+		}
+	}
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Data.SqlClient;
+using TORVINIA.MailCarrier.StgBase;
+
+namespace TORVINIA.MailCarrier.WebSDK
+{
+	/// <summary>
+	/// Settings of the web SDK: the database it works on, its temporary folder and, when asked for,
+	/// the mail server's login settings read once from McGlobalConfig. The web console and the
+	/// tools call Initialize before anything else of the SDK.
+	/// </summary>
+	public static class GlobalConfig
+	{
+		public static string ConnString { get; private set; } = "";
+
+		public static string TempDirectory { get; private set; } = "";
+
+		public static ConcurrentLoginType PreventConcurrentLoginType { get; private set; }
+
+		public static bool UseOnewayPassword { get; private set; }
+
+		public static bool UseEvaluatePassword { get; private set; }
+
+		/// <param name="loadSettings">Reads the login settings from McGlobalConfig (the web console does).</param>
+		public static void Initialize(string connString, string tempDirectory, bool loadSettings)
+		{
+			ConnString = connString;
+			TempDirectory = tempDirectory;
+			if (!loadSettings)
+				return;
+
+			using (SqlConnection conn = new SqlConnection(connString))
+			{
+				conn.Open();
+				PreventConcurrentLoginType = (ConcurrentLoginType)GetInt(conn, "PreventConcurrentLoginType");
+				UseOnewayPassword = GetValue(conn, "UseOnewayPassword") == "true";
+				UseEvaluatePassword = GetValue(conn, "UseEvaluatePassword") == "true";
+			}
+		}
+
+		public static void Uninitialize()
+		{
+			ConnString = "";
+			TempDirectory = "";
+		}
+
+		static string GetValue(SqlConnection conn, string name)
+		{
+			string value;
+			Mcsp.McGlobalConfigGetValue(conn, name, out value);
+			return value;
+		}
+
+		static int GetInt(SqlConnection conn, string name)
+		{
+			int value;
+			int.TryParse(GetValue(conn, name), out value);
+			return value;
+		}
+	}
+}
