@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-using TABS;
 using TORVINIA.Mailer.StgBase;
 
 public partial class Control_HelpLinkButtonControl : System.Web.UI.UserControl

@@ -1,0 +1,22 @@
+using System;
+
+/// <summary>
+/// Display settings of the console's pages from web.config's appSettings, loaded when the
+/// application starts.
+/// </summary>
+public class AppSetting
+{
+    /// <summary>Whether HTML from the editor is wrapped in a container with the default font.</summary>
+    public static bool UseNewEditorWrapTemplate { get; private set; }
+    public static string EditorDefaultFont { get; private set; }
+    public static string EditorDefaultFontSize { get; private set; }
+    public static string EditorDefaultLineHeight { get; private set; }
+
+    public static void Load()
+    {
+        UseNewEditorWrapTemplate = GlobalConfig.GetAppValue("UseNewEditorWrapTemplate", "false") == "true";
+        EditorDefaultFont = GlobalConfig.GetAppValue("EditorDefaultFont", "sans-serif");
+        EditorDefaultFontSize = GlobalConfig.GetAppValue("EditorDefaultFontSize", "10pt");
+        EditorDefaultLineHeight = GlobalConfig.GetAppValue("EditorDefaultLineHeight", "1.5");
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Configuration;
+using System.Data.SqlClient;
+using TORVINIA.MailCarrier.StgBase;
+
+/// <summary>
+/// Settings of the web console, read when the application starts: the MC7DB connection string
+/// and the appSettings of web.config, and the database's schema version (McGlobalConfig).
+/// </summary>
+public class GlobalConfig
+{
+    public static string ConnString { get; private set; }
+
+    public static int SchemaVersion { get; private set; }
+
+    /// <summary>Version given to the MailCarrier manual's address.</summary>
+    public static string HelpVersion { get; private set; }
+
+    /// <summary>Base address of the Mailer's help pages.</summary>
+    public static string HelpURL { get; private set; }
+
+    // The Mailer's parts shown in its tree.
+    public static bool EnableSend { get; private set; }
+    public static bool EnableRelay { get; private set; }
+    public static bool EnableSecureMailCampaign { get; private set; }
+    public static bool EnableAddrBook { get; private set; }
+    public static bool EnableMedia { get; private set; }
+    public static bool EnableLoginUser { get; private set; }
+    public static bool EnableSystem { get; private set; }
+
+    /// <summary>Sort order of the Mailer's campaign tree (a DataTable sort expression).</summary>
+    public static string CampaignOrderBy { get; private set; }
+
+    public static void InitConfig()
+    {
+        ConnString = ConfigurationManager.ConnectionStrings["MC7DB"].ConnectionString;
+        HelpVersion = GetAppValue("HelpVersion", "");
+        HelpURL = GetAppValue("HelpURL", "");
+        EnableSend = GetAppValue("EnableSend", "true") == "true";
+        EnableRelay = GetAppValue("EnableRelay", "true") == "true";
+        EnableSecureMailCampaign = GetAppValue("EnableSecureMailCampaign", "true") == "true";
+        EnableAddrBook = GetAppValue("EnableAddrBook", "true") == "true";
+        EnableMedia = GetAppValue("EnableMedia", "true") == "true";
+        EnableLoginUser = GetAppValue("EnableLoginUser", "true") == "true";
+        EnableSystem = GetAppValue("EnableSystem", "true") == "true";
+        CampaignOrderBy = GetAppValue("CampaignOrderBy", "ct_name");
+
+        string version;
+        using (SqlConnection conn = new SqlConnection(ConnString))
+        {
+            conn.Open();
+            Mcsp.McGlobalConfigGetValue(conn, "SchemaVersion", out version);
+        }
+        SchemaVersion = int.Parse(version);
+    }
+
+    /// <summary>The appSettings value of web.config, or defaultValue when it has none.</summary>
+    public static string GetAppValue(string key, string defaultValue)
+    {
+        return ConfigurationManager.AppSettings[key] ?? defaultValue;
+    }
+}

@@ -1,0 +1,3 @@
+public partial class Help_HelpLinkButtonControl {
+    protected global::System.Web.UI.WebControls.PlaceHolder HelpLinkButton;
+}

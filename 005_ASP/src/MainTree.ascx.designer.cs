@@ -1,0 +1,3 @@
+public partial class Navigator_MainTree {
+    protected global::Telerik.Web.UI.RadTreeView MainTreeView;
+}

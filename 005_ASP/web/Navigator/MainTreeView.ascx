@@ -1,0 +1,59 @@
+<%@ Control Language="C#" Inherits="Navigator_MainTreeView" %>
+<telerik:RadAjaxManager ID="RadAjaxManager1" runat="server" OnAjaxRequest="RadAjaxManager1_AjaxRequest" />
+<telerik:RadTreeView ID="MainTreeView" runat="server" AllowNodeEditing="true" OnNodeEdit="MainTreeView_NodeEdit" OnClientNodeClicked="MainTreeView_NodeClicked" />
+<%-- Context menus of the campaign tree; the items' values are the commands sent by ajaxRequest. --%>
+<telerik:RadContextMenu ID="Campaign2RootMenu" runat="server">
+    <Items>
+        <telerik:RadMenuItem Text="New campaign" Value="NewCampaign" />
+        <telerik:RadMenuItem Text="New folder" Value="NewFolder" />
+        <telerik:RadMenuItem Text="New secure mail" Value="NewSecureMail" />
+        <telerik:RadMenuItem Text="Refresh" Value="RefreshCampaign" />
+    </Items>
+</telerik:RadContextMenu>
+<telerik:RadContextMenu ID="SecureContextMenu" runat="server">
+    <Items>
+        <telerik:RadMenuItem Text="New campaign" Value="NewCampaign" />
+        <telerik:RadMenuItem Text="New folder" Value="NewFolder" />
+        <telerik:RadMenuItem Text="Copy" Value="CopyCampaign" />
+        <telerik:RadMenuItem Text="Delete" Value="DeleteCampaign" />
+        <telerik:RadMenuItem Text="Refresh" Value="RefreshCampaign" />
+        <telerik:RadMenuItem Text="Copy secure mail" Value="CopySecureMail" />
+    </Items>
+</telerik:RadContextMenu>
+<telerik:RadContextMenu ID="Folder2ContextMenu" runat="server">
+    <Items>
+        <telerik:RadMenuItem Text="New campaign" Value="NewCampaign" />
+        <telerik:RadMenuItem Text="New folder" Value="NewFolder" />
+        <telerik:RadMenuItem Text="New secure mail" Value="NewSecureMail" />
+        <telerik:RadMenuItem Text="Delete" Value="DeleteCampaign" />
+        <telerik:RadMenuItem Text="Refresh" Value="RefreshCampaign" />
+    </Items>
+</telerik:RadContextMenu>
+<script type="text/javascript">
+    // A node's category gives the Mailer screen, opened in the content pane.
+    var MainTreeView_Pages = {
+        'SendRoot': 'Campaign/Send/CampaignList.aspx?folder=', 'SendFolder': 'Campaign/Send/CampaignList.aspx?folder=',
+        'UserSendRoot': 'Campaign/Send/CampaignList.aspx?folder=', 'RelayRoot': 'Campaign/Send/CampaignList.aspx?folder=',
+        'RelayFolder': 'Campaign/Send/CampaignList.aspx?folder=',
+        'Send': 'Campaign/Send/SendProperties.aspx?campaign=', 'Secure': 'Campaign/Send/SecureMail.aspx?campaign=',
+        'Relay': 'Campaign/Relay/SendProperties.aspx?campaign=', 'BasicRelay': 'Campaign/Relay/SendProperties.aspx?campaign=',
+        'AddrBookList': 'AddrBook/Default.aspx', 'TemplateList': 'Template/Default.aspx',
+        'Image': 'Media/ImageManager/Default.aspx', 'Image4User': 'Media/ImageManager/Default.aspx?type=user',
+        'LoginUser': 'LoginUser/Default.aspx', 'System': 'System/Default.aspx',
+        'Receive_Config': 'System/SmtprConfig.aspx', 'Send_Config': 'System/SmtpsConfig.aspx',
+        'Domain_Config': 'System/DomainConfig.aspx', 'Dkim_Config': 'System/DkimConfig.aspx'
+    };
+    function MainTreeView_NodeClicked(sender, args) {
+        var node = args.get_node(), page = MainTreeView_Pages[node.get_category()];
+        if (!page)
+            return;
+        if (page.charAt(page.length - 1) == '=')
+            page += node.get_value();
+        $find('ContentPane').set_contentUrl('<%= ResolveUrl("~/") %>' + page);
+    }
+    function ScrollTo() {
+        var selected = document.querySelector('#<%= MainTreeView.ClientID %> a.rtSelected');
+        if (selected)
+            selected.scrollIntoView();
+    }
+</script>
