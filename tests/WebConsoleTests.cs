@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace Backend.Tests
+{
+    /// <summary>
+    /// The web console started as the README starts it (005_ASP/start.sh: nginx and
+    /// fastcgi-mono-server4) on a copy of its web root whose MC7DB points at the test database.
+    /// </summary>
+    public sealed class WebConsole : IDisposable
+    {
+        readonly Process process;
+        public string BaseUrl { get; }
+
+        public WebConsole()
+        {
+            var db = Database.Shared;
+            string root = Tool.NewFolder("web");
+            CopyFolder(Path.Combine(Database.RepoRoot, "005_ASP", "web"), root);
+            string config = Path.Combine(root, "web.config");
+            File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "connectionString=\"[^\"]*\"", "connectionString=\"" + db.ConnString + "\""));
+
+            int port = FreePort();
+            BaseUrl = "http://127.0.0.1:" + port;
+            process = Process.Start(new ProcessStartInfo("bash", $"\"{Path.Combine(Database.RepoRoot, "005_ASP", "start.sh")}\" {port} \"{root}\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            });
+            process.OutputDataReceived += (s, e) => { };
+            process.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine("[web] " + e.Data); };
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+
+            // The first request starts the application (Global.asax) and compiles the page.
+            var deadline = DateTime.Now.AddSeconds(90);
+            while (true)
+            {
+                try
+                {
+                    if (new Session(this).Get("/Logon.aspx").Contains("LogonButton"))
+                        break;
+                }
+                catch (HttpRequestException) { }
+                if (DateTime.Now > deadline)
+                    throw new TimeoutException("the web console did not start");
+                Thread.Sleep(500);
+            }
+        }
+
+        public void Dispose()
+        {
+            // TERM lets start.sh stop nginx and the FastCGI server.
+            Process.Start("kill", "-TERM " + process.Id).WaitForExit();
+            process.WaitForExit(10000);
+        }
+
+        static void CopyFolder(string from, string to)
+        {
+            foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+                Directory.CreateDirectory(to + dir.Substring(from.Length));
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                File.Copy(file, to + file.Substring(from.Length));
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>One browser: cookies kept, redirects followed.</summary>
+        public sealed class Session
+        {
+            readonly WebConsole console;
+            readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
+            public string Url { get; private set; }
+
+            public Session(WebConsole console)
+            {
+                this.console = console;
+            }
+
+            public string Get(string path)
+            {
+                return Read(client.GetAsync(console.BaseUrl + path).Result);
+            }
+
+            /// <summary>Logs on as the logon page's script does: the password goes as MD5(secure key + password).</summary>
+            public string LogOn(string user, string password)
+            {
+                string page = Get("/Logon.aspx");
+                string key = Regex.Match(page, @"md5\('([A-Z]{10})'").Groups[1].Value;
+                var fields = new Dictionary<string, string>();
+                foreach (Match m in Regex.Matches(page, "<input type=\"hidden\" name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
+                    fields[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
+                fields["UserTextbox"] = user;
+                fields["PwdTextbox"] = Md5(key + password);
+                fields["LangComboBox"] = "en";
+                fields["LogonButton"] = "Log on";
+                return Read(client.PostAsync(console.BaseUrl + "/Logon.aspx", new FormUrlEncodedContent(fields)).Result);
+            }
+
+            string Read(HttpResponseMessage response)
+            {
+                Url = response.RequestMessage.RequestUri.AbsolutePath;
+                string body = response.Content.ReadAsStringAsync().Result;
+                Assert.True(response.IsSuccessStatusCode, (int)response.StatusCode + " " + Url + "\n" + body);
+                return body;
+            }
+
+            static string Md5(string text)
+            {
+                using (var md5 = MD5.Create())
+                    return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "").ToLower();
+            }
+        }
+    }
+
+    public class WebConsoleTests : IClassFixture<WebConsole>
+    {
+        readonly WebConsole console;
+        readonly Database db = Database.Shared;
+
+        public WebConsoleTests(WebConsole console)
+        {
+            this.console = console;
+        }
+
+        int LogCount(string login, int operation)
+        {
+            return (int)db.Scalar("SELECT COUNT(*) FROM McAdminAccessLog WHERE al_loginaddr = @l AND al_operation = @o", ("@l", login), ("@o", operation));
+        }
+
+        [Fact]
+        public void SystemAdminLogsOnAndOff()
+        {
+            var browser = new WebConsole.Session(console);
+            int logons = LogCount("sa", 1), logoffs = LogCount("sa", 2);
+
+            browser.LogOn("sa", "admin");
+            Assert.Equal("/Default.aspx", browser.Url);
+            Assert.Equal(logons + 1, LogCount("sa", 1));
+
+            // Returning to the logon page signs out.
+            browser.Get("/Logon.aspx");
+            Assert.Equal(logoffs + 1, LogCount("sa", 2));
+            browser.Get("/Default.aspx");
+            Assert.Equal("/Logon.aspx", browser.Url);
+        }
+
+        [Fact]
+        public void FrameHasTheAdminMenuAndTree()
+        {
+            var id = Guid.NewGuid();
+            db.Execute("INSERT INTO McSmtpR (sr_id, sr_name, sr_status) VALUES (@id, 'mx-stopped', 1)", ("@id", id));
+            var browser = new WebConsole.Session(console);
+
+            string frame = browser.LogOn("sa", "admin");
+
+            Assert.Contains("href=\"Navigator/Navigator.aspx\" target=\"RightPane\">Mailer</a>", frame);
+            Assert.Contains("href=\"Logon.aspx\" target=\"_top\">Log off</a>", frame);
+            Assert.Contains("data-value=\"smtpr|" + id + "\"", frame);
+            Assert.Contains(">mx-stopped (stopped)</a>", frame);
+            Assert.Contains(">System administrators</a>", frame);
+            Assert.Contains("<iframe id=\"RightPane\" name=\"RightPane\"", frame);
+        }
+
+        [Fact]
+        public void MailerTreeShowsForItsLoginUser()
+        {
+            db.Execute("INSERT INTO LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (NEWID(), 'sa|sa', '', 1, 1, '')");
+            var browser = new WebConsole.Session(console);
+            browser.LogOn("sa", "admin");
+
+            string mailer = browser.Get("/Navigator/Navigator.aspx");
+
+            Assert.Contains("data-category=\"Campaign\"", mailer);
+            Assert.Contains("data-category=\"LoginUser\"", mailer);
+            Assert.Contains("<iframe id=\"ContentPane\" name=\"ContentPane\"", mailer);
+        }
+
+        [Fact]
+        public void WrongPasswordOrUnknownAdminIsRefusedAndLogged()
+        {
+            var browser = new WebConsole.Session(console);
+            int failures = LogCount("sa", 3);
+
+            Assert.Contains("The ID or password is not correct.", browser.LogOn("sa", "wrong"));
+            Assert.Equal("/Logon.aspx", browser.Url);
+            Assert.Equal(failures + 1, LogCount("sa", 3));
+
+            browser.LogOn("nobody", "admin");
+            Assert.Equal(1, LogCount("nobody", 3));
+        }
+    }
+}
