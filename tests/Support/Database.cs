@@ -139,7 +139,7 @@ namespace Backend.Tests
             server.BeginErrorReadLine();
             server.StandardOutput.ReadLine();  // the listening line
             // Mono refuses BeginOutputReadLine after a synchronous read: drain the rest on a thread.
-            new System.Threading.Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            new System.Threading.Thread(() => { while (server.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
             AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
         }
 
