@@ -9,6 +9,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using TORVINIA.MailCarrier.StgBase;
 using Xunit;
 
 namespace Backend.Tests
@@ -192,6 +193,52 @@ namespace Backend.Tests
             Assert.Contains("data-category=\"Campaign\"", mailer);
             Assert.Contains("data-category=\"LoginUser\"", mailer);
             Assert.Contains("<iframe id=\"ContentPane\" name=\"ContentPane\"", mailer);
+        }
+
+        /// <summary>A new domain with a domain administrator "boss" and a user "clerk", password "pw".</summary>
+        Guid NewDomain(string name)
+        {
+            using (var conn = db.Open())
+            {
+                Guid dmId = Mcsp.McDomainInsert(conn, null, name, "");
+                var users = new csvimport.DomainUser(db.ConnString);
+                Guid usersGroup = users.GetDomainUsersAccessGroup(dmId);
+                Guid boss = users.CreateUser(dmId, "boss", "Boss", "pw", Mcsp.UserForwardFlag.Normal, "", Mcsp.UserSpamFlag.Mark, Mcsp.UserServiceFlag.UseAll, 1, 1, usersGroup);
+                users.CreateUser(dmId, "clerk", "Clerk", "pw", Mcsp.UserForwardFlag.Normal, "", Mcsp.UserSpamFlag.Mark, Mcsp.UserServiceFlag.UseAll, 1, 1, usersGroup);
+                foreach (System.Data.DataRow group in Mcsp.McAccessGroupSelectByDomain(conn, dmId).Tables[0].Rows)
+                    if ((int)group["ag_type"] == (int)Mcsp.AccessGroupType.DomainAdmin)
+                        Mcsp.McAccessGroupUserInsert(conn, null, (Guid)group["ag_id"], boss);
+                return dmId;
+            }
+        }
+
+        [Fact]
+        public void DomainAdminGetsTheDomainMenuAndOnlyTheirDomain()
+        {
+            Guid own = NewDomain("web1.example"), other = NewDomain("web2.example");
+            var browser = new WebConsole.Session(console);
+
+            string frame = browser.LogOn("boss@web1.example", "pw");
+
+            Assert.Equal("/Default.aspx", browser.Url);
+            Assert.Equal(1, LogCount("boss@web1.example", 1));
+            Assert.Contains("href=\"Etc/About2.aspx\" target=\"RightPane\">About</a>", frame);
+            Assert.Contains("src=\"Etc/About2.aspx\"", frame);
+            Assert.Contains("data-value=\"domain_user|" + own + "\"", frame);
+            Assert.DoesNotContain("domain_spam|", frame);
+            Assert.DoesNotContain(other.ToString(), frame);
+            Assert.DoesNotContain("root|", frame);
+        }
+
+        [Fact]
+        public void OrdinaryUserIsRefused()
+        {
+            NewDomain("web3.example");
+            var browser = new WebConsole.Session(console);
+
+            Assert.Contains("The ID or password is not correct.", browser.LogOn("clerk@web3.example", "pw"));
+            Assert.Equal("/Logon.aspx", browser.Url);
+            Assert.Equal(1, LogCount("clerk@web3.example", 3));
         }
 
         [Fact]

@@ -61,6 +61,19 @@ public class WebUser
             info.UserId = name.Substring(3);
             info.GroupType = Mcsp.AccessGroupType.SystemAdmin;
         }
+        else if (name.StartsWith("du|"))
+        {
+            // The user's first group (a domain administrator's DomainAdmin group comes first).
+            info.DuId = new Guid(name.Substring(3));
+            SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
+            DataRow user = Mcsp.McDomainUserSelectById(conn, info.DuId).Tables[0].Rows[0];
+            DataRow domain = Mcsp.McDomainSelectByUser(conn, info.DuId).Tables[0].Rows[0];
+            DataTable groups = Mcsp.McAccessGroupSelectByUser(conn, info.DuId).Tables[0];
+            info.DmId = (Guid)domain["dm_id"];
+            info.UserId = (string)user["du_userId"] + "@" + (string)domain["dm_name"];
+            if (groups.Rows.Count > 0)
+                info.GroupType = (Mcsp.AccessGroupType)groups.Rows[0]["ag_type"];
+        }
         return info;
     }
 }

@@ -310,3 +310,27 @@ AS
 	SET NOCOUNT ON
 	SELECT c_id, c_no, c_type, c_name, c_name_desc FROM dbo.Campaign WHERE c_id = @campaignId
 GO
+
+-- == DomainAdmin ==
+CREATE PROCEDURE [dbo].[McDomainSelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, dm_name, dm_desc, dm_default, dm_maxuser, dm_maxmbox, dm_maxfbox FROM dbo.McDomain WHERE dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSelectByUser]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT d.dm_id, d.dm_name, d.dm_desc, d.dm_default, d.dm_maxuser, d.dm_maxmbox, d.dm_maxfbox FROM dbo.McDomain d INNER JOIN dbo.McDomainUser u ON u.dm_id = d.dm_id
+		WHERE u.du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserSelectById]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, dm_id, du_userId, du_name, du_pwd, du_status, du_forward, du_forwardList, du_permitMboxSize, du_usedMboxSize, du_SpamOption, du_permitProtocol, du_permitFboxSize, du_maxMsgSize, du_desc, du_pwdSetDate, du_etcflag, du_2ndUserId, du_pwdLen, du_pwdCategory, du_pwdAccountDup FROM dbo.McDomainUser
+		WHERE du_id = @duId
+GO
