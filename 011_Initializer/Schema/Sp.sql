@@ -236,3 +236,101 @@ AS
 	SELECT g.ag_id, g.dm_id, g.ag_name, g.ag_desc, g.ag_type FROM dbo.McAccessGroup g INNER JOIN dbo.McAccessGroupUser gu ON g.ag_id = gu.ag_id
 		WHERE gu.du_id = @duId ORDER BY g.ag_type, g.ag_name
 GO
+
+-- == SysAdmin ==
+CREATE PROCEDURE [dbo].[McSystemAdminSelectById]
+	@saId nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT sa_id, sa_pwd, sa_name, sa_lastlogon FROM dbo.McSystemAdmin WHERE sa_id = @saId
+GO
+
+CREATE PROCEDURE [dbo].[McSystemAdminUpdate]
+	@saId nvarchar(64),
+	@saPwd nvarchar(256),
+	@saName nvarchar(64),
+	@saLastLogon datetime
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSystemAdmin SET sa_pwd = ISNULL(@saPwd, sa_pwd), sa_name = ISNULL(@saName, sa_name), sa_lastlogon = @saLastLogon WHERE sa_id = @saId
+GO
+
+CREATE PROCEDURE [dbo].[McAdminAccessLogInsert]
+	@alIp nvarchar(40),
+	@alLoginaddr nvarchar(128),
+	@alOperation int,
+	@alDesc nvarchar(512)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McAdminAccessLog (al_time, al_ip, al_loginaddr, al_operation, al_desc) VALUES (GETDATE(), @alIp, @alLoginaddr, @alOperation, @alDesc)
+GO
+
+-- == Services ==
+CREATE PROCEDURE [dbo].[McSmtpRSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT sr_id, sr_name, sr_status FROM dbo.McSmtpR ORDER BY sr_name
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpSSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT ss_id, ss_name, ss_status FROM dbo.McSmtpS ORDER BY ss_name
+GO
+
+CREATE PROCEDURE [dbo].[McPop3SelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT p3_id, p3_name, p3_status FROM dbo.McPop3 ORDER BY p3_name
+GO
+
+CREATE PROCEDURE [dbo].[McImapSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT im_id, im_name, im_status FROM dbo.McImap ORDER BY im_name
+GO
+
+-- == Mailer ==
+CREATE PROCEDURE [dbo].[LoginUserSelectByName]
+	@name nvarchar(60)
+AS
+	SET NOCOUNT ON
+	SELECT lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc FROM dbo.LoginUser WHERE lu_name = @name
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTreeSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT c_id, ct_parent, ct_name, ct_type FROM dbo.CampaignTree ORDER BY ct_name
+GO
+
+CREATE PROCEDURE [dbo].[CampaignSelectById]
+	@campaignId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, c_no, c_type, c_name, c_name_desc FROM dbo.Campaign WHERE c_id = @campaignId
+GO
+
+-- == DomainAdmin ==
+CREATE PROCEDURE [dbo].[McDomainSelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, dm_name, dm_desc, dm_default, dm_maxuser, dm_maxmbox, dm_maxfbox FROM dbo.McDomain WHERE dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSelectByUser]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT d.dm_id, d.dm_name, d.dm_desc, d.dm_default, d.dm_maxuser, d.dm_maxmbox, d.dm_maxfbox FROM dbo.McDomain d INNER JOIN dbo.McDomainUser u ON u.dm_id = d.dm_id
+		WHERE u.du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserSelectById]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, dm_id, du_userId, du_name, du_pwd, du_status, du_forward, du_forwardList, du_permitMboxSize, du_usedMboxSize, du_SpamOption, du_permitProtocol, du_permitFboxSize, du_maxMsgSize, du_desc, du_pwdSetDate, du_etcflag, du_2ndUserId, du_pwdLen, du_pwdCategory, du_pwdAccountDup FROM dbo.McDomainUser
+		WHERE du_id = @duId
+GO
