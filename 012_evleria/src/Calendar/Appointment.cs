@@ -17,8 +17,10 @@ namespace evleria.Calendar
             AllDay = 0x1,
             Alert = 0x2,
             Alerted = 0x4,
+            AppointmentTypePerosonalSchedule = 0x8,
             MeetingRequest = 0x10,
-            RecurExceptionRemove = 0x20
+            RecurExceptionRemove = 0x20,
+            Excepted = RecurExceptionRemove
         }
 
         private Guid _id = Guid.Empty;

@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using Microsoft.Win32;
 
 using evleria.Calendar;
+using TORVINIA.Mailer.StgBase;
 
 namespace evleria.StgBase
 {
@@ -28,7 +29,8 @@ namespace evleria.StgBase
             None = 0x00000000,
             Mail = 0x00000001,
             PrivateCalendar = 0x00000002,
-            SharedCalendar = 0x00000004
+            SharedCalendar = 0x00000004,
+            ShareCalendar = SharedCalendar
         };
 
         public void Initialize()
