@@ -22,3 +22,126 @@ CREATE TABLE [dbo].[McMimeMap] (
 	[mm_type] [nvarchar] (128) NOT NULL
 )
 GO
+
+-- == Calendar ==
+CREATE TABLE [dbo].[McRsCalendar] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_owner_id] [uniqueidentifier] NOT NULL,
+	[c_name] [nvarchar] (64) NOT NULL,
+	[c_desc] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[c_type] [int] NOT NULL DEFAULT (0),
+	[c_order] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE INDEX [IX_McRsCalendar_Owner] ON [dbo].[McRsCalendar] ([c_owner_id])
+GO
+
+CREATE TABLE [dbo].[McCalendar] (
+	[ci_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_id] [uniqueidentifier] NOT NULL,
+	[cr_id] [uniqueidentifier] NOT NULL,
+	[ci_begin] [datetime] NOT NULL,
+	[ci_end] [datetime] NOT NULL,
+	[ci_subject] [nvarchar] (256) NOT NULL,
+	[ci_place] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ci_flag] [int] NOT NULL DEFAULT (0),
+	[ci_alertminute] [int] NOT NULL DEFAULT (0),
+	[ci_excepttime] [datetime] NULL
+)
+GO
+
+CREATE INDEX [IX_McCalendar_Calendar] ON [dbo].[McCalendar] ([c_id], [ci_begin])
+GO
+
+CREATE TABLE [dbo].[McCalendarRecur2] (
+	[cr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_id] [uniqueidentifier] NOT NULL,
+	[cr_type] [int] NOT NULL,
+	[cr_begin] [datetime] NOT NULL,
+	[cr_end] [datetime] NOT NULL,
+	[cr_subject] [nvarchar] (256) NOT NULL,
+	[cr_memo] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[cr_place] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[cr_flag] [int] NOT NULL DEFAULT (0),
+	[cr_alertminute] [int] NOT NULL DEFAULT (0),
+	[cr_endtype] [int] NOT NULL DEFAULT (0),
+	[cr_occurrence] [int] NOT NULL DEFAULT (0),
+	[cr_until] [datetime] NOT NULL,
+	[cr_interval] [int] NOT NULL DEFAULT (1),
+	[cr_weekofmonth] [int] NOT NULL DEFAULT (1),
+	[cr_dayofweek] [int] NOT NULL DEFAULT (0),
+	[cr_monthofyear] [int] NOT NULL DEFAULT (0),
+	[cr_dayofmonth] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE INDEX [IX_McCalendarRecur2_Calendar] ON [dbo].[McCalendarRecur2] ([c_id])
+GO
+
+-- == WebPush ==
+CREATE TABLE [dbo].[WpuUserSubscription] (
+	[ud_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[ud_service] [int] NOT NULL,
+	[ud_scope] [nvarchar] (260) NULL,
+	[ud_subscription] [nvarchar] (max) NOT NULL,
+	[ud_time] [datetime] NOT NULL DEFAULT (GETDATE())
+)
+GO
+
+CREATE TABLE [dbo].[WpuUserNotifyRule] (
+	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ur_flag] [int] NOT NULL,
+	[ur_weekday] [int] NOT NULL,
+	[ur_begintime] [bigint] NOT NULL,
+	[ur_endtime] [bigint] NOT NULL,
+	[ur_utcoffset] [bigint] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[WpuMailNotifyList] (
+	[mn_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[mm_id] [uniqueidentifier] NOT NULL,
+	[mn_rstime] [datetime] NOT NULL,
+	[mn_from] [nvarchar] (256) NOT NULL,
+	[mn_subject] [nvarchar] (512) NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[WpuCalendarNotifyList] (
+	[cn_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[cn_key] [nvarchar] (160) NOT NULL,
+	[cn_calname] [nvarchar] (64) NOT NULL,
+	[cn_subject] [nvarchar] (256) NOT NULL,
+	[cn_indate] [datetime] NOT NULL,
+	[cn_notified] [bit] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[WpuBoardNotifyList] (
+	[bn_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[bt_id] [int] NOT NULL,
+	[bn_bname] [nvarchar] (64) NOT NULL,
+	[bn_writer] [nvarchar] (128) NOT NULL,
+	[bn_subject] [nvarchar] (256) NOT NULL,
+	[bn_type] [int] NOT NULL,
+	[bn_indate] [datetime] NOT NULL DEFAULT (GETDATE())
+)
+GO
+
+CREATE TABLE [dbo].[WpuApvNotifyList] (
+	[an_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[apd_id] [uniqueidentifier] NOT NULL,
+	[an_drafter] [nvarchar] (128) NOT NULL,
+	[an_subject] [nvarchar] (256) NOT NULL,
+	[an_comment] [nvarchar] (1024) NOT NULL,
+	[an_acttype] [int] NOT NULL,
+	[an_actdate] [datetime] NOT NULL,
+	[an_apvtype] [nvarchar] (32) NOT NULL
+)
+GO

@@ -55,3 +55,46 @@ AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.McFileGroup WHERE fg_id = @fgId
 GO
+
+-- == Calendar ==
+CREATE PROCEDURE [dbo].[McRsCalendarSelectById]
+	@id uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, c_owner_id, c_name, c_desc, c_type, c_order FROM dbo.McRsCalendar WHERE c_id = @id
+GO
+
+-- The user's own calendars (full access) and the shared calendars of the user's domain (read).
+CREATE PROCEDURE [dbo].[McRsCalendarSelectByUser]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id AS resourceId, c_name, c_owner_id, 268435455 AS accessFlag FROM dbo.McRsCalendar WHERE c_owner_id = @userId
+	UNION ALL
+	SELECT c.c_id AS resourceId, c.c_name, c.c_owner_id, 1 AS accessFlag
+	FROM dbo.McRsCalendar c INNER JOIN dbo.McDomainUser u ON c.c_owner_id = u.dm_id
+	WHERE u.du_id = @userId
+GO
+
+-- The stored items of a calendar that overlap [beginDate, endDate).
+CREATE PROCEDURE [dbo].[McCalendarSelectByDate]
+	@cId uniqueidentifier,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	SELECT ci_id, c_id, cr_id, ci_begin, ci_end, ci_subject, ci_place, ci_flag, ci_alertminute, ci_excepttime
+	FROM dbo.McCalendar
+	WHERE c_id = @cId AND ci_begin < @endDate AND ci_end > @beginDate
+	ORDER BY ci_begin
+GO
+
+CREATE PROCEDURE [dbo].[McCalendarRecur2SelectByCalendarId]
+	@calendarId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT cr_id, c_id, cr_type, cr_begin, cr_end, cr_subject, cr_memo, cr_place, cr_flag, cr_alertminute,
+		cr_endtype, cr_occurrence, cr_until, cr_interval, cr_weekofmonth, cr_dayofweek, cr_monthofyear, cr_dayofmonth
+	FROM dbo.McCalendarRecur2
+	WHERE c_id = @calendarId
+GO
