@@ -113,9 +113,10 @@ namespace Backend.Tests
 					db.Execute("INSERT INTO dbo.WpuApvNotifyList (du_id, apd_id, an_drafter, an_subject, an_comment, an_acttype, an_actdate, an_apvtype) VALUES (@du, @apd, 'boss', 'Travel request', 'ok', 2, GETUTCDATE(), 'normal')", ("@du", user), ("@apd", Guid.NewGuid()));
 					AddCalendar(user, "Personal");
 				}
-				// Alice: a personal item due now. Bob: a daily series in the domain's shared calendar.
+				// Alice: a personal item due now. Bob: a daily series in a calendar shared with him.
 				AddItem((Guid)db.Scalar("SELECT c_id FROM dbo.McRsCalendar WHERE c_owner_id = @du", ("@du", alice)), "Dentist", DateTime.Now.AddMinutes(-30), 15, PersonalSchedule);
 				Guid shared = AddCalendar(domain, "Team");
+				db.Execute("INSERT INTO dbo.McResourceDomainUser (du_id, resourceId, accessFlag) VALUES (@du, @c, 1)", ("@du", bob), ("@c", shared));
 				AddDailySeries(shared, "Stand-up", DateTime.Now.AddMinutes(-30).AddDays(-3), PersonalSchedule);
 
 				Initialize();
@@ -249,7 +250,8 @@ namespace Backend.Tests
 		static Guid AddUser(Guid domain, string userId)
 		{
 			Guid id = Guid.NewGuid();
-			db.Execute("INSERT INTO dbo.McDomainUser (du_id, dm_id, du_userid) VALUES (@id, @dm, @uid)", ("@id", id), ("@dm", domain), ("@uid", userId));
+			db.Execute("INSERT INTO dbo.McDomainUser (du_id, dm_id, du_userId, du_name, du_pwd, du_status, du_permitMboxSize, du_permitProtocol, du_permitFboxSize) " +
+				"VALUES (@id, @dm, @uid, @uid, '', 0, 0, 0, 0)", ("@id", id), ("@dm", domain), ("@uid", userId));
 			return id;
 		}
 

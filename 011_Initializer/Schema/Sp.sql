@@ -64,16 +64,17 @@ AS
 	SELECT c_id, c_owner_id, c_name, c_desc, c_type, c_order FROM dbo.McRsCalendar WHERE c_id = @id
 GO
 
--- The user's own calendars (full access) and the shared calendars of the user's domain (read).
+-- The user's own calendars (full access) and the calendars shared with the user (the user's
+-- McResourceDomainUser access).
 CREATE PROCEDURE [dbo].[McRsCalendarSelectByUser]
 	@userId uniqueidentifier
 AS
 	SET NOCOUNT ON
 	SELECT c_id AS resourceId, c_name, c_owner_id, 268435455 AS accessFlag FROM dbo.McRsCalendar WHERE c_owner_id = @userId
 	UNION ALL
-	SELECT c.c_id AS resourceId, c.c_name, c.c_owner_id, 1 AS accessFlag
-	FROM dbo.McRsCalendar c INNER JOIN dbo.McDomainUser u ON c.c_owner_id = u.dm_id
-	WHERE u.du_id = @userId
+	SELECT c.c_id AS resourceId, c.c_name, c.c_owner_id, r.accessFlag
+	FROM dbo.McRsCalendar c INNER JOIN dbo.McResourceDomainUser r ON r.resourceId = c.c_id
+	WHERE r.du_id = @userId AND c.c_owner_id <> @userId
 GO
 
 -- The stored items of a calendar that overlap [beginDate, endDate).
