@@ -138,7 +138,8 @@ namespace Backend.Tests
             server.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine("[sqlserver] " + e.Data); };
             server.BeginErrorReadLine();
             server.StandardOutput.ReadLine();  // the listening line
-            server.BeginOutputReadLine();
+            // Mono refuses BeginOutputReadLine after a synchronous read: drain the rest on a thread.
+            new System.Threading.Thread(() => server.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
             AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
         }
 
