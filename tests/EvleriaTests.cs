@@ -145,6 +145,8 @@ namespace Backend.Tests
 				Assert.Equal("Dentist", (string)received.Select(r => JObject.Parse((string)r["payload"])).Single(p => (string)p["email"] == "alice@push.example" && (string)p["ntype"] == "appointment")["subject"]);
 				Assert.Equal("Team", (string)received.Select(r => JObject.Parse((string)r["payload"])).Single(p => (string)p["email"] == "bob@push.example" && (string)p["ntype"] == "appointment")["calname"]);
 				Assert.DoesNotContain(received, r => (string)r["subscription"] == carolSub || (string)r["subscription"] == daveSub);
+				// Dave's push service answered 410 Gone: his subscription is deleted.
+				Assert.Equal(0, (int)db.Scalar("SELECT COUNT(*) FROM dbo.WpuUserSubscription WHERE du_id = @du", ("@du", dave)));
 			}
 		}
 
