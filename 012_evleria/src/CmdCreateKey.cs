@@ -11,15 +11,8 @@ namespace evleria
 	{
 		public void CreateKey()
 		{
-			try
-			{
-				VapidDetails keys = VapidHelper.GenerateVapidKeys();
-				Console.Write("OK {0} {1}", keys.PublicKey, keys.PrivateKey);
-			}
-			catch (Exception ex)
-			{
-				Console.Write(ex.Message);
-			}
+			VapidDetails keys = VapidHelper.GenerateVapidKeys();
+			Console.Write("OK {0} {1}", keys.PublicKey, keys.PrivateKey);
 		}
 	}
 }
