@@ -53,7 +53,7 @@ namespace Backend.Tests
                     if (new Session(this).Get("/Logon.aspx").Contains("LogonButton"))
                         break;
                 }
-                catch (HttpRequestException) { }
+                catch (Exception) { }  // refused, or 502 while the FastCGI server starts
                 if (DateTime.Now > deadline)
                     throw new TimeoutException("the web console did not start");
                 Thread.Sleep(500);

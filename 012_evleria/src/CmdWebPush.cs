@@ -76,7 +76,7 @@ namespace evleria
 
 			Mcsp mcsp = new Mcsp();
 			int nloop = 0;
-			bool licenseValid = true;
+			bool licenseValid = CheckValidLicense();
 			bool canUse = false;
 
 			// The keys and the WebPushApply flag are read only once, at start-up. If this read
@@ -101,8 +101,7 @@ namespace evleria
 			if (!hasServerKey)
 				logger.Warn("Server key for web push service does not exist");
 
-			// licenseValid starts true and is first rechecked after 86400 loops, roughly one day,
-			// so sending begins before any licence check.
+			// The licence is checked at start and again every 86400 loops, roughly one day.
 			bool canRun = licenseValid && canUse && hasServerKey;
 
 			while (true)
