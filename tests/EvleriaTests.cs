@@ -323,7 +323,7 @@ namespace Backend.Tests
 			public PushService()
 			{
 				string dll = Path.Combine(Database.RepoRoot, "stubs", "PushService", "bin", "Debug", "net10.0", "PushService.dll");
-				process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\"") { UseShellExecute = false, RedirectStandardOutput = true });
+				process = Tool.StartServer("dotnet", $"\"{dll}\"");
 				url = process.StandardOutput.ReadLine().Substring("Listening on ".Length);
 			}
 
@@ -335,7 +335,7 @@ namespace Backend.Tests
 
 			public void Dispose()
 			{
-				process.Kill();
+				process.StandardInput.Close();
 				process.Dispose();
 			}
 		}

@@ -33,12 +33,7 @@ namespace Backend.Tests
 
             int port = FreePort();
             BaseUrl = "http://127.0.0.1:" + port;
-            process = Process.Start(new ProcessStartInfo("bash", $"\"{Path.Combine(Database.RepoRoot, "005_ASP", "start.sh")}\" {port} \"{root}\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            });
+            process = Tool.StartServer(Path.Combine(Database.RepoRoot, "005_ASP", "start.sh"), $"{port} \"{root}\"");
             process.OutputDataReceived += (s, e) => { };
             process.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine("[web] " + e.Data); };
             process.BeginOutputReadLine();
@@ -62,8 +57,8 @@ namespace Backend.Tests
 
         public void Dispose()
         {
-            // TERM lets start.sh stop nginx and the FastCGI server.
-            Process.Start("kill", "-TERM " + process.Id).WaitForExit();
+            // The shell then sends TERM, which lets start.sh stop nginx and the FastCGI server.
+            process.StandardInput.Close();
             process.WaitForExit(10000);
         }
 

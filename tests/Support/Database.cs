@@ -128,19 +128,12 @@ namespace Backend.Tests
         static void StartServer()
         {
             string dll = Path.Combine(RepoRoot, "stubs", "SqlServer", "bin", "Debug", "net10.0", "SqlServer.dll");
-            var psi = new ProcessStartInfo("dotnet", $"\"{dll}\" --port {Port} --data \"{Tool.NewFolder("sqldata")}\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            server = Process.Start(psi);
+            server = Tool.StartServer("dotnet", $"\"{dll}\" --port {Port} --data \"{Tool.NewFolder("sqldata")}\"");
             server.ErrorDataReceived += (s, e) => { if (e.Data != null) Console.Error.WriteLine("[sqlserver] " + e.Data); };
             server.BeginErrorReadLine();
             server.StandardOutput.ReadLine();  // the listening line
             // Mono refuses BeginOutputReadLine after a synchronous read: drain the rest on a thread.
             new System.Threading.Thread(() => { while (server.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
         }
 
         static int FreePort()
