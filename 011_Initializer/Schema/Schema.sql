@@ -135,3 +135,32 @@ CREATE TABLE [dbo].[McAccessGroupUser] (
 	CONSTRAINT [PK_McAccessGroupUser] PRIMARY KEY ([ag_id], [du_id])
 )
 GO
+
+-- == Organization ==
+CREATE TABLE [dbo].[McRsOrganization] (
+	[or_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[or_owner_id] [uniqueidentifier] NOT NULL,
+	[or_name] [nvarchar] (64) NOT NULL,
+	[or_desc] [nvarchar] (256) NOT NULL DEFAULT ('')
+)
+GO
+
+CREATE TABLE [dbo].[McOrganization] (
+	[orz_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[or_id] [uniqueidentifier] NOT NULL,
+	[orz_parent] [uniqueidentifier] NOT NULL,
+	[orz_type] [int] NOT NULL,
+	[orz_name] [nvarchar] (128) NOT NULL,
+	[orz_member_id] [uniqueidentifier] NOT NULL,
+	[ort_id] [uniqueidentifier] NULL,
+	[orz_vieworder] [int] NULL
+)
+GO
+
+CREATE TABLE [dbo].[McOrgzTitle] (
+	[ort_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[or_id] [uniqueidentifier] NOT NULL,
+	[ort_name] [nvarchar] (64) NOT NULL,
+	[ort_vieworder] [int] NOT NULL DEFAULT (1)
+)
+GO

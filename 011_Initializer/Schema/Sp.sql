@@ -236,3 +236,114 @@ AS
 	SELECT g.ag_id, g.dm_id, g.ag_name, g.ag_desc, g.ag_type FROM dbo.McAccessGroup g INNER JOIN dbo.McAccessGroupUser gu ON g.ag_id = gu.ag_id
 		WHERE gu.du_id = @duId ORDER BY g.ag_type, g.ag_name
 GO
+
+-- == Organization ==
+CREATE PROCEDURE [dbo].[McRsOrganizationInsert]
+	@ownerId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	DECLARE @orId uniqueidentifier
+	SET @orId = NEWID()
+	INSERT INTO dbo.McRsOrganization (or_id, or_owner_id, or_name, or_desc) VALUES (@orId, @ownerId, @name, @desc)
+	SELECT @orId
+GO
+
+CREATE PROCEDURE [dbo].[McRsOrganizationSelectById]
+	@orId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT or_id, or_owner_id, or_name, or_desc FROM dbo.McRsOrganization WHERE or_id = @orId
+GO
+
+CREATE PROCEDURE [dbo].[McOrganizationSelectByOrId2]
+	@orId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT o.orz_id, o.or_id, o.orz_parent, o.orz_type, o.orz_name, o.orz_member_id, o.ort_id, o.orz_vieworder, t.ort_name, t.ort_vieworder, u.du_userId
+		FROM dbo.McOrganization o LEFT JOIN dbo.McOrgzTitle t ON o.ort_id = t.ort_id LEFT JOIN dbo.McDomainUser u ON o.orz_member_id = u.du_id
+		WHERE o.or_id = @orId
+GO
+
+CREATE PROCEDURE [dbo].[McOrgzTitleInsert]
+	@orId uniqueidentifier,
+	@name nvarchar(64),
+	@viewOrder int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McOrgzTitle (ort_id, or_id, ort_name, ort_vieworder) VALUES (NEWID(), @orId, @name, @viewOrder)
+GO
+
+CREATE PROCEDURE [dbo].[McOrgzTitleSelectByOrId]
+	@orId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ort_id, or_id, ort_name, ort_vieworder FROM dbo.McOrgzTitle WHERE or_id = @orId ORDER BY ort_vieworder DESC, ort_name
+GO
+
+-- A team (orz_type 1) of a chart, under @ParentId (Guid.Empty at the top); its id comes back in @OrzId.
+CREATE PROCEDURE [dbo].[UsOrgzCreatePart]
+	@DomainId uniqueidentifier,
+	@OrId uniqueidentifier,
+	@PartName nvarchar(128),
+	@ParentId uniqueidentifier,
+	@ViewOrder int,
+	@OrzId uniqueidentifier OUTPUT
+AS
+	SET NOCOUNT ON
+	SET @OrzId = NEWID()
+	INSERT INTO dbo.McOrganization (orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, orz_vieworder)
+		VALUES (@OrzId, @OrId, @ParentId, 1, @PartName, '00000000-0000-0000-0000-000000000000', @ViewOrder)
+GO
+
+-- A NULL view order keeps the team's own.
+CREATE PROCEDURE [dbo].[UsOrgzUpdatePart]
+	@OrzId uniqueidentifier,
+	@PartName nvarchar(128),
+	@ViewOrder int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrganization SET orz_name = @PartName, orz_vieworder = ISNULL(@ViewOrder, orz_vieworder) WHERE orz_id = @OrzId
+GO
+
+-- A domain user (@MemberId) as a member (orz_type 2) of the team @ParentId; a NULL title is none.
+CREATE PROCEDURE [dbo].[UsOrgzCreateMember]
+	@DomainId uniqueidentifier,
+	@OrId uniqueidentifier,
+	@MemberName nvarchar(128),
+	@MemberId uniqueidentifier,
+	@ParentId uniqueidentifier,
+	@TitleId uniqueidentifier,
+	@OrzId uniqueidentifier OUTPUT
+AS
+	SET NOCOUNT ON
+	SET @OrzId = NEWID()
+	INSERT INTO dbo.McOrganization (orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id)
+		VALUES (@OrzId, @OrId, @ParentId, 2, @MemberName, @MemberId, @TitleId)
+GO
+
+CREATE PROCEDURE [dbo].[UsOrgzUpdateMember]
+	@OrzId uniqueidentifier,
+	@MemberName nvarchar(128),
+	@TitleId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrganization SET orz_name = @MemberName, ort_id = @TitleId WHERE orz_id = @OrzId
+GO
+
+-- An item with everything under it; an item that is gone already is no error.
+CREATE PROCEDURE [dbo].[UsOrgzDeleteItem]
+	@OrzId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @childId uniqueidentifier
+	SELECT TOP 1 @childId = orz_id FROM dbo.McOrganization WHERE orz_parent = @OrzId
+	WHILE @childId IS NOT NULL
+	BEGIN
+		EXEC dbo.UsOrgzDeleteItem @childId
+		SET @childId = NULL
+		SELECT TOP 1 @childId = orz_id FROM dbo.McOrganization WHERE orz_parent = @OrzId
+	END
+	DELETE FROM dbo.McOrganization WHERE orz_id = @OrzId
+GO

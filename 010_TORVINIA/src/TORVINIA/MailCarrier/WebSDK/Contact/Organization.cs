@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using TORVINIA.MailCarrier.StgBase;
+
+namespace TORVINIA.MailCarrier.WebSDK.Contact
+{
+	/// <summary>
+	/// An organization chart of a domain as a tree: its top-level teams (Parts), each with its
+	/// sub-teams and its members. Load reads it from the database GlobalConfig names.
+	/// </summary>
+	public class Organization
+	{
+		private Guid _orId;
+		private List<OrganizationPart> _parts = new List<OrganizationPart>();
+
+		public Organization(Guid orId)
+		{
+			_orId = orId;
+		}
+
+		public List<OrganizationPart> Parts
+		{
+			get { return _parts; }
+		}
+
+		/// <summary>
+		/// Reads the chart: the teams of each level by view order, then name; with loadMembers
+		/// each team's members too (every item under it that is no team), by their title's view
+		/// order (highest first), their own view order, then name.
+		/// </summary>
+		public void Load(bool loadMembers)
+		{
+			SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
+			DataTable dt = Mcsp.McOrganizationSelectByOrId2(conn, _orId).Tables[0];
+
+			_parts.Clear();
+			LoadParts(dt, Guid.Empty, _parts, loadMembers);
+		}
+
+		private static void LoadParts(DataTable dt, Guid parentId, List<OrganizationPart> parts, bool loadMembers)
+		{
+			int partType = (int)Mcsp.OrgzNodeType.Part;
+			foreach (DataRow row in dt.Select(string.Format("orz_parent='{0}' AND orz_type={1}", parentId, partType), "orz_vieworder,orz_name"))
+			{
+				OrganizationPart part = new OrganizationPart((Guid)row["orz_id"], (string)row["orz_name"]);
+				LoadParts(dt, part.ID, part.Parts, loadMembers);
+
+				if (loadMembers)
+				{
+					foreach (DataRow m in dt.Select(string.Format("orz_parent='{0}' AND orz_type<>{1}", part.ID, partType), "ort_vieworder desc,orz_vieworder,orz_name"))
+					{
+						part.Members.Add(new OrganizationMember((Guid)m["orz_id"], (Guid)m["orz_member_id"],
+							m["du_userId"] as string ?? "", (string)m["orz_name"], m["ort_name"] as string ?? "",
+							(Mcsp.OrgzNodeType)(int)m["orz_type"]));
+					}
+				}
+				parts.Add(part);
+			}
+		}
+	}
+}
