@@ -3,7 +3,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Microsoft.Win32;
 using TORVINIA.MailCarrier.StgBase;
 using Xunit;
 
@@ -18,18 +17,6 @@ namespace Backend.Tests
     {
         static readonly Database Db = Database.Shared;
 
-        /// <summary>Registry as the installer leaves it, and a new domain made as the console makes it.</summary>
-        static Guid NewDomain(string name)
-        {
-            using (var key = Tool.SystemKey())
-            {
-                key.SetValue("Conn String", $"Provider=SQLOLEDB;Data Source=127.0.0.1,{Database.Port};Initial Catalog={Db.Name};User ID=sa;Password=sa");
-                key.SetValue("UseEncryptPassword", 1, RegistryValueKind.DWord);
-            }
-            using (var conn = Db.Open())
-                return Mcsp.McDomainInsert(conn, null, name, "");
-        }
-
         static string WriteCsv(string text, Encoding encoding)
         {
             string file = Path.Combine(Tool.NewFolder("csv"), "users.csv");
@@ -43,7 +30,7 @@ namespace Backend.Tests
         [Fact]
         public void EachRowIsRefusedForWantOfLicenceAndAMalformedRowEndsTheImport()
         {
-            Guid dmId = NewDomain("csv1.example");
+            Guid dmId = Domains.NewDomain("csv1.example");
             // UTF-8 with a byte-order mark; a quoted field keeps its comma; the row after the
             // malformed one is not read.
             string file = WriteCsv(
@@ -69,7 +56,7 @@ namespace Backend.Tests
         [Fact]
         public void MissingDomainStopsBeforeTheRows()
         {
-            NewDomain("csv2.example");
+            Domains.NewDomain("csv2.example");
             string file = WriteCsv("alice,Alice,pw1,100,10\r\n", Encoding.ASCII);
 
             var run = Tool.Run("csvimport.exe", $"\"{file}\" -domain nowhere.example");
@@ -80,7 +67,7 @@ namespace Backend.Tests
         [Fact]
         public void CreateUserMakesTheAccountItsResourcesAndItsGroupAndRefusesADuplicate()
         {
-            Guid dmId = NewDomain("csv3.example");
+            Guid dmId = Domains.NewDomain("csv3.example");
             var user = new csvimport.DomainUser(Db.ConnString);
             Guid group = user.GetDomainUsersAccessGroup(dmId);
 

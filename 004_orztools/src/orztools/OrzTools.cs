@@ -38,9 +38,9 @@ namespace orztools
             {
                 if (key != null)
                 {
-                    // A missing value here yields null, not "", so the check below passes and the
-                    // Replace-free parsing still runs on a null string.
-                    connectionString = (string)key.GetValue("Conn String");
+                    // A missing value reads as "", so the check below refuses it (null passed it
+                    // and the parsing below threw on it).
+                    connectionString = (string)key.GetValue("Conn String", "");
                 }
             }
 
