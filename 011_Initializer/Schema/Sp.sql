@@ -55,3 +55,51 @@ AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.McFileGroup WHERE fg_id = @fgId
 GO
+
+-- == Mailbox ==
+CREATE PROCEDURE [dbo].[McMailboxFolderSelectById]
+	@mdId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT md_id, mb_id, md_name, md_parent FROM dbo.McMailboxFolder WHERE md_id = @mdId
+GO
+
+CREATE PROCEDURE [dbo].[McMailboxFolderSelectByMbId]
+	@mbId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT md_id, mb_id, md_name, md_parent FROM dbo.McMailboxFolder WHERE mb_id = @mbId ORDER BY md_name
+GO
+
+CREATE PROCEDURE [dbo].[McMailboxFolderInsert]
+	@mbId uniqueidentifier,
+	@name nvarchar(128),
+	@parentId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @mdId uniqueidentifier
+	SET @mdId = NEWID()
+	INSERT INTO dbo.McMailboxFolder (md_id, mb_id, md_name, md_parent) VALUES (@mdId, @mbId, @name, @parentId)
+	SELECT @mdId
+GO
+
+CREATE PROCEDURE [dbo].[McMailboxMsgInsert]
+	@mmId uniqueidentifier,
+	@mbId uniqueidentifier,
+	@mdId uniqueidentifier,
+	@fgId uniqueidentifier,
+	@subject nvarchar(512),
+	@fromName nvarchar(128),
+	@fromAddr nvarchar(256),
+	@sentTo nvarchar(max),
+	@rsTime datetime,
+	@size bigint,
+	@newFlag int,
+	@actionFlag int,
+	@attach bit,
+	@searchText nvarchar(max)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McMailboxMsg (mm_id, mb_id, md_id, fg_id, mm_subject, mm_fromName, mm_fromAddr, mm_sentTo, mm_rsTime, mm_size, mm_newFlag, mm_actionFlag, mm_attach, mm_searchText)
+		VALUES (@mmId, @mbId, @mdId, @fgId, @subject, @fromName, @fromAddr, @sentTo, @rsTime, @size, @newFlag, @actionFlag, @attach, @searchText)
+GO
