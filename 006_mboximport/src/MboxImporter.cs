@@ -241,7 +241,9 @@ namespace mboximport
 			StringBuilder mailContents = new StringBuilder();
 
 			using(FileStream fs = File.Open(mboxFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-			using(StreamReader reader = new StreamReader(fs))
+			// Read and written as ISO-8859-1, byte for byte, so 8-bit headers and bodies are stored
+			// as they came.
+			using(StreamReader reader = new StreamReader(fs, Encoding.GetEncoding(28591)))
 			{
 				line = reader.ReadLine();
 				if(line == null)
@@ -265,9 +267,7 @@ namespace mboximport
 							// One temp file per process is reused for every message, so two
 							// imports running at once in separate processes do not share it.
 							string eml = string.Format(@"{0}mboximport_{1}.eml", tempDir, Process.GetCurrentProcess().Id);
-							// Written as ASCII, so characters outside that range are replaced
-							// before the message is stored.
-							File.WriteAllText(eml, mailContents.ToString(), Encoding.ASCII);
+							File.WriteAllText(eml, mailContents.ToString(), Encoding.GetEncoding(28591));
 
 							destFolderId = Guid.Empty;
 							if(CreateFolder)
