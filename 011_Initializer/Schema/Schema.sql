@@ -23,6 +23,195 @@ CREATE TABLE [dbo].[McMimeMap] (
 )
 GO
 
+-- == Domain ==
+CREATE TABLE [dbo].[McDomain] (
+	[dm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_name] [nvarchar] (128) NOT NULL,
+	[dm_desc] [nvarchar] (256) NULL,
+	[dm_default] [int] NOT NULL DEFAULT (0),
+	[dm_maxuser] [int] NOT NULL DEFAULT (-1),
+	[dm_maxmbox] [bigint] NOT NULL DEFAULT (-1),
+	[dm_maxfbox] [bigint] NOT NULL DEFAULT (-1)
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McDomain_name] ON [dbo].[McDomain] ([dm_name])
+GO
+
+-- == User ==
+CREATE TABLE [dbo].[McDomainUser] (
+	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[du_userId] [nvarchar] (64) NOT NULL,
+	[du_name] [nvarchar] (128) NOT NULL,
+	[du_pwd] [nvarchar] (256) NOT NULL,
+	[du_status] [int] NOT NULL,
+	[du_forward] [int] NOT NULL DEFAULT (0),
+	[du_forwardList] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[du_permitMboxSize] [bigint] NOT NULL,
+	[du_usedMboxSize] [bigint] NOT NULL DEFAULT (0),
+	[du_SpamOption] [int] NOT NULL DEFAULT (0),
+	[du_permitProtocol] [int] NOT NULL,
+	[du_permitFboxSize] [bigint] NOT NULL,
+	[du_maxMsgSize] [bigint] NOT NULL DEFAULT (0),
+	[du_desc] [nvarchar] (256) NULL,
+	[du_pwdSetDate] [datetime] NOT NULL DEFAULT (GETUTCDATE()),
+	[du_etcflag] [int] NULL DEFAULT (0),
+	[du_2ndUserId] [nvarchar] (64) NULL,
+	[du_pwdLen] [int] NULL,
+	[du_pwdCategory] [int] NULL,
+	[du_pwdAccountDup] [int] NULL
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McDomainUser_account] ON [dbo].[McDomainUser] ([dm_id], [du_userId])
+GO
+
+-- == Resource ==
+CREATE TABLE [dbo].[McRsMailbox] (
+	[mb_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[mb_ownerId] [uniqueidentifier] NOT NULL,
+	[mb_name] [nvarchar] (64) NOT NULL,
+	[mb_desc] [nvarchar] (256) NULL,
+	[mb_type] [int] NOT NULL,
+	[mb_order] [int] NOT NULL DEFAULT (0),
+	[mb_usedSize] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McRsAddressBook] (
+	[ab_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ab_ownerId] [uniqueidentifier] NOT NULL,
+	[ab_name] [nvarchar] (64) NOT NULL,
+	[ab_desc] [nvarchar] (256) NULL,
+	[ab_type] [int] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[McRsFileBox] (
+	[fb_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[fb_ownerId] [uniqueidentifier] NOT NULL,
+	[fb_name] [nvarchar] (64) NOT NULL,
+	[fb_desc] [nvarchar] (256) NULL,
+	[fb_type] [int] NOT NULL,
+	[fb_permitSize] [bigint] NOT NULL DEFAULT (-1),
+	[fb_order] [int] NOT NULL DEFAULT (0),
+	[fb_password] [nvarchar] (64) NULL,
+	[fb_permFlag] [int] NOT NULL DEFAULT (0),
+	[fb_usedSize] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McRsCalendar] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_owner_id] [uniqueidentifier] NOT NULL,
+	[c_name] [nvarchar] (64) NOT NULL,
+	[c_desc] [nvarchar] (256) NULL,
+	[c_type] [int] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[McResourceDomainUser] (
+	[du_id] [uniqueidentifier] NOT NULL,
+	[resourceId] [uniqueidentifier] NOT NULL,
+	[accessFlag] [int] NOT NULL,
+	CONSTRAINT [PK_McResourceDomainUser] PRIMARY KEY ([du_id], [resourceId])
+)
+GO
+
+-- == AccessGroup ==
+CREATE TABLE [dbo].[McAccessGroup] (
+	[ag_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ag_name] [nvarchar] (64) NOT NULL,
+	[ag_desc] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ag_type] [int] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[McAccessGroupUser] (
+	[ag_id] [uniqueidentifier] NOT NULL,
+	[du_id] [uniqueidentifier] NOT NULL,
+	CONSTRAINT [PK_McAccessGroupUser] PRIMARY KEY ([ag_id], [du_id])
+)
+GO
+
+-- == SysAdmin ==
+CREATE TABLE [dbo].[McSystemAdmin] (
+	[sa_id] [nvarchar] (64) NOT NULL PRIMARY KEY,
+	[sa_pwd] [nvarchar] (256) NOT NULL,
+	[sa_name] [nvarchar] (64) NULL,
+	[sa_lastlogon] [datetime] NULL
+)
+GO
+
+CREATE TABLE [dbo].[McAdminAccessLog] (
+	[al_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[al_time] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[al_ip] [nvarchar] (40) NULL,
+	[al_loginaddr] [nvarchar] (128) NULL,
+	[al_operation] [int] NOT NULL,
+	[al_desc] [nvarchar] (512) NULL
+)
+GO
+
+-- == Services ==
+CREATE TABLE [dbo].[McSmtpR] (
+	[sr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[sr_name] [nvarchar] (64) NOT NULL,
+	[sr_status] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McSmtpS] (
+	[ss_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ss_name] [nvarchar] (64) NOT NULL,
+	[ss_status] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McPop3] (
+	[p3_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[p3_name] [nvarchar] (64) NOT NULL,
+	[p3_status] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McImap] (
+	[im_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[im_name] [nvarchar] (64) NOT NULL,
+	[im_status] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+-- == Mailer ==
+CREATE TABLE [dbo].[LoginUser] (
+	[lu_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[lu_name] [nvarchar] (60) NOT NULL,
+	[lu_pwd] [nvarchar] (60) NULL,
+	[lu_type] [int] NOT NULL,
+	[lu_status] [int] NOT NULL,
+	[lu_desc] [nvarchar] (250) NULL
+)
+GO
+
+CREATE TABLE [dbo].[Campaign] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_no] [int] NOT NULL DEFAULT (0),
+	[c_type] [int] NOT NULL,
+	[c_name] [nvarchar] (50) NOT NULL,
+	[c_name_desc] [nvarchar] (250) NULL
+)
+GO
+
+CREATE TABLE [dbo].[CampaignTree] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ct_parent] [uniqueidentifier] NOT NULL,
+	[ct_name] [nvarchar] (50) NOT NULL,
+	[ct_type] [int] NOT NULL
+)
+GO
+
 -- == Mailbox ==
 CREATE TABLE [dbo].[McMailboxFolder] (
 	[md_id] [uniqueidentifier] NOT NULL PRIMARY KEY,

@@ -56,6 +56,285 @@ AS
 	DELETE FROM dbo.McFileGroup WHERE fg_id = @fgId
 GO
 
+-- == Domain ==
+CREATE PROCEDURE [dbo].[McDomainSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, dm_name, dm_desc, dm_default, dm_maxuser, dm_maxmbox, dm_maxfbox FROM dbo.McDomain ORDER BY dm_name
+GO
+
+-- A new domain comes with its built-in access groups (Mcsp.AccessGroupType): the domain
+-- administrators (2), the domain users every new user joins (3) and the folder owner (5).
+CREATE PROCEDURE [dbo].[McDomainInsert]
+	@dmName nvarchar(128),
+	@dmDesc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	DECLARE @dmId uniqueidentifier
+	SET @dmId = NEWID()
+	INSERT INTO dbo.McDomain (dm_id, dm_name, dm_desc) VALUES (@dmId, @dmName, @dmDesc)
+	INSERT INTO dbo.McAccessGroup (ag_id, dm_id, ag_name, ag_desc, ag_type) VALUES (NEWID(), @dmId, N'Domain Administrators', N'', 2)
+	INSERT INTO dbo.McAccessGroup (ag_id, dm_id, ag_name, ag_desc, ag_type) VALUES (NEWID(), @dmId, N'Domain Users', N'', 3)
+	INSERT INTO dbo.McAccessGroup (ag_id, dm_id, ag_name, ag_desc, ag_type) VALUES (NEWID(), @dmId, N'Folder Owner', N'', 5)
+	SELECT @dmId
+GO
+
+-- == User ==
+CREATE PROCEDURE [dbo].[McDomainUserInsert]
+	@dmId uniqueidentifier,
+	@userId nvarchar(64),
+	@name nvarchar(128),
+	@pwd nvarchar(256),
+	@status int,
+	@forward int,
+	@forwardList nvarchar(max),
+	@permitMboxSize bigint,
+	@spamOption int,
+	@permitProtocol int,
+	@permitFboxSize bigint
+AS
+	SET NOCOUNT ON
+	DECLARE @duId uniqueidentifier
+	SET @duId = NEWID()
+	INSERT INTO dbo.McDomainUser (du_id, dm_id, du_userId, du_name, du_pwd, du_status, du_forward, du_forwardList, du_permitMboxSize, du_SpamOption, du_permitProtocol, du_permitFboxSize)
+		VALUES (@duId, @dmId, @userId, @name, @pwd, @status, @forward, @forwardList, @permitMboxSize, @spamOption, @permitProtocol, @permitFboxSize)
+	SELECT @duId
+GO
+
+-- An account or second account id of the domain, compared without regard to case.
+CREATE PROCEDURE [dbo].[McDomainUserExistAccount]
+	@dmId uniqueidentifier,
+	@userId nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) FROM dbo.McDomainUser WHERE dm_id = @dmId AND (LOWER(du_userId) = LOWER(@userId) OR LOWER(du_2ndUserId) = LOWER(@userId))
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserUpdatePasswordEvaluate]
+	@duId uniqueidentifier,
+	@pwdLen int,
+	@pwdCategory int,
+	@pwdAccountDup int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_pwdLen = @pwdLen, du_pwdCategory = @pwdCategory, du_pwdAccountDup = @pwdAccountDup WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserSelectAll]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, dm_id, du_userId, du_name, du_pwd, du_status, du_forward, du_forwardList, du_permitMboxSize, du_usedMboxSize, du_SpamOption, du_permitProtocol, du_permitFboxSize, du_maxMsgSize, du_desc, du_pwdSetDate, du_etcflag, du_2ndUserId, du_pwdLen, du_pwdCategory, du_pwdAccountDup FROM dbo.McDomainUser WHERE dm_id = @dmId ORDER BY du_userId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserSelectByUser]
+	@userId nvarchar(64),
+	@dmName nvarchar(128)
+AS
+	SET NOCOUNT ON
+	SELECT u.du_id, u.dm_id, u.du_userId, u.du_name, u.du_pwd, u.du_status, u.du_forward, u.du_forwardList, u.du_permitMboxSize, u.du_usedMboxSize, u.du_SpamOption, u.du_permitProtocol, u.du_permitFboxSize, u.du_maxMsgSize, u.du_desc, u.du_pwdSetDate, u.du_etcflag, u.du_2ndUserId, u.du_pwdLen, u.du_pwdCategory, u.du_pwdAccountDup, d.dm_name FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON u.dm_id = d.dm_id
+		WHERE LOWER(u.du_userId) = LOWER(@userId) AND LOWER(d.dm_name) = LOWER(@dmName)
+GO
+
+-- == Resource ==
+CREATE PROCEDURE [dbo].[McRsMailboxInsert]
+	@ownerId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@mbType int,
+	@mbOrder int
+AS
+	SET NOCOUNT ON
+	DECLARE @mbId uniqueidentifier
+	SET @mbId = NEWID()
+	INSERT INTO dbo.McRsMailbox (mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order) VALUES (@mbId, @ownerId, @name, @desc, @mbType, @mbOrder)
+	SELECT @mbId
+GO
+
+CREATE PROCEDURE [dbo].[McRsMailboxSelectByUser]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT r.resourceId, r.accessFlag, m.mb_id, m.mb_ownerId, m.mb_name, m.mb_desc, m.mb_type, m.mb_order, m.mb_usedSize
+		FROM dbo.McResourceDomainUser r INNER JOIN dbo.McRsMailbox m ON r.resourceId = m.mb_id
+		WHERE r.du_id = @duId ORDER BY m.mb_order, m.mb_name
+GO
+
+CREATE PROCEDURE [dbo].[McRsAddressBookInsert]
+	@ownerId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@abType int
+AS
+	SET NOCOUNT ON
+	DECLARE @abId uniqueidentifier
+	SET @abId = NEWID()
+	INSERT INTO dbo.McRsAddressBook (ab_id, ab_ownerId, ab_name, ab_desc, ab_type) VALUES (@abId, @ownerId, @name, @desc, @abType)
+	SELECT @abId
+GO
+
+CREATE PROCEDURE [dbo].[McRsFileboxInsert]
+	@ownerId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@fbType int,
+	@permitSize bigint,
+	@fbOrder int,
+	@fbPassword nvarchar(64),
+	@permFlag int
+AS
+	SET NOCOUNT ON
+	DECLARE @fbId uniqueidentifier
+	SET @fbId = NEWID()
+	INSERT INTO dbo.McRsFileBox (fb_id, fb_ownerId, fb_name, fb_desc, fb_type, fb_permitSize, fb_order, fb_password, fb_permFlag)
+		VALUES (@fbId, @ownerId, @name, @desc, @fbType, @permitSize, @fbOrder, @fbPassword, @permFlag)
+	SELECT @fbId
+GO
+
+CREATE PROCEDURE [dbo].[McRsCalendarInsert]
+	@ownerId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@cType int
+AS
+	SET NOCOUNT ON
+	DECLARE @cId uniqueidentifier
+	SET @cId = NEWID()
+	INSERT INTO dbo.McRsCalendar (c_id, c_owner_id, c_name, c_desc, c_type) VALUES (@cId, @ownerId, @name, @desc, @cType)
+	SELECT @cId
+GO
+
+CREATE PROCEDURE [dbo].[McResourceDomainUserInsert]
+	@duId uniqueidentifier,
+	@resourceId uniqueidentifier,
+	@accessFlag int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McResourceDomainUser (du_id, resourceId, accessFlag) VALUES (@duId, @resourceId, @accessFlag)
+GO
+
+-- == AccessGroup ==
+CREATE PROCEDURE [dbo].[McAccessGroupSelectByDomain]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ag_id, dm_id, ag_name, ag_desc, ag_type FROM dbo.McAccessGroup WHERE dm_id = @dmId ORDER BY ag_type, ag_name
+GO
+
+CREATE PROCEDURE [dbo].[McAccessGroupUserInsert]
+	@agId uniqueidentifier,
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McAccessGroupUser (ag_id, du_id) VALUES (@agId, @duId)
+GO
+
+CREATE PROCEDURE [dbo].[McAccessGroupSelectByUser]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT g.ag_id, g.dm_id, g.ag_name, g.ag_desc, g.ag_type FROM dbo.McAccessGroup g INNER JOIN dbo.McAccessGroupUser gu ON g.ag_id = gu.ag_id
+		WHERE gu.du_id = @duId ORDER BY g.ag_type, g.ag_name
+GO
+
+-- == SysAdmin ==
+CREATE PROCEDURE [dbo].[McSystemAdminSelectById]
+	@saId nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT sa_id, sa_pwd, sa_name, sa_lastlogon FROM dbo.McSystemAdmin WHERE sa_id = @saId
+GO
+
+CREATE PROCEDURE [dbo].[McSystemAdminUpdate]
+	@saId nvarchar(64),
+	@saPwd nvarchar(256),
+	@saName nvarchar(64),
+	@saLastLogon datetime
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSystemAdmin SET sa_pwd = ISNULL(@saPwd, sa_pwd), sa_name = ISNULL(@saName, sa_name), sa_lastlogon = @saLastLogon WHERE sa_id = @saId
+GO
+
+CREATE PROCEDURE [dbo].[McAdminAccessLogInsert]
+	@alIp nvarchar(40),
+	@alLoginaddr nvarchar(128),
+	@alOperation int,
+	@alDesc nvarchar(512)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McAdminAccessLog (al_time, al_ip, al_loginaddr, al_operation, al_desc) VALUES (GETDATE(), @alIp, @alLoginaddr, @alOperation, @alDesc)
+GO
+
+-- == Services ==
+CREATE PROCEDURE [dbo].[McSmtpRSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT sr_id, sr_name, sr_status FROM dbo.McSmtpR ORDER BY sr_name
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpSSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT ss_id, ss_name, ss_status FROM dbo.McSmtpS ORDER BY ss_name
+GO
+
+CREATE PROCEDURE [dbo].[McPop3SelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT p3_id, p3_name, p3_status FROM dbo.McPop3 ORDER BY p3_name
+GO
+
+CREATE PROCEDURE [dbo].[McImapSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT im_id, im_name, im_status FROM dbo.McImap ORDER BY im_name
+GO
+
+-- == Mailer ==
+CREATE PROCEDURE [dbo].[LoginUserSelectByName]
+	@name nvarchar(60)
+AS
+	SET NOCOUNT ON
+	SELECT lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc FROM dbo.LoginUser WHERE lu_name = @name
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTreeSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT c_id, ct_parent, ct_name, ct_type FROM dbo.CampaignTree ORDER BY ct_name
+GO
+
+CREATE PROCEDURE [dbo].[CampaignSelectById]
+	@campaignId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, c_no, c_type, c_name, c_name_desc FROM dbo.Campaign WHERE c_id = @campaignId
+GO
+
+-- == DomainAdmin ==
+CREATE PROCEDURE [dbo].[McDomainSelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, dm_name, dm_desc, dm_default, dm_maxuser, dm_maxmbox, dm_maxfbox FROM dbo.McDomain WHERE dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSelectByUser]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT d.dm_id, d.dm_name, d.dm_desc, d.dm_default, d.dm_maxuser, d.dm_maxmbox, d.dm_maxfbox FROM dbo.McDomain d INNER JOIN dbo.McDomainUser u ON u.dm_id = d.dm_id
+		WHERE u.du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserSelectById]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, dm_id, du_userId, du_name, du_pwd, du_status, du_forward, du_forwardList, du_permitMboxSize, du_usedMboxSize, du_SpamOption, du_permitProtocol, du_permitFboxSize, du_maxMsgSize, du_desc, du_pwdSetDate, du_etcflag, du_2ndUserId, du_pwdLen, du_pwdCategory, du_pwdAccountDup FROM dbo.McDomainUser
+		WHERE du_id = @duId
+GO
+
 -- == Mailbox ==
 CREATE PROCEDURE [dbo].[McMailboxFolderSelectById]
 	@mdId uniqueidentifier

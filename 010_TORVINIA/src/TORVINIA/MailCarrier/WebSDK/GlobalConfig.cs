@@ -1,46 +1,76 @@
 using System;
+using System.Data.SqlClient;
 using TORVINIA.MailCarrier.StgBase;
 
 namespace TORVINIA.MailCarrier.WebSDK
 {
 	/// <summary>
-	/// The settings the library's callers share: the database and the storage file groups.
+	/// Settings of the web SDK: the database it works on, its temporary folder and, when asked for,
+	/// the mail server's login settings read once from McGlobalConfig. The web console and the
+	/// tools call Initialize before anything else of the SDK.
 	/// </summary>
-	public class GlobalConfig
+	public static class GlobalConfig
 	{
-		private static string _connString = "";
-		private static string _tempDir = "";
+		public static string ConnString { get; private set; } = "";
+
+		public static string TempDirectory { get; private set; } = "";
+
+		public static ConcurrentLoginType PreventConcurrentLoginType { get; private set; }
+
+		public static bool UseOnewayPassword { get; private set; }
+
+		public static bool UseEvaluatePassword { get; private set; }
+
 		private static FileGroup _fileGroup;
 
-		/// <param name="isWeb">true from the web console; the tools pass false.</param>
-		public static void Initialize(string connString, string tempDir, bool isWeb)
-		{
-			_connString = connString;
-			_tempDir = tempDir;
-			_fileGroup = null;
-		}
-
-		public static void Uninitialize()
-		{
-			_connString = "";
-			_tempDir = "";
-			_fileGroup = null;
-		}
-
-		public static string ConnString
-		{
-			get { return _connString; }
-		}
-
-		/// <summary>The file groups, read from the database when first asked for.</summary>
+		/// <summary>The storage file groups, read from the database when first asked for.</summary>
 		public static FileGroup FileGroup
 		{
 			get
 			{
 				if (_fileGroup == null)
-					_fileGroup = new FileGroup(_connString, _tempDir);
+					_fileGroup = new FileGroup(ConnString, TempDirectory);
 				return _fileGroup;
 			}
+		}
+
+		/// <param name="loadSettings">Reads the login settings from McGlobalConfig (the web console does).</param>
+		public static void Initialize(string connString, string tempDirectory, bool loadSettings)
+		{
+			ConnString = connString;
+			TempDirectory = tempDirectory;
+			_fileGroup = null;
+			if (!loadSettings)
+				return;
+
+			using (SqlConnection conn = new SqlConnection(connString))
+			{
+				conn.Open();
+				PreventConcurrentLoginType = (ConcurrentLoginType)GetInt(conn, "PreventConcurrentLoginType");
+				UseOnewayPassword = GetValue(conn, "UseOnewayPassword") == "true";
+				UseEvaluatePassword = GetValue(conn, "UseEvaluatePassword") == "true";
+			}
+		}
+
+		public static void Uninitialize()
+		{
+			ConnString = "";
+			TempDirectory = "";
+			_fileGroup = null;
+		}
+
+		static string GetValue(SqlConnection conn, string name)
+		{
+			string value;
+			Mcsp.McGlobalConfigGetValue(conn, name, out value);
+			return value;
+		}
+
+		static int GetInt(SqlConnection conn, string name)
+		{
+			int value;
+			int.TryParse(GetValue(conn, name), out value);
+			return value;
 		}
 	}
 }
