@@ -148,6 +148,8 @@ AS
 	DECLARE @mbId uniqueidentifier
 	SET @mbId = NEWID()
 	INSERT INTO dbo.McRsMailbox (mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order) VALUES (@mbId, @ownerId, @name, @desc, @mbType, @mbOrder)
+	-- Every mailbox has its root folder, named as the mailbox, with the empty GUID as parent.
+	INSERT INTO dbo.McMailboxFolder (md_id, mb_id, md_name, md_parent) VALUES (NEWID(), @mbId, @name, '00000000-0000-0000-0000-000000000000')
 	SELECT @mbId
 GO
 
