@@ -156,16 +156,18 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void EmlimportCutsOffOlderMessagesMarksUnreadAndKeepsSentRead()
+        public void EmlimportCutsOffOlderMessagesMarksUnreadAndKeepsAFileForSentRead()
         {
             Guid duId = NewUser("eml3.example");
             string inboxDir = Tool.NewFolder("eml");
             WriteEml(inboxDir, "1.eml", "before", "Sun, 14 Mar 2010 10:00:00 +0000");
             WriteEml(inboxDir, "2.eml", "after", "Tue, 16 Mar 2010 10:00:00 +0000");
-            string sent = WriteEml(Tool.NewFolder("eml"), "3.eml", "sent", "Tue, 16 Mar 2010 10:00:00 +0000");
+            string sentDir = Tool.NewFolder("eml");
+            WriteEml(sentDir, "3.eml", "sent", "Tue, 16 Mar 2010 10:00:00 +0000");
 
             Tool.Run("emlimport.exe", $"kim@eml3.example \"{inboxDir}\" mcInbox -d 2010-3-15 -u");
-            Tool.Run("emlimport.exe", $"kim@eml3.example \"{sent}\" mcSent -u");
+            // One file, named without its folder.
+            Tool.Run("emlimport.exe", "kim@eml3.example 3.eml mcSent -u", sentDir);
 
             Assert.Equal(new[] { ("after", "mcInbox", Mcsp.MsgNewFlag.Unread, Mcsp.MsgActionFlag.None), ("sent", "mcSent", Mcsp.MsgNewFlag.Read, Mcsp.MsgActionFlag.Sent) },
                 Messages(duId).Select(r => ((string)r["mm_subject"], (string)r["mb_name"], (Mcsp.MsgNewFlag)(int)r["mm_newFlag"], (Mcsp.MsgActionFlag)(int)r["mm_actionFlag"])));

@@ -355,9 +355,10 @@ namespace emlimport
 			DirectoryInfo dirInfo;
 			FileInfo[] fileInfos;
 			// A path with an extension is imported as a single file, whatever that extension is. A
-			// folder name containing a dot is taken this way too.
+			// folder name containing a dot is taken this way too. A bare file name is in the current
+			// folder.
 			if (Path.HasExtension(emlFolder)) {
-				dirInfo = new DirectoryInfo(Path.GetDirectoryName(emlFolder));
+				dirInfo = new DirectoryInfo(Path.GetDirectoryName(Path.GetFullPath(emlFolder)));
 				FileInfo fi = new FileInfo(emlFolder);
 				fileInfos = new FileInfo[] {fi};
 			}
