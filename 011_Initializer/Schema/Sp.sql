@@ -148,6 +148,8 @@ AS
 	DECLARE @mbId uniqueidentifier
 	SET @mbId = NEWID()
 	INSERT INTO dbo.McRsMailbox (mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order) VALUES (@mbId, @ownerId, @name, @desc, @mbType, @mbOrder)
+	-- Every mailbox has its root folder, named as the mailbox, with the empty GUID as parent.
+	INSERT INTO dbo.McMailboxFolder (md_id, mb_id, md_name, md_parent) VALUES (NEWID(), @mbId, @name, '00000000-0000-0000-0000-000000000000')
 	SELECT @mbId
 GO
 
@@ -488,4 +490,52 @@ AS
 		SELECT TOP 1 @childId = orz_id FROM dbo.McOrganization WHERE orz_parent = @OrzId
 	END
 	DELETE FROM dbo.McOrganization WHERE orz_id = @OrzId
+GO
+
+-- == Mailbox ==
+CREATE PROCEDURE [dbo].[McMailboxFolderSelectById]
+	@mdId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT md_id, mb_id, md_name, md_parent FROM dbo.McMailboxFolder WHERE md_id = @mdId
+GO
+
+CREATE PROCEDURE [dbo].[McMailboxFolderSelectByMbId]
+	@mbId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT md_id, mb_id, md_name, md_parent FROM dbo.McMailboxFolder WHERE mb_id = @mbId ORDER BY md_name
+GO
+
+CREATE PROCEDURE [dbo].[McMailboxFolderInsert]
+	@mbId uniqueidentifier,
+	@name nvarchar(128),
+	@parentId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @mdId uniqueidentifier
+	SET @mdId = NEWID()
+	INSERT INTO dbo.McMailboxFolder (md_id, mb_id, md_name, md_parent) VALUES (@mdId, @mbId, @name, @parentId)
+	SELECT @mdId
+GO
+
+CREATE PROCEDURE [dbo].[McMailboxMsgInsert]
+	@mmId uniqueidentifier,
+	@mbId uniqueidentifier,
+	@mdId uniqueidentifier,
+	@fgId uniqueidentifier,
+	@subject nvarchar(512),
+	@fromName nvarchar(128),
+	@fromAddr nvarchar(256),
+	@sentTo nvarchar(max),
+	@rsTime datetime,
+	@size bigint,
+	@newFlag int,
+	@actionFlag int,
+	@attach bit,
+	@searchText nvarchar(max)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McMailboxMsg (mm_id, mb_id, md_id, fg_id, mm_subject, mm_fromName, mm_fromAddr, mm_sentTo, mm_rsTime, mm_size, mm_newFlag, mm_actionFlag, mm_attach, mm_searchText)
+		VALUES (@mmId, @mbId, @mdId, @fgId, @subject, @fromName, @fromAddr, @sentTo, @rsTime, @size, @newFlag, @actionFlag, @attach, @searchText)
 GO

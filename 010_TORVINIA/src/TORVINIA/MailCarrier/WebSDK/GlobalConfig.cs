@@ -21,11 +21,25 @@ namespace TORVINIA.MailCarrier.WebSDK
 
 		public static bool UseEvaluatePassword { get; private set; }
 
+		private static FileGroup _fileGroup;
+
+		/// <summary>The storage file groups, read from the database when first asked for.</summary>
+		public static FileGroup FileGroup
+		{
+			get
+			{
+				if (_fileGroup == null)
+					_fileGroup = new FileGroup(ConnString, TempDirectory);
+				return _fileGroup;
+			}
+		}
+
 		/// <param name="loadSettings">Reads the login settings from McGlobalConfig (the web console does).</param>
 		public static void Initialize(string connString, string tempDirectory, bool loadSettings)
 		{
 			ConnString = connString;
 			TempDirectory = tempDirectory;
+			_fileGroup = null;
 			if (!loadSettings)
 				return;
 
@@ -42,6 +56,7 @@ namespace TORVINIA.MailCarrier.WebSDK
 		{
 			ConnString = "";
 			TempDirectory = "";
+			_fileGroup = null;
 		}
 
 		static string GetValue(SqlConnection conn, string name)
