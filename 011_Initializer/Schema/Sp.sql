@@ -539,3 +539,19 @@ AS
 	INSERT INTO dbo.McMailboxMsg (mm_id, mb_id, md_id, fg_id, mm_subject, mm_fromName, mm_fromAddr, mm_sentTo, mm_rsTime, mm_size, mm_newFlag, mm_actionFlag, mm_attach, mm_searchText)
 		VALUES (@mmId, @mbId, @mdId, @fgId, @subject, @fromName, @fromAddr, @sentTo, @rsTime, @size, @newFlag, @actionFlag, @attach, @searchText)
 GO
+
+-- == EtcTools ==
+CREATE PROCEDURE [dbo].[McDomainUserUpdatePassword]
+	@duId uniqueidentifier,
+	@pwd nvarchar(256)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_pwd = @pwd WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McMailboxMsgSelectByMdId]
+	@mdId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT mm_id, mb_id, md_id, fg_id, mm_subject, mm_fromName, mm_fromAddr, mm_sentTo, mm_rsTime, mm_size, mm_newFlag, mm_actionFlag, mm_attach, mm_searchText FROM dbo.McMailboxMsg WHERE md_id = @mdId ORDER BY mm_rsTime
+GO

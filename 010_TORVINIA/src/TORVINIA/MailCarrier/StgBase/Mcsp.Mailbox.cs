@@ -132,5 +132,21 @@ namespace TORVINIA.MailCarrier.StgBase
 
 			command.ExecuteNonQuery();
 		}
+
+		/// <summary>The messages of a folder.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McMailboxMsgSelectByMdId(
+			[NonCommandParameter] SqlConnection connection
+			, Guid mdId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, mdId
+			);
+			return Fill(command, "McMailboxMsg");
+		}
 	}
 }

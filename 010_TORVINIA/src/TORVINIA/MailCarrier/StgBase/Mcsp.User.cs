@@ -186,5 +186,27 @@ namespace TORVINIA.MailCarrier.StgBase
 			);
 			return Fill(command, "McDomainUser");
 		}
+
+		/// <summary>Sets a user's stored password (du_pwd) as given: plain, encrypted or hashed.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McDomainUserUpdatePassword(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid duId
+			, [SqlParameter(256)] string pwd
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+				, pwd
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
 	}
 }
