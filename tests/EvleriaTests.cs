@@ -66,6 +66,8 @@ namespace Backend.Tests
 
 			string log = File.ReadAllText(Path.Combine(install, "LogFiles", "WebPush", "wp.log"));
 			Assert.Contains("Service started", log);
+			// No maintenance licence here: the start refuses to send.
+			Assert.Contains("Invalid maintenance license", log);
 			// Mono keeps named events inside one process: Global\EvleRiaExit of another process
 			// can't be opened, so Ctrl+C is the way to stop it here.
 			Assert.Contains("No exit event opened", log);
