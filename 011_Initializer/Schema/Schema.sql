@@ -387,3 +387,36 @@ GO
 
 CREATE INDEX [IX_McMailboxMsg_md] ON [dbo].[McMailboxMsg] ([md_id])
 GO
+
+-- == Filebox ==
+CREATE TABLE [dbo].[McFileBoxFile] (
+	[fl_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[fb_id] [uniqueidentifier] NOT NULL,
+	[fg_id] [uniqueidentifier] NOT NULL,
+	[fl_name] [nvarchar] (260) NOT NULL,
+	[fl_creatorName] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[fl_createTime] [datetime] NOT NULL
+)
+GO
+
+CREATE INDEX [IX_McFileBoxFile_fb] ON [dbo].[McFileBoxFile] ([fb_id])
+GO
+
+-- == Board ==
+CREATE TABLE [dbo].[McBoardFile] (
+	[bf_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[fg_id] [uniqueidentifier] NOT NULL,
+	[bf_name] [nvarchar] (260) NOT NULL,
+	[bf_size] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+-- == Approval ==
+CREATE TABLE [dbo].[ApvFile] (
+	[apf_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[fg_id] [uniqueidentifier] NOT NULL,
+	[bf_name] [nvarchar] (260) NOT NULL,
+	[apf_owner] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[apf_size] [bigint] NOT NULL DEFAULT (0)
+)
+GO

@@ -539,3 +539,63 @@ AS
 	INSERT INTO dbo.McMailboxMsg (mm_id, mb_id, md_id, fg_id, mm_subject, mm_fromName, mm_fromAddr, mm_sentTo, mm_rsTime, mm_size, mm_newFlag, mm_actionFlag, mm_attach, mm_searchText)
 		VALUES (@mmId, @mbId, @mdId, @fgId, @subject, @fromName, @fromAddr, @sentTo, @rsTime, @size, @newFlag, @actionFlag, @attach, @searchText)
 GO
+
+CREATE PROCEDURE [dbo].[McMailboxMsgSelectById]
+	@mmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT mm_id, mb_id, md_id, fg_id, mm_subject, mm_fromName, mm_fromAddr, mm_sentTo, mm_rsTime, mm_size, mm_newFlag, mm_actionFlag, mm_attach
+		FROM dbo.McMailboxMsg WHERE mm_id = @mmId
+GO
+
+CREATE PROCEDURE [dbo].[McMailboxMsgDeleteEx]
+	@mmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McMailboxMsg WHERE mm_id = @mmId
+GO
+
+-- == Filebox ==
+CREATE PROCEDURE [dbo].[McFileboxFileSelectById]
+	@flId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT fl_id, fb_id, fg_id, fl_name, fl_creatorName, fl_createTime FROM dbo.McFileBoxFile WHERE fl_id = @flId
+GO
+
+CREATE PROCEDURE [dbo].[McFileboxFileDelete]
+	@flId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McFileBoxFile WHERE fl_id = @flId
+GO
+
+-- == Board ==
+CREATE PROCEDURE [dbo].[McBoardFileSelectById]
+	@bfId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT bf_id, fg_id, bf_name, bf_size FROM dbo.McBoardFile WHERE bf_id = @bfId
+GO
+
+CREATE PROCEDURE [dbo].[McBoardFileDelete]
+	@bfId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McBoardFile WHERE bf_id = @bfId
+GO
+
+-- == Approval ==
+CREATE PROCEDURE [dbo].[ApvFileSelectById]
+	@apfId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT apf_id, fg_id, bf_name, apf_owner, apf_size FROM dbo.ApvFile WHERE apf_id = @apfId
+GO
+
+CREATE PROCEDURE [dbo].[ApvFileDelete]
+	@apfId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.ApvFile WHERE apf_id = @apfId
+GO

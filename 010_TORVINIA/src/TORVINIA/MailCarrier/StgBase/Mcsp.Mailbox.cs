@@ -132,5 +132,36 @@ namespace TORVINIA.MailCarrier.StgBase
 
 			command.ExecuteNonQuery();
 		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McMailboxMsgSelectById(
+			[NonCommandParameter] SqlConnection connection
+			, Guid mmId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, mmId
+			);
+			return Fill(command, "McMailboxMsg");
+		}
+
+		/// <summary>Removes the message's row; its file is left where it is.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McMailboxMsgDeleteEx(
+			[NonCommandParameter] SqlConnection connection
+			, Guid mmId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, mmId
+			);
+			command.ExecuteNonQuery();
+		}
 	}
 }
