@@ -19,6 +19,13 @@ namespace Backend.Tests
         static readonly Lazy<Database> shared = new Lazy<Database>(() => new Database("MC7"));
         public static Database Shared => shared.Value;
 
+        /// <summary>Another database on the same server, for a test that reads whole tables; the registry points at it.</summary>
+        public static Database New(string name)
+        {
+            _ = Shared;
+            return new Database(name);
+        }
+
         public static string RepoRoot
         {
             get
@@ -41,7 +48,8 @@ namespace Backend.Tests
 
         Database(string name)
         {
-            StartServer();
+            if (server == null)
+                StartServer();
             Name = name;
             StoragePath = Tool.NewFolder("storage");
             Create(name);
@@ -53,8 +61,14 @@ namespace Backend.Tests
                 cmd.Parameters.AddWithValue("@mbPath", Path.Combine(StoragePath, "Mailbox"));
                 cmd.ExecuteNonQuery();
             }
+            UseInRegistry();
+        }
+
+        /// <summary>Points the programs' "Conn String" at this database.</summary>
+        public void UseInRegistry()
+        {
             using (var key = Tool.SystemKey())
-                key.SetValue("Conn String", $"Provider=SQLOLEDB;Data Source=127.0.0.1,{Port};Initial Catalog={name};User ID=sa;Password=sa");
+                key.SetValue("Conn String", $"Provider=SQLOLEDB;Data Source=127.0.0.1,{Port};Initial Catalog={Name};User ID=sa;Password=sa");
         }
 
         public SqlConnection Open()
