@@ -420,3 +420,12 @@ CREATE TABLE [dbo].[ApvFile] (
 	[apf_size] [bigint] NOT NULL DEFAULT (0)
 )
 GO
+
+-- == EtcTools ==
+CREATE TABLE [dbo].[McBoardThread] (
+	[bt_id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+	[bt_title] [nvarchar] (256) NOT NULL,
+	[bt_content] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[bt_searchText] [nvarchar] (max) NOT NULL DEFAULT ('')
+)
+GO

@@ -615,3 +615,23 @@ AS
 	SET NOCOUNT ON
 	SELECT mm_id, mb_id, md_id, fg_id, mm_subject, mm_fromName, mm_fromAddr, mm_sentTo, mm_rsTime, mm_size, mm_newFlag, mm_actionFlag, mm_attach, mm_searchText FROM dbo.McMailboxMsg WHERE md_id = @mdId ORDER BY mm_rsTime
 GO
+
+CREATE PROCEDURE [dbo].[McBoardThreadSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT bt_id, bt_title, bt_content, bt_searchText FROM dbo.McBoardThread ORDER BY bt_id
+GO
+
+CREATE PROCEDURE [dbo].[McBoardThreadUpdateSearchText]
+	@btId int,
+	@searchText nvarchar(max)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McBoardThread SET bt_searchText = @searchText WHERE bt_id = @btId
+GO
+
+CREATE PROCEDURE [dbo].[ApvFileSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT apf_id, fg_id, bf_name, apf_owner, apf_size FROM dbo.ApvFile ORDER BY apf_owner, bf_name
+GO

@@ -45,5 +45,19 @@ namespace TORVINIA.MailCarrier.StgBase
 
 			command.ExecuteNonQuery();
 		}
+
+		/// <summary>Every approval file, by owner and name.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet ApvFileSelectAll(
+			[NonCommandParameter] SqlConnection connection
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+			);
+			return Fill(command, "ApvFile");
+		}
 	}
 }

@@ -45,5 +45,41 @@ namespace TORVINIA.MailCarrier.StgBase
 
 			command.ExecuteNonQuery();
 		}
+
+		/// <summary>Every board post (McBoardThread).</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McBoardThreadSelectAll(
+			[NonCommandParameter] SqlConnection connection
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+			);
+			return Fill(command, "McBoardThread");
+		}
+
+		/// <summary>Sets the plain text a board post is searched by.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McBoardThreadUpdateSearchText(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, int btId
+			, string searchText
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, btId
+				, searchText
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
 	}
 }
