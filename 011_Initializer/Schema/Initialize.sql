@@ -8,3 +8,8 @@ GO
 -- The first system administrator; the README gives the initial password.
 INSERT INTO dbo.McSystemAdmin (sa_id, sa_pwd, sa_name) VALUES (N'sa', N'admin', N'System administrator')
 GO
+
+-- == Global ==
+-- The one row of the mail server's settings; the antivirus is off.
+INSERT INTO dbo.McGlobal (UseAv) VALUES (0)
+GO

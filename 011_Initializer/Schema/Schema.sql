@@ -387,3 +387,29 @@ GO
 
 CREATE INDEX [IX_McMailboxMsg_md] ON [dbo].[McMailboxMsg] ([md_id])
 GO
+
+-- == Global ==
+CREATE TABLE [dbo].[McGlobal] (
+	[UseAv] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+-- == ExternalPop3 ==
+CREATE TABLE [dbo].[McExtPop3] (
+	[ep_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[ep_server] [nvarchar] (256) NOT NULL,
+	[ep_port] [int] NOT NULL DEFAULT (110),
+	[ep_account] [nvarchar] (256) NOT NULL,
+	[ep_password] [nvarchar] (256) NOT NULL,
+	[ep_leaveMail] [bit] NOT NULL DEFAULT (0),
+	[md_id] [uniqueidentifier] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[McExtPop3Uidl] (
+	[ep_id] [uniqueidentifier] NOT NULL,
+	[eu_uidl] [nvarchar] (256) NOT NULL,
+	CONSTRAINT [PK_McExtPop3Uidl] PRIMARY KEY ([ep_id], [eu_uidl])
+)
+GO

@@ -539,3 +539,34 @@ AS
 	INSERT INTO dbo.McMailboxMsg (mm_id, mb_id, md_id, fg_id, mm_subject, mm_fromName, mm_fromAddr, mm_sentTo, mm_rsTime, mm_size, mm_newFlag, mm_actionFlag, mm_attach, mm_searchText)
 		VALUES (@mmId, @mbId, @mdId, @fgId, @subject, @fromName, @fromAddr, @sentTo, @rsTime, @size, @newFlag, @actionFlag, @attach, @searchText)
 GO
+
+-- == Global ==
+CREATE PROCEDURE [dbo].[McGlobalSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McGlobal
+GO
+
+-- == ExternalPop3 ==
+CREATE PROCEDURE [dbo].[McExtPop3SelectById]
+	@duId uniqueidentifier,
+	@epId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ep_id, du_id, ep_server, ep_port, ep_account, ep_password, ep_leaveMail, md_id FROM dbo.McExtPop3 WHERE ep_id = @epId AND du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McExtPop3UidlSelectByEpId]
+	@epId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ep_id, eu_uidl FROM dbo.McExtPop3Uidl WHERE ep_id = @epId
+GO
+
+CREATE PROCEDURE [dbo].[McExtPop3UidlInsert]
+	@epId uniqueidentifier,
+	@uidl nvarchar(256)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
+GO
