@@ -103,6 +103,22 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void Encextpop3AndDecextpop3EncryptAndDecryptTheExternalPop3Passwords()
+        {
+            Guid ep = Guid.NewGuid();
+            Db.Execute("INSERT INTO dbo.McExtPop3 (ep_id, du_id, ep_server, ep_account, ep_password, md_id) VALUES (@id, @du, 'pop.example.com', 'al', 'pop-pw', @md)",
+                ("@id", ep), ("@du", alice), ("@md", Guid.NewGuid()));
+            Func<string> stored = () => (string)Db.Scalar("SELECT ep_password FROM dbo.McExtPop3 WHERE ep_id = @id", ("@id", ep));
+
+            Assert.Equal("Testing database...OK\nEncrypting al on pop.example.com of alice@etc.example...OK\n1 password(s) converted\n", Run("encextpop3").Out);
+            Assert.Equal("pop-pw", CryptPassword.Decrypt(stored()));
+            Assert.Equal("pw", Pwd(alice));  // the users' own passwords are not touched
+            Assert.Equal("Testing database...OK\nDecrypting al on pop.example.com of alice@etc.example...OK\n1 password(s) converted\n", Run("decextpop3").Out);
+            Assert.Equal("pop-pw", stored());
+            Assert.EndsWith("...Error: cannot convert the stored password\n0 password(s) converted\n", Run("decextpop3").Out);
+        }
+
+        [Fact]
         public void HashpasswordStoresTheHashCreatehashPrints()
         {
             using (var key = Tool.SystemKey())

@@ -13,9 +13,9 @@ using TORVINIA.MailCarrier.StgBase;
 namespace etctools
 {
 	/// <summary>
-	/// Reversible encryption of the stored passwords with CryptPassword: every user's password
-	/// encrypted or decrypted in place, or shown decrypted; and a password of the older Blowfish
-	/// form decrypted.
+	/// Reversible encryption of the stored passwords with CryptPassword: every user's password, or
+	/// every external POP3 account's, encrypted or decrypted in place; the users' shown decrypted;
+	/// and a password of the older Blowfish form decrypted.
 	/// </summary>
 	class PasswordEnc : DbTool
 	{
@@ -34,6 +34,16 @@ namespace etctools
 		public void Decrypt()
 		{
 			ConvertUserPasswords("Decrypting", CryptPassword.Decrypt);
+		}
+
+		public void EncryptExtPop3()
+		{
+			ConvertExtPop3Passwords("Encrypting", CryptPassword.Encrypt);
+		}
+
+		public void DecryptExtPop3()
+		{
+			ConvertExtPop3Passwords("Decrypting", CryptPassword.Decrypt);
 		}
 
 		/// <summary>Prints every user's password decrypted, changing nothing.</summary>
@@ -73,33 +83,51 @@ namespace etctools
 			}
 		}
 
-		/// <summary>
-		/// Replaces every user's password by convert(password). A password convert refuses (one
-		/// not encrypted, when decrypting) is reported and left as it is.
-		/// </summary>
 		private void ConvertUserPasswords(string action, Func<string, string> convert)
 		{
 			if (!Initialize())
 				return;
 
+			ConvertPasswords(action, convert, SelectAllUsers(), "du_pwd",
+				row => string.Format("{0}@{1}", row["du_userId"], row["dm_name"]),
+				(conn, row, pwd) => Mcsp.McDomainUserUpdatePassword(conn, null, (Guid)row["du_id"], pwd));
+		}
+
+		private void ConvertExtPop3Passwords(string action, Func<string, string> convert)
+		{
+			if (!Initialize())
+				return;
+
+			ConvertPasswords(action, convert, Mcsp.McExtPop3SelectAll(new SqlConnection(_connString)).Tables[0], "ep_password",
+				row => string.Format("{0} on {1} of {2}@{3}", row["ep_account"], row["ep_server"], row["du_userId"], row["dm_name"]),
+				(conn, row, pwd) => Mcsp.McExtPop3UpdatePassword(conn, null, (Guid)row["ep_id"], pwd));
+		}
+
+		/// <summary>
+		/// Replaces each row's stored password by convert(password). A password convert refuses (one
+		/// not encrypted, when decrypting) is reported and left as it is.
+		/// </summary>
+		private void ConvertPasswords(string action, Func<string, string> convert, DataTable rows, string column,
+			Func<DataRow, string> name, Action<SqlConnection, DataRow, string> update)
+		{
 			int count = 0;
 			using (SqlConnection conn = new SqlConnection(_connString))
 			{
 				conn.Open();
-				foreach (DataRow row in SelectAllUsers().Rows)
+				foreach (DataRow row in rows.Rows)
 				{
-					Console.Write("{0} {1}@{2}...", action, row["du_userId"], row["dm_name"]);
+					Console.Write("{0} {1}...", action, name(row));
 					string pwd;
 					try
 					{
-						pwd = convert((string)row["du_pwd"]);
+						pwd = convert((string)row[column]);
 					}
 					catch (Exception)
 					{
 						Console.WriteLine("Error: cannot convert the stored password");
 						continue;
 					}
-					Mcsp.McDomainUserUpdatePassword(conn, null, (Guid)row["du_id"], pwd);
+					update(conn, row, pwd);
 					Console.WriteLine("OK");
 					count++;
 				}

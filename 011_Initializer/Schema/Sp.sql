@@ -636,6 +636,22 @@ AS
 	SELECT apf_id, fg_id, bf_name, apf_owner, apf_size FROM dbo.ApvFile ORDER BY apf_owner, bf_name
 GO
 
+CREATE PROCEDURE [dbo].[McExtPop3SelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT e.ep_id, e.du_id, e.ep_server, e.ep_account, e.ep_password, u.du_userId, d.dm_name FROM dbo.McExtPop3 e
+		INNER JOIN dbo.McDomainUser u ON e.du_id = u.du_id INNER JOIN dbo.McDomain d ON u.dm_id = d.dm_id
+		ORDER BY d.dm_name, u.du_userId, e.ep_server, e.ep_account
+GO
+
+CREATE PROCEDURE [dbo].[McExtPop3UpdatePassword]
+	@epId uniqueidentifier,
+	@password nvarchar(256)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McExtPop3 SET ep_password = @password WHERE ep_id = @epId
+GO
+
 -- == Global ==
 CREATE PROCEDURE [dbo].[McGlobalSelectAll]
 AS

@@ -64,5 +64,41 @@ namespace TORVINIA.MailCarrier.StgBase
 
 			command.ExecuteNonQuery();
 		}
+
+		/// <summary>Every user's external POP3 accounts, with the user's account and domain name.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McExtPop3SelectAll(
+			[NonCommandParameter] SqlConnection connection
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+			);
+			return Fill(command, "McExtPop3");
+		}
+
+		/// <summary>Sets an external POP3 account's stored password as given.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McExtPop3UpdatePassword(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid epId
+			, [SqlParameter(256)] string password
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, epId
+				, password
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
 	}
 }
