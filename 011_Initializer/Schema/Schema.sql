@@ -22,3 +22,436 @@ CREATE TABLE [dbo].[McMimeMap] (
 	[mm_type] [nvarchar] (128) NOT NULL
 )
 GO
+
+-- == Domain ==
+CREATE TABLE [dbo].[McDomain] (
+	[dm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_name] [nvarchar] (128) NOT NULL,
+	[dm_desc] [nvarchar] (256) NULL,
+	[dm_default] [int] NOT NULL DEFAULT (0),
+	[dm_maxuser] [int] NOT NULL DEFAULT (-1),
+	[dm_maxmbox] [bigint] NOT NULL DEFAULT (-1),
+	[dm_maxfbox] [bigint] NOT NULL DEFAULT (-1)
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McDomain_name] ON [dbo].[McDomain] ([dm_name])
+GO
+
+-- == User ==
+CREATE TABLE [dbo].[McDomainUser] (
+	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[du_userId] [nvarchar] (64) NOT NULL,
+	[du_name] [nvarchar] (128) NOT NULL,
+	[du_pwd] [nvarchar] (256) NOT NULL,
+	[du_status] [int] NOT NULL,
+	[du_forward] [int] NOT NULL DEFAULT (0),
+	[du_forwardList] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[du_permitMboxSize] [bigint] NOT NULL,
+	[du_usedMboxSize] [bigint] NOT NULL DEFAULT (0),
+	[du_SpamOption] [int] NOT NULL DEFAULT (0),
+	[du_permitProtocol] [int] NOT NULL,
+	[du_permitFboxSize] [bigint] NOT NULL,
+	[du_maxMsgSize] [bigint] NOT NULL DEFAULT (0),
+	[du_desc] [nvarchar] (256) NULL,
+	[du_pwdSetDate] [datetime] NOT NULL DEFAULT (GETUTCDATE()),
+	[du_etcflag] [int] NULL DEFAULT (0),
+	[du_2ndUserId] [nvarchar] (64) NULL,
+	[du_pwdLen] [int] NULL,
+	[du_pwdCategory] [int] NULL,
+	[du_pwdAccountDup] [int] NULL
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McDomainUser_account] ON [dbo].[McDomainUser] ([dm_id], [du_userId])
+GO
+
+-- == Resource ==
+CREATE TABLE [dbo].[McRsMailbox] (
+	[mb_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[mb_ownerId] [uniqueidentifier] NOT NULL,
+	[mb_name] [nvarchar] (64) NOT NULL,
+	[mb_desc] [nvarchar] (256) NULL,
+	[mb_type] [int] NOT NULL,
+	[mb_order] [int] NOT NULL DEFAULT (0),
+	[mb_usedSize] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McRsAddressBook] (
+	[ab_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ab_ownerId] [uniqueidentifier] NOT NULL,
+	[ab_name] [nvarchar] (64) NOT NULL,
+	[ab_desc] [nvarchar] (256) NULL,
+	[ab_type] [int] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[McRsFileBox] (
+	[fb_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[fb_ownerId] [uniqueidentifier] NOT NULL,
+	[fb_name] [nvarchar] (64) NOT NULL,
+	[fb_desc] [nvarchar] (256) NULL,
+	[fb_type] [int] NOT NULL,
+	[fb_permitSize] [bigint] NOT NULL DEFAULT (-1),
+	[fb_order] [int] NOT NULL DEFAULT (0),
+	[fb_password] [nvarchar] (64) NULL,
+	[fb_permFlag] [int] NOT NULL DEFAULT (0),
+	[fb_usedSize] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McRsCalendar] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_owner_id] [uniqueidentifier] NOT NULL,
+	[c_name] [nvarchar] (64) NOT NULL,
+	[c_desc] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[c_type] [int] NOT NULL DEFAULT (0),
+	[c_order] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE INDEX [IX_McRsCalendar_Owner] ON [dbo].[McRsCalendar] ([c_owner_id])
+GO
+
+CREATE TABLE [dbo].[McResourceDomainUser] (
+	[du_id] [uniqueidentifier] NOT NULL,
+	[resourceId] [uniqueidentifier] NOT NULL,
+	[accessFlag] [int] NOT NULL,
+	CONSTRAINT [PK_McResourceDomainUser] PRIMARY KEY ([du_id], [resourceId])
+)
+GO
+
+-- == AccessGroup ==
+CREATE TABLE [dbo].[McAccessGroup] (
+	[ag_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ag_name] [nvarchar] (64) NOT NULL,
+	[ag_desc] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ag_type] [int] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[McAccessGroupUser] (
+	[ag_id] [uniqueidentifier] NOT NULL,
+	[du_id] [uniqueidentifier] NOT NULL,
+	CONSTRAINT [PK_McAccessGroupUser] PRIMARY KEY ([ag_id], [du_id])
+)
+GO
+
+-- == SysAdmin ==
+CREATE TABLE [dbo].[McSystemAdmin] (
+	[sa_id] [nvarchar] (64) NOT NULL PRIMARY KEY,
+	[sa_pwd] [nvarchar] (256) NOT NULL,
+	[sa_name] [nvarchar] (64) NULL,
+	[sa_lastlogon] [datetime] NULL
+)
+GO
+
+CREATE TABLE [dbo].[McAdminAccessLog] (
+	[al_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[al_time] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[al_ip] [nvarchar] (40) NULL,
+	[al_loginaddr] [nvarchar] (128) NULL,
+	[al_operation] [int] NOT NULL,
+	[al_desc] [nvarchar] (512) NULL
+)
+GO
+
+-- == Services ==
+CREATE TABLE [dbo].[McSmtpR] (
+	[sr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[sr_name] [nvarchar] (64) NOT NULL,
+	[sr_status] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McSmtpS] (
+	[ss_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ss_name] [nvarchar] (64) NOT NULL,
+	[ss_status] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McPop3] (
+	[p3_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[p3_name] [nvarchar] (64) NOT NULL,
+	[p3_status] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McImap] (
+	[im_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[im_name] [nvarchar] (64) NOT NULL,
+	[im_status] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+-- == Mailer ==
+CREATE TABLE [dbo].[LoginUser] (
+	[lu_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[lu_name] [nvarchar] (60) NOT NULL,
+	[lu_pwd] [nvarchar] (60) NULL,
+	[lu_type] [int] NOT NULL,
+	[lu_status] [int] NOT NULL,
+	[lu_desc] [nvarchar] (250) NULL
+)
+GO
+
+CREATE TABLE [dbo].[Campaign] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_no] [int] NOT NULL DEFAULT (0),
+	[c_type] [int] NOT NULL,
+	[c_name] [nvarchar] (50) NOT NULL,
+	[c_name_desc] [nvarchar] (250) NULL
+)
+GO
+
+CREATE TABLE [dbo].[CampaignTree] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ct_parent] [uniqueidentifier] NOT NULL,
+	[ct_name] [nvarchar] (50) NOT NULL,
+	[ct_type] [int] NOT NULL
+)
+GO
+
+-- == Calendar ==
+CREATE TABLE [dbo].[McCalendar] (
+	[ci_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_id] [uniqueidentifier] NOT NULL,
+	[cr_id] [uniqueidentifier] NOT NULL,
+	[ci_begin] [datetime] NOT NULL,
+	[ci_end] [datetime] NOT NULL,
+	[ci_subject] [nvarchar] (256) NOT NULL,
+	[ci_place] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ci_flag] [int] NOT NULL DEFAULT (0),
+	[ci_alertminute] [int] NOT NULL DEFAULT (0),
+	[ci_excepttime] [datetime] NULL
+)
+GO
+
+CREATE INDEX [IX_McCalendar_Calendar] ON [dbo].[McCalendar] ([c_id], [ci_begin])
+GO
+
+CREATE TABLE [dbo].[McCalendarRecur2] (
+	[cr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_id] [uniqueidentifier] NOT NULL,
+	[cr_type] [int] NOT NULL,
+	[cr_begin] [datetime] NOT NULL,
+	[cr_end] [datetime] NOT NULL,
+	[cr_subject] [nvarchar] (256) NOT NULL,
+	[cr_memo] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[cr_place] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[cr_flag] [int] NOT NULL DEFAULT (0),
+	[cr_alertminute] [int] NOT NULL DEFAULT (0),
+	[cr_endtype] [int] NOT NULL DEFAULT (0),
+	[cr_occurrence] [int] NOT NULL DEFAULT (0),
+	[cr_until] [datetime] NOT NULL,
+	[cr_interval] [int] NOT NULL DEFAULT (1),
+	[cr_weekofmonth] [int] NOT NULL DEFAULT (1),
+	[cr_dayofweek] [int] NOT NULL DEFAULT (0),
+	[cr_monthofyear] [int] NOT NULL DEFAULT (0),
+	[cr_dayofmonth] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE INDEX [IX_McCalendarRecur2_Calendar] ON [dbo].[McCalendarRecur2] ([c_id])
+GO
+
+-- == WebPush ==
+CREATE TABLE [dbo].[WpuUserSubscription] (
+	[ud_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[ud_service] [int] NOT NULL,
+	[ud_scope] [nvarchar] (260) NULL,
+	[ud_subscription] [nvarchar] (max) NOT NULL,
+	[ud_time] [datetime] NOT NULL DEFAULT (GETDATE())
+)
+GO
+
+CREATE TABLE [dbo].[WpuUserNotifyRule] (
+	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ur_flag] [int] NOT NULL,
+	[ur_weekday] [int] NOT NULL,
+	[ur_begintime] [bigint] NOT NULL,
+	[ur_endtime] [bigint] NOT NULL,
+	[ur_utcoffset] [bigint] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[WpuMailNotifyList] (
+	[mn_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[mm_id] [uniqueidentifier] NOT NULL,
+	[mn_rstime] [datetime] NOT NULL,
+	[mn_from] [nvarchar] (256) NOT NULL,
+	[mn_subject] [nvarchar] (512) NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[WpuCalendarNotifyList] (
+	[cn_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[cn_key] [nvarchar] (160) NOT NULL,
+	[cn_calname] [nvarchar] (64) NOT NULL,
+	[cn_subject] [nvarchar] (256) NOT NULL,
+	[cn_indate] [datetime] NOT NULL,
+	[cn_notified] [bit] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[WpuBoardNotifyList] (
+	[bn_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[bt_id] [int] NOT NULL,
+	[bn_bname] [nvarchar] (64) NOT NULL,
+	[bn_writer] [nvarchar] (128) NOT NULL,
+	[bn_subject] [nvarchar] (256) NOT NULL,
+	[bn_type] [int] NOT NULL,
+	[bn_indate] [datetime] NOT NULL DEFAULT (GETDATE())
+)
+GO
+
+CREATE TABLE [dbo].[WpuApvNotifyList] (
+	[an_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[apd_id] [uniqueidentifier] NOT NULL,
+	[an_drafter] [nvarchar] (128) NOT NULL,
+	[an_subject] [nvarchar] (256) NOT NULL,
+	[an_comment] [nvarchar] (1024) NOT NULL,
+	[an_acttype] [int] NOT NULL,
+	[an_actdate] [datetime] NOT NULL,
+	[an_apvtype] [nvarchar] (32) NOT NULL
+)
+GO
+
+-- == Organization ==
+CREATE TABLE [dbo].[McRsOrganization] (
+	[or_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[or_owner_id] [uniqueidentifier] NOT NULL,
+	[or_name] [nvarchar] (64) NOT NULL,
+	[or_desc] [nvarchar] (256) NOT NULL DEFAULT ('')
+)
+GO
+
+CREATE TABLE [dbo].[McOrganization] (
+	[orz_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[or_id] [uniqueidentifier] NOT NULL,
+	[orz_parent] [uniqueidentifier] NOT NULL,
+	[orz_type] [int] NOT NULL,
+	[orz_name] [nvarchar] (128) NOT NULL,
+	[orz_member_id] [uniqueidentifier] NOT NULL,
+	[ort_id] [uniqueidentifier] NULL,
+	[orz_vieworder] [int] NULL
+)
+GO
+
+CREATE TABLE [dbo].[McOrgzTitle] (
+	[ort_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[or_id] [uniqueidentifier] NOT NULL,
+	[ort_name] [nvarchar] (64) NOT NULL,
+	[ort_vieworder] [int] NOT NULL DEFAULT (1)
+)
+GO
+
+-- == Mailbox ==
+CREATE TABLE [dbo].[McMailboxFolder] (
+	[md_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[mb_id] [uniqueidentifier] NOT NULL,
+	[md_name] [nvarchar] (128) NOT NULL,
+	[md_parent] [uniqueidentifier] NOT NULL
+)
+GO
+
+CREATE INDEX [IX_McMailboxFolder_mb] ON [dbo].[McMailboxFolder] ([mb_id])
+GO
+
+CREATE TABLE [dbo].[McMailboxMsg] (
+	[mm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[mb_id] [uniqueidentifier] NOT NULL,
+	[md_id] [uniqueidentifier] NOT NULL,
+	[fg_id] [uniqueidentifier] NOT NULL,
+	[mm_subject] [nvarchar] (512) NOT NULL DEFAULT (''),
+	[mm_fromName] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[mm_fromAddr] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[mm_sentTo] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[mm_rsTime] [datetime] NOT NULL,
+	[mm_size] [bigint] NOT NULL,
+	[mm_newFlag] [int] NOT NULL,
+	[mm_actionFlag] [int] NOT NULL,
+	[mm_attach] [bit] NOT NULL DEFAULT (0),
+	[mm_searchText] [nvarchar] (max) NOT NULL DEFAULT ('')
+)
+GO
+
+CREATE INDEX [IX_McMailboxMsg_md] ON [dbo].[McMailboxMsg] ([md_id])
+GO
+
+-- == Global ==
+CREATE TABLE [dbo].[McGlobal] (
+	[UseAv] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+-- == ExternalPop3 ==
+CREATE TABLE [dbo].[McExtPop3] (
+	[ep_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[ep_server] [nvarchar] (256) NOT NULL,
+	[ep_port] [int] NOT NULL DEFAULT (110),
+	[ep_account] [nvarchar] (256) NOT NULL,
+	[ep_password] [nvarchar] (256) NOT NULL,
+	[ep_leaveMail] [bit] NOT NULL DEFAULT (0),
+	[md_id] [uniqueidentifier] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[McExtPop3Uidl] (
+	[ep_id] [uniqueidentifier] NOT NULL,
+	[eu_uidl] [nvarchar] (256) NOT NULL,
+	CONSTRAINT [PK_McExtPop3Uidl] PRIMARY KEY ([ep_id], [eu_uidl])
+)
+GO
+
+-- == Filebox ==
+CREATE TABLE [dbo].[McFileBoxFile] (
+	[fl_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[fb_id] [uniqueidentifier] NOT NULL,
+	[fg_id] [uniqueidentifier] NOT NULL,
+	[fl_name] [nvarchar] (260) NOT NULL,
+	[fl_creatorName] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[fl_createTime] [datetime] NOT NULL
+)
+GO
+
+CREATE INDEX [IX_McFileBoxFile_fb] ON [dbo].[McFileBoxFile] ([fb_id])
+GO
+
+-- == Board ==
+CREATE TABLE [dbo].[McBoardFile] (
+	[bf_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[fg_id] [uniqueidentifier] NOT NULL,
+	[bf_name] [nvarchar] (260) NOT NULL,
+	[bf_size] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+-- == Approval ==
+CREATE TABLE [dbo].[ApvFile] (
+	[apf_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[fg_id] [uniqueidentifier] NOT NULL,
+	[bf_name] [nvarchar] (260) NOT NULL,
+	[apf_owner] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[apf_size] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+-- == EtcTools ==
+CREATE TABLE [dbo].[McBoardThread] (
+	[bt_id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+	[bt_title] [nvarchar] (256) NOT NULL,
+	[bt_content] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[bt_searchText] [nvarchar] (max) NOT NULL DEFAULT ('')
+)
+GO
