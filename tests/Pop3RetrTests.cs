@@ -29,7 +29,7 @@ namespace Backend.Tests
         /// </summary>
         sealed class Dovecot : IDisposable
         {
-            public readonly int Port = FreePort();
+            public readonly int Port = Database.FreePort();
             readonly string maildir;
             readonly Process server;
 
@@ -96,14 +96,6 @@ namespace Backend.Tests
             }
         }
 
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
 
         static string Message(string subject) =>
             $"From: Lee <lee@example.com>\r\nTo: kim@example.com\r\nSubject: {subject}\r\nDate: Mon, 04 Mar 2024 10:00:00 +0900\r\n\r\nBody of {subject}.\r\n";
@@ -202,7 +194,7 @@ namespace Backend.Tests
                 Assert.Equal(1, server.Count);
             }
 
-            Guid closed = NewAccount(duId, mdId, FreePort(), "secret", false);
+            Guid closed = NewAccount(duId, mdId, Database.FreePort(), "secret", false);
             var watch = Stopwatch.StartNew();
 
             var refused = Tool.Run("pop3retr.exe", $"{duId} {closed} 10 5");

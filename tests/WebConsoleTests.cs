@@ -31,7 +31,7 @@ namespace Backend.Tests
             string config = Path.Combine(root, "web.config");
             File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "connectionString=\"[^\"]*\"", "connectionString=\"" + db.ConnString + "\""));
 
-            int port = FreePort();
+            int port = Database.FreePort();
             BaseUrl = "http://127.0.0.1:" + port;
             process = Tool.StartServer(Path.Combine(Database.RepoRoot, "005_ASP", "start.sh"), $"{port} \"{root}\"");
             process.OutputDataReceived += (s, e) => { };
@@ -70,14 +70,6 @@ namespace Backend.Tests
                 File.Copy(file, to + file.Substring(from.Length));
         }
 
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
 
         /// <summary>One browser: cookies kept, redirects followed.</summary>
         public sealed class Session

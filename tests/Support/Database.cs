@@ -150,7 +150,8 @@ namespace Backend.Tests
             new System.Threading.Thread(() => { while (server.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
         }
 
-        static int FreePort()
+        /// <summary>A loopback port nothing listens on now.</summary>
+        public static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
