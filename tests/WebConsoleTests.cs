@@ -77,6 +77,9 @@ namespace Backend.Tests
             readonly WebConsole console;
             readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
             public string Url { get; private set; }
+            Uri address;
+            /// <summary>The last page read.</summary>
+            public string Page { get; private set; }
 
             public Session(WebConsole console)
             {
@@ -103,12 +106,56 @@ namespace Backend.Tests
                 return Read(client.PostAsync(console.BaseUrl + "/Logon.aspx", new FormUrlEncodedContent(fields)).Result);
             }
 
+            /// <summary>
+            /// Submits the form of the last page read as a browser does: its hidden, text and checked
+            /// fields and selected options, with these fields set (a button's name, or __EVENTTARGET
+            /// and __EVENTARGUMENT for a postback that script starts). A null value leaves a field out.
+            /// </summary>
+            public string Post(params (string Name, string Value)[] set)
+            {
+                var fields = new Dictionary<string, string>();
+                string form = Regex.Match(Page, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value;
+                foreach (Match m in Regex.Matches(Page, "<input\\b[^>]*>", RegexOptions.IgnoreCase))
+                {
+                    string type = Attr(m.Value, "type") ?? "text", name = Attr(m.Value, "name");
+                    if (name == null || type == "submit" || type == "button" || type == "image" || type == "file")
+                        continue;
+                    if ((type == "checkbox" || type == "radio") && !m.Value.Contains("checked"))
+                        continue;
+                    fields[name] = Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : "");
+                }
+                foreach (Match m in Regex.Matches(Page, "<textarea\\b[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+                    fields[WebUtility.HtmlDecode(m.Groups[1].Value)] = WebUtility.HtmlDecode(m.Groups[2].Value);
+                foreach (Match m in Regex.Matches(Page, "<select\\b[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</select>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+                {
+                    Match option = Regex.Match(m.Groups[2].Value, "<option[^>]*selected[^>]*>");
+                    if (!option.Success)
+                        option = Regex.Match(m.Groups[2].Value, "<option[^>]*>");
+                    if (option.Success)
+                        fields[WebUtility.HtmlDecode(m.Groups[1].Value)] = Attr(option.Value, "value") ?? "";
+                }
+                foreach (var f in set)
+                {
+                    if (f.Value == null) fields.Remove(f.Name);
+                    else fields[f.Name] = f.Value;
+                }
+                var url = new Uri(address, WebUtility.HtmlDecode(form));
+                return Read(client.PostAsync(url, new FormUrlEncodedContent(fields)).Result);
+            }
+
+            static string Attr(string tag, string name)
+            {
+                Match m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"", RegexOptions.IgnoreCase);
+                return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
+            }
+
             string Read(HttpResponseMessage response)
             {
                 Url = response.RequestMessage.RequestUri.AbsolutePath;
+                address = response.RequestMessage.RequestUri;
                 string body = response.Content.ReadAsStringAsync().Result;
                 Assert.True(response.IsSuccessStatusCode, (int)response.StatusCode + " " + Url + "\n" + body);
-                return body;
+                return Page = body;
             }
 
             static string Md5(string text)
