@@ -455,3 +455,14 @@ CREATE TABLE [dbo].[McBoardThread] (
 	[bt_searchText] [nvarchar] (max) NOT NULL DEFAULT ('')
 )
 GO
+
+-- == Resource access (W3) ==
+-- An access group's access to a resource (mailbox, address book, calendar, board,
+-- organization chart): accessFlag holds the resource's access bits.
+CREATE TABLE [dbo].[McResourceAccessGroup] (
+	[ag_id] [uniqueidentifier] NOT NULL,
+	[resourceId] [uniqueidentifier] NOT NULL,
+	[accessFlag] [int] NOT NULL,
+	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
+)
+GO

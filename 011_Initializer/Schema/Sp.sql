@@ -682,3 +682,131 @@ AS
 	SET NOCOUNT ON
 	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
 GO
+
+-- == Access groups and resource access (W3) ==
+CREATE PROCEDURE [dbo].[McAccessGroupSelectById]
+	@agId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ag_id, dm_id, ag_name, ag_desc, ag_type FROM dbo.McAccessGroup WHERE ag_id = @agId
+GO
+
+CREATE PROCEDURE [dbo].[McAccessGroupUserSelectByGroup]
+	@agId uniqueidentifier,
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT u.du_id, u.du_userId, u.du_name FROM dbo.McAccessGroupUser gu INNER JOIN dbo.McDomainUser u ON gu.du_id = u.du_id
+		WHERE gu.ag_id = @agId AND u.dm_id = @dmId ORDER BY u.du_userId
+GO
+
+-- A custom group (ag_type 4); a name the domain already has is refused.
+CREATE PROCEDURE [dbo].[McAccessGroupInsert]
+	@dmId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McAccessGroup WHERE dm_id = @dmId AND ag_name = @name)
+	BEGIN
+		RAISERROR('The access group name is in use.', 16, 1)
+		RETURN
+	END
+	DECLARE @agId uniqueidentifier
+	SET @agId = NEWID()
+	INSERT INTO dbo.McAccessGroup (ag_id, dm_id, ag_name, ag_desc, ag_type) VALUES (@agId, @dmId, @name, @desc, 4)
+	SELECT @agId
+GO
+
+CREATE PROCEDURE [dbo].[McAccessGroupUpdate]
+	@agId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McAccessGroup g INNER JOIN dbo.McAccessGroup o ON g.dm_id = o.dm_id
+		WHERE o.ag_id = @agId AND g.ag_id <> @agId AND g.ag_name = @name)
+	BEGIN
+		RAISERROR('The access group name is in use.', 16, 1)
+		RETURN
+	END
+	UPDATE dbo.McAccessGroup SET ag_name = @name, ag_desc = ISNULL(@desc, ag_desc) WHERE ag_id = @agId
+GO
+
+CREATE PROCEDURE [dbo].[McAccessGroupUserDelete]
+	@agId uniqueidentifier,
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McAccessGroupUser WHERE ag_id = @agId AND du_id = @duId
+GO
+
+-- The group goes with its members and its access to resources.
+CREATE PROCEDURE [dbo].[McAccessGroupDelete]
+	@agId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McAccessGroupUser WHERE ag_id = @agId
+	DELETE FROM dbo.McResourceAccessGroup WHERE ag_id = @agId
+	DELETE FROM dbo.McAccessGroup WHERE ag_id = @agId
+GO
+
+CREATE PROCEDURE [dbo].[McResourceAccessGroupSelectByResource]
+	@resourceId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT g.ag_id, g.ag_name, g.ag_type, r.resourceId, r.accessFlag FROM dbo.McResourceAccessGroup r INNER JOIN dbo.McAccessGroup g ON r.ag_id = g.ag_id
+		WHERE r.resourceId = @resourceId ORDER BY g.ag_type, g.ag_name
+GO
+
+CREATE PROCEDURE [dbo].[McResourceDomainUserSelectByResource]
+	@resourceId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT u.du_id, u.du_userId, u.du_name, r.resourceId, r.accessFlag FROM dbo.McResourceDomainUser r INNER JOIN dbo.McDomainUser u ON r.du_id = u.du_id
+		WHERE r.resourceId = @resourceId ORDER BY u.du_userId
+GO
+
+-- The forms that grant access save every listed group again: a group already granted gets the
+-- new flags.
+CREATE PROCEDURE [dbo].[McResourceAccessGroupInsert]
+	@agId uniqueidentifier,
+	@resourceId uniqueidentifier,
+	@accessFlag int
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McResourceAccessGroup WHERE ag_id = @agId AND resourceId = @resourceId)
+		UPDATE dbo.McResourceAccessGroup SET accessFlag = @accessFlag WHERE ag_id = @agId AND resourceId = @resourceId
+	ELSE
+		INSERT INTO dbo.McResourceAccessGroup (ag_id, resourceId, accessFlag) VALUES (@agId, @resourceId, @accessFlag)
+GO
+
+CREATE PROCEDURE [dbo].[McResourceAccessGroupDelete]
+	@agId uniqueidentifier,
+	@resourceId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McResourceAccessGroup WHERE ag_id = @agId AND resourceId = @resourceId
+GO
+
+CREATE PROCEDURE [dbo].[McResourceDomainUserDelete]
+	@duId uniqueidentifier,
+	@resourceId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId
+GO
+
+CREATE PROCEDURE [dbo].[McRsOrganizationSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT or_id, or_owner_id, or_name, or_desc FROM dbo.McRsOrganization WHERE or_owner_id = @ownerId ORDER BY or_name
+GO
+
+CREATE PROCEDURE [dbo].[McOrganizationSelectByOrId]
+	@orId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id, orz_vieworder FROM dbo.McOrganization WHERE or_id = @orId
+GO

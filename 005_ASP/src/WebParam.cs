@@ -1,0 +1,19 @@
+using System;
+using System.Web;
+
+/// <summary>The request's query string parameters, read as the screens use them.</summary>
+public class WebParam
+{
+	/// <summary>The parameter, or "" when the request has none.</summary>
+	public static string GetStrParamValue(string name)
+	{
+		return HttpContext.Current.Request.QueryString[name] ?? "";
+	}
+
+	/// <summary>The parameter as a Guid; Guid.Empty when it is absent or no Guid.</summary>
+	public static Guid GetGuidParamValue(string name)
+	{
+		Guid value;
+		return Guid.TryParse(GetStrParamValue(name), out value) ? value : Guid.Empty;
+	}
+}
