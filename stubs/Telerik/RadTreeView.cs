@@ -125,6 +125,9 @@ namespace Telerik.Web.UI
 
 		public bool AllowNodeEditing { get; set; }
 
+		/// <summary>Each node gets a check box; the client's get_checkedNodes() gives the checked ones.</summary>
+		public bool CheckBoxes { get; set; }
+
 		public event RadTreeViewEditEventHandler NodeEdit;
 
 		public RadTreeNode SelectedNode
@@ -231,7 +234,9 @@ namespace Telerik.Web.UI
 			RenderNodes(writer, Nodes, "", true);
 			writer.Write("<input type=\"hidden\" id=\"" + ClientID + "_selected\" name=\"" + UniqueID + "\" value=\"\" />");
 			writer.Write("</div>");
-			writer.Write(ClientScript.Object(ClientID, "get_id: function () { return '" + ClientID + "'; }"));
+			writer.Write(ClientScript.Object(ClientID, "get_id: function () { return '" + ClientID + "'; }, "
+				+ "get_checkedNodes: function () { var r = [], c = document.querySelectorAll('#" + ClientID + " input.rtChk:checked'); "
+				+ "for (var i = 0; i < c.length; i++) r.push(Telerik_Node(c[i].parentNode)); return r; }"));
 		}
 
 		void RenderNodes(HtmlTextWriter writer, RadTreeNodeCollection nodes, string path, bool visible)
@@ -247,6 +252,8 @@ namespace Telerik.Web.UI
 					+ "\" data-category=\"" + HttpUtility.HtmlAttributeEncode(node.Category) + "\">");
 				writer.Write("<span class=\"rtToggle\" onclick=\"Telerik_TreeToggle(this)\">"
 					+ (node.Nodes.Count == 0 ? "" : node.Expanded ? "-" : "+") + "</span>");
+				if (CheckBoxes)
+					writer.Write("<input type=\"checkbox\" class=\"rtChk\" />");
 				if (node.ImageUrl.Length > 0)
 					writer.Write("<img src=\"" + HttpUtility.HtmlAttributeEncode(ResolveClientUrl(node.ImageUrl)) + "\" alt=\"\" />");
 				writer.Write("<a href=\"#\"" + (node.Selected ? " class=\"rtSelected\"" : "")

@@ -1,0 +1,3 @@
+public partial class Domain_Access_GroupDlg {
+    protected global::Telerik.Web.UI.RadTreeView GroupView;
+}
