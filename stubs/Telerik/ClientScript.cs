@@ -1,7 +1,7 @@
 // Stand-in for the commercial Telerik UI for ASP.NET AJAX library (Telerik.Web.UI): the small
 // client-side part its controls share. Telerik's own client library is not available; this
-// gives the pages the client calls they make ($find(id) with ajaxRequest, set_contentUrl, and
-// the tree's node click arguments) on plain postbacks and DOM.
+// gives the pages the client calls they make ($find(id) with ajaxRequest, set_contentUrl, the
+// tree's node click arguments, radopen) and the tab strip's switching on plain postbacks and DOM.
 using System.Web.UI;
 
 namespace Telerik.Web.UI
@@ -10,7 +10,8 @@ namespace Telerik.Web.UI
 	{
 		const string Shared = @"
 var Telerik_Objects = window.Telerik_Objects || {};
-if (!window.$find) window.$find = function (id) { return Telerik_Objects[id] || null; };
+function Telerik_find(id) { return Telerik_Objects[id] || null; }
+if (!window.$find) window.$find = Telerik_find;
 function Telerik_Node(li) {
 	var a = li.getElementsByTagName('a')[0];
 	return { get_value: function () { return li.getAttribute('data-value'); },
@@ -42,6 +43,23 @@ function Telerik_TreeToggle(s) {
 	ul.style.display = open ? '' : 'none';
 	s.textContent = open ? '-' : '+';
 }
+if (!window.radopen) window.radopen = function (url, name) {
+	var w = window.open(url || 'about:blank', name || '', 'width=640,height=480,resizable=yes,scrollbars=yes');
+	return { close: function () { w.close(); }, setUrl: function (u) { w.location = u; }, show: function () { w.focus(); } };
+};
+function Telerik_TabClick(a, tab, view) {
+	var strip = a.parentNode, links = strip.querySelectorAll('.rtsSelected');
+	document.getElementById(strip.id + '_selected').value = tab;
+	for (var i = 0; i < links.length; i++) links[i].className = links[i].className.replace('rtsSelected', '');
+	a.className += ' rtsSelected';
+	var multiPage = document.getElementById(strip.getAttribute('data-multipage'));
+	if (multiPage) {
+		var views = multiPage.querySelectorAll(':scope > [data-pageview]');
+		for (var i = 0; i < views.length; i++) views[i].style.display = i == view ? '' : 'none';
+		document.getElementById(multiPage.id + '_selected').value = view;
+	}
+	return false;
+}
 ";
 
 		const string Style = @"<style type=""text/css"">
@@ -57,6 +75,12 @@ function Telerik_TreeToggle(s) {
 .RadTreeView a { color: #000; text-decoration: none; }
 .RadTreeView a.rtSelected { background: #cde; }
 .RadTreeView img { vertical-align: middle; margin-right: 3px; }
+.RadTabStrip { border-bottom: 1px solid #999; margin-bottom: 4px; }
+.RadTabStrip > a, .RadTabStrip > span { display: inline-block; padding: 3px 10px; border: 1px solid #999; border-bottom: none; color: #000; text-decoration: none; }
+.RadTabStrip > .rtsSelected { background: #cde; font-weight: bold; }
+.RadTabStrip > .rtsDisabled { color: #999; }
+.RadToolBar > a, .RadToolBar > span { display: inline-block; padding: 2px 8px; border: 1px solid #999; color: #000; text-decoration: none; }
+.RadToolBar > span { color: #999; }
 </style>";
 
 		/// <summary>Registers the shared script and style once per page.</summary>
@@ -65,6 +89,9 @@ function Telerik_TreeToggle(s) {
 			Page page = control.Page;
 			page.ClientScript.RegisterClientScriptBlock(typeof(ClientScript), "Telerik", Shared, true);
 			page.ClientScript.RegisterClientScriptBlock(typeof(ClientScript), "TelerikStyle", Style, false);
+			// A ScriptManager's client library, loaded later, puts its own $find in place: look there second.
+			page.ClientScript.RegisterStartupScript(typeof(ClientScript), "TelerikFind", "if (window.$find !== Telerik_find) (function (find) {"
+				+ " window.$find = function (id) { return Telerik_Objects[id] || find.apply(this, arguments); }; })(window.$find);", true);
 			page.ClientScript.GetPostBackEventReference(control, "");
 		}
 

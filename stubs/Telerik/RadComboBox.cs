@@ -1,0 +1,185 @@
+// Stand-in for the commercial Telerik UI for ASP.NET AJAX library (Telerik.Web.UI): RadComboBox and
+// its items. It renders as a plain drop-down list (<select>) whose choice posts back; the items and
+// the selection are kept in view state, and SelectedIndexChanged is raised when the posted choice
+// differs (at once with AutoPostBack).
+using System;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace Telerik.Web.UI
+{
+	public class RadComboBoxItem
+	{
+		public RadComboBoxItem()
+		{
+		}
+
+		public RadComboBoxItem(string text) : this(text, text)
+		{
+		}
+
+		public RadComboBoxItem(string text, string value)
+		{
+			Text = text;
+			Value = value;
+		}
+
+		public string Text { get; set; } = "";
+		public string Value { get; set; } = "";
+		public bool Selected { get; set; }
+		public bool Enabled { get; set; } = true;
+	}
+
+	public class RadComboBoxItemCollection : Collection<RadComboBoxItem>
+	{
+		public RadComboBoxItem FindItemByValue(string value)
+		{
+			foreach (RadComboBoxItem item in this)
+				if (item.Value == value)
+					return item;
+			return null;
+		}
+
+		public RadComboBoxItem FindItemByText(string text)
+		{
+			foreach (RadComboBoxItem item in this)
+				if (item.Text == text)
+					return item;
+			return null;
+		}
+	}
+
+	public class RadComboBoxSelectedIndexChangedEventArgs : EventArgs
+	{
+		public RadComboBoxSelectedIndexChangedEventArgs(string text, string oldText, string value, string oldValue)
+		{
+			Text = text;
+			OldText = oldText;
+			Value = value;
+			OldValue = oldValue;
+		}
+
+		public string Text { get; }
+		public string OldText { get; }
+		public string Value { get; }
+		public string OldValue { get; }
+	}
+
+	public delegate void RadComboBoxSelectedIndexChangedEventHandler(object sender, RadComboBoxSelectedIndexChangedEventArgs e);
+
+	[ParseChildren(true)]
+	[PersistChildren(false)]
+	public class RadComboBox : WebControl, IPostBackDataHandler
+	{
+		RadComboBoxItem oldItem;
+
+		[PersistenceMode(PersistenceMode.InnerProperty)]
+		public RadComboBoxItemCollection Items { get; } = new RadComboBoxItemCollection();
+
+		public bool AutoPostBack { get; set; }
+
+		public event RadComboBoxSelectedIndexChangedEventHandler SelectedIndexChanged;
+
+		/// <summary>The first selected item; with none marked, the first item (as the list shows it).</summary>
+		public int SelectedIndex
+		{
+			get
+			{
+				for (int i = 0; i < Items.Count; i++)
+					if (Items[i].Selected)
+						return i;
+				return Items.Count > 0 ? 0 : -1;
+			}
+			set
+			{
+				for (int i = 0; i < Items.Count; i++)
+					Items[i].Selected = i == value;
+			}
+		}
+
+		public RadComboBoxItem SelectedItem => SelectedIndex < 0 ? null : Items[SelectedIndex];
+
+		public string SelectedValue
+		{
+			get { return SelectedItem?.Value ?? ""; }
+			set { SelectedIndex = Items.IndexOf(Items.FindItemByValue(value)); }
+		}
+
+		public string Text => SelectedItem?.Text ?? "";
+
+		public RadComboBoxItem FindItemByValue(string value) => Items.FindItemByValue(value);
+
+		public RadComboBoxItem FindItemByText(string text) => Items.FindItemByText(text);
+
+		public void ClearSelection()
+		{
+			foreach (RadComboBoxItem item in Items)
+				item.Selected = false;
+		}
+
+		protected override object SaveViewState()
+		{
+			var items = new object[Items.Count];
+			for (int i = 0; i < Items.Count; i++)
+				items[i] = new object[] { Items[i].Text, Items[i].Value, Items[i].Selected, Items[i].Enabled };
+			return new Pair(base.SaveViewState(), items);
+		}
+
+		protected override void LoadViewState(object savedState)
+		{
+			var pair = (Pair)savedState;
+			base.LoadViewState(pair.First);
+			Items.Clear();
+			foreach (object[] s in (object[])pair.Second)
+				Items.Add(new RadComboBoxItem((string)s[0], (string)s[1]) { Selected = (bool)s[2], Enabled = (bool)s[3] });
+		}
+
+		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+		{
+			string[] posted = postCollection.GetValues(postDataKey);
+			if (posted == null || !IsEnabled)
+				return false;
+			RadComboBoxItem old = SelectedItem, item = Items.FindItemByValue(posted[0]);
+			if (item == null || item == old)
+				return false;
+			oldItem = old;
+			ClearSelection();
+			item.Selected = true;
+			return true;
+		}
+
+		public void RaisePostDataChangedEvent()
+		{
+			RadComboBoxItem item = SelectedItem;
+			SelectedIndexChanged?.Invoke(this, new RadComboBoxSelectedIndexChangedEventArgs(item.Text, oldItem?.Text ?? "", item.Value, oldItem?.Value ?? ""));
+		}
+
+		protected override void OnPreRender(EventArgs e)
+		{
+			base.OnPreRender(e);
+			if (AutoPostBack)
+				Page.ClientScript.GetPostBackEventReference(this, "");
+		}
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+			if (AutoPostBack)
+				writer.AddAttribute(HtmlTextWriterAttribute.Onchange, "setTimeout(function () { __doPostBack('" + UniqueID + "', ''); }, 0)");
+			AddAttributesToRender(writer);
+			writer.RenderBeginTag(HtmlTextWriterTag.Select);
+			int selected = SelectedIndex;
+			for (int i = 0; i < Items.Count; i++)
+			{
+				RadComboBoxItem item = Items[i];
+				writer.Write("<option value=\"" + HttpUtility.HtmlAttributeEncode(item.Value) + "\""
+					+ (i == selected ? " selected=\"selected\"" : "") + (item.Enabled ? "" : " disabled=\"disabled\"")
+					+ ">" + HttpUtility.HtmlEncode(item.Text) + "</option>");
+			}
+			writer.RenderEndTag();
+		}
+	}
+}
