@@ -1,7 +1,7 @@
 // Stand-in for the commercial Telerik UI for ASP.NET AJAX library (Telerik.Web.UI): the small
 // client-side part its controls share. Telerik's own client library is not available; this
 // gives the pages the client calls they make ($find(id) with ajaxRequest, set_contentUrl, the
-// tree's node click arguments, radopen) and the tab strip's switching on plain postbacks and DOM.
+// tree's node click arguments, radopen, radalert, radconfirm) and the tab strip's switching on plain postbacks and DOM.
 using System.Web.UI;
 
 namespace Telerik.Web.UI
@@ -47,6 +47,8 @@ if (!window.radopen) window.radopen = function (url, name) {
 	var w = window.open(url || 'about:blank', name || '', 'width=640,height=480,resizable=yes,scrollbars=yes');
 	return { close: function () { w.close(); }, setUrl: function (u) { w.location = u; }, show: function () { w.focus(); } };
 };
+if (!window.radalert) window.radalert = function (text) { alert(text); };
+if (!window.radconfirm) window.radconfirm = function (text, callback) { var ok = confirm(text); if (callback) callback(ok); return ok; };
 function Telerik_TabClick(a, tab, view) {
 	var strip = a.parentNode, links = strip.querySelectorAll('.rtsSelected');
 	document.getElementById(strip.id + '_selected').value = tab;
@@ -79,8 +81,8 @@ function Telerik_TabClick(a, tab, view) {
 .RadTabStrip > a, .RadTabStrip > span { display: inline-block; padding: 3px 10px; border: 1px solid #999; border-bottom: none; color: #000; text-decoration: none; }
 .RadTabStrip > .rtsSelected { background: #cde; font-weight: bold; }
 .RadTabStrip > .rtsDisabled { color: #999; }
-.RadToolBar > a, .RadToolBar > span { display: inline-block; padding: 2px 8px; border: 1px solid #999; color: #000; text-decoration: none; }
-.RadToolBar > span { color: #999; }
+.RadToolBar a, .RadToolBar span.rtbItem { display: inline-block; padding: 2px 8px; border: 1px solid #999; color: #000; text-decoration: none; }
+.RadToolBar .rtbDisabled { color: #999; }
 </style>";
 
 		/// <summary>Registers the shared script and style once per page.</summary>
