@@ -61,5 +61,46 @@ namespace Backend.Tests
             Assert.Equal("/Domain/Access/GroupDlg.aspx", boss.Url);
             Assert.DoesNotContain(Group(d.Domain, 2).ToString(), page);
         }
+
+        [Fact]
+        public void UserDialogListsAndFiltersTheDomainsUsers()
+        {
+            var d = NewDomain("w3user.example");
+            var browser = Admin();
+
+            string page = browser.Get("/Domain/Access/UserDlg.aspx?domain=" + d.Domain);
+            Assert.Contains("data-value=\"" + d.Boss + "\"", page);
+            Assert.Contains(">clerk (Clerk)</a>", page);
+
+            page = browser.Post(("NameFilterTextBox", "cle"), ("FilterButton", "Search"));
+            Assert.Contains("data-value=\"" + d.Clerk + "\"", page);
+            Assert.DoesNotContain(d.Boss.ToString(), page);
+        }
+
+        [Fact]
+        public void OrganizationDialogShowsTheChosenChartsParts()
+        {
+            var d = NewDomain("w3orgz.example");
+            Guid sales = Guid.NewGuid(), chartB;
+            using (var conn = db.Open())
+            {
+                Guid chartA = Mcsp.McRsOrganizationInsert(conn, null, d.Domain, "Chart A", "");
+                chartB = Mcsp.McRsOrganizationInsert(conn, null, d.Domain, "Chart B", "");
+                string part = "INSERT INTO McOrganization (orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id) VALUES (@id, @or, @parent, @type, @name, @member)";
+                db.Execute(part, ("@id", sales), ("@or", chartA), ("@parent", Guid.Empty), ("@type", 1), ("@name", "Sales"), ("@member", Guid.Empty));
+                db.Execute(part, ("@id", Guid.NewGuid()), ("@or", chartA), ("@parent", sales), ("@type", 1), ("@name", "Export"), ("@member", Guid.Empty));
+                db.Execute(part, ("@id", Guid.NewGuid()), ("@or", chartA), ("@parent", sales), ("@type", 2), ("@name", "Kim"), ("@member", d.Clerk));
+            }
+            var browser = Admin();
+
+            string page = browser.Get("/Domain/Access/OrgzDlg.aspx?domain=" + d.Domain);
+            Assert.Contains("data-value=\"" + sales + "\"", page);
+            Assert.Contains(">Export</a>", page);
+            Assert.DoesNotContain(">Kim</a>", page);
+
+            page = browser.Post(("__EVENTTARGET", "OrgzComboBox"), ("OrgzComboBox", chartB.ToString()));
+            Assert.DoesNotContain(">Sales</a>", page);
+            Assert.Contains(">This organization chart has no parts.</a>", page);
+        }
     }
 }
