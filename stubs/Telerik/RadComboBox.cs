@@ -35,6 +35,14 @@ namespace Telerik.Web.UI
 
 	public class RadComboBoxItemCollection : Collection<RadComboBoxItem>
 	{
+		internal RadComboBox Owner;
+
+		protected override void InsertItem(int index, RadComboBoxItem item)
+		{
+			base.InsertItem(index, item);
+			Owner?.Added(item);
+		}
+
 		public RadComboBoxItem FindItemByValue(string value)
 		{
 			foreach (RadComboBoxItem item in this)
@@ -75,9 +83,16 @@ namespace Telerik.Web.UI
 	public class RadComboBox : WebControl, IPostBackDataHandler
 	{
 		RadComboBoxItem oldItem;
+		string pendingValue;
+		int pendingIndex = -1;
+
+		public RadComboBox()
+		{
+			Items = new RadComboBoxItemCollection { Owner = this };
+		}
 
 		[PersistenceMode(PersistenceMode.InnerProperty)]
-		public RadComboBoxItemCollection Items { get; } = new RadComboBoxItemCollection();
+		public RadComboBoxItemCollection Items { get; }
 
 		public bool AutoPostBack { get; set; }
 
@@ -95,6 +110,7 @@ namespace Telerik.Web.UI
 			}
 			set
 			{
+				pendingIndex = value >= Items.Count ? value : -1;
 				for (int i = 0; i < Items.Count; i++)
 					Items[i].Selected = i == value;
 			}
@@ -105,7 +121,12 @@ namespace Telerik.Web.UI
 		public string SelectedValue
 		{
 			get { return SelectedItem?.Value ?? ""; }
-			set { SelectedIndex = Items.IndexOf(Items.FindItemByValue(value)); }
+			set
+			{
+				RadComboBoxItem item = Items.FindItemByValue(value);
+				SelectedIndex = Items.IndexOf(item);
+				pendingValue = item == null ? value : null;
+			}
 		}
 
 		public string Text => SelectedItem?.Text ?? "";
@@ -120,6 +141,18 @@ namespace Telerik.Web.UI
 				item.Selected = false;
 		}
 
+		/// <summary>A selection given before its item was there (as in markup) takes effect when it comes.</summary>
+		internal void Added(RadComboBoxItem item)
+		{
+			if (pendingValue != null ? item.Value == pendingValue : pendingIndex == Items.Count - 1)
+			{
+				ClearSelection();
+				item.Selected = true;
+				pendingValue = null;
+				pendingIndex = -1;
+			}
+		}
+
 		protected override object SaveViewState()
 		{
 			var items = new object[Items.Count];
@@ -132,6 +165,8 @@ namespace Telerik.Web.UI
 		{
 			var pair = (Pair)savedState;
 			base.LoadViewState(pair.First);
+			pendingValue = null;
+			pendingIndex = -1;
 			Items.Clear();
 			foreach (object[] s in (object[])pair.Second)
 				Items.Add(new RadComboBoxItem((string)s[0], (string)s[1]) { Selected = (bool)s[2], Enabled = (bool)s[3] });

@@ -53,6 +53,14 @@ namespace Telerik.Web.UI
 
 	public class RadTabCollection : Collection<RadTab>
 	{
+		internal RadTabStrip Owner;
+
+		protected override void InsertItem(int index, RadTab item)
+		{
+			base.InsertItem(index, item);
+			Owner?.Added(item);
+		}
+
 		public RadTab FindTabByValue(string value)
 		{
 			foreach (RadTab tab in this)
@@ -86,8 +94,15 @@ namespace Telerik.Web.UI
 	[PersistChildren(false)]
 	public class RadTabStrip : WebControl, IPostBackDataHandler, IPostBackEventHandler
 	{
+		int pendingIndex = -1;
+
+		public RadTabStrip()
+		{
+			Tabs = new RadTabCollection { Owner = this };
+		}
+
 		[PersistenceMode(PersistenceMode.InnerProperty)]
-		public RadTabCollection Tabs { get; } = new RadTabCollection();
+		public RadTabCollection Tabs { get; }
 
 		public string MultiPageID { get; set; } = "";
 
@@ -107,8 +122,19 @@ namespace Telerik.Web.UI
 			}
 			set
 			{
+				pendingIndex = value >= Tabs.Count ? value : -1;
 				for (int i = 0; i < Tabs.Count; i++)
 					Tabs[i].Selected = i == value;
+			}
+		}
+
+		/// <summary>A selection given before its tab was there (as in markup) takes effect when it comes.</summary>
+		internal void Added(RadTab tab)
+		{
+			if (pendingIndex == Tabs.Count - 1)
+			{
+				SelectedIndex = pendingIndex;
+				pendingIndex = -1;
 			}
 		}
 
@@ -143,6 +169,7 @@ namespace Telerik.Web.UI
 		{
 			var pair = (Pair)savedState;
 			base.LoadViewState(pair.First);
+			pendingIndex = -1;
 			Tabs.Clear();
 			foreach (object tab in (object[])pair.Second)
 				Tabs.Add(RadTab.Load(tab));
