@@ -1,0 +1,3 @@
+public partial class Domain_Access_AccessGroupList {
+    protected global::Telerik.Web.UI.RadGrid AgGrid;
+}
