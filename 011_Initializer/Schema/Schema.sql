@@ -123,6 +123,14 @@ CREATE TABLE [dbo].[McResourceDomainUser] (
 )
 GO
 
+CREATE TABLE [dbo].[McResourceAccessGroup] (
+	[ag_id] [uniqueidentifier] NOT NULL,
+	[resourceId] [uniqueidentifier] NOT NULL,
+	[accessFlag] [int] NOT NULL,
+	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
+)
+GO
+
 -- == AccessGroup ==
 CREATE TABLE [dbo].[McAccessGroup] (
 	[ag_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
@@ -343,7 +351,9 @@ CREATE TABLE [dbo].[McOrganization] (
 	[orz_name] [nvarchar] (128) NOT NULL,
 	[orz_member_id] [uniqueidentifier] NOT NULL,
 	[ort_id] [uniqueidentifier] NULL,
-	[orz_vieworder] [int] NULL
+	[orz_vieworder] [int] NULL,
+	[orz_extmailaddr] [nvarchar] (256) NULL,
+	[orz_referer] [nvarchar] (512) NULL
 )
 GO
 
@@ -353,6 +363,9 @@ CREATE TABLE [dbo].[McOrgzTitle] (
 	[ort_name] [nvarchar] (64) NOT NULL,
 	[ort_vieworder] [int] NOT NULL DEFAULT (1)
 )
+GO
+
+CREATE UNIQUE INDEX [IX_McOrgzTitle_name] ON [dbo].[McOrgzTitle] ([or_id], [ort_name])
 GO
 
 -- == Mailbox ==

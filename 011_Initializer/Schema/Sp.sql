@@ -492,6 +492,202 @@ AS
 	DELETE FROM dbo.McOrganization WHERE orz_id = @OrzId
 GO
 
+-- == Organization: the console's chart screens ==
+CREATE PROCEDURE [dbo].[McRsOrganizationSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT or_id, or_owner_id, or_name, or_desc FROM dbo.McRsOrganization WHERE or_owner_id = @ownerId ORDER BY or_name
+GO
+
+CREATE PROCEDURE [dbo].[McRsOrganizationUpdate]
+	@orId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsOrganization SET or_name = @name, or_desc = @desc WHERE or_id = @orId
+GO
+
+CREATE PROCEDURE [dbo].[McRsOrganizationDelete]
+	@orId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McAccessGroupUser WHERE ag_id IN (SELECT orz_id FROM dbo.McOrganization WHERE or_id = @orId AND orz_type = 1)
+	DELETE FROM dbo.McAccessGroup WHERE ag_id IN (SELECT orz_id FROM dbo.McOrganization WHERE or_id = @orId AND orz_type = 1)
+	DELETE FROM dbo.McOrganization WHERE or_id = @orId
+	DELETE FROM dbo.McOrgzTitle WHERE or_id = @orId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @orId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @orId
+	DELETE FROM dbo.McRsOrganization WHERE or_id = @orId
+GO
+
+CREATE PROCEDURE [dbo].[McOrganizationSelectByOrId]
+	@orId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, orz_vieworder FROM dbo.McOrganization WHERE or_id = @orId
+GO
+
+CREATE PROCEDURE [dbo].[McOrganizationSelectById]
+	@orzId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id, orz_vieworder, orz_extmailaddr, orz_referer
+		FROM dbo.McOrganization WHERE orz_id = @orzId
+GO
+
+CREATE PROCEDURE [dbo].[McOrganizationSelectById2]
+	@orzId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT o.orz_id, o.or_id, o.orz_parent, o.orz_type, o.orz_name, o.orz_member_id, o.ort_id, o.orz_vieworder, o.orz_extmailaddr, t.ort_name
+		FROM dbo.McOrganization o LEFT JOIN dbo.McOrgzTitle t ON o.ort_id = t.ort_id WHERE o.orz_id = @orzId
+GO
+
+-- A team (@type 1, @memberId Guid.Empty) or a member (2) under @parentId.
+CREATE PROCEDURE [dbo].[McOrganizationInsert]
+	@orId uniqueidentifier,
+	@name nvarchar(128),
+	@type int,
+	@memberId uniqueidentifier,
+	@parentId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @orzId uniqueidentifier
+	SET @orzId = NEWID()
+	INSERT INTO dbo.McOrganization (orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id)
+		VALUES (@orzId, @orId, @parentId, @type, @name, @memberId)
+	SELECT @orzId
+GO
+
+CREATE PROCEDURE [dbo].[McOrganizationInsert4External]
+	@orId uniqueidentifier,
+	@name nvarchar(128),
+	@extMailAddr nvarchar(256),
+	@parentId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @orzId uniqueidentifier
+	SET @orzId = NEWID()
+	INSERT INTO dbo.McOrganization (orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, orz_extmailaddr)
+		VALUES (@orzId, @orId, @parentId, 3, @name, '00000000-0000-0000-0000-000000000000', @extMailAddr)
+	SELECT @orzId
+GO
+
+-- A NULL keeps the name or the parent.
+CREATE PROCEDURE [dbo].[McOrganizationUpdate]
+	@orzId uniqueidentifier,
+	@name nvarchar(128),
+	@parentId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrganization SET orz_name = ISNULL(@name, orz_name), orz_parent = ISNULL(@parentId, orz_parent) WHERE orz_id = @orzId
+GO
+
+CREATE PROCEDURE [dbo].[McOrganizationUpdate2]
+	@orzId uniqueidentifier,
+	@name nvarchar(128),
+	@ortId uniqueidentifier,
+	@viewOrder int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrganization SET orz_name = @name, ort_id = @ortId, orz_vieworder = @viewOrder WHERE orz_id = @orzId
+GO
+
+-- A team's name and view order, or an outside member's name, address and title: what is not given stays.
+CREATE PROCEDURE [dbo].[McOrganizationUpdate3]
+	@orzId uniqueidentifier,
+	@name nvarchar(128),
+	@viewOrder int = NULL,
+	@extMailAddr nvarchar(256) = NULL,
+	@ortId uniqueidentifier = NULL
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrganization SET orz_name = @name, orz_vieworder = ISNULL(@viewOrder, orz_vieworder),
+		orz_extmailaddr = ISNULL(@extMailAddr, orz_extmailaddr), ort_id = ISNULL(@ortId, ort_id)
+		WHERE orz_id = @orzId
+GO
+
+CREATE PROCEDURE [dbo].[McOrganizationUpdateReferer]
+	@orzId uniqueidentifier,
+	@referer nvarchar(512)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrganization SET orz_referer = @referer WHERE orz_id = @orzId
+GO
+
+CREATE PROCEDURE [dbo].[McOrganizationDelete]
+	@orzId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	EXEC dbo.UsOrgzDeleteItem @orzId
+GO
+
+CREATE PROCEDURE [dbo].[McOrgzTitleUpdate]
+	@ortId uniqueidentifier,
+	@name nvarchar(64),
+	@viewOrder int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrgzTitle SET ort_name = @name, ort_vieworder = @viewOrder WHERE ort_id = @ortId
+GO
+
+CREATE PROCEDURE [dbo].[McOrgzTitleDelete]
+	@ortId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrganization SET ort_id = NULL WHERE ort_id = @ortId
+	DELETE FROM dbo.McOrgzTitle WHERE ort_id = @ortId
+GO
+
+-- ag_type 7: the group of a chart's team.
+CREATE PROCEDURE [dbo].[McAccessGroupInsertByOrgz]
+	@dmId uniqueidentifier,
+	@orzId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McAccessGroup (ag_id, dm_id, ag_name, ag_desc, ag_type) VALUES (@orzId, @dmId, @name, @desc, 7)
+GO
+
+CREATE PROCEDURE [dbo].[McAccessGroupUpdate]
+	@agId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McAccessGroup SET ag_name = @name, ag_desc = ISNULL(@desc, ag_desc) WHERE ag_id = @agId
+GO
+
+CREATE PROCEDURE [dbo].[McAccessGroupDelete]
+	@agId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McAccessGroupUser WHERE ag_id = @agId
+	DELETE FROM dbo.McResourceAccessGroup WHERE ag_id = @agId
+	DELETE FROM dbo.McAccessGroup WHERE ag_id = @agId
+GO
+
+CREATE PROCEDURE [dbo].[McAccessGroupUserDelete]
+	@agId uniqueidentifier,
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McAccessGroupUser WHERE ag_id = @agId AND du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserTobeDeleted]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McAccessGroupUser WHERE du_id = @duId
+	DELETE FROM dbo.McResourceDomainUser WHERE du_id = @duId
+	DELETE FROM dbo.McOrganization WHERE orz_member_id = @duId AND orz_type = 2
+	DELETE FROM dbo.McDomainUser WHERE du_id = @duId
+GO
+
 -- == Mailbox ==
 CREATE PROCEDURE [dbo].[McMailboxFolderSelectById]
 	@mdId uniqueidentifier

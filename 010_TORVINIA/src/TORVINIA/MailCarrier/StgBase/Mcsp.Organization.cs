@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Data.SqlTypes;
 using System.Runtime.CompilerServices;
 using TORVINIA.Mailer.StgBase;
 
@@ -129,6 +130,472 @@ namespace TORVINIA.MailCarrier.StgBase
 				, orId
 			);
 			return Fill(command, "McOrgzTitle");
+		}
+
+		/// <summary>The charts of a domain (or_owner_id): or_id, or_owner_id, or_name, or_desc, by name.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McRsOrganizationSelectByOwner(
+			[NonCommandParameter] SqlConnection connection
+			, Guid ownerId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, ownerId
+			);
+			return Fill(command, "McRsOrganization");
+		}
+
+		/// <summary>Renames a chart and sets its description.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McRsOrganizationUpdate(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid orId
+			, [SqlParameter(64)] string name
+			, [SqlParameter(256)] string desc
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orId
+				, name
+				, desc
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>Removes a chart with its items, titles, its teams' access groups and what may reach it.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McRsOrganizationDelete(
+			[NonCommandParameter] SqlConnection connection
+			, Guid orId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orId
+			);
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>Every item of a chart: orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, orz_vieworder.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McOrganizationSelectByOrId(
+			[NonCommandParameter] SqlConnection connection
+			, Guid orId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orId
+			);
+			return Fill(command, "McOrganization");
+		}
+
+		/// <summary>One chart item with every column of it (orz_referer: the send-mail referers, ';' after each).</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McOrganizationSelectById(
+			[NonCommandParameter] SqlConnection connection
+			, Guid orzId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orzId
+			);
+			return Fill(command, "McOrganization");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McOrganizationSelectById(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid orzId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orzId
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			return Fill(command, "McOrganization");
+		}
+
+		/// <summary>One chart item with its title (ort_id, ort_name; NULL without one) and its outside mail address.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McOrganizationSelectById2(
+			[NonCommandParameter] SqlConnection connection
+			, Guid orzId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orzId
+			);
+			return Fill(command, "McOrganization");
+		}
+
+		/// <summary>Adds an item (a team, orz_type 1, or a member, 2) under parentId and returns its orz_id.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static Guid McOrganizationInsert(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid orId
+			, [SqlParameter(128)] string name
+			, int type
+			, Guid memberId
+			, Guid parentId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orId
+				, name
+				, type
+				, memberId
+				, parentId
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			return (Guid)command.ExecuteScalar();
+		}
+
+		/// <summary>Adds a member with an outside mail address (orz_type 3) under parentId and returns its orz_id.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static Guid McOrganizationInsert4External(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid orId
+			, [SqlParameter(128)] string name
+			, [SqlParameter(256)] string extMailAddr
+			, Guid parentId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orId
+				, name
+				, extMailAddr
+				, parentId
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			return (Guid)command.ExecuteScalar();
+		}
+
+		/// <summary>Renames an item and/or moves it under another item; a NULL keeps that value.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McOrganizationUpdate(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid orzId
+			, SqlString name
+			, SqlGuid parentId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orzId
+				, name
+				, parentId
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>A member's name, title (Guid.Empty: none) and view order.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McOrganizationUpdate2(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid orzId
+			, [SqlParameter(128)] string name
+			, Guid ortId
+			, int viewOrder
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orzId
+				, name
+				, ortId
+				, viewOrder
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>A team's name and view order.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McOrganizationUpdate3(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid orzId
+			, [SqlParameter(128)] string name
+			, int viewOrder
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orzId
+				, name
+				, viewOrder
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>An outside member's name, mail address and title (Guid.Empty: none).</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McOrganizationUpdate3(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid orzId
+			, [SqlParameter(128)] string name
+			, [SqlParameter(256)] string extMailAddr
+			, Guid ortId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orzId
+				, name
+				, extMailAddr
+				, ortId
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>The addresses that get a copy of what a team's members send, ';' after each.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McOrganizationUpdateReferer(
+			[NonCommandParameter] SqlConnection connection
+			, Guid orzId
+			, [SqlParameter(512)] string referer
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orzId
+				, referer
+			);
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>Removes an item with everything under it.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McOrganizationDelete(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid orzId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, orzId
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>Renames a title and sets its view order; a name the chart has already is an error.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McOrgzTitleUpdate(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid ortId
+			, [SqlParameter(64)] string name
+			, int viewOrder
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, ortId
+				, name
+				, viewOrder
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>Removes a title; the members that held it hold none.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McOrgzTitleDelete(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid ortId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, ortId
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>The access group of a chart's team: ag_id is the team's orz_id.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McAccessGroupInsertByOrgz(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid dmId
+			, Guid orzId
+			, [SqlParameter(64)] string name
+			, [SqlParameter(256)] string desc
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, dmId
+				, orzId
+				, name
+				, desc
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>Renames a group; a NULL description keeps it.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McAccessGroupUpdate(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid agId
+			, [SqlParameter(64)] string name
+			, [SqlParameter(256)] SqlString desc
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, agId
+				, name
+				, desc
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>Removes a group with its members and what it may reach.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McAccessGroupDelete(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid agId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, agId
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McAccessGroupUserDelete(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid agId
+			, Guid duId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, agId
+				, duId
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>Removes a user with his groups, resource access and chart items.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McDomainUserTobeDeleted(
+			[NonCommandParameter] SqlConnection connection
+			, Guid duId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+			);
+			command.ExecuteNonQuery();
 		}
 	}
 }
