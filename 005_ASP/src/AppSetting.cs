@@ -11,6 +11,25 @@ public class AppSetting
     public static string EditorDefaultFont { get; private set; }
     public static string EditorDefaultFontSize { get; private set; }
     public static string EditorDefaultLineHeight { get; private set; }
+    /// <summary>Rows on a page of the console's grids.</summary>
+    public static int GridDefaultPageSize { get; private set; }
+    /// <summary>
+    /// Whether a chart's team may have addresses that get a copy of what its members send:
+    /// McGlobalConfig's UseSendMailReferer, read when asked.
+    /// </summary>
+    public static bool UseSendMailReferer
+    {
+        get
+        {
+            string value;
+            using (System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(GlobalConfig.ConnString))
+            {
+                conn.Open();
+                TORVINIA.MailCarrier.StgBase.Mcsp.McGlobalConfigGetValue(conn, "UseSendMailReferer", out value);
+            }
+            return value == "true";
+        }
+    }
 
     public static void Load()
     {
@@ -18,5 +37,6 @@ public class AppSetting
         EditorDefaultFont = GlobalConfig.GetAppValue("EditorDefaultFont", "sans-serif");
         EditorDefaultFontSize = GlobalConfig.GetAppValue("EditorDefaultFontSize", "10pt");
         EditorDefaultLineHeight = GlobalConfig.GetAppValue("EditorDefaultLineHeight", "1.5");
+        GridDefaultPageSize = int.Parse(GlobalConfig.GetAppValue("GridDefaultPageSize", "20"));
     }
 }

@@ -678,6 +678,15 @@ AS
 	DELETE FROM dbo.McAccessGroupUser WHERE ag_id = @agId AND du_id = @duId
 GO
 
+CREATE PROCEDURE [dbo].[McAccessGroupUserSelectByGroup]
+	@agId uniqueidentifier,
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT u.du_id, u.du_userId AS du_userid, u.du_name FROM dbo.McAccessGroupUser g INNER JOIN dbo.McDomainUser u ON g.du_id = u.du_id
+		WHERE g.ag_id = @agId AND u.dm_id = @dmId ORDER BY u.du_userId
+GO
+
 CREATE PROCEDURE [dbo].[McDomainUserTobeDeleted]
 	@duId uniqueidentifier
 AS

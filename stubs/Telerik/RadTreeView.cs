@@ -36,6 +36,19 @@ namespace Telerik.Web.UI
 		public bool Expanded { get; set; }
 		public bool Selected { get; set; }
 		public RadTreeNodeCollection Nodes { get; }
+		/// <summary>The context menu of the node; kept for the page's client code.</summary>
+		public string ContextMenuID { get; set; } = "";
+
+		/// <summary>The next node on the same level, or null.</summary>
+		public RadTreeNode Next
+		{
+			get
+			{
+				var siblings = Parent is RadTreeNode node ? node.Nodes : (Parent as RadTreeView)?.Nodes;
+				int i = siblings == null ? -1 : siblings.IndexOf(this);
+				return i >= 0 && i + 1 < siblings.Count ? siblings[i + 1] : null;
+			}
+		}
 
 		/// <summary>The parent node, or the tree for a root node.</summary>
 		public object Parent { get; internal set; }
@@ -109,6 +122,20 @@ namespace Telerik.Web.UI
 
 	public delegate void RadTreeViewEditEventHandler(object sender, RadTreeNodeEditEventArgs e);
 
+	public class RadTreeNodeDragDropEventArgs : EventArgs
+	{
+		public RadTreeNodeDragDropEventArgs(RadTreeNode source, RadTreeNode dest)
+		{
+			SourceDragNode = source;
+			DestDragNode = dest;
+		}
+
+		public RadTreeNode SourceDragNode { get; }
+		public RadTreeNode DestDragNode { get; }
+	}
+
+	public delegate void RadTreeViewDragDropEventHandler(object sender, RadTreeNodeDragDropEventArgs e);
+
 	public class RadTreeView : WebControl, IPostBackDataHandler, IPostBackEventHandler
 	{
 		string postedPath;
@@ -126,6 +153,11 @@ namespace Telerik.Web.UI
 		public bool AllowNodeEditing { get; set; }
 
 		public event RadTreeViewEditEventHandler NodeEdit;
+
+		/// <summary>Nodes may be dragged onto others; a drop posts back and raises NodeDrop.</summary>
+		public bool EnableDragAndDrop { get; set; }
+
+		public event RadTreeViewDragDropEventHandler NodeDrop;
 
 		public RadTreeNode SelectedNode
 		{
@@ -209,10 +241,17 @@ namespace Telerik.Web.UI
 		{
 		}
 
-		/// <summary>"Edit|path|text" comes from the client's node editing.</summary>
+		/// <summary>"Edit|path|text" comes from the client's node editing, "Drop|path|path" from a drop.</summary>
 		public void RaisePostBackEvent(string eventArgument)
 		{
 			string[] parts = eventArgument.Split(new[] { '|' }, 3);
+			if (parts.Length == 3 && parts[0] == "Drop")
+			{
+				RadTreeNode source = FindByPath(parts[1]), dest = FindByPath(parts[2]);
+				if (source != null && dest != null)
+					NodeDrop?.Invoke(this, new RadTreeNodeDragDropEventArgs(source, dest));
+				return;
+			}
 			RadTreeNode node = parts.Length == 3 && parts[0] == "Edit" ? FindByPath(parts[1]) : null;
 			if (node != null)
 				NodeEdit?.Invoke(this, new RadTreeNodeEditEventArgs(node, parts[2]));
@@ -222,7 +261,17 @@ namespace Telerik.Web.UI
 		{
 			base.OnPreRender(e);
 			ClientScript.Register(this);
+			if (EnableDragAndDrop)
+				Page.ClientScript.RegisterClientScriptBlock(typeof(RadTreeView), "Drag", DragScript, true);
 		}
+
+		const string DragScript = @"
+function Telerik_TreeDrag(e, a) { e.dataTransfer.setData('text', a.parentNode.getAttribute('data-path')); }
+function Telerik_TreeDrop(e, a) {
+	e.preventDefault();
+	__doPostBack(Telerik_Tree(a).getAttribute('data-uniqueid'), 'Drop|' + e.dataTransfer.getData('text') + '|' + a.parentNode.getAttribute('data-path'));
+}
+";
 
 		protected override void Render(HtmlTextWriter writer)
 		{
@@ -251,7 +300,9 @@ namespace Telerik.Web.UI
 					writer.Write("<img src=\"" + HttpUtility.HtmlAttributeEncode(ResolveClientUrl(node.ImageUrl)) + "\" alt=\"\" />");
 				writer.Write("<a href=\"#\"" + (node.Selected ? " class=\"rtSelected\"" : "")
 					+ " onclick=\"return Telerik_TreeClick(this)\""
-					+ (AllowNodeEditing ? " ondblclick=\"return Telerik_TreeEdit(this)\"" : "") + ">"
+					+ (AllowNodeEditing ? " ondblclick=\"return Telerik_TreeEdit(this)\"" : "")
+					+ (EnableDragAndDrop ? " draggable=\"true\" ondragstart=\"Telerik_TreeDrag(event, this)\""
+						+ " ondragover=\"event.preventDefault()\" ondrop=\"Telerik_TreeDrop(event, this)\"" : "") + ">"
 					+ HttpUtility.HtmlEncode(node.Text) + "</a>");
 				RenderNodes(writer, node.Nodes, nodePath, node.Expanded);
 				writer.Write("</li>");

@@ -597,5 +597,23 @@ namespace TORVINIA.MailCarrier.StgBase
 			);
 			command.ExecuteNonQuery();
 		}
+
+		/// <summary>The users of a group who belong to the domain: du_id, du_userid, du_name.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McAccessGroupUserSelectByGroup(
+			[NonCommandParameter] SqlConnection connection
+			, Guid agId
+			, Guid dmId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, agId
+				, dmId
+			);
+			return Fill(command, "McAccessGroupUser");
+		}
 	}
 }

@@ -59,5 +59,55 @@ namespace TORVINIA.MailCarrier.WebSDK.Contact
 				parts.Add(part);
 			}
 		}
+
+		/// <summary>
+		/// Puts the access groups of the chart's teams in step with the chart: each team has its
+		/// group (ag_id is the team's orz_id, named after it), holding every domain user who is a
+		/// member of the team or of a team under it, and no one else.
+		/// </summary>
+		public void RebuildAccessGroup()
+		{
+			SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
+			DataTable chart = Mcsp.McRsOrganizationSelectById(conn, _orId).Tables[0];
+			if (chart.Rows.Count == 0)
+				return;
+			Guid dmId = (Guid)chart.Rows[0]["or_owner_id"];
+			DataTable dt = Mcsp.McOrganizationSelectByOrId2(conn, _orId).Tables[0];
+			DataTable groups = Mcsp.McAccessGroupSelectByDomain(conn, dmId).Tables[0];
+
+			try
+			{
+				conn.Open();
+				foreach (DataRow part in dt.Select("orz_type=" + (int)Mcsp.OrgzNodeType.Part))
+				{
+					Guid partId = (Guid)part["orz_id"];
+					if (groups.Select(string.Format("ag_id='{0}'", partId)).Length == 0)
+						Mcsp.McAccessGroupInsertByOrgz(conn, null, dmId, partId, (string)part["orz_name"], "");
+
+					HashSet<Guid> members = new HashSet<Guid>();
+					AddMembers(dt, partId, members);
+					foreach (DataRow user in Mcsp.McAccessGroupUserSelectByGroup(conn, partId, dmId).Tables[0].Rows)
+						if (!members.Remove((Guid)user["du_id"]))
+							Mcsp.McAccessGroupUserDelete(conn, null, partId, (Guid)user["du_id"]);
+					foreach (Guid duId in members)
+						Mcsp.McAccessGroupUserInsert(conn, null, partId, duId);
+				}
+			}
+			finally
+			{
+				conn.Close();
+			}
+		}
+
+		private static void AddMembers(DataTable dt, Guid partId, HashSet<Guid> members)
+		{
+			foreach (DataRow row in dt.Select(string.Format("orz_parent='{0}'", partId)))
+			{
+				if ((int)row["orz_type"] == (int)Mcsp.OrgzNodeType.Part)
+					AddMembers(dt, (Guid)row["orz_id"], members);
+				else if ((int)row["orz_type"] == (int)Mcsp.OrgzNodeType.Member)
+					members.Add((Guid)row["orz_member_id"]);
+			}
+		}
 	}
 }
