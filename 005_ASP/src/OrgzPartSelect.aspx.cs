@@ -11,6 +11,8 @@ using System.Globalization;
 using System.Threading;
 using TORVINIA.MailCarrier.StgBase;
 using Telerik.Web.UI;
+using System.Web.Profile;
+using ASP;
 
 public partial class Domain_Organization_OrgzPartSelect : System.Web.UI.Page
 {

@@ -34,6 +34,14 @@ namespace TORVINIA.MailCarrier.StgBase
 			OrganizationGroup = 4,
 		}
 
+		/// <summary>What a group or user may do with a chart (resource access flag bits).</summary>
+		public enum OrganizationAccessFlag
+		{
+			READ = 1,
+			/// <summary>Read, write and the messenger's use of the chart.</summary>
+			READ_WRITE_IMESSAGER = 7,
+		}
+
 		/// <summary>Adds an organization chart of a domain (the owner) and returns its id.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SqlCommandMethod(CommandType.StoredProcedure)]
