@@ -1,31 +1,19 @@
 using System;
 using System.Web;
 
-/// <summary>
-/// The values of the request's query string, read as the type a page wants; a missing or
-/// malformed value gives the default.
-/// </summary>
+/// <summary>The request's query string parameters, read as the screens use them.</summary>
 public class WebParam
 {
-    public static string GetStrParamValue(string name)
-    {
-        return GetStrParamValue(name, "");
-    }
+	/// <summary>The parameter, or "" when the request has none.</summary>
+	public static string GetStrParamValue(string name)
+	{
+		return HttpContext.Current.Request.QueryString[name] ?? "";
+	}
 
-    public static string GetStrParamValue(string name, string defaultValue)
-    {
-        return HttpContext.Current.Request.QueryString[name] ?? defaultValue;
-    }
-
-    public static Guid GetGuidParamValue(string name)
-    {
-        Guid value;
-        return Guid.TryParse(GetStrParamValue(name), out value) ? value : Guid.Empty;
-    }
-
-    public static int GetIntParamValue(string name, int defaultValue)
-    {
-        int value;
-        return int.TryParse(GetStrParamValue(name), out value) ? value : defaultValue;
-    }
+	/// <summary>The parameter as a Guid; Guid.Empty when it is absent or no Guid.</summary>
+	public static Guid GetGuidParamValue(string name)
+	{
+		Guid value;
+		return Guid.TryParse(GetStrParamValue(name), out value) ? value : Guid.Empty;
+	}
 }
