@@ -123,14 +123,6 @@ CREATE TABLE [dbo].[McResourceDomainUser] (
 )
 GO
 
-CREATE TABLE [dbo].[McResourceAccessGroup] (
-	[ag_id] [uniqueidentifier] NOT NULL,
-	[resourceId] [uniqueidentifier] NOT NULL,
-	[accessFlag] [int] NOT NULL,
-	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
-)
-GO
-
 -- == AccessGroup ==
 CREATE TABLE [dbo].[McAccessGroup] (
 	[ag_id] [uniqueidentifier] NOT NULL PRIMARY KEY,

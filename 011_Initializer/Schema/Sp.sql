@@ -493,13 +493,6 @@ AS
 GO
 
 -- == Organization: the console's chart screens ==
-CREATE PROCEDURE [dbo].[McRsOrganizationSelectByOwner]
-	@ownerId uniqueidentifier
-AS
-	SET NOCOUNT ON
-	SELECT or_id, or_owner_id, or_name, or_desc FROM dbo.McRsOrganization WHERE or_owner_id = @ownerId ORDER BY or_name
-GO
-
 CREATE PROCEDURE [dbo].[McRsOrganizationUpdate]
 	@orId uniqueidentifier,
 	@name nvarchar(64),
@@ -520,13 +513,6 @@ AS
 	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @orId
 	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @orId
 	DELETE FROM dbo.McRsOrganization WHERE or_id = @orId
-GO
-
-CREATE PROCEDURE [dbo].[McOrganizationSelectByOrId]
-	@orId uniqueidentifier
-AS
-	SET NOCOUNT ON
-	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, orz_vieworder FROM dbo.McOrganization WHERE or_id = @orId
 GO
 
 CREATE PROCEDURE [dbo].[McOrganizationSelectById]
@@ -650,41 +636,6 @@ CREATE PROCEDURE [dbo].[McAccessGroupInsertByOrgz]
 AS
 	SET NOCOUNT ON
 	INSERT INTO dbo.McAccessGroup (ag_id, dm_id, ag_name, ag_desc, ag_type) VALUES (@orzId, @dmId, @name, @desc, 7)
-GO
-
-CREATE PROCEDURE [dbo].[McAccessGroupUpdate]
-	@agId uniqueidentifier,
-	@name nvarchar(64),
-	@desc nvarchar(256)
-AS
-	SET NOCOUNT ON
-	UPDATE dbo.McAccessGroup SET ag_name = @name, ag_desc = ISNULL(@desc, ag_desc) WHERE ag_id = @agId
-GO
-
-CREATE PROCEDURE [dbo].[McAccessGroupDelete]
-	@agId uniqueidentifier
-AS
-	SET NOCOUNT ON
-	DELETE FROM dbo.McAccessGroupUser WHERE ag_id = @agId
-	DELETE FROM dbo.McResourceAccessGroup WHERE ag_id = @agId
-	DELETE FROM dbo.McAccessGroup WHERE ag_id = @agId
-GO
-
-CREATE PROCEDURE [dbo].[McAccessGroupUserDelete]
-	@agId uniqueidentifier,
-	@duId uniqueidentifier
-AS
-	SET NOCOUNT ON
-	DELETE FROM dbo.McAccessGroupUser WHERE ag_id = @agId AND du_id = @duId
-GO
-
-CREATE PROCEDURE [dbo].[McAccessGroupUserSelectByGroup]
-	@agId uniqueidentifier,
-	@dmId uniqueidentifier
-AS
-	SET NOCOUNT ON
-	SELECT u.du_id, u.du_userId AS du_userid, u.du_name FROM dbo.McAccessGroupUser g INNER JOIN dbo.McDomainUser u ON g.du_id = u.du_id
-		WHERE g.ag_id = @agId AND u.dm_id = @dmId ORDER BY u.du_userId
 GO
 
 CREATE PROCEDURE [dbo].[McDomainUserTobeDeleted]

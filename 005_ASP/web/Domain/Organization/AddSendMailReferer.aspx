@@ -19,7 +19,7 @@
         <asp:Localize runat="server" Text="Rule name" />
         <asp:TextBox ID="MailRuleNameTextBox" runat="server" MaxLength="64" /><br />
         <telerik:RadButton ID="OKButton" runat="server" Text="OK" OnClick="OKButton_Click" />
-        <telerik:RadButton ID="CancelButton" runat="server" Text="Cancel" AutoPostBack="false" OnClientClicked="CancelClicked" />
+        <telerik:RadButton ID="CancelButton" runat="server" Text="Cancel" OnClientClick="CancelClicked(); return false;" />
     </form>
 </body>
 </html>

@@ -44,8 +44,7 @@
                     <asp:TextBox ID="NameFilterTextBox" runat="server" />
                     <telerik:RadButton ID="FilterButton" runat="server" Text="Search" OnClick="FilterButton_Click" /><br />
                     <asp:ListBox ID="MemberList" runat="server" SelectionMode="Multiple" Rows="15" /><br />
-                    <telerik:RadButton ID="MemberAddButton" runat="server" Text="Add to the team" AutoPostBack="false"
-                        OnClientClicked="AddMember" />
+                    <telerik:RadButton ID="MemberAddButton" runat="server" Text="Add to the team" OnClientClick="AddMember(); return false;" />
                     <telerik:RadButton ID="MemberRefreshButton" runat="server" Text="Refresh" OnClick="MemberRefreshButton_Click" />
                 </td>
             </tr>

@@ -25,8 +25,7 @@
                 </Columns>
             </MasterTableView>
         </telerik:RadGrid>
-        <telerik:RadButton ID="NewButton" runat="server" Text="New" AutoPostBack="false"
-            OnClientClicked="NewOrganization" />
+        <telerik:RadButton ID="NewButton" runat="server" Text="New" OnClientClick="NewOrganization(); return false;" />
         <script type="text/javascript">
             function NewOrganization() {
                 location.href = 'OrganizationConfig.aspx?new=true&domain=<%= _domainId %>&page=<%= _page %>';

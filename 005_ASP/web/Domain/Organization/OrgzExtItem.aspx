@@ -21,7 +21,7 @@
                 <td><telerik:RadComboBox ID="TitleComboBox" runat="server" /></td></tr>
         </table>
         <telerik:RadButton ID="OKButton" runat="server" Text="OK" OnClick="OKButton_Click" />
-        <telerik:RadButton ID="CancelButton" runat="server" Text="Cancel" AutoPostBack="false" OnClientClicked="CancelClicked" />
+        <telerik:RadButton ID="CancelButton" runat="server" Text="Cancel" OnClientClick="CancelClicked(); return false;" />
     </form>
 </body>
 </html>

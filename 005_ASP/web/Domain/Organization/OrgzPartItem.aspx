@@ -18,7 +18,7 @@
                 <td><telerik:RadNumericTextBox ID="ViewOrderTextBox" runat="server" MinValue="0" /></td></tr>
         </table>
         <telerik:RadButton ID="OKButton" runat="server" Text="OK" OnClick="OKButton_Click" />
-        <telerik:RadButton ID="CancelButton" runat="server" Text="Cancel" AutoPostBack="false" OnClientClicked="CancelClicked" />
+        <telerik:RadButton ID="CancelButton" runat="server" Text="Cancel" OnClientClick="CancelClicked(); return false;" />
     </form>
 </body>
 </html>

@@ -140,22 +140,6 @@ namespace TORVINIA.MailCarrier.StgBase
 			return Fill(command, "McOrgzTitle");
 		}
 
-		/// <summary>The charts of a domain (or_owner_id): or_id, or_owner_id, or_name, or_desc, by name.</summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static DataSet McRsOrganizationSelectByOwner(
-			[NonCommandParameter] SqlConnection connection
-			, Guid ownerId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, ownerId
-			);
-			return Fill(command, "McRsOrganization");
-		}
-
 		/// <summary>Renames a chart and sets its description.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SqlCommandMethod(CommandType.StoredProcedure)]
@@ -194,22 +178,6 @@ namespace TORVINIA.MailCarrier.StgBase
 				, orId
 			);
 			command.ExecuteNonQuery();
-		}
-
-		/// <summary>Every item of a chart: orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, orz_vieworder.</summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static DataSet McOrganizationSelectByOrId(
-			[NonCommandParameter] SqlConnection connection
-			, Guid orId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, orId
-			);
-			return Fill(command, "McOrganization");
 		}
 
 		/// <summary>One chart item with every column of it (orz_referer: the send-mail referers, ';' after each).</summary>
@@ -525,71 +493,6 @@ namespace TORVINIA.MailCarrier.StgBase
 			command.ExecuteNonQuery();
 		}
 
-		/// <summary>Renames a group; a NULL description keeps it.</summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static void McAccessGroupUpdate(
-			[NonCommandParameter] SqlConnection connection
-			, [NonCommandParameter] SqlTransaction tran
-			, Guid agId
-			, [SqlParameter(64)] string name
-			, [SqlParameter(256)] SqlString desc
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, agId
-				, name
-				, desc
-			);
-			if( tran != null )
-				command.Transaction = tran;
-
-			command.ExecuteNonQuery();
-		}
-
-		/// <summary>Removes a group with its members and what it may reach.</summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static void McAccessGroupDelete(
-			[NonCommandParameter] SqlConnection connection
-			, [NonCommandParameter] SqlTransaction tran
-			, Guid agId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, agId
-			);
-			if( tran != null )
-				command.Transaction = tran;
-
-			command.ExecuteNonQuery();
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static void McAccessGroupUserDelete(
-			[NonCommandParameter] SqlConnection connection
-			, [NonCommandParameter] SqlTransaction tran
-			, Guid agId
-			, Guid duId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, agId
-				, duId
-			);
-			if( tran != null )
-				command.Transaction = tran;
-
-			command.ExecuteNonQuery();
-		}
-
 		/// <summary>Removes a user with his groups, resource access and chart items.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SqlCommandMethod(CommandType.StoredProcedure)]
@@ -604,24 +507,6 @@ namespace TORVINIA.MailCarrier.StgBase
 				, duId
 			);
 			command.ExecuteNonQuery();
-		}
-
-		/// <summary>The users of a group who belong to the domain: du_id, du_userid, du_name.</summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static DataSet McAccessGroupUserSelectByGroup(
-			[NonCommandParameter] SqlConnection connection
-			, Guid agId
-			, Guid dmId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, agId
-				, dmId
-			);
-			return Fill(command, "McAccessGroupUser");
 		}
 	}
 }

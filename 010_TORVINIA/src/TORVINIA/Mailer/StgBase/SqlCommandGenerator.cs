@@ -81,6 +81,7 @@ namespace TORVINIA.Mailer.StgBase
 				type = Enum.GetUnderlyingType(type);
 
 			if (type == typeof(Guid)) return SqlDbType.UniqueIdentifier;
+			if (type == typeof(System.Data.SqlTypes.SqlGuid)) return SqlDbType.UniqueIdentifier;
 			if (type == typeof(int)) return SqlDbType.Int;
 			if (type == typeof(long)) return SqlDbType.BigInt;
 			if (type == typeof(short)) return SqlDbType.SmallInt;

@@ -1,0 +1,141 @@
+using System;
+using System.IO;
+using System.Text;
+using TORVINIA.MailCarrier.StgBase;
+using Xunit;
+
+namespace Backend.Tests
+{
+    /// <summary>W4: organization charts, through the running console.</summary>
+    public class WebW4Tests : IClassFixture<WebConsole>
+    {
+        readonly WebConsole console;
+        readonly Database db = Database.Shared;
+
+        public WebW4Tests(WebConsole console)
+        {
+            this.console = console;
+        }
+
+        /// <summary>A domain with "boss" (its administrator), "ann" and "bo", and an empty chart of it.</summary>
+        (Guid Domain, Guid Chart, Guid Ann, Guid Bo) NewChart(string name)
+        {
+            Guid dmId = Domains.NewDomain(name);
+            Guid boss = Domains.NewUser(dmId, "boss", "Boss");
+            Guid ann = Domains.NewUser(dmId, "ann", "Ann"), bo = Domains.NewUser(dmId, "bo", "Bo");
+            using (var conn = db.Open())
+            {
+                Guid admins = (Guid)db.Scalar("SELECT ag_id FROM McAccessGroup WHERE dm_id = @d AND ag_type = 2", ("@d", dmId));
+                Mcsp.McAccessGroupUserInsert(conn, null, admins, boss);
+                return (dmId, Mcsp.McRsOrganizationInsert(conn, null, dmId, "Chart", ""), ann, bo);
+            }
+        }
+
+        WebConsole.Session Admin(string user = "sa", string password = "admin")
+        {
+            var browser = new WebConsole.Session(console);
+            browser.LogOn(user, password);
+            return browser;
+        }
+
+        /// <summary>The editor's AJAX request with the tree node at path selected.</summary>
+        static string Ajax(WebConsole.Session browser, string path, string argument, params (string, string)[] more)
+        {
+            var fields = new (string, string)[more.Length + 3];
+            fields[0] = ("OrgzTree", path); fields[1] = ("__EVENTTARGET", "RadAjaxManager1"); fields[2] = ("__EVENTARGUMENT", argument);
+            more.CopyTo(fields, 3);
+            return browser.Post(fields);
+        }
+
+        object Item(string column, string where, params (string, object)[] args) =>
+            db.Scalar("SELECT " + column + " FROM McOrganization WHERE " + where, args);
+
+        int Members(Guid agId) => Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McAccessGroupUser WHERE ag_id = @a", ("@a", agId)));
+
+        [Fact]
+        public void EditorBuildsTheChartAndKeepsItsTeamsGroupsInStep()
+        {
+            var c = NewChart("w4edit.example");
+            var browser = Admin();
+            string page = browser.Get($"/Domain/Organization/OrganizationEdit.aspx?id={c.Chart}&domain={c.Domain}");
+            Assert.Contains("Ann (ann)", page);
+
+            // Two teams under the root (the newest first), Ann in the first made.
+            Ajax(browser, "0", "NewPart");
+            Guid first = (Guid)Item("orz_id", "or_id = @o AND orz_type = 1", ("@o", c.Chart));
+            Ajax(browser, "0", "NewPart");
+            Guid second = (Guid)Item("orz_id", "or_id = @o AND orz_type = 1 AND orz_id <> @f", ("@o", c.Chart), ("@f", first));
+            Ajax(browser, "0_1", "AddMember", ("MemberList", c.Ann.ToString()));
+            Assert.Equal(first, Item("orz_parent", "orz_member_id = @m", ("@m", c.Ann)));
+            Assert.Equal(1, Members(first));
+
+            // Dragged onto the other team, Ann moves there.
+            browser.Post(("__EVENTTARGET", "OrgzTree"), ("__EVENTARGUMENT", "Drop|0_1_0|0_0"));
+            Assert.Equal(second, Item("orz_parent", "orz_member_id = @m", ("@m", c.Ann)));
+
+            // Moving the second team under the first rebuilds the groups: Ann is in both.
+            Ajax(browser, "0_0", "MovePart|" + second + "|" + first);
+            Assert.Equal(first, Item("orz_parent", "orz_id = @s", ("@s", second)));
+            Assert.Equal(1, Members(first));
+            Assert.Equal(1, Members(second));
+
+            // Removing the first team takes the second, Ann's item and both groups with it.
+            Ajax(browser, "0_0", "Delete");
+            Assert.Equal(0, Convert.ToInt32(Item("COUNT(*)", "or_id = @o", ("@o", c.Chart))));
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McAccessGroup WHERE ag_id IN (@f, @s)", ("@f", first), ("@s", second))));
+            Assert.Equal(0, Members(first) + Members(second));
+
+            // A domain administrator of another domain gets no chart and no accounts.
+            NewChart("w4other.example");
+            page = Admin("boss@w4other.example", "pw").Get($"/Domain/Organization/OrganizationEdit.aspx?id={c.Chart}&domain={c.Domain}");
+            Assert.DoesNotContain("Ann (ann)", page);
+        }
+
+        [Fact]
+        public void ItemDialogsRenameTeamsAndEditMembers()
+        {
+            var c = NewChart("w4items.example");
+            Guid title;
+            using (var conn = db.Open())
+            {
+                Mcsp.McOrgzTitleInsert(conn, null, c.Chart, "Chief", 5);
+                title = (Guid)db.Scalar("SELECT ort_id FROM McOrgzTitle WHERE or_id = @o", ("@o", c.Chart));
+            }
+            var browser = Admin();
+            browser.Get($"/Domain/Organization/OrganizationEdit.aspx?id={c.Chart}&domain={c.Domain}");
+            Ajax(browser, "0", "NewPart");
+            Ajax(browser, "0", "NewPart");
+            Ajax(browser, "0_0", "AddMember", ("MemberList", c.Bo.ToString()));
+            Ajax(browser, "0_0", "NewExtMember");
+            Guid[] parts = { (Guid)Item("orz_parent", "orz_member_id = @m", ("@m", c.Bo)), Guid.Empty };
+            parts[1] = (Guid)Item("orz_id", "or_id = @o AND orz_type = 1 AND orz_id <> @p", ("@o", c.Chart), ("@p", parts[0]));
+
+            // A team renamed, with its group; a name another team's group has is refused.
+            browser.Get("/Domain/Organization/OrgzPartItem.aspx?id=" + parts[0]);
+            browser.Post(("NameTextBox", "Sales"), ("ViewOrderTextBox", "2"), ("OKButton", "OK"));
+            Assert.Equal("Sales", Item("orz_name", "orz_id = @p", ("@p", parts[0])));
+            Assert.Equal("Sales", db.Scalar("SELECT ag_name FROM McAccessGroup WHERE ag_id = @p", ("@p", parts[0])));
+            browser.Get("/Domain/Organization/OrgzPartItem.aspx?id=" + parts[1]);
+            browser.Post(("NameTextBox", "Sales"), ("OKButton", "OK"));
+            Assert.NotEqual("Sales", Item("orz_name", "orz_id = @p", ("@p", parts[1])));
+
+            // A member's name, title and order.
+            Guid bo = (Guid)Item("orz_id", "orz_member_id = @m", ("@m", c.Bo));
+            Assert.Contains("Chief", browser.Get($"/Domain/Organization/OrgzItem.aspx?orid={c.Chart}&id={bo}"));
+            browser.Post(("NameTextBox", "Bo B."), ("TitleComboBox", title.ToString()), ("ViewOrderTextBox", "3"), ("OKButton", "OK"));
+            Assert.Equal(title, Item("ort_id", "orz_id = @b", ("@b", bo)));
+            Assert.Equal(3, Convert.ToInt32(Item("orz_vieworder", "orz_id = @b", ("@b", bo))));
+
+            // An outside member's name and address.
+            Guid ext = (Guid)Item("orz_id", "or_id = @o AND orz_type = 3", ("@o", c.Chart));
+            browser.Get($"/Domain/Organization/OrgzExtItem.aspx?orid={c.Chart}&id={ext}");
+            browser.Post(("NameTextBox", "Eve"), ("MailAddrTextBox", "eve@outside.example"), ("OKButton", "OK"));
+            Assert.Equal("eve@outside.example", Item("orz_extmailaddr", "orz_id = @e", ("@e", ext)));
+
+            // The team picker offers the other teams, never the one moved.
+            string page = browser.Get($"/Domain/Organization/OrgzPartSelect.aspx?orid={c.Chart}&id={parts[1]}");
+            Assert.Contains(parts[0].ToString(), page);
+            Assert.DoesNotContain(parts[1].ToString(), page);
+        }
+    }
+}
