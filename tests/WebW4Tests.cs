@@ -137,5 +137,29 @@ namespace Backend.Tests
             Assert.Contains(parts[0].ToString(), page);
             Assert.DoesNotContain(parts[1].ToString(), page);
         }
+
+        [Fact]
+        public void SendMailReferersGetTheirMailboxAndRule()
+        {
+            var c = NewChart("w4ref.example");
+            db.Execute("DELETE FROM McGlobalConfig WHERE gc_attrname = 'UseSendMailReferer'");
+            db.Execute("INSERT INTO McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('UseSendMailReferer', 'true')");
+            var browser = Admin();
+            Assert.Contains("data-value=\"AddSendMailReferer\"", browser.Get($"/Domain/Organization/OrganizationEdit.aspx?id={c.Chart}&domain={c.Domain}"));
+            Ajax(browser, "0", "NewPart");
+            Guid part = (Guid)Item("orz_id", "or_id = @o", ("@o", c.Chart));
+
+            // Ann twice and Bo: each address once, both made to file the copies in "Referred".
+            browser.Get($"/Domain/Organization/AddSendMailReferer.aspx?id={part}&orid={c.Chart}&domain={c.Domain}");
+            foreach (string user in new[] { "ann", "ann", "bo" })
+                browser.Post(("DomainUserList", user + "@w4ref.example"), ("AddRefererButton", "Add"));
+            browser.Post(("AutoCreateCheckBox", "on"), ("MailboxNameTextBox", "Referred"), ("MailRuleNameTextBox", "Copies"), ("OKButton", "OK"));
+            Assert.Equal("ann@w4ref.example;bo@w4ref.example;", Item("orz_referer", "orz_id = @p", ("@p", part)));
+            foreach (Guid user in new[] { c.Ann, c.Bo })
+            {
+                Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McRsMailbox WHERE mb_ownerId = @u AND mb_name = 'Referred'", ("@u", user))));
+                Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT uf_sequence FROM McUserFilter WHERE du_id = @u AND uf_name = 'Copies'", ("@u", user))));
+            }
+        }
     }
 }

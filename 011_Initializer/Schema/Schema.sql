@@ -360,6 +360,22 @@ GO
 CREATE UNIQUE INDEX [IX_McOrgzTitle_name] ON [dbo].[McOrgzTitle] ([or_id], [ort_name])
 GO
 
+-- == User filters (mail rules) ==
+CREATE TABLE [dbo].[McUserFilter] (
+	[uf_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[uf_sequence] [int] NOT NULL,
+	[uf_name] [nvarchar] (64) NOT NULL,
+	[uf_apply] [bit] NOT NULL,
+	[uf_type] [int] NOT NULL,
+	[uf_field] [int] NOT NULL,
+	[uf_keyword] [nvarchar] (256) NOT NULL,
+	[uf_operator] [int] NOT NULL,
+	[uf_action] [int] NOT NULL,
+	[uf_actionparam] [nvarchar] (256) NOT NULL
+)
+GO
+
 -- == Mailbox ==
 CREATE TABLE [dbo].[McMailboxFolder] (
 	[md_id] [uniqueidentifier] NOT NULL PRIMARY KEY,

@@ -638,6 +638,35 @@ AS
 	INSERT INTO dbo.McAccessGroup (ag_id, dm_id, ag_name, ag_desc, ag_type) VALUES (@orzId, @dmId, @name, @desc, 7)
 GO
 
+CREATE PROCEDURE [dbo].[McUserFilterSelectByUser]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT uf_id, du_id, uf_sequence, uf_name, uf_apply, uf_type, uf_field, uf_keyword, uf_operator, uf_action, uf_actionparam
+		FROM dbo.McUserFilter WHERE du_id = @duId ORDER BY uf_sequence
+GO
+
+CREATE PROCEDURE [dbo].[McUserFilterInsert]
+	@duId uniqueidentifier,
+	@name nvarchar(64),
+	@apply bit,
+	@type int,
+	@field int,
+	@keyword nvarchar(256),
+	@op int,
+	@action int,
+	@actionParam nvarchar(256)
+AS
+	SET NOCOUNT ON
+	DECLARE @ufId uniqueidentifier
+	DECLARE @seq int
+	SET @ufId = NEWID()
+	SELECT @seq = ISNULL(MAX(uf_sequence), 0) + 1 FROM dbo.McUserFilter WHERE du_id = @duId
+	INSERT INTO dbo.McUserFilter (uf_id, du_id, uf_sequence, uf_name, uf_apply, uf_type, uf_field, uf_keyword, uf_operator, uf_action, uf_actionparam)
+		VALUES (@ufId, @duId, @seq, @name, @apply, @type, @field, @keyword, @op, @action, @actionParam)
+	SELECT @ufId
+GO
+
 CREATE PROCEDURE [dbo].[McDomainUserTobeDeleted]
 	@duId uniqueidentifier
 AS
@@ -645,6 +674,7 @@ AS
 	DELETE FROM dbo.McAccessGroupUser WHERE du_id = @duId
 	DELETE FROM dbo.McResourceDomainUser WHERE du_id = @duId
 	DELETE FROM dbo.McOrganization WHERE orz_member_id = @duId AND orz_type = 2
+	DELETE FROM dbo.McUserFilter WHERE du_id = @duId
 	DELETE FROM dbo.McDomainUser WHERE du_id = @duId
 GO
 

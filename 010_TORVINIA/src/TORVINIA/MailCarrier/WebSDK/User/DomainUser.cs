@@ -1,4 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using TORVINIA.MailCarrier.StgBase;
+using TORVINIA.MailCarrier.WebSDK.Mail;
 
 namespace TORVINIA.MailCarrier.WebSDK.User
 {
@@ -40,6 +45,53 @@ namespace TORVINIA.MailCarrier.WebSDK.User
 			if (a.Length == 0 || p.Length == 0)
 				return 0;
 			return (p.Contains(a) || a.Contains(p)) ? 1 : 0;
+		}
+
+		private Guid _duId;
+
+		public DomainUser(Guid duId)
+		{
+			_duId = duId;
+		}
+
+		/// <summary>The user's mail rules in the order they apply (uf_sequence).</summary>
+		public MailRule[] MailRules
+		{
+			get
+			{
+				SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
+				List<MailRule> rules = new List<MailRule>();
+				foreach (DataRow row in Mcsp.McUserFilterSelectByUser(conn, _duId).Tables[0].Rows)
+				{
+					MailRule rule = new MailRule((MailRule.RuleType)(int)row["uf_type"]);
+					rule.ID = (Guid)row["uf_id"];
+					rule.Apply = (bool)row["uf_apply"];
+					rule.Name = (string)row["uf_name"];
+					rule.CompareField = (MailRule.CompareFieldType)(int)row["uf_field"];
+					rule.Keyword = (string)row["uf_keyword"];
+					rule.Operator = (MailRule.OperatorType)(int)row["uf_operator"];
+					rule.Action = (MailRule.ActionType)(int)row["uf_action"];
+					rule.ActionParam = (string)row["uf_actionparam"];
+					rules.Add(rule);
+				}
+				return rules.ToArray();
+			}
+		}
+
+		/// <summary>Stores the rule after the user's others.</summary>
+		public void AddMailRule(MailRule rule)
+		{
+			SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
+			try
+			{
+				conn.Open();
+				rule.ID = Mcsp.McUserFilterInsert(conn, null, _duId, rule.Name, rule.Apply, (int)rule.Type, (int)rule.CompareField,
+					rule.Keyword, (int)rule.Operator, (int)rule.Action, rule.ActionParam);
+			}
+			finally
+			{
+				conn.Close();
+			}
 		}
 	}
 }
