@@ -50,14 +50,6 @@ namespace Telerik.Web.UI
 					return item;
 			return null;
 		}
-
-		public RadComboBoxItem FindItemByText(string text)
-		{
-			foreach (RadComboBoxItem item in this)
-				if (item.Text == text)
-					return item;
-			return null;
-		}
 	}
 
 	public class RadComboBoxSelectedIndexChangedEventArgs : EventArgs
@@ -128,12 +120,6 @@ namespace Telerik.Web.UI
 				pendingValue = item == null ? value : null;
 			}
 		}
-
-		public string Text => SelectedItem?.Text ?? "";
-
-		public RadComboBoxItem FindItemByValue(string value) => Items.FindItemByValue(value);
-
-		public RadComboBoxItem FindItemByText(string text) => Items.FindItemByText(text);
 
 		public void ClearSelection()
 		{

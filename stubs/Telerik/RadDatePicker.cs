@@ -22,10 +22,6 @@ namespace Telerik.Web.UI
 		public DateTime MinDate { get; set; } = new DateTime(1980, 1, 1);
 		public DateTime MaxDate { get; set; } = new DateTime(2099, 12, 31);
 
-		public bool AutoPostBack { get; set; }
-
-		public event EventHandler SelectedDateChanged;
-
 		const string Format = "yyyy-MM-dd";
 
 		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
@@ -37,22 +33,12 @@ namespace Telerik.Web.UI
 			if (DateTime.TryParseExact(text.Trim(), Formats, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out DateTime parsed)
 				&& parsed >= MinDate && parsed <= MaxDate)
 				date = parsed;
-			if (date == SelectedDate)
-				return false;
 			SelectedDate = date;
-			return true;
+			return false;
 		}
 
 		public void RaisePostDataChangedEvent()
 		{
-			SelectedDateChanged?.Invoke(this, EventArgs.Empty);
-		}
-
-		protected override void OnPreRender(EventArgs e)
-		{
-			base.OnPreRender(e);
-			if (AutoPostBack)
-				Page.ClientScript.GetPostBackEventReference(this, "");
 		}
 
 		protected override void Render(HtmlTextWriter writer)
@@ -62,8 +48,6 @@ namespace Telerik.Web.UI
 			writer.AddAttribute(HtmlTextWriterAttribute.Value, SelectedDate?.ToString(Format, CultureInfo.InvariantCulture) ?? "");
 			writer.AddAttribute("min", MinDate.ToString(Format, CultureInfo.InvariantCulture));
 			writer.AddAttribute("max", MaxDate.ToString(Format, CultureInfo.InvariantCulture));
-			if (AutoPostBack)
-				writer.AddAttribute(HtmlTextWriterAttribute.Onchange, "setTimeout(function () { __doPostBack('" + UniqueID + "', ''); }, 0)");
 			AddAttributesToRender(writer);
 			writer.RenderBeginTag(HtmlTextWriterTag.Input);
 			writer.RenderEndTag();

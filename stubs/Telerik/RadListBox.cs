@@ -43,14 +43,6 @@ namespace Telerik.Web.UI
 					return item;
 			return null;
 		}
-
-		public RadListBoxItem FindItemByText(string text)
-		{
-			foreach (RadListBoxItem item in this)
-				if (item.Text == text)
-					return item;
-			return null;
-		}
 	}
 
 	[ParseChildren(true)]
@@ -102,8 +94,6 @@ namespace Telerik.Web.UI
 		public string SelectedValue => SelectedItem?.Value ?? "";
 
 		public RadListBoxItem FindItemByValue(string value) => Items.FindItemByValue(value);
-
-		public RadListBoxItem FindItemByText(string text) => Items.FindItemByText(text);
 
 		public void ClearSelection()
 		{

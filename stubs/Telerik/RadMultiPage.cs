@@ -18,23 +18,11 @@ namespace Telerik.Web.UI
 		{
 		}
 
-		public bool Selected
-		{
-			get { return Parent is RadMultiPage multiPage && multiPage.SelectedPageView == this; }
-			set
-			{
-				if (value && Parent is RadMultiPage multiPage)
-					multiPage.SelectedIndex = multiPage.PageViews.IndexOf(this);
-			}
-		}
-
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
 			writer.AddAttribute("data-pageview", "");
 			base.AddAttributesToRender(writer);
 		}
-
-		public int Index => Parent is RadMultiPage multiPage ? multiPage.PageViews.IndexOf(this) : -1;
 	}
 
 	[ParseChildren(false)]
@@ -67,8 +55,6 @@ namespace Telerik.Web.UI
 				return SelectedIndex >= 0 && SelectedIndex < views.Count ? views[SelectedIndex] : null;
 			}
 		}
-
-		public RadPageView FindPageViewByID(string id) => PageViews.Find(view => view.ID == id);
 
 		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
 		{

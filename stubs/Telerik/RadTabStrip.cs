@@ -60,22 +60,6 @@ namespace Telerik.Web.UI
 			base.InsertItem(index, item);
 			Owner?.Added(item);
 		}
-
-		public RadTab FindTabByValue(string value)
-		{
-			foreach (RadTab tab in this)
-				if (tab.Value == value)
-					return tab;
-			return null;
-		}
-
-		public RadTab FindTabByText(string text)
-		{
-			foreach (RadTab tab in this)
-				if (tab.Text == text)
-					return tab;
-			return null;
-		}
 	}
 
 	public class RadTabStripEventArgs : EventArgs
@@ -137,12 +121,6 @@ namespace Telerik.Web.UI
 				pendingIndex = -1;
 			}
 		}
-
-		public RadTab SelectedTab => SelectedIndex < 0 ? null : Tabs[SelectedIndex];
-
-		public RadTab FindTabByValue(string value) => Tabs.FindTabByValue(value);
-
-		public RadTab FindTabByText(string text) => Tabs.FindTabByText(text);
 
 		RadMultiPage MultiPage => string.IsNullOrEmpty(MultiPageID) ? null
 			: (NamingContainer.FindControl(MultiPageID) ?? Page.FindControl(MultiPageID)) as RadMultiPage;

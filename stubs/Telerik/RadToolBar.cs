@@ -112,21 +112,6 @@ namespace Telerik.Web.UI
 
 	public class RadToolBarItemCollection : Collection<RadToolBarItem>
 	{
-		public RadToolBarItem FindItemByValue(string value)
-		{
-			foreach (RadToolBarItem item in this)
-				if (item.Value == value)
-					return item;
-			return null;
-		}
-
-		public RadToolBarItem FindItemByText(string text)
-		{
-			foreach (RadToolBarItem item in this)
-				if (item.Text == text)
-					return item;
-			return null;
-		}
 	}
 
 	public class RadToolBarEventArgs : EventArgs
@@ -149,10 +134,6 @@ namespace Telerik.Web.UI
 		public RadToolBarItemCollection Items { get; } = new RadToolBarItemCollection();
 
 		public event RadToolBarEventHandler ButtonClick;
-
-		public RadToolBarItem FindItemByValue(string value) => Items.FindItemByValue(value);
-
-		public RadToolBarItem FindItemByText(string text) => Items.FindItemByText(text);
 
 		protected override object SaveViewState()
 		{
