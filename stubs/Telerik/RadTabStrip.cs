@@ -53,20 +53,12 @@ namespace Telerik.Web.UI
 
 	public class RadTabCollection : Collection<RadTab>
 	{
-		public RadTab FindTabByValue(string value)
-		{
-			foreach (RadTab tab in this)
-				if (tab.Value == value)
-					return tab;
-			return null;
-		}
+		internal RadTabStrip Owner;
 
-		public RadTab FindTabByText(string text)
+		protected override void InsertItem(int index, RadTab item)
 		{
-			foreach (RadTab tab in this)
-				if (tab.Text == text)
-					return tab;
-			return null;
+			base.InsertItem(index, item);
+			Owner?.Added(item);
 		}
 	}
 
@@ -86,8 +78,15 @@ namespace Telerik.Web.UI
 	[PersistChildren(false)]
 	public class RadTabStrip : WebControl, IPostBackDataHandler, IPostBackEventHandler
 	{
+		int pendingIndex = -1;
+
+		public RadTabStrip()
+		{
+			Tabs = new RadTabCollection { Owner = this };
+		}
+
 		[PersistenceMode(PersistenceMode.InnerProperty)]
-		public RadTabCollection Tabs { get; } = new RadTabCollection();
+		public RadTabCollection Tabs { get; }
 
 		public string MultiPageID { get; set; } = "";
 
@@ -107,16 +106,21 @@ namespace Telerik.Web.UI
 			}
 			set
 			{
+				pendingIndex = value >= Tabs.Count ? value : -1;
 				for (int i = 0; i < Tabs.Count; i++)
 					Tabs[i].Selected = i == value;
 			}
 		}
 
-		public RadTab SelectedTab => SelectedIndex < 0 ? null : Tabs[SelectedIndex];
-
-		public RadTab FindTabByValue(string value) => Tabs.FindTabByValue(value);
-
-		public RadTab FindTabByText(string text) => Tabs.FindTabByText(text);
+		/// <summary>A selection given before its tab was there (as in markup) takes effect when it comes.</summary>
+		internal void Added(RadTab tab)
+		{
+			if (pendingIndex == Tabs.Count - 1)
+			{
+				SelectedIndex = pendingIndex;
+				pendingIndex = -1;
+			}
+		}
 
 		RadMultiPage MultiPage => string.IsNullOrEmpty(MultiPageID) ? null
 			: (NamingContainer.FindControl(MultiPageID) ?? Page.FindControl(MultiPageID)) as RadMultiPage;
@@ -143,6 +147,7 @@ namespace Telerik.Web.UI
 		{
 			var pair = (Pair)savedState;
 			base.LoadViewState(pair.First);
+			pendingIndex = -1;
 			Tabs.Clear();
 			foreach (object tab in (object[])pair.Second)
 				Tabs.Add(RadTab.Load(tab));
