@@ -134,8 +134,8 @@ namespace Backend.Tests
 
             // The team picker offers the other teams, never the one moved.
             string page = browser.Get($"/Domain/Organization/OrgzPartSelect.aspx?orid={c.Chart}&id={parts[1]}");
-            Assert.Contains(parts[0].ToString(), page);
-            Assert.DoesNotContain(parts[1].ToString(), page);
+            Assert.Contains("data-value=\"" + parts[0] + "\"", page);
+            Assert.DoesNotContain("data-value=\"" + parts[1] + "\"", page);
         }
 
         [Fact]
