@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Text.RegularExpressions;
 using TORVINIA.MailCarrier.StgBase;
 using Xunit;
 
@@ -41,6 +42,101 @@ namespace Backend.Tests
             var browser = new WebConsole.Session(console);
             browser.LogOn(user, password);
             return browser;
+        }
+
+        const string Config = "/Domain/Access/AccessGroupConfig.aspx";
+
+        Guid GroupNamed(Guid dmId, string name)
+        {
+            return (Guid)db.Scalar("SELECT ag_id FROM McAccessGroup WHERE dm_id = @d AND ag_name = @n", ("@d", dmId), ("@n", name));
+        }
+
+        /// <summary>The name of the delete button in the list's row of the group, or null.</summary>
+        static string DeleteButton(string list, string group)
+        {
+            foreach (Match row in Regex.Matches(list, "<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline))
+                if (row.Value.Contains(">" + group + "</a>"))
+                {
+                    var button = Regex.Match(row.Value, "<input[^>]*type=\"image\"[^>]*name=\"([^\"]+)\"|<input[^>]*name=\"([^\"]+)\"[^>]*type=\"image\"");
+                    return button.Success ? button.Groups[1].Value + button.Groups[2].Value : null;
+                }
+            return null;
+        }
+
+        [Fact]
+        public void NewGroupGetsTheMembersAddedAndADuplicateNameIsRefused()
+        {
+            var d = NewDomain("w3new.example");
+            var browser = Admin();
+            browser.Get(Config + "?new=true&domain=" + d.Domain);
+
+            browser.Post(("UserListBox", "N" + d.Boss), ("AddButton", "Add >"));
+            browser.Post(("UserListBox", "N" + d.Clerk), ("AddButton", "Add >"));
+            string list = browser.Post(("NameTextBox", "Team"), ("DescTextBox", "both"), ("ApplyButton", "Apply"));
+
+            Assert.Equal("/Domain/Access/AccessGroupList.aspx", browser.Url);
+            Assert.Contains(">Team</a>", list);
+            Guid team = GroupNamed(d.Domain, "Team");
+            Assert.Equal(4, (int)db.Scalar("SELECT ag_type FROM McAccessGroup WHERE ag_id = @id", ("@id", team)));
+            Assert.Equal(2, Count("SELECT COUNT(*) FROM McAccessGroupUser WHERE ag_id = @id", team));
+
+            foreach (string name in new[] { "Team", "Domain Users" })
+            {
+                browser.Get(Config + "?new=true&domain=" + d.Domain);
+                Assert.Contains("could not be saved", browser.Post(("NameTextBox", name), ("ApplyButton", "Apply")));
+            }
+            Assert.Equal(4, Count("SELECT COUNT(*) FROM McAccessGroup WHERE dm_id = @id", d.Domain));
+        }
+
+        [Fact]
+        public void MembersRemovedAndAddedInTheFormAreSavedAndRemovingTheGroupRemovesItsRows()
+        {
+            var d = NewDomain("w3edit.example");
+            Guid team, resource = Guid.NewGuid();
+            using (var conn = db.Open())
+            {
+                team = Mcsp.McAccessGroupInsert(conn, null, d.Domain, "Team", "");
+                Mcsp.McAccessGroupUserInsert(conn, null, team, d.Clerk);
+                Mcsp.McResourceAccessGroupInsert(conn, null, team, resource, 1);
+            }
+            var browser = Admin("boss@w3edit.example", "pw");
+            browser.Get(Config + "?domain=" + d.Domain + "&group=" + team);
+
+            browser.Post(("GroupListBox", "N" + d.Clerk), ("DelButton", "< Remove"));
+            browser.Post(("UserListBox", "N" + d.Boss), ("AddButton", "Add >"));
+            browser.Post(("NameTextBox", "Crew"), ("ApplyButton", "Apply"));
+
+            Assert.Equal("Crew", db.Scalar("SELECT ag_name FROM McAccessGroup WHERE ag_id = @id", ("@id", team)));
+            Assert.Equal(d.Boss, db.Scalar("SELECT du_id FROM McAccessGroupUser WHERE ag_id = @id", ("@id", team)));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM McAccessGroupUser WHERE ag_id = @id", team));
+
+            // The list offers deleting custom groups only; deleting one takes its members and grants.
+            string list = browser.Get("/Domain/Access/AccessGroupList.aspx?value=" + d.Domain);
+            string delete = DeleteButton(list, "Crew");
+            Assert.Null(DeleteButton(list, "Domain Users"));
+            browser.Post((delete + ".x", "1"), (delete + ".y", "1"));
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM McAccessGroup WHERE ag_id = @id", team));
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM McAccessGroupUser WHERE ag_id = @id", team));
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM McResourceAccessGroup WHERE ag_id = @id", team));
+        }
+
+        [Fact]
+        public void DomainAdminIsKeptOutOfAnotherDomainsGroups()
+        {
+            var own = NewDomain("w3own.example");
+            var other = NewDomain("w3other.example");
+            Guid users = Group(other.Domain, 3);
+            var browser = Admin("boss@w3own.example", "pw");
+
+            Assert.DoesNotContain(">Domain Users</a>", browser.Get("/Domain/Access/AccessGroupList.aspx?value=" + other.Domain));
+            string page = browser.Get(Config + "?domain=" + other.Domain + "&group=" + users);
+            Assert.DoesNotContain(other.Clerk.ToString(), page);
+            browser.Post(("NameTextBox", "Taken"), ("ApplyButton", "Apply"));
+            browser.Get(Config + "?new=true&domain=" + other.Domain);
+            browser.Post(("NameTextBox", "Taken"), ("ApplyButton", "Apply"));
+
+            Assert.Equal("Domain Users", db.Scalar("SELECT ag_name FROM McAccessGroup WHERE ag_id = @id", ("@id", users)));
+            Assert.Equal(3, Count("SELECT COUNT(*) FROM McAccessGroup WHERE dm_id = @id", other.Domain));
         }
 
         [Fact]
