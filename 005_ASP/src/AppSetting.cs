@@ -12,11 +12,21 @@ public class AppSetting
     public static string EditorDefaultFontSize { get; private set; }
     public static string EditorDefaultLineHeight { get; private set; }
 
+    /// <summary>Rows on a page of the console's grids.</summary>
+    public static int GridDefaultPageSize { get; private set; }
+    /// <summary>Whether users can be flagged as retired from a date (McRetiree).</summary>
+    public static bool EltedexRetiree { get; private set; }
+    /// <summary>Whether a user's sent mail can carry its referees automatically.</summary>
+    public static bool UseSendMailReferer { get; private set; }
+
     public static void Load()
     {
         UseNewEditorWrapTemplate = GlobalConfig.GetAppValue("UseNewEditorWrapTemplate", "false") == "true";
         EditorDefaultFont = GlobalConfig.GetAppValue("EditorDefaultFont", "sans-serif");
         EditorDefaultFontSize = GlobalConfig.GetAppValue("EditorDefaultFontSize", "10pt");
         EditorDefaultLineHeight = GlobalConfig.GetAppValue("EditorDefaultLineHeight", "1.5");
+        GridDefaultPageSize = GlobalConfig.GetAppIntValue("GridDefaultPageSize", 20);
+        EltedexRetiree = GlobalConfig.GetAppValue("EltedexRetiree", "false") == "true";
+        UseSendMailReferer = GlobalConfig.GetAppValue("UseSendMailReferer", "false") == "true";
     }
 }

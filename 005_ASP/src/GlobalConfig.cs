@@ -54,6 +54,31 @@ public class GlobalConfig
         SchemaVersion = int.Parse(version);
     }
 
+    /// <summary>The appSettings value as a number, or defaultValue when it has none.</summary>
+    public static int GetAppIntValue(string key, int defaultValue)
+    {
+        int value;
+        return int.TryParse(GetAppValue(key, ""), out value) ? value : defaultValue;
+    }
+
+    /// <summary>The storage file groups (TORVINIA's, read from the database).</summary>
+    public static TORVINIA.MailCarrier.StgBase.FileGroup FileGroup
+    {
+        get { return TORVINIA.MailCarrier.WebSDK.GlobalConfig.FileGroup; }
+    }
+
+    /// <summary>The web root's WebTemp folder, for files a page makes.</summary>
+    public static string WebTempPath
+    {
+        get { return TORVINIA.MailCarrier.WebSDK.GlobalConfig.TempDirectory; }
+    }
+
+    /// <summary>Whether a one-way password's strength is recorded when it is set (McGlobalConfig).</summary>
+    public static bool UseEvaluatePassword
+    {
+        get { return TORVINIA.MailCarrier.WebSDK.GlobalConfig.UseEvaluatePassword; }
+    }
+
     /// <summary>The appSettings value of web.config, or defaultValue when it has none.</summary>
     public static string GetAppValue(string key, string defaultValue)
     {

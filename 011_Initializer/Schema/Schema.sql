@@ -31,7 +31,8 @@ CREATE TABLE [dbo].[McDomain] (
 	[dm_default] [int] NOT NULL DEFAULT (0),
 	[dm_maxuser] [int] NOT NULL DEFAULT (-1),
 	[dm_maxmbox] [bigint] NOT NULL DEFAULT (-1),
-	[dm_maxfbox] [bigint] NOT NULL DEFAULT (-1)
+	[dm_maxfbox] [bigint] NOT NULL DEFAULT (-1),
+	[dm_flag] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -60,11 +61,60 @@ CREATE TABLE [dbo].[McDomainUser] (
 	[du_2ndUserId] [nvarchar] (64) NULL,
 	[du_pwdLen] [int] NULL,
 	[du_pwdCategory] [int] NULL,
-	[du_pwdAccountDup] [int] NULL
+	[du_pwdAccountDup] [int] NULL,
+	[du_otpSecret] [nvarchar] (128) NULL,
+	[du_imapclient] [int] NULL,
+	[du_permitSentDaily] [int] NULL,
+	[du_useSignature] [bit] NOT NULL DEFAULT (0),
+	[du_textSignature] [nvarchar] (max) NULL,
+	[du_htmlSignature] [nvarchar] (max) NULL
 )
 GO
 
 CREATE UNIQUE INDEX [IX_McDomainUser_account] ON [dbo].[McDomainUser] ([dm_id], [du_userId])
+GO
+
+-- Personal information of a user, and the picture shown on the user information page.
+CREATE TABLE [dbo].[McDomainUserInfo] (
+	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[du_firstname] [nvarchar] (256) NULL,
+	[du_lastname] [nvarchar] (256) NULL,
+	[du_home_street] [nvarchar] (256) NULL,
+	[du_home_city] [nvarchar] (256) NULL,
+	[du_home_zipcode] [nvarchar] (256) NULL,
+	[du_home_state] [nvarchar] (256) NULL,
+	[du_home_country] [nvarchar] (256) NULL,
+	[du_home_phone] [nvarchar] (256) NULL,
+	[du_home_mobile] [nvarchar] (256) NULL,
+	[du_job_street] [nvarchar] (256) NULL,
+	[du_job_city] [nvarchar] (256) NULL,
+	[du_job_zipcode] [nvarchar] (256) NULL,
+	[du_job_state] [nvarchar] (256) NULL,
+	[du_job_country] [nvarchar] (256) NULL,
+	[du_job_webpage] [nvarchar] (256) NULL,
+	[du_job_phone] [nvarchar] (256) NULL,
+	[du_job_fax] [nvarchar] (256) NULL,
+	[du_job_company] [nvarchar] (256) NULL,
+	[du_job_title] [nvarchar] (256) NULL,
+	[du_job_department] [nvarchar] (256) NULL,
+	[du_memo] [nvarchar] (max) NULL,
+	[du_picture] [image] NULL
+)
+GO
+
+-- Who gets a copy of what an account sends.
+CREATE TABLE [dbo].[McReferee] (
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[rf_owner] [nvarchar] (64) NOT NULL,
+	[rf_referee] [nvarchar] (256) NOT NULL
+)
+GO
+
+-- The date from which a user flagged Retiree is retired.
+CREATE TABLE [dbo].[McRetiree] (
+	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[rt_time] [datetime] NOT NULL
+)
 GO
 
 -- == Resource ==

@@ -333,7 +333,7 @@ CREATE PROCEDURE [dbo].[McDomainUserSelectById]
 	@duId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	SELECT du_id, dm_id, du_userId, du_name, du_pwd, du_status, du_forward, du_forwardList, du_permitMboxSize, du_usedMboxSize, du_SpamOption, du_permitProtocol, du_permitFboxSize, du_maxMsgSize, du_desc, du_pwdSetDate, du_etcflag, du_2ndUserId, du_pwdLen, du_pwdCategory, du_pwdAccountDup FROM dbo.McDomainUser
+	SELECT du_id, dm_id, du_userId, du_name, du_pwd, du_status, du_forward, du_forwardList, du_permitMboxSize, du_usedMboxSize, du_SpamOption, du_permitProtocol, du_permitFboxSize, du_maxMsgSize, du_desc, du_pwdSetDate, du_etcflag, du_2ndUserId, du_pwdLen, du_pwdCategory, du_pwdAccountDup, du_otpSecret, du_imapclient, du_permitSentDaily, du_useSignature, du_textSignature, du_htmlSignature FROM dbo.McDomainUser
 		WHERE du_id = @duId
 GO
 
@@ -681,4 +681,306 @@ CREATE PROCEDURE [dbo].[McExtPop3UidlInsert]
 AS
 	SET NOCOUNT ON
 	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
+GO
+
+-- == W2: domains, users, administrators ==
+CREATE PROCEDURE [dbo].[McDomainSelectAll2]
+AS
+	SET NOCOUNT ON
+	SELECT d.dm_id, d.dm_name, d.dm_desc, d.dm_default, d.dm_maxuser, d.dm_maxmbox, d.dm_maxfbox,
+		(SELECT COUNT(*) FROM dbo.McDomainUser u WHERE u.dm_id = d.dm_id) AS dm_sumuser
+		FROM dbo.McDomain d ORDER BY d.dm_name
+GO
+
+-- The domain's users, their resources, group memberships and information, its access groups
+-- and the domain itself.
+CREATE PROCEDURE [dbo].[McDomainDelete]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McMailboxMsg WHERE mb_id IN (SELECT mb_id FROM dbo.McRsMailbox WHERE mb_ownerId IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId))
+	DELETE FROM dbo.McMailboxFolder WHERE mb_id IN (SELECT mb_id FROM dbo.McRsMailbox WHERE mb_ownerId IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId))
+	DELETE FROM dbo.McRsMailbox WHERE mb_ownerId IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McRsAddressBook WHERE ab_ownerId IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McRsFileBox WHERE fb_ownerId IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McRsCalendar WHERE c_owner_id IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McResourceDomainUser WHERE du_id IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McDomainUserInfo WHERE du_id IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McRetiree WHERE du_id IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McAccessGroupUser WHERE ag_id IN (SELECT ag_id FROM dbo.McAccessGroup WHERE dm_id = @dmId)
+	DELETE FROM dbo.McAccessGroup WHERE dm_id = @dmId
+	DELETE FROM dbo.McReferee WHERE dm_id = @dmId
+	DELETE FROM dbo.McDomainUser WHERE dm_id = @dmId
+	DELETE FROM dbo.McDomain WHERE dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUpdateAllFlag]
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomain SET dm_flag = dm_flag | @flag
+GO
+
+CREATE PROCEDURE [dbo].[McDomainGetPermitInfo]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT d.dm_maxuser, d.dm_maxmbox, d.dm_maxfbox,
+		(SELECT COUNT(*) FROM dbo.McDomainUser u WHERE u.dm_id = d.dm_id) AS dm_sumuser,
+		(SELECT ISNULL(SUM(u.du_permitMboxSize), CAST(0 AS bigint)) FROM dbo.McDomainUser u WHERE u.dm_id = d.dm_id) AS dm_summbox,
+		(SELECT ISNULL(SUM(u.du_permitFboxSize), CAST(0 AS bigint)) FROM dbo.McDomainUser u WHERE u.dm_id = d.dm_id) AS dm_sumfbox
+		FROM dbo.McDomain d WHERE d.dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserSelectAllEx]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McDomainUser WHERE dm_id = @dmId AND du_userId NOT LIKE N'***DEL***%' ORDER BY du_userId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserSelectById2]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT u.du_id, u.dm_id, u.du_userId, u.du_name, d.dm_name FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON u.dm_id = d.dm_id
+		WHERE u.du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserTobeDeleted]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_userId = N'***DEL***' + du_userId WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserSelectAllTobeDeleted]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, du_userId, du_name FROM dbo.McDomainUser WHERE dm_id = @dmId AND du_userId LIKE N'***DEL***%' ORDER BY du_userId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserRecoverFromTobeDeleted]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_userId = REPLACE(du_userId, N'***DEL***', N'') WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserDelete]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McMailboxMsg WHERE mb_id IN (SELECT mb_id FROM dbo.McRsMailbox WHERE mb_ownerId = @duId)
+	DELETE FROM dbo.McMailboxFolder WHERE mb_id IN (SELECT mb_id FROM dbo.McRsMailbox WHERE mb_ownerId = @duId)
+	DELETE FROM dbo.McRsMailbox WHERE mb_ownerId = @duId
+	DELETE FROM dbo.McRsAddressBook WHERE ab_ownerId = @duId
+	DELETE FROM dbo.McRsFileBox WHERE fb_ownerId = @duId
+	DELETE FROM dbo.McRsCalendar WHERE c_owner_id = @duId
+	DELETE FROM dbo.McResourceDomainUser WHERE du_id = @duId
+	DELETE FROM dbo.McAccessGroupUser WHERE du_id = @duId
+	DELETE FROM dbo.McDomainUserInfo WHERE du_id = @duId
+	DELETE FROM dbo.McRetiree WHERE du_id = @duId
+	DELETE FROM dbo.McDomainUser WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserGetMailboxUsage]
+	@duId uniqueidentifier,
+	@permit bigint OUTPUT,
+	@usage bigint OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @permit = du_permitMboxSize, @usage = du_usedMboxSize FROM dbo.McDomainUser WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserGetFileboxUsage]
+	@duId uniqueidentifier,
+	@permit bigint OUTPUT,
+	@usage bigint OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @permit = du_permitFboxSize FROM dbo.McDomainUser WHERE du_id = @duId
+	SELECT @usage = ISNULL(SUM(fb_usedSize), CAST(0 AS bigint)) FROM dbo.McRsFileBox WHERE fb_ownerId = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserUpdate]
+	@duId uniqueidentifier,
+	@name nvarchar(128),
+	@pwd nvarchar(256),
+	@status int,
+	@forward int,
+	@forwardList nvarchar(max),
+	@useSignature bit,
+	@textSignature nvarchar(max),
+	@htmlSignature nvarchar(max),
+	@permitMboxSize bigint,
+	@spamOption int,
+	@permitProtocol int,
+	@permitFboxSize bigint,
+	@imapClient int,
+	@etcFlag int,
+	@permitSentDaily int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_pwdSetDate = GETUTCDATE() WHERE du_id = @duId AND du_pwd <> @pwd
+	UPDATE dbo.McDomainUser SET du_name = @name, du_pwd = @pwd, du_status = @status, du_forward = @forward, du_forwardList = @forwardList,
+		du_useSignature = @useSignature, du_textSignature = @textSignature, du_htmlSignature = @htmlSignature,
+		du_permitMboxSize = @permitMboxSize, du_SpamOption = @spamOption, du_permitProtocol = @permitProtocol, du_permitFboxSize = @permitFboxSize,
+		du_imapclient = @imapClient, du_etcflag = @etcFlag, du_permitSentDaily = @permitSentDaily
+		WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserUpdateDesc]
+	@duId uniqueidentifier,
+	@desc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_desc = @desc WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserUpdate2ndUserId]
+	@duId uniqueidentifier,
+	@userId2 nvarchar(64)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_2ndUserId = @userId2 WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserDisplayNameUpdate]
+	@duId uniqueidentifier,
+	@name nvarchar(128)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_name = @name WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserUpdateOtpSecret]
+	@duId uniqueidentifier,
+	@otpSecret nvarchar(128)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_otpSecret = @otpSecret WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserInfoSelectById]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, du_firstname, du_lastname, du_home_street, du_home_city, du_home_zipcode, du_home_state, du_home_country, du_home_phone, du_home_mobile,
+		du_job_street, du_job_city, du_job_zipcode, du_job_state, du_job_country, du_job_webpage, du_job_phone, du_job_fax, du_job_company, du_job_title, du_job_department,
+		du_memo, DATALENGTH(du_picture) AS picturelen FROM dbo.McDomainUserInfo WHERE du_id = @duId
+GO
+
+-- Middle name, nick name, e-mail, home fax and page, pager and office have no column: the
+-- console passes them empty. @pointer gives the picture's text pointer for UPDATETEXT.
+CREATE PROCEDURE [dbo].[McDomainUserInfoUpdate]
+	@duId uniqueidentifier,
+	@firstName nvarchar(256), @lastName nvarchar(256), @middleName nvarchar(256), @displayName nvarchar(256), @nickName nvarchar(256), @email nvarchar(256),
+	@homeStreet nvarchar(256), @homeCity nvarchar(256), @homeZipcode nvarchar(256), @homeState nvarchar(256), @homeCountry nvarchar(256),
+	@homePhone nvarchar(256), @homeFax nvarchar(256), @homeMobile nvarchar(256), @homePage nvarchar(256),
+	@jobStreet nvarchar(256), @jobCity nvarchar(256), @jobZipcode nvarchar(256), @jobState nvarchar(256), @jobCountry nvarchar(256),
+	@jobWebpage nvarchar(256), @jobPhone nvarchar(256), @jobFax nvarchar(256), @jobPager nvarchar(256),
+	@jobCompany nvarchar(256), @jobTitle nvarchar(256), @jobDepartment nvarchar(256), @jobOffice nvarchar(256),
+	@memo nvarchar(max),
+	@pointer binary(16) OUTPUT
+AS
+	SET NOCOUNT ON
+	IF NOT EXISTS (SELECT * FROM dbo.McDomainUserInfo WHERE du_id = @duId)
+		INSERT INTO dbo.McDomainUserInfo (du_id) VALUES (@duId)
+	UPDATE dbo.McDomainUserInfo SET du_firstname = @firstName, du_lastname = @lastName,
+		du_home_street = @homeStreet, du_home_city = @homeCity, du_home_zipcode = @homeZipcode, du_home_state = @homeState, du_home_country = @homeCountry,
+		du_home_phone = @homePhone, du_home_mobile = @homeMobile,
+		du_job_street = @jobStreet, du_job_city = @jobCity, du_job_zipcode = @jobZipcode, du_job_state = @jobState, du_job_country = @jobCountry,
+		du_job_webpage = @jobWebpage, du_job_phone = @jobPhone, du_job_fax = @jobFax,
+		du_job_company = @jobCompany, du_job_title = @jobTitle, du_job_department = @jobDepartment, du_memo = @memo, du_picture = 0x
+		WHERE du_id = @duId
+	SELECT @pointer = TEXTPTR(du_picture) FROM dbo.McDomainUserInfo WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McSystemAdminSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT sa_id, sa_name, sa_lastlogon FROM dbo.McSystemAdmin ORDER BY sa_id
+GO
+
+CREATE PROCEDURE [dbo].[McSystemAdminDelete]
+	@saId nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McSystemAdmin WHERE sa_id = @saId
+GO
+
+CREATE PROCEDURE [dbo].[McAccessGroupSelectById]
+	@agId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ag_id, dm_id, ag_name, ag_desc, ag_type FROM dbo.McAccessGroup WHERE ag_id = @agId
+GO
+
+CREATE PROCEDURE [dbo].[McAccessGroupUserDelete]
+	@agId uniqueidentifier,
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McAccessGroupUser WHERE ag_id = @agId AND du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McRefereeSelectByOwner]
+	@dmId uniqueidentifier,
+	@owner nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT rf_referee FROM dbo.McReferee WHERE dm_id = @dmId AND rf_owner = @owner
+GO
+
+CREATE PROCEDURE [dbo].[McRefereeInsert]
+	@dmId uniqueidentifier,
+	@owner nvarchar(64),
+	@referee nvarchar(256)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McReferee (dm_id, rf_owner, rf_referee) VALUES (@dmId, @owner, @referee)
+GO
+
+CREATE PROCEDURE [dbo].[McRefereeDelete]
+	@dmId uniqueidentifier,
+	@owner nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McReferee WHERE dm_id = @dmId AND rf_owner = @owner
+GO
+
+-- McMailingList is the mailing lists' table (ml_mailId: the list's account).
+CREATE PROCEDURE [dbo].[McMailingListExistAccount]
+	@dmId uniqueidentifier,
+	@account nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) FROM dbo.McMailingList WHERE dm_id = @dmId AND LOWER(ml_mailId) = LOWER(@account)
+GO
+
+CREATE PROCEDURE [dbo].[McRetireeSelectByDuId]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, rt_time FROM dbo.McRetiree WHERE du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McRetireeInsertOrUpdate]
+	@duId uniqueidentifier,
+	@rtTime datetime
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McRetiree WHERE du_id = @duId)
+		UPDATE dbo.McRetiree SET rt_time = @rtTime WHERE du_id = @duId
+	ELSE
+		INSERT INTO dbo.McRetiree (du_id, rt_time) VALUES (@duId, @rtTime)
+GO
+
+CREATE PROCEDURE [dbo].[McRetireeDelete]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McRetiree WHERE du_id = @duId
 GO

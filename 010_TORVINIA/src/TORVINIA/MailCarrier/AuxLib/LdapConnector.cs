@@ -22,6 +22,28 @@ namespace TORVINIA.MailCarrier.AuxLib
 
 		public void CreateUser(string userId, string password, string name)
 		{
+			Write("Writing accounts to");
+		}
+
+		public void ModifyUser(string userId, string password, string name)
+		{
+			Write("Writing accounts to");
+		}
+
+		public void DeleteUser(Guid duId)
+		{
+			Write("Removing accounts from");
+		}
+
+		/// <summary>Removes the domain's accounts from the directory.</summary>
+		public void DeleteDomain()
+		{
+			Write("Removing accounts from");
+		}
+
+		/// <summary>Does nothing without a directory; with one, stops: no LDAP client is here.</summary>
+		private void Write(string what)
+		{
 			string host;
 			using (SqlConnection conn = new SqlConnection(_connString))
 			{
@@ -31,7 +53,7 @@ namespace TORVINIA.MailCarrier.AuxLib
 			if (host.Trim() == "")
 				return;
 
-			throw new NotSupportedException("Writing accounts to the LDAP directory at " + host + " is not supported.");
+			throw new NotSupportedException(what + " the LDAP directory at " + host + " is not supported.");
 		}
 	}
 }

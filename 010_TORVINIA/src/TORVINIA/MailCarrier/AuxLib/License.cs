@@ -57,5 +57,25 @@ namespace TORVINIA.MailCarrier.AuxLib
 				return users < info.PermitCount;
 			}
 		}
+
+		/// <summary>
+		/// True when the stored key is valid and grants at least the users the database holds now.
+		/// </summary>
+		public bool IsValidUserLicense()
+		{
+			using (SqlConnection conn = new SqlConnection(_connString))
+			{
+				conn.Open();
+				string key;
+				Mcsp.McGlobalConfigGetValue(conn, "LicenseKey", out key);
+				LicenseInfo info = GetLicenseInfo(key);
+				if (!info.Valid)
+					return false;
+
+				SqlCommand cmd = new SqlCommand("SELECT COUNT(*) FROM dbo.McDomainUser", conn);
+				int users = Convert.ToInt32(cmd.ExecuteScalar());
+				return users <= info.PermitCount;
+			}
+		}
 	}
 }

@@ -50,5 +50,33 @@ namespace TORVINIA.MailCarrier.StgBase
 			);
 			command.ExecuteNonQuery();
 		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McSystemAdminSelectAll(
+			[NonCommandParameter] SqlConnection connection
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+			);
+			return Fill(command, "McSystemAdmin");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McSystemAdminDelete(
+			[NonCommandParameter] SqlConnection connection
+			, [SqlParameter(64)] string saId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, saId
+			);
+			command.ExecuteNonQuery();
+		}
 	}
 }

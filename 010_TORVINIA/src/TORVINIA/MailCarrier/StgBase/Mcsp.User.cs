@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Data.SqlTypes;
 using System.Runtime.CompilerServices;
 using TORVINIA.Mailer.StgBase;
 
@@ -206,6 +207,296 @@ namespace TORVINIA.MailCarrier.StgBase
 			if( tran != null )
 				command.Transaction = tran;
 
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>The domain's users, without those waiting to be deleted.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McDomainUserSelectAllEx(
+			[NonCommandParameter] SqlConnection connection
+			, Guid dmId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, dmId
+			);
+			return Fill(command, "McDomainUser");
+		}
+
+		/// <summary>The user with the domain's name (dm_name).</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McDomainUserSelectById2(
+			[NonCommandParameter] SqlConnection connection
+			, Guid duId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+			);
+			return Fill(command, "McDomainUser");
+		}
+
+		/// <summary>Marks the user to be deleted: the account gets the prefix "***DEL***". Fails when the domain has such an account already.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McDomainUserTobeDeleted(
+			[NonCommandParameter] SqlConnection connection
+			, Guid duId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+			);
+			command.ExecuteNonQuery();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static DataSet McDomainUserSelectAllTobeDeleted(
+			[NonCommandParameter] SqlConnection connection
+			, Guid dmId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, dmId
+			);
+			return Fill(command, "McDomainUser");
+		}
+
+		/// <summary>Takes the "***DEL***" prefix off again; fails when the account was taken since.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McDomainUserRecoverFromTobeDeleted(
+			[NonCommandParameter] SqlConnection connection
+			, Guid duId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+			);
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>Removes the user with the resources it owns and its group memberships.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McDomainUserDelete(
+			[NonCommandParameter] SqlConnection connection
+			, Guid duId
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+			);
+			command.ExecuteNonQuery();
+		}
+
+		/// <summary>Opens the connection when it is closed.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McDomainUserGetMailboxUsage(
+			[NonCommandParameter] SqlConnection connection
+			, Guid duId
+			, out long permit
+			, out long usage
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+				, null
+				, null
+			);
+			bool close = connection.State != ConnectionState.Open;
+			if (close)
+				connection.Open();
+			try
+			{
+				command.ExecuteNonQuery();
+			}
+			finally
+			{
+				if (close)
+					connection.Close();
+			}
+			permit = (long)command.Parameters["@permit"].Value;
+			usage = (long)command.Parameters["@usage"].Value;
+		}
+
+		/// <summary>Opens the connection when it is closed.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McDomainUserGetFileboxUsage(
+			[NonCommandParameter] SqlConnection connection
+			, Guid duId
+			, ref long permit
+			, ref long usage
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+				, permit
+				, usage
+			);
+			bool close = connection.State != ConnectionState.Open;
+			if (close)
+				connection.Open();
+			try
+			{
+				command.ExecuteNonQuery();
+			}
+			finally
+			{
+				if (close)
+					connection.Close();
+			}
+			permit = (long)command.Parameters["@permit"].Value;
+			usage = (long)command.Parameters["@usage"].Value;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McDomainUserUpdate(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid duId
+			, [SqlParameter(128)] string name
+			, [SqlParameter(256)] string pwd
+			, int status
+			, int forward
+			, [SqlParameter(-1)] string forwardList
+			, bool useSignature
+			, [SqlParameter(-1)] SqlString textSignature
+			, [SqlParameter(-1)] SqlString htmlSignature
+			, long permitMboxSize
+			, int spamOption
+			, int permitProtocol
+			, long permitFboxSize
+			, int imapClient
+			, int etcFlag
+			, int permitSentDaily
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+				, name
+				, pwd
+				, status
+				, forward
+				, forwardList
+				, useSignature
+				, textSignature
+				, htmlSignature
+				, permitMboxSize
+				, spamOption
+				, permitProtocol
+				, permitFboxSize
+				, imapClient
+				, etcFlag
+				, permitSentDaily
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McDomainUserUpdateDesc(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid duId
+			, [SqlParameter(256)] string desc
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+				, desc
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McDomainUserUpdate2ndUserId(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid duId
+			, [SqlParameter(64)] string userId2
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+				, userId2
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McDomainUserDisplayNameUpdate(
+			[NonCommandParameter] SqlConnection connection
+			, [NonCommandParameter] SqlTransaction tran
+			, Guid duId
+			, [SqlParameter(128)] string name
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+				, name
+			);
+			if( tran != null )
+				command.Transaction = tran;
+
+			command.ExecuteNonQuery();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static void McDomainUserUpdateOtpSecret(
+			[NonCommandParameter] SqlConnection connection
+			, Guid duId
+			, [SqlParameter(128)] string otpSecret
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, duId
+				, otpSecret
+			);
 			command.ExecuteNonQuery();
 		}
 	}

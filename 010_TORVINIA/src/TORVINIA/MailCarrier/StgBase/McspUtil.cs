@@ -34,5 +34,27 @@ namespace TORVINIA.MailCarrier.StgBase
 			object value = ds.Tables[0].Rows[0][columnName];
 			return value is Guid ? (Guid)value : Guid.Empty;
 		}
+
+		/// <summary>The value read from a row, or defaultValue for DBNull (or null).</summary>
+		public static T IsNull<T>(object value, T defaultValue)
+		{
+			if (value == null || value is DBNull)
+				return defaultValue;
+			return value is T ? (T)value : (T)Convert.ChangeType(value, typeof(T));
+		}
+
+		/// <summary>A keyword for a DataTable LIKE filter: its wildcards and quotes taken literally.</summary>
+		public static string GetKeyword4Like(string keyword)
+		{
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			foreach (char c in keyword)
+			{
+				if (c == '[' || c == ']' || c == '*' || c == '%')
+					sb.Append('[').Append(c).Append(']');
+				else
+					sb.Append(c == '\'' ? "''" : c.ToString());
+			}
+			return sb.ToString();
+		}
 	}
 }

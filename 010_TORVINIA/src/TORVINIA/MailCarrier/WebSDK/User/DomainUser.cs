@@ -8,6 +8,23 @@ namespace TORVINIA.MailCarrier.WebSDK.User
 	/// </summary>
 	public class DomainUser
 	{
+		private Guid _duId;
+
+		public DomainUser(Guid duId)
+		{
+			_duId = duId;
+		}
+
+		/// <summary>Sets the user's OTP secret; "" turns the OTP log on off. by names who did it.</summary>
+		public void SetOtpSecretKey(string secret, string by)
+		{
+			using (System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(GlobalConfig.ConnString))
+			{
+				conn.Open();
+				TORVINIA.MailCarrier.StgBase.Mcsp.McDomainUserUpdateOtpSecret(conn, _duId, secret);
+			}
+		}
+
 		/// <summary>
 		/// How many of the four character categories the password uses: upper-case letters,
 		/// lower-case letters, digits and other characters. "Abc1" gives 3.
