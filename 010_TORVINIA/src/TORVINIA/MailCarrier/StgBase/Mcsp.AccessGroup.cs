@@ -113,41 +113,5 @@ namespace TORVINIA.MailCarrier.StgBase
 			);
 			return Fill(command, "McAccessGroup");
 		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static DataSet McAccessGroupSelectById(
-			[NonCommandParameter] SqlConnection connection
-			, Guid agId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, agId
-			);
-			return Fill(command, "McAccessGroup");
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static void McAccessGroupUserDelete(
-			[NonCommandParameter] SqlConnection connection
-			, [NonCommandParameter] SqlTransaction tran
-			, Guid agId
-			, Guid duId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, agId
-				, duId
-			);
-			if( tran != null )
-				command.Transaction = tran;
-
-			command.ExecuteNonQuery();
-		}
 	}
 }
