@@ -13,6 +13,12 @@ public class OnewayPassword
         get { return TORVINIA.MailCarrier.WebSDK.GlobalConfig.UseOnewayPassword; }
     }
 
+    /// <summary>Whether new one-way passwords are hashed as UTF-8 (web.config "UseUnicodeOnewayPassword").</summary>
+    public static bool UnicodeApplied
+    {
+        get { return GlobalConfig.GetAppValue("UseUnicodeOnewayPassword", "false") == "true"; }
+    }
+
     /// <summary>The text encoded as ASCII.</summary>
     public static string GetSha256Hash(string uid, string password)
     {

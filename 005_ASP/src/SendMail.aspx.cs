@@ -8,7 +8,6 @@ using System.Data;
 
 using System.Data.SqlClient;
 
-using TABS;
 using TORVINIA.MailCarrier.StgBase;
 using TORVINIA.MailCarrier.WebSDK;
 

@@ -11,7 +11,7 @@ using Telerik.Web.UI;
 
 using TORVINIA.MailCarrier;
 using TORVINIA.MailCarrier.StgBase;
-using TORVINIA.MailCarrier.StgBase.Mcsp;
+using static TORVINIA.MailCarrier.StgBase.Mcsp;
 using TORVINIA.MailCarrier.AuxLib;
 using TORVINIA.MailCarrier.WebSDK;
 using TORVINIA.MailCarrier.WebSDK.User;

@@ -1,0 +1,57 @@
+// Stand-in for the commercial Telerik UI for ASP.NET AJAX library (Telerik.Web.UI): RadEditor.
+// It renders as a plain text area holding the HTML content, which posts back into Content;
+// Text is that content as plain text (tags dropped, entities decoded).
+using System.Collections.Specialized;
+using System.Text.RegularExpressions;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace Telerik.Web.UI
+{
+	public class RadEditor : WebControl, IPostBackDataHandler
+	{
+		/// <summary>The HTML being edited.</summary>
+		public string Content
+		{
+			get { return (string)ViewState["Content"] ?? ""; }
+			set { ViewState["Content"] = value; }
+		}
+
+		/// <summary>The content without its markup.</summary>
+		public string Text
+		{
+			get { return HttpUtility.HtmlDecode(Regex.Replace(Regex.Replace(Content, "<br\\s*/?>|</p>", "\n", RegexOptions.IgnoreCase), "<[^>]*>", "")); }
+		}
+
+		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+		{
+			string content = postCollection[postDataKey];
+			if (content == null || content == Content)
+				return false;
+			Content = content;
+			return true;
+		}
+
+		public void RaisePostDataChangedEvent()
+		{
+		}
+
+		protected override void OnPreRender(System.EventArgs e)
+		{
+			base.OnPreRender(e);
+			Page.RegisterRequiresPostBack(this);
+		}
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+			writer.AddAttribute(HtmlTextWriterAttribute.Rows, "15");
+			writer.AddAttribute(HtmlTextWriterAttribute.Cols, "80");
+			writer.RenderBeginTag(HtmlTextWriterTag.Textarea);
+			writer.WriteEncodedText(Content);
+			writer.RenderEndTag();
+		}
+	}
+}
