@@ -1,0 +1,3 @@
+public partial class SysAdmin_AdminList {
+    protected global::Telerik.Web.UI.RadGrid AdminGrid;
+}
