@@ -75,5 +75,54 @@ namespace Backend.Tests
             Assert.Equal(0, (int)db.Scalar("SELECT COUNT(*) FROM McDomainUser WHERE du_id = @id", ("@id", temp)));
             Assert.Equal(0, (int)db.Scalar("SELECT COUNT(*) FROM McRsMailbox WHERE mb_ownerId = @id", ("@id", temp)));
         }
+
+        int Users(Guid dmId)
+        {
+            return (int)db.Scalar("SELECT COUNT(*) FROM McDomainUser WHERE dm_id = @dm", ("@dm", dmId));
+        }
+
+        [Fact]
+        public void NewUserIsRefusedByTheLicence()
+        {
+            Guid dmId = NewDomain("w2licence.example", out Guid clerk);
+            var sa = As("sa", "admin");
+
+            string form = sa.Get($"/Domain/User/UserConfig.aspx?newuser=true&domain={dmId}&page=0");
+            Assert.Contains("The licence does not allow more users.", form);
+            Assert.Matches("name=\"ApplyButton\"[^>]*disabled", form);
+            // A forged click of the disabled button is refused (event validation).
+            Assert.ThrowsAny<Exception>(() => sa.Post(("UserTextBox", "newbie"), ("NameTextBox", "Newbie"), ("PwdTextBox1", "Secret12!"), ("ApplyButton", "Apply")));
+            Assert.Equal(2, Users(dmId));
+
+            // An existing user's form shows the user, and is refused the same way.
+            form = sa.Get($"/Domain/User/UserConfig.aspx?user={clerk}&domain={dmId}&page=0");
+            Assert.Contains("value=\"clerk\"", form);
+            Assert.Contains("The licence does not allow more users.", form);
+        }
+
+        [Fact]
+        public void UserInfoIsSaved()
+        {
+            Guid dmId = NewDomain("w2info.example", out Guid clerk);
+            var boss = As("boss@w2info.example");
+            boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={dmId}&list=false");
+            boss.Post(("DispNameTextBox", "Clerk Kent"), ("JobCompanyTextBox", "Daily Planet"), ("ApplyButton", "Apply"));
+            Assert.Equal("Daily Planet", db.Scalar("SELECT du_job_company FROM McDomainUserInfo WHERE du_id = @id", ("@id", clerk)));
+            Assert.Equal("Clerk Kent", db.Scalar("SELECT du_name FROM McDomainUser WHERE du_id = @id", ("@id", clerk)));
+            Assert.Contains("value=\"Daily Planet\"", boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={dmId}"));
+        }
+
+        [Fact]
+        public void MailIsSentIntoTheUsersInboxes()
+        {
+            Guid dmId = NewDomain("w2mail.example", out Guid clerk);
+            var sa = As("sa", "admin");
+            string page = sa.Get("/Domain/User/SendMail.aspx?domain=" + dmId);
+            Assert.Contains("value=\"postmaster@w2mail.example\"", page);
+            sa.Post(("UserListBox", Option(page, "clerk (Clerk)")), ("AddButton", ">"));
+            sa.Post(("SubjectTextBox", "Welcome"), ("MsgEditor", Uri.EscapeDataString("<p>Hello <b>all</b></p>")), ("SendButton", "Send"));
+            Assert.Contains("The mail was put into 1 mailboxes.", sa.Page);
+            Assert.Equal("Welcome", db.Scalar("SELECT m.mm_subject FROM McMailboxMsg m INNER JOIN McRsMailbox b ON m.mb_id = b.mb_id WHERE b.mb_ownerId = @id AND b.mb_name = 'mcInbox'", ("@id", clerk)));
+        }
     }
 }

@@ -13,10 +13,10 @@ public class OnewayPassword
         get { return TORVINIA.MailCarrier.WebSDK.GlobalConfig.UseOnewayPassword; }
     }
 
-    /// <summary>Whether new one-way passwords are hashed as UTF-8 (web.config "UseUnicodeOnewayPassword").</summary>
+    /// <summary>Whether new one-way passwords are hashed as UTF-8 (McGlobalConfig "UseOnewayPasswordUnicode").</summary>
     public static bool UnicodeApplied
     {
-        get { return GlobalConfig.GetAppValue("UseUnicodeOnewayPassword", "false") == "true"; }
+        get { return TORVINIA.MailCarrier.WebSDK.GlobalConfig.UseOnewayPasswordUnicode; }
     }
 
     /// <summary>The text encoded as ASCII.</summary>

@@ -1,6 +1,8 @@
 // Stand-in for the commercial Telerik UI for ASP.NET AJAX library (Telerik.Web.UI): RadEditor.
-// It renders as a plain text area holding the HTML content, which posts back into Content;
-// Text is that content as plain text (tags dropped, entities decoded).
+// It renders as a plain text area holding the HTML content; as the real editor does, it posts the
+// content encoded (encodeURIComponent, in a hidden field the text area fills), so that request
+// validation lets the HTML through, and it comes back into Content. Text is the content as plain
+// text (tags dropped, entities decoded).
 using System.Collections.Specialized;
 using System.Text.RegularExpressions;
 using System.Web;
@@ -27,7 +29,10 @@ namespace Telerik.Web.UI
 		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
 		{
 			string content = postCollection[postDataKey];
-			if (content == null || content == Content)
+			if (content == null)
+				return false;
+			content = System.Uri.UnescapeDataString(content);
+			if (content == Content)
 				return false;
 			Content = content;
 			return true;
@@ -45,8 +50,14 @@ namespace Telerik.Web.UI
 
 		protected override void Render(HtmlTextWriter writer)
 		{
-			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			writer.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_content");
 			writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+			writer.AddAttribute(HtmlTextWriterAttribute.Value, System.Uri.EscapeDataString(Content));
+			writer.RenderBeginTag(HtmlTextWriterTag.Input);
+			writer.RenderEndTag();
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			writer.AddAttribute("oninput", "document.getElementById('" + ClientID + "_content').value = encodeURIComponent(this.value)");
 			writer.AddAttribute(HtmlTextWriterAttribute.Rows, "15");
 			writer.AddAttribute(HtmlTextWriterAttribute.Cols, "80");
 			writer.RenderBeginTag(HtmlTextWriterTag.Textarea);

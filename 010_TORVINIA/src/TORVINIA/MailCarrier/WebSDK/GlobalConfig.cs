@@ -21,6 +21,9 @@ namespace TORVINIA.MailCarrier.WebSDK
 
 		public static bool UseEvaluatePassword { get; private set; }
 
+		/// <summary>One-way passwords are hashed from their UTF-8 bytes (else ASCII).</summary>
+		public static bool UseOnewayPasswordUnicode { get; private set; }
+
 		private static FileGroup _fileGroup;
 
 		/// <summary>The storage file groups, read from the database when first asked for.</summary>
@@ -49,6 +52,7 @@ namespace TORVINIA.MailCarrier.WebSDK
 				PreventConcurrentLoginType = (ConcurrentLoginType)GetInt(conn, "PreventConcurrentLoginType");
 				UseOnewayPassword = GetValue(conn, "UseOnewayPassword") == "true";
 				UseEvaluatePassword = GetValue(conn, "UseEvaluatePassword") == "true";
+				UseOnewayPasswordUnicode = GetValue(conn, "UseOnewayPasswordUnicode") == "true";
 			}
 		}
 
