@@ -31,6 +31,9 @@ public class AppSetting
         }
     }
 
+    /// <summary>Whether users can be flagged as retired from a date (McRetiree).</summary>
+    public static bool EltedexRetiree { get; private set; }
+
     public static void Load()
     {
         UseNewEditorWrapTemplate = GlobalConfig.GetAppValue("UseNewEditorWrapTemplate", "false") == "true";
@@ -38,5 +41,6 @@ public class AppSetting
         EditorDefaultFontSize = GlobalConfig.GetAppValue("EditorDefaultFontSize", "10pt");
         EditorDefaultLineHeight = GlobalConfig.GetAppValue("EditorDefaultLineHeight", "1.5");
         GridDefaultPageSize = int.Parse(GlobalConfig.GetAppValue("GridDefaultPageSize", "20"));
+        EltedexRetiree = GlobalConfig.GetAppValue("EltedexRetiree", "false") == "true";
     }
 }
