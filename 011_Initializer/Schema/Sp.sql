@@ -667,17 +667,6 @@ AS
 	SELECT @ufId
 GO
 
-CREATE PROCEDURE [dbo].[McDomainUserTobeDeleted]
-	@duId uniqueidentifier
-AS
-	SET NOCOUNT ON
-	DELETE FROM dbo.McAccessGroupUser WHERE du_id = @duId
-	DELETE FROM dbo.McResourceDomainUser WHERE du_id = @duId
-	DELETE FROM dbo.McOrganization WHERE orz_member_id = @duId AND orz_type = 2
-	DELETE FROM dbo.McUserFilter WHERE du_id = @duId
-	DELETE FROM dbo.McDomainUser WHERE du_id = @duId
-GO
-
 -- == Mailbox ==
 CREATE PROCEDURE [dbo].[McMailboxFolderSelectById]
 	@mdId uniqueidentifier

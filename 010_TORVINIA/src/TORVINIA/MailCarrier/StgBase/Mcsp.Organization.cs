@@ -492,21 +492,5 @@ namespace TORVINIA.MailCarrier.StgBase
 
 			command.ExecuteNonQuery();
 		}
-
-		/// <summary>Removes a user with his groups, resource access and chart items.</summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static void McDomainUserTobeDeleted(
-			[NonCommandParameter] SqlConnection connection
-			, Guid duId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, duId
-			);
-			command.ExecuteNonQuery();
-		}
 	}
 }

@@ -35,14 +35,6 @@ namespace TORVINIA.MailCarrier.StgBase
 			return value is Guid ? (Guid)value : Guid.Empty;
 		}
 
-		/// <summary>The value read from a row, or defaultValue for DBNull (or null).</summary>
-		public static T IsNull<T>(object value, T defaultValue)
-		{
-			if (value == null || value is DBNull)
-				return defaultValue;
-			return value is T ? (T)value : (T)Convert.ChangeType(value, typeof(T));
-		}
-
 		/// <summary>A keyword for a DataTable LIKE filter: its wildcards and quotes taken literally.</summary>
 		public static string GetKeyword4Like(string keyword)
 		{

@@ -64,13 +64,6 @@ namespace TORVINIA.MailCarrier.WebSDK.User
 			return (p.Contains(a) || a.Contains(p)) ? 1 : 0;
 		}
 
-		private Guid _duId;
-
-		public DomainUser(Guid duId)
-		{
-			_duId = duId;
-		}
-
 		/// <summary>The user's mail rules in the order they apply (uf_sequence).</summary>
 		public MailRule[] MailRules
 		{
