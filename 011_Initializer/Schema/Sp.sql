@@ -1201,6 +1201,8 @@ CREATE PROCEDURE [dbo].[McRetireeDelete]
 AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.McRetiree WHERE du_id = @duId
+GO
+
 -- The group goes with its members and its access to resources.
 CREATE PROCEDURE [dbo].[McAccessGroupDelete]
 	@agId uniqueidentifier
