@@ -140,6 +140,41 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void ResourceAccessGrantsExactlyTheFlagsTicked()
+        {
+            // Hosted by the organization chart's form (W4); its flags are Read 1, Write 2, Messenger 4.
+            var d = NewDomain("w3res.example");
+            Guid users = Group(d.Domain, 3), chart;
+            using (var conn = db.Open())
+            {
+                chart = Mcsp.McRsOrganizationInsert(conn, null, d.Domain, "Chart", "");
+                Mcsp.McResourceAccessGroupInsert(conn, null, users, chart, 1);
+                Mcsp.McResourceDomainUserInsert(conn, null, d.Clerk, chart, 3);
+            }
+            var browser = Admin();
+            string page = browser.Get("/Domain/Organization/OrganizationConfig.aspx?domain=" + d.Domain + "&id=" + chart);
+            Assert.Contains("value=\"U" + d.Clerk + ";3\"", page);
+            string ajax = Regex.Match(page, "__doPostBack\\('([^']*RadAjaxManager1)'").Groups[1].Value;
+            string list = ajax.Replace("RadAjaxManager1", "UserListBox"), flags = ajax.Replace("RadAjaxManager1", "AuthorityList");
+
+            // The user dialog hands back the boss; he gets the form's default flag (Read).
+            browser.Post(("__EVENTTARGET", ajax), ("__EVENTARGUMENT", "U" + d.Boss + ";"));
+            // The clerk's Read and Write become Read and Messenger.
+            Assert.Contains("checked", browser.Post(("__EVENTTARGET", list), (list, "U" + d.Clerk + ";3")));
+            page = browser.Post(("__EVENTTARGET", flags + "$2"), (flags + "$0", "1"), (flags + "$1", null), (flags + "$2", "4"));
+            Assert.Contains("value=\"U" + d.Clerk + ";5\"", page);
+            Assert.Contains("value=\"U" + d.Boss + ";1\"", page);
+            // The domain users lose their access.
+            browser.Post(("__EVENTTARGET", list), (list, "G" + users + ";1"));
+            browser.Post((ajax.Replace("RadAjaxManager1", "DelButton"), "Remove"));
+            browser.Post(("ApplyButton", "Apply"));
+
+            Assert.Equal(5, Count("SELECT accessFlag FROM McResourceDomainUser WHERE resourceId = @id AND du_id = '" + d.Clerk + "'", chart));
+            Assert.Equal(1, Count("SELECT accessFlag FROM McResourceDomainUser WHERE resourceId = @id AND du_id = '" + d.Boss + "'", chart));
+            Assert.Equal(0, Count("SELECT COUNT(*) FROM McResourceAccessGroup WHERE resourceId = @id", chart));
+        }
+
+        [Fact]
         public void GroupDialogListsTheDomainsGroupsButTheFolderOwners()
         {
             var d = NewDomain("w3dlg.example");

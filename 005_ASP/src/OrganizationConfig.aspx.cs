@@ -134,7 +134,7 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 		}
 		catch (Exception)
 		{
-			if (trans != null)
+			if (trans != null && trans.Connection != null)
 				trans.Rollback();
 
 			SetErrorLabel(Resources.ErrorMsg.AddrbookCreateFail);
@@ -182,7 +182,7 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 		}
 		catch (Exception)
 		{
-			if (trans != null)
+			if (trans != null && trans.Connection != null)
 				trans.Rollback();
 		}
 		finally

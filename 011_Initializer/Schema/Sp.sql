@@ -212,6 +212,10 @@ CREATE PROCEDURE [dbo].[McResourceDomainUserInsert]
 	@accessFlag int
 AS
 	SET NOCOUNT ON
+	-- The forms that grant access save every listed user again: a user granted already gets the new flags.
+	IF EXISTS (SELECT * FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId)
+		UPDATE dbo.McResourceDomainUser SET accessFlag = @accessFlag WHERE du_id = @duId AND resourceId = @resourceId
+	ELSE
 	INSERT INTO dbo.McResourceDomainUser (du_id, resourceId, accessFlag) VALUES (@duId, @resourceId, @accessFlag)
 GO
 
