@@ -19,6 +19,27 @@ namespace Telerik.Web.UI
 		ImageButton,
 	}
 
+	public enum GridKnownFunction
+	{
+		NoFilter,
+		Contains,
+		DoesNotContain,
+		StartsWith,
+		EndsWith,
+		EqualTo,
+		NotEqualTo,
+		GreaterThan,
+		LessThan,
+		GreaterThanOrEqualTo,
+		LessThanOrEqualTo,
+		Between,
+		NotBetween,
+		IsEmpty,
+		NotIsEmpty,
+		IsNull,
+		NotIsNull,
+	}
+
 	public abstract class GridColumn
 	{
 		string uniqueName;
@@ -40,6 +61,48 @@ namespace Telerik.Web.UI
 		public bool Visible { get; set; } = true;
 		public bool Display { get; set; } = true;
 		public bool ReadOnly { get; set; }
+		public bool AllowFiltering { get; set; } = true;
+		public GridKnownFunction CurrentFilterFunction { get; set; }
+		public string CurrentFilterValue { get; set; } = "";
+		public bool AutoPostBackOnFilter { get; set; }
+		public bool ShowFilterIcon { get; set; } = true;
+		public Unit FilterControlWidth { get; set; }
+
+		internal bool Filterable => AllowFiltering && !string.IsNullOrEmpty(DataField);
+
+		/// <summary>Whether the row passes this column's filter (values compared as numbers when both are, else as text).</summary>
+		internal bool Passes(object row)
+		{
+			if (CurrentFilterFunction == GridKnownFunction.NoFilter)
+				return true;
+			object raw = Value(row, DataField);
+			string text = Format(raw, "");
+			string wanted = CurrentFilterValue;
+			int Compare(string a, string b) => decimal.TryParse(a, out decimal x) && decimal.TryParse(b, out decimal y) ? x.CompareTo(y)
+				: raw is DateTime date && DateTime.TryParse(b, out DateTime other) ? date.CompareTo(other) : string.Compare(a, b, StringComparison.CurrentCultureIgnoreCase);
+			string[] range = wanted.Split(new[] { ' ' }, 2);
+			bool between = range.Length == 2 && Compare(text, range[0]) >= 0 && Compare(text, range[1]) <= 0;
+			switch (CurrentFilterFunction)
+			{
+				case GridKnownFunction.Contains: return text.IndexOf(wanted, StringComparison.CurrentCultureIgnoreCase) >= 0;
+				case GridKnownFunction.DoesNotContain: return text.IndexOf(wanted, StringComparison.CurrentCultureIgnoreCase) < 0;
+				case GridKnownFunction.StartsWith: return text.StartsWith(wanted, StringComparison.CurrentCultureIgnoreCase);
+				case GridKnownFunction.EndsWith: return text.EndsWith(wanted, StringComparison.CurrentCultureIgnoreCase);
+				case GridKnownFunction.EqualTo: return Compare(text, wanted) == 0;
+				case GridKnownFunction.NotEqualTo: return Compare(text, wanted) != 0;
+				case GridKnownFunction.GreaterThan: return Compare(text, wanted) > 0;
+				case GridKnownFunction.LessThan: return Compare(text, wanted) < 0;
+				case GridKnownFunction.GreaterThanOrEqualTo: return Compare(text, wanted) >= 0;
+				case GridKnownFunction.LessThanOrEqualTo: return Compare(text, wanted) <= 0;
+				case GridKnownFunction.Between: return between;
+				case GridKnownFunction.NotBetween: return !between;
+				case GridKnownFunction.IsEmpty: return text.Length == 0;
+				case GridKnownFunction.NotIsEmpty: return text.Length > 0;
+				case GridKnownFunction.IsNull: return raw == null || raw is DBNull;
+				case GridKnownFunction.NotIsNull: return raw != null && !(raw is DBNull);
+			}
+			return true;
+		}
 		public string ColumnGroupName { get; set; } = "";
 		public string HeaderImageUrl { get; set; } = "";
 
@@ -322,6 +385,24 @@ namespace Telerik.Web.UI
 					box.InputAttributes["onclick"] = "if(this.checked){var t=this;while(t.tagName!='TABLE')t=t.parentNode;var b=t.querySelectorAll('input.rgSelect');for(var i=0;i<b.length;i++)if(b[i]!=this)b[i].checked=false;}";
 				cell.Controls.Add(box);
 			}
+		}
+	}
+
+	/// <summary>Put first in each row of a table that has DetailTables: the link that shows or hides them.</summary>
+	public class GridExpandColumn : GridColumn
+	{
+		internal override string DefaultUniqueName => "ExpandColumn";
+
+		internal override void InitializeHeader(TableCell cell, int columnIndex, GridHeaderItem item)
+		{
+			cell.Text = "&nbsp;";
+		}
+
+		internal override void InitializeCell(TableCell cell, int columnIndex, GridItem item)
+		{
+			base.InitializeCell(cell, columnIndex, item);
+			if (item is GridDataItem)
+				cell.Controls.Add(new LinkButton { ID = "x" + columnIndex, Text = item.Expanded ? "-" : "+", CommandName = RadGrid.ExpandCollapseCommandName, CausesValidation = false });
 		}
 	}
 

@@ -20,6 +20,7 @@ namespace Telerik.Web.UI
 		CommandItem,
 		NoRecordsItem,
 		NestedView,
+		FilteringItem,
 		Footer,
 	}
 
@@ -73,7 +74,7 @@ namespace Telerik.Web.UI
 			get { return OwnerTableView.ExpandedIndexes.Contains(ItemIndex); }
 			set
 			{
-				OwnerTableView.ExpandedIndexes.Remove(ItemIndex);
+				OwnerTableView.ExpandedIndexes.Clear();
 				if (value)
 					OwnerTableView.ExpandedIndexes.Add(ItemIndex);
 			}
@@ -116,7 +117,7 @@ namespace Telerik.Web.UI
 		protected override void RenderContents(HtmlTextWriter writer)
 		{
 			IList<GridColumn> columns = OwnerTableView.AllColumns;
-			bool perColumn = this is GridDataItem || this is GridHeaderItem || this is GridFooterItem;
+			bool perColumn = this is GridDataItem || this is GridHeaderItem || this is GridFooterItem || this is GridFilteringItem;
 			for (int i = 0; i < Cells.Count; i++)
 			{
 				TableCell cell = Cells[i];
@@ -243,6 +244,44 @@ namespace Telerik.Web.UI
 				Cells.Add(cell);
 				columns[i].InitializeCell(cell, i, this);
 			}
+		}
+	}
+
+	public class GridFilteringItem : GridItem
+	{
+		internal GridFilteringItem(GridTableView owner) : base(owner, GridItemType.FilteringItem, -1)
+		{
+		}
+
+		internal override void Initialize(IList<GridColumn> columns)
+		{
+			CssClass = "rgFilterRow";
+			for (int i = 0; i < columns.Count; i++)
+			{
+				TableCell cell = SpanningCell();
+				GridColumn column = columns[i];
+				if (!column.Filterable)
+					continue;
+				var box = new TextBox { ID = "v" + i, Text = column.CurrentFilterValue, Width = column.FilterControlWidth };
+				var menu = new DropDownList { ID = "f" + i };
+				foreach (RadMenuItem function in OwnerTableView.OwnerGrid.FilterMenu.Items)
+					menu.Items.Add(function.Text);
+				menu.SelectedValue = menu.Items.FindByText(column.CurrentFilterFunction.ToString()) != null ? column.CurrentFilterFunction.ToString() : menu.Items.Count > 0 ? menu.Items[0].Text : "";
+				cell.Controls.Add(box);
+				cell.Controls.Add(menu);
+				cell.Controls.Add(new Button { ID = "b" + i, Text = "Filter", CommandName = RadGrid.FilterCommandName, CommandArgument = i.ToString(), CausesValidation = false });
+			}
+		}
+
+		/// <summary>Takes the column's posted value and function into its CurrentFilterValue/Function.</summary>
+		internal void Apply(int columnIndex)
+		{
+			GridColumn column = OwnerTableView.AllColumns[columnIndex];
+			column.CurrentFilterValue = ((TextBox)FindControl("v" + columnIndex)).Text.Trim();
+			column.CurrentFilterFunction = Enum.TryParse(((DropDownList)FindControl("f" + columnIndex)).SelectedValue, out GridKnownFunction function) ? function : GridKnownFunction.NoFilter;
+			if (column.CurrentFilterValue.Length == 0 && function != GridKnownFunction.IsEmpty && function != GridKnownFunction.NotIsEmpty
+				&& function != GridKnownFunction.IsNull && function != GridKnownFunction.NotIsNull)
+				column.CurrentFilterFunction = GridKnownFunction.NoFilter;
 		}
 	}
 

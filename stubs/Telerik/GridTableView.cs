@@ -128,6 +128,7 @@ namespace Telerik.Web.UI
 	public class GridTableView : Table
 	{
 		readonly List<GridColumn> autoColumns = new List<GridColumn>();
+		GridColumn expandColumn;
 		GridDataItemCollection items;
 		internal readonly List<int> EditIndexes = new List<int>();
 		internal readonly List<int> ExpandedIndexes = new List<int>();
@@ -241,6 +242,15 @@ namespace Telerik.Web.UI
 
 		public bool AllowMultiColumnSorting { get; set; }
 
+		bool? allowFiltering;
+
+		/// <summary>A row under the header with a text box, a function (FilterMenu's items) and a Filter button per bound column.</summary>
+		public bool AllowFilteringByColumn
+		{
+			get { return allowFiltering ?? OwnerGrid?.AllowFilteringByColumn ?? false; }
+			set { allowFiltering = value; }
+		}
+
 		/// <summary>With AllowCustomPaging, the number of rows in all pages (the data source holds one page).</summary>
 		public int VirtualItemCount
 		{
@@ -281,7 +291,9 @@ namespace Telerik.Web.UI
 		{
 			get
 			{
-				var all = new List<GridColumn>(Columns.Count + autoColumns.Count);
+				var all = new List<GridColumn>(Columns.Count + autoColumns.Count + 1);
+				if (DetailTables.Count > 0)
+					all.Add(expandColumn ?? (expandColumn = new GridExpandColumn { Owner = this }));
 				foreach (GridColumn column in Columns)
 					all.Add(column);
 				all.AddRange(autoColumns);
@@ -344,7 +356,6 @@ namespace Telerik.Web.UI
 		/// <summary>Raises NeedDataSource (DetailTableDataBind for a detail table) and binds the rows.</summary>
 		public void Rebind()
 		{
-			DataSource = null;
 			OwnerGrid.RaiseNeedDataSource(this);
 			DataBind();
 		}
@@ -395,13 +406,14 @@ namespace Telerik.Web.UI
 
 		void AutoColumns(List<object> rows, DataTable schema)
 		{
+			var old = autoColumns.ToDictionary(c => c.DataField);
 			autoColumns.Clear();
 			if (!AutoGenerateColumns)
 				return;
 			IEnumerable<string> fields = schema != null ? schema.Columns.Cast<DataColumn>().Select(c => c.ColumnName)
 				: rows.Count > 0 ? TypeDescriptor.GetProperties(rows[0]).Cast<PropertyDescriptor>().Select(p => p.Name) : Enumerable.Empty<string>();
 			foreach (string field in fields)
-				autoColumns.Add(new GridBoundColumn { DataField = field, HeaderText = field, Owner = this });
+				autoColumns.Add(old.TryGetValue(field, out GridColumn column) ? column : new GridBoundColumn { DataField = field, HeaderText = field, Owner = this });
 		}
 
 		/// <summary>Makes the rows: from the data when <paramref name="data"/> is given, else as they were (from view state).</summary>
@@ -415,7 +427,8 @@ namespace Telerik.Web.UI
 			if (data != null)
 			{
 				AutoColumns(data, schema);
-				data = Sort(data, schema);
+				IList<GridColumn> filters = AllColumns;
+				data = Sort(data.Where(row => filters.All(c => !c.Filterable || c.Passes(row))).ToList(), schema);
 				int total = AllowPaging && AllowCustomPaging ? VirtualItemCount : data.Count;
 				int pages = AllowPaging ? Math.Max(1, (total + PageSize - 1) / PageSize) : 1;
 				if (CurrentPageIndex >= pages)
@@ -451,6 +464,8 @@ namespace Telerik.Web.UI
 				Add(new GridPagerItem(this), "PagerTop", null, data != null, columns);
 			if (ShowHeader && (count > 0 || ShowHeadersWhenNoRecords))
 				Add(new GridHeaderItem(this), "Header", null, data != null, columns);
+			if (AllowFilteringByColumn)
+				Add(new GridFilteringItem(this), "Filter", null, data != null, columns);
 			if (IsItemInserted)
 				Add(new GridEditFormInsertItem(this), "Insert", data != null ? InsertObject(schema, columns) : null, data != null, columns);
 			for (int i = 0; i < count; i++)
@@ -534,7 +549,7 @@ namespace Telerik.Web.UI
 			ViewState["_keys"] = new ArrayList(DataKeyValues.Keys);
 			ViewState["_sort"] = new ArrayList(SortExpressions.Cast<GridSortExpression>().Select(s => s.ToString()).ToList());
 			ViewState["_auto"] = new ArrayList(autoColumns.Select(c => c.DataField).ToList());
-			ViewState["_columns"] = new ArrayList(Columns.Cast<GridColumn>().Select(c => new Triplet(c.Visible, c.Display, c.HeaderText)).ToList());
+			ViewState["_columns"] = new ArrayList(Columns.Cast<GridColumn>().Concat(autoColumns).Select(c => new object[] { c.Visible, c.Display, c.HeaderText, (int)c.CurrentFilterFunction, c.CurrentFilterValue }).ToList());
 			return base.SaveViewState();
 		}
 
@@ -555,12 +570,15 @@ namespace Telerik.Web.UI
 			autoColumns.Clear();
 			foreach (string field in List<string>("_auto"))
 				autoColumns.Add(new GridBoundColumn { DataField = field, HeaderText = field, Owner = this });
-			var columns = List<Triplet>("_columns").ToList();
-			for (int i = 0; i < columns.Count && i < Columns.Count; i++)
+			var states = List<object[]>("_columns").ToList();
+			var columns = Columns.Cast<GridColumn>().Concat(autoColumns).ToList();
+			for (int i = 0; i < states.Count && i < columns.Count; i++)
 			{
-				Columns[i].Visible = (bool)columns[i].First;
-				Columns[i].Display = (bool)columns[i].Second;
-				Columns[i].HeaderText = (string)columns[i].Third;
+				columns[i].Visible = (bool)states[i][0];
+				columns[i].Display = (bool)states[i][1];
+				columns[i].HeaderText = (string)states[i][2];
+				columns[i].CurrentFilterFunction = (GridKnownFunction)(int)states[i][3];
+				columns[i].CurrentFilterValue = (string)states[i][4];
 			}
 			if (ViewState["_count"] != null && !created)
 				CreateItems(null, null);

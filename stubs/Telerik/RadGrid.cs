@@ -320,6 +320,7 @@ namespace Telerik.Web.UI
 		public const string SortCommandName = "Sort";
 		public const string RebindGridCommandName = "RebindGrid";
 		public const string ExpandCollapseCommandName = "ExpandCollapse";
+		public const string FilterCommandName = "Filter";
 
 		public RadGrid() : base(HtmlTextWriterTag.Div)
 		{
@@ -550,6 +551,13 @@ namespace Telerik.Web.UI
 					break;
 				case SortCommandName:
 					SortBy(e, view);
+					break;
+				case FilterCommandName:
+					if (e.Item is GridFilteringItem filter && int.TryParse(Convert.ToString(e.CommandArgument), out int column))
+						filter.Apply(column);
+					view.CurrentPageIndex = 0;
+					view.EditIndexes.Clear();
+					view.Rebind();
 					break;
 			}
 			reason = old;
