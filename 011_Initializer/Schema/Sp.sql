@@ -927,6 +927,7 @@ CREATE PROCEDURE [dbo].[McDomainUserTobeDeleted]
 AS
 	SET NOCOUNT ON
 	UPDATE dbo.McDomainUser SET du_userId = N'***DEL***' + du_userId WHERE du_id = @duId
+	DELETE FROM dbo.McOrganization WHERE orz_member_id = @duId AND orz_type = 2
 GO
 
 CREATE PROCEDURE [dbo].[McDomainUserSelectAllTobeDeleted]
@@ -1201,6 +1202,8 @@ CREATE PROCEDURE [dbo].[McRetireeDelete]
 AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.McRetiree WHERE du_id = @duId
+GO
+
 -- The group goes with its members and its access to resources.
 CREATE PROCEDURE [dbo].[McAccessGroupDelete]
 	@agId uniqueidentifier

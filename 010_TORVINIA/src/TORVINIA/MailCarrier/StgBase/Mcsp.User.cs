@@ -242,7 +242,7 @@ namespace TORVINIA.MailCarrier.StgBase
 			return Fill(command, "McDomainUser");
 		}
 
-		/// <summary>Marks the user to be deleted: the account gets the prefix "***DEL***". Fails when the domain has such an account already.</summary>
+		/// <summary>Marks the user to be deleted: the account gets the prefix "***DEL***" and leaves the organization charts. Fails when the domain has such an account already.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SqlCommandMethod(CommandType.StoredProcedure)]
 		public static void McDomainUserTobeDeleted(
