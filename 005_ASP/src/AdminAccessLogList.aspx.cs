@@ -10,7 +10,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using Telerik.Web.UI;
-using Telerik.Web.UI.GridExcelBuilder;
 
 using TORVINIA.MailCarrier.StgBase;
 using Mcsp = TORVINIA.MailCarrier.StgBase.Mcsp;

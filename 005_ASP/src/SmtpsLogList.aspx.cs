@@ -8,6 +8,8 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using System.Globalization;
+using System.Web.Profile;
+using ASP;
 using System.Threading;
 using TORVINIA.MailCarrier.StgBase;
 using Telerik.Web.UI;

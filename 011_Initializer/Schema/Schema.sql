@@ -455,3 +455,136 @@ CREATE TABLE [dbo].[McBoardThread] (
 	[bt_searchText] [nvarchar] (max) NOT NULL DEFAULT ('')
 )
 GO
+
+-- == Logs (written by the services; the console reads them a page at a time) ==
+CREATE TABLE [dbo].[McSmtprLog] (
+	[sl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[sl_sessionid] [uniqueidentifier] NOT NULL,
+	[sl_btime] [datetime] NOT NULL,
+	[sl_etime] [datetime] NOT NULL,
+	[sl_clientip] [nvarchar] (40) NOT NULL,
+	[sl_fromaddr] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[sl_toaddr] [nvarchar] (1024) NOT NULL DEFAULT (''),
+	[sl_spamtype] [int] NOT NULL DEFAULT (0),
+	[sl_msgsize] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McSmtpsLog] (
+	[sl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[sl_sessionid] [uniqueidentifier] NOT NULL,
+	[sl_time] [datetime] NOT NULL,
+	[sl_from] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[sl_to] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[sl_errtype] [int] NOT NULL DEFAULT (0),
+	[sl_errmsg] [nvarchar] (512) NULL
+)
+GO
+
+CREATE TABLE [dbo].[McPop3Log] (
+	[sl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[sl_sessionid] [uniqueidentifier] NOT NULL,
+	[sl_btime] [datetime] NOT NULL,
+	[sl_etime] [datetime] NOT NULL,
+	[sl_clientip] [nvarchar] (40) NOT NULL,
+	[sl_user] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_errcode] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McImapLog] (
+	[sl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[sl_sessionid] [uniqueidentifier] NOT NULL,
+	[sl_btime] [datetime] NOT NULL,
+	[sl_etime] [datetime] NOT NULL,
+	[sl_clientip] [nvarchar] (40) NOT NULL,
+	[sl_user] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_errcode] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McWebAccessLog] (
+	[wl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[wl_time] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[wl_domain] [uniqueidentifier] NULL,
+	[wl_ip] [nvarchar] (40) NOT NULL,
+	[wl_loginaddr] [nvarchar] (128) NOT NULL,
+	[wl_operation] [int] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[McFileboxLog] (
+	[fl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[fl_time] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[fl_domain] [uniqueidentifier] NULL,
+	[fl_ip] [nvarchar] (40) NOT NULL,
+	[fl_owner] [nvarchar] (128) NOT NULL,
+	[fl_desc] [nvarchar] (512) NULL
+)
+GO
+
+-- == Locked users, web access logons, last logons ==
+-- uc_type: 1 SMTP receive, 2 POP3, 3 IMAP; svr_id is the service's id (sr_id, p3_id, im_id).
+CREATE TABLE [dbo].[McServerUserLock] (
+	[svr_id] [uniqueidentifier] NOT NULL,
+	[uc_type] [int] NOT NULL,
+	[uc_email] [nvarchar] (128) NOT NULL,
+	[uc_ip] [nvarchar] (40) NOT NULL,
+	[uc_failcount] [int] NOT NULL DEFAULT (0),
+	[uc_locktime] [datetime] NOT NULL DEFAULT (GETDATE())
+)
+GO
+
+CREATE TABLE [dbo].[McServerCmdQueue] (
+	[cq_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[svr_id] [uniqueidentifier] NOT NULL,
+	[cq_command] [nvarchar] (64) NOT NULL,
+	[cq_param] [nvarchar] (1024) NULL,
+	[cq_time] [datetime] NOT NULL DEFAULT (GETDATE())
+)
+GO
+
+CREATE TABLE [dbo].[McWebAccessLock] (
+	[wlk_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[wlk_email] [nvarchar] (128) NOT NULL,
+	[wlk_ip] [nvarchar] (40) NOT NULL,
+	[wlk_failcount] [int] NOT NULL DEFAULT (0),
+	[wlk_locked] [int] NOT NULL DEFAULT (0),
+	[wlk_time] [datetime] NOT NULL DEFAULT (GETDATE())
+)
+GO
+
+CREATE TABLE [dbo].[McWebLoginUser] (
+	[au_email] [nvarchar] (128) NOT NULL,
+	[au_appname] [nvarchar] (64) NOT NULL,
+	[au_ip] [nvarchar] (40) NULL,
+	[au_logintime] [datetime] NOT NULL DEFAULT (GETDATE()),
+	PRIMARY KEY ([au_email], [au_appname])
+)
+GO
+
+CREATE TABLE [dbo].[McLoginInfo] (
+	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[li_smtp_ip] [nvarchar] (40) NULL,
+	[li_smtp_lat] [datetime] NULL,
+	[li_pop3_ip] [nvarchar] (40) NULL,
+	[li_pop3_lat] [datetime] NULL,
+	[li_imap_ip] [nvarchar] (40) NULL,
+	[li_imap_lat] [datetime] NULL,
+	[li_web_ip] [nvarchar] (40) NULL,
+	[li_web_lat] [datetime] NULL
+)
+GO
+
+-- Domestic IPv4 ranges, the addresses as numbers.
+CREATE TABLE [dbo].[McIp4Domestic] (
+	[mi_sno] [bigint] NOT NULL,
+	[mi_eno] [bigint] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[McIp4DomesticUserDefined] (
+	[mi_sno] [bigint] NOT NULL,
+	[mi_eno] [bigint] NOT NULL
+)
+GO

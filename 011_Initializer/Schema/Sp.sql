@@ -682,3 +682,170 @@ AS
 	SET NOCOUNT ON
 	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
 GO
+
+-- == Logs ==
+-- One page (from 0) of the rows the filter (a WHERE clause the console builds) keeps, newest first,
+-- after their number.
+CREATE PROCEDURE [dbo].[McSmtprLogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McSmtprLog WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McSmtprLog WHERE (' + @filter + ') AND sl_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' sl_id FROM dbo.McSmtprLog WHERE ' + @filter + ' ORDER BY sl_btime DESC, sl_id DESC) ORDER BY sl_btime DESC, sl_id DESC')
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McSmtpsLog WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McSmtpsLog WHERE (' + @filter + ') AND sl_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' sl_id FROM dbo.McSmtpsLog WHERE ' + @filter + ' ORDER BY sl_time DESC, sl_id DESC) ORDER BY sl_time DESC, sl_id DESC')
+GO
+
+CREATE PROCEDURE [dbo].[McPop3LogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McPop3Log WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McPop3Log WHERE (' + @filter + ') AND sl_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' sl_id FROM dbo.McPop3Log WHERE ' + @filter + ' ORDER BY sl_btime DESC, sl_id DESC) ORDER BY sl_btime DESC, sl_id DESC')
+GO
+
+CREATE PROCEDURE [dbo].[McImapLogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McImapLog WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McImapLog WHERE (' + @filter + ') AND sl_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' sl_id FROM dbo.McImapLog WHERE ' + @filter + ' ORDER BY sl_btime DESC, sl_id DESC) ORDER BY sl_btime DESC, sl_id DESC')
+GO
+
+CREATE PROCEDURE [dbo].[McWebAccessLogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McWebAccessLog WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McWebAccessLog WHERE (' + @filter + ') AND wl_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' wl_id FROM dbo.McWebAccessLog WHERE ' + @filter + ' ORDER BY wl_time DESC, wl_id DESC) ORDER BY wl_time DESC, wl_id DESC')
+GO
+
+CREATE PROCEDURE [dbo].[McFileboxLogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McFileboxLog WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McFileboxLog WHERE (' + @filter + ') AND fl_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' fl_id FROM dbo.McFileboxLog WHERE ' + @filter + ' ORDER BY fl_time DESC, fl_id DESC) ORDER BY fl_time DESC, fl_id DESC')
+GO
+
+CREATE PROCEDURE [dbo].[McAdminAccessLogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McAdminAccessLog WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McAdminAccessLog WHERE (' + @filter + ') AND al_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' al_id FROM dbo.McAdminAccessLog WHERE ' + @filter + ' ORDER BY al_time DESC, al_id DESC) ORDER BY al_time DESC, al_id DESC')
+GO
+
+-- == Locked users ==
+CREATE PROCEDURE [dbo].[McServerUserLockSelectSmtp]
+AS
+	SET NOCOUNT ON
+	SELECT l.svr_id, s.sr_name AS svr_name, l.uc_email, l.uc_ip, l.uc_failcount, l.uc_locktime FROM dbo.McServerUserLock l
+		LEFT JOIN dbo.McSmtpR s ON s.sr_id = l.svr_id WHERE l.uc_type = 1 ORDER BY l.uc_locktime DESC
+GO
+
+CREATE PROCEDURE [dbo].[McServerUserLockSelectPop3]
+AS
+	SET NOCOUNT ON
+	SELECT l.svr_id, s.p3_name AS svr_name, l.uc_email, l.uc_ip, l.uc_failcount, l.uc_locktime FROM dbo.McServerUserLock l
+		LEFT JOIN dbo.McPop3 s ON s.p3_id = l.svr_id WHERE l.uc_type = 2 ORDER BY l.uc_locktime DESC
+GO
+
+CREATE PROCEDURE [dbo].[McServerUserLockSelectImap]
+AS
+	SET NOCOUNT ON
+	SELECT l.svr_id, s.im_name AS svr_name, l.uc_email, l.uc_ip, l.uc_failcount, l.uc_locktime FROM dbo.McServerUserLock l
+		LEFT JOIN dbo.McImap s ON s.im_id = l.svr_id WHERE l.uc_type = 3 ORDER BY l.uc_locktime DESC
+GO
+
+CREATE PROCEDURE [dbo].[McServerCmdQueueInsert]
+	@svrId uniqueidentifier,
+	@cmd nvarchar(64),
+	@param nvarchar(1024)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McServerCmdQueue (svr_id, cq_command, cq_param, cq_time) VALUES (@svrId, @cmd, @param, GETDATE())
+GO
+
+CREATE PROCEDURE [dbo].[McWebAccessLockSelectLocked]
+AS
+	SET NOCOUNT ON
+	SELECT wlk_id, wlk_email, wlk_ip, wlk_failcount, wlk_time FROM dbo.McWebAccessLock WHERE wlk_locked = 1 ORDER BY wlk_time DESC
+GO
+
+CREATE PROCEDURE [dbo].[McWebAccessLockDelete]
+	@wlkId int
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McWebAccessLock WHERE wlk_id = @wlkId
+GO
+
+CREATE PROCEDURE [dbo].[McWebLoginUserSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT au_email, au_appname, au_ip, au_logintime FROM dbo.McWebLoginUser ORDER BY au_email, au_appname
+GO
+
+CREATE PROCEDURE [dbo].[McWebLoginUserDeleteByEmail]
+	@auEmail nvarchar(128),
+	@auAppname nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McWebLoginUser WHERE au_email = @auEmail AND au_appname = @auAppname
+GO
+
+CREATE PROCEDURE [dbo].[McLoginInfoSelect]
+AS
+	SET NOCOUNT ON
+	SELECT u.du_id, u.dm_id, u.du_userId + '@' + d.dm_name AS du_email, u.du_name, u.du_permitProtocol,
+		i.li_smtp_ip, i.li_smtp_lat, i.li_pop3_ip, i.li_pop3_lat, i.li_imap_ip, i.li_imap_lat, i.li_web_ip, i.li_web_lat
+		FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id LEFT JOIN dbo.McLoginInfo i ON i.du_id = u.du_id
+		ORDER BY d.dm_name, u.du_userId
+GO
+
+CREATE PROCEDURE [dbo].[McIp4DomesticSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT mi_sno, mi_eno FROM dbo.McIp4Domestic
+GO
+
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT mi_sno, mi_eno FROM dbo.McIp4DomesticUserDefined
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserSelectById2]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT u.du_id, u.dm_id, u.du_userId, u.du_name, d.dm_name FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id
+		WHERE u.du_id = @duId
+GO

@@ -19,6 +19,14 @@ namespace TORVINIA.MailCarrier.AuxLib
 			public int PermitCount { get; set; }
 		}
 
+		/// <summary>What a maintenance key grants: updates and support until ExpireDate.</summary>
+		public class MaintenanceLicenseInfo
+		{
+			public bool Valid { get; set; }
+			public string LicenseName { get; set; }
+			public DateTime ExpireDate { get; set; }
+		}
+
 		private string _connString;
 
 		public License(string connString)
@@ -36,6 +44,30 @@ namespace TORVINIA.MailCarrier.AuxLib
 			info.LicenseName = "";
 			info.PermitCount = 0;
 			return info;
+		}
+
+		/// <summary>
+		/// Reads a maintenance key. As with GetLicenseInfo, no key is known to be valid here.
+		/// </summary>
+		public MaintenanceLicenseInfo GetMaintenanceLicenseInfo(string key)
+		{
+			MaintenanceLicenseInfo info = new MaintenanceLicenseInfo();
+			info.Valid = false;
+			info.LicenseName = "";
+			info.ExpireDate = DateTime.MinValue;
+			return info;
+		}
+
+		/// <summary>The stored maintenance key (McGlobalConfig "MaintenanceKey"), read.</summary>
+		public MaintenanceLicenseInfo GetMaintenanceLicenseInfo()
+		{
+			using (SqlConnection conn = new SqlConnection(_connString))
+			{
+				conn.Open();
+				string key;
+				Mcsp.McGlobalConfigGetValue(conn, "MaintenanceKey", out key);
+				return GetMaintenanceLicenseInfo(key);
+			}
 		}
 
 		/// <summary>

@@ -1,0 +1,3 @@
+public partial class MailServer_LogSessionView {
+    protected global::System.Web.UI.WebControls.Label LogLabel;
+}

@@ -1,0 +1,3 @@
+public partial class MailServer_WebAccessConnList {
+    protected global::Telerik.Web.UI.RadGrid LoginGrid;
+}
