@@ -1,21 +1,26 @@
 using System;
 using System.Web;
 
-/// <summary>
-/// Values a page reads from its request's query string or from text the user typed.
-/// </summary>
+/// <summary>The request's query string parameters, read as the screens use them.</summary>
 public class WebParam
 {
-    /// <summary>The query string's value, or "" when it has none.</summary>
-    public static string GetStrParamValue(string name)
-    {
-        return HttpContext.Current.Request.QueryString[name] ?? "";
-    }
+	/// <summary>The parameter, or "" when the request has none.</summary>
+	public static string GetStrParamValue(string name)
+	{
+		return HttpContext.Current.Request.QueryString[name] ?? "";
+	}
 
-    /// <summary>The text as a number, or defaultValue when it is not one.</summary>
-    public static int GetIntValue(string text, int defaultValue)
-    {
-        int value;
-        return int.TryParse(text, out value) ? value : defaultValue;
-    }
+	/// <summary>The parameter as a Guid; Guid.Empty when it is absent or no Guid.</summary>
+	public static Guid GetGuidParamValue(string name)
+	{
+		Guid value;
+		return Guid.TryParse(GetStrParamValue(name), out value) ? value : Guid.Empty;
+	}
+
+	/// <summary>The text as a number, or defaultValue when it is not one.</summary>
+	public static int GetIntValue(string text, int defaultValue)
+	{
+		int value;
+		return int.TryParse(text, out value) ? value : defaultValue;
+	}
 }

@@ -586,5 +586,13 @@ GO
 CREATE TABLE [dbo].[McIp4DomesticUserDefined] (
 	[mi_sno] [bigint] NOT NULL,
 	[mi_eno] [bigint] NOT NULL
+-- == Resource access (W3) ==
+-- An access group's access to a resource (mailbox, address book, calendar, board,
+-- organization chart): accessFlag holds the resource's access bits.
+CREATE TABLE [dbo].[McResourceAccessGroup] (
+	[ag_id] [uniqueidentifier] NOT NULL,
+	[resourceId] [uniqueidentifier] NOT NULL,
+	[accessFlag] [int] NOT NULL,
+	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
 )
 GO
