@@ -586,6 +586,9 @@ GO
 CREATE TABLE [dbo].[McIp4DomesticUserDefined] (
 	[mi_sno] [bigint] NOT NULL,
 	[mi_eno] [bigint] NOT NULL
+)
+GO
+
 -- == Resource access (W3) ==
 -- An access group's access to a resource (mailbox, address book, calendar, board,
 -- organization chart): accessFlag holds the resource's access bits.

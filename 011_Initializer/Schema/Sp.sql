@@ -848,6 +848,8 @@ AS
 	SET NOCOUNT ON
 	SELECT u.du_id, u.dm_id, u.du_userId, u.du_name, d.dm_name FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id
 		WHERE u.du_id = @duId
+GO
+
 -- == Access groups and resource access (W3) ==
 CREATE PROCEDURE [dbo].[McAccessGroupSelectById]
 	@agId uniqueidentifier
