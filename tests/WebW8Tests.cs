@@ -21,7 +21,7 @@ namespace Backend.Tests
         {
             public readonly string Folder = Tool.NewFolder("inst");
             public int Pop3Port;
-            readonly System.Diagnostics.Process process;
+            readonly System.Diagnostics.Process process, archive;
 
             public Services()
             {
@@ -32,10 +32,21 @@ namespace Backend.Tests
                 for (string line; (line = process.StandardOutput.ReadLine()) != "Ready"; )
                     if (line.StartsWith("POP3 "))
                         Pop3Port = int.Parse(line.Substring(line.LastIndexOf(':') + 1));
+
+                // The archive server's stand-in, where McGlobalConfig points the console.
+                dll = Path.Combine(Database.RepoRoot, "stubs", "ArchiveServer", "bin", "Debug", "net10.0", "ArchiveServer.dll");
+                archive = Tool.StartServer("dotnet", $"\"{dll}\" --dir \"{Path.Combine(Folder, "Archive")}\" --port 0");
+                string port = archive.StandardOutput.ReadLine().Split(':').Last();
+                using (var conn = Database.Shared.Open())
+                {
+                    TORVINIA.MailCarrier.StgBase.Mcsp.McGlobalConfigUpdate(conn, null, "MajServerIP", "127.0.0.1");
+                    TORVINIA.MailCarrier.StgBase.Mcsp.McGlobalConfigUpdate(conn, null, "MajListenPort", port);
+                }
             }
 
             public void Dispose()
             {
+                archive.StandardInput.Close();
                 process.StandardInput.Close();
                 process.WaitForExit(10000);
                 using (var key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Tab\MailCarrier Enterprise\7"))
@@ -239,6 +250,20 @@ namespace Backend.Tests
                 Assert.Contains(">other" + user + "<", page);
                 Assert.Equal(0, client.GetStream().Read(new byte[16], 0, 16));  // closed by the service
             }
+        }
+
+        [Fact]
+        public void ArchiveLogListShowsTheArchiveServersAccessLogWithTheOwnersAddress()
+        {
+            Guid dm = Domains.NewDomain("w8arch.example"), du = Domains.NewUser(dm, "owner", "Owner"), msg = Guid.NewGuid();
+            File.AppendAllText(Path.Combine(services.Folder, "Archive", "access.log"),
+                $"1\t2026-02-03T04:05:06\tauditor\t10.8.6.1\tview\t{du}\t{msg}\n2\t2026-02-03T04:06:00\tauditor2\t10.8.6.2\trecover\t{Guid.NewGuid()}\t{msg}\n");
+
+            string page = Admin().Get("/MailServer/Archive/LogList.aspx");
+            Assert.Contains(">owner@w8arch.example<", page);
+            Assert.Contains(">10.8.6.1<", page);
+            Assert.Contains(">recover<", page);
+            Assert.Contains(">" + msg + "<", page);
         }
 
         [Fact]
