@@ -1081,10 +1081,6 @@ AS
 		WHERE u.du_id = @duId
 GO
 
-	SELECT u.du_id, u.dm_id, u.du_userId, u.du_name, d.dm_name FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON u.dm_id = d.dm_id
-		WHERE u.du_id = @duId
-GO
-
 CREATE PROCEDURE [dbo].[McDomainUserTobeDeleted]
 	@duId uniqueidentifier
 AS

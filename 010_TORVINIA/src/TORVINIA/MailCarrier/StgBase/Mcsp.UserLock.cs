@@ -187,21 +187,5 @@ namespace TORVINIA.MailCarrier.StgBase
 			);
 			return Fill(command, "McIp4DomesticUserDefined");
 		}
-
-		/// <summary>A user with the name of their domain (dm_name).</summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static DataSet McDomainUserSelectById2(
-			[NonCommandParameter] SqlConnection connection
-			, Guid duId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, duId
-			);
-			return Fill(command, "McDomainUser");
-		}
 	}
 }
