@@ -74,7 +74,7 @@ namespace Backend.Tests
         /// <summary>Posts the command of the button or link in the grid row that shows this text.</summary>
         static string RowCommand(WebConsole.Session browser, string rowText)
         {
-            string row = Regex.Matches(browser.Page, "<tr[^>]*>.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(rowText)).Value;
+            string row = Regex.Matches(System.Net.WebUtility.HtmlDecode(browser.Page), "<tr[^>]*>.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(rowText)).Value;
             return browser.Post(("__EVENTTARGET", Regex.Match(row, @"__doPostBack\('([^']+)'").Groups[1].Value), ("__EVENTARGUMENT", ""));
         }
 
@@ -142,7 +142,7 @@ namespace Backend.Tests
 
             string page = browser.Get(url);
             Assert.Contains(">" + user + "<", page);
-            Assert.Contains("return confirm('Unlock " + user + " (10.8.2.1)?');", page);
+            Assert.Contains("return confirm(&#39;Unlock " + user + " (10.8.2.1)?&#39;);", page);
             Assert.DoesNotContain("other-" + user, page);
 
             RowCommand(browser, user);
