@@ -357,10 +357,18 @@ namespace Telerik.Web.UI
 		public void Rebind()
 		{
 			OwnerGrid.RaiseNeedDataSource(this);
-			DataBind();
+			Bind();
 		}
 
+		/// <summary>Binds the DataSource that was set (raising NeedDataSource first where none is).</summary>
 		public override void DataBind()
+		{
+			if (DataSource == null)
+				OwnerGrid.RaiseNeedDataSource(this);
+			Bind();
+		}
+
+		void Bind()
 		{
 			OnDataBinding(EventArgs.Empty);
 			CreateItems(DataRows(DataSource, DataMember, out DataTable schema), schema);

@@ -409,6 +409,18 @@ namespace Telerik.Web.UI
 
 		public int PageCount => MasterTableView.PageCount;
 
+		public bool ShowHeader
+		{
+			get { return MasterTableView.ShowHeader; }
+			set { MasterTableView.ShowHeader = value; }
+		}
+
+		public bool ShowFooter
+		{
+			get { return MasterTableView.ShowFooter; }
+			set { MasterTableView.ShowFooter = value; }
+		}
+
 		public object DataSource
 		{
 			get { return MasterTableView.DataSource; }
