@@ -161,5 +161,23 @@ namespace Backend.Tests
                 Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT uf_sequence FROM McUserFilter WHERE du_id = @u AND uf_name = 'Copies'", ("@u", user))));
             }
         }
+
+        [Fact]
+        public void EditorShowsWhatOrztoolsImportedAndOrztoolsExportsWhatItSaved()
+        {
+            var c = NewChart("w4orz.example");
+            string file = Path.Combine(Tool.NewFolder("orz"), "chart.csv");
+            File.WriteAllText(file, "ann,Sales,Ann Adams,\n", new UTF8Encoding(true));
+            Tool.Run("orztools.exe", $"import -orid {c.Chart} \"{file}\"");
+
+            var browser = Admin();
+            string page = browser.Get($"/Domain/Organization/OrganizationEdit.aspx?id={c.Chart}&domain={c.Domain}");
+            Assert.Contains(">Sales</a>", page);
+            Assert.Contains(">Ann Adams</a>", page);
+
+            Ajax(browser, "0_0", "AddMember", ("MemberList", c.Bo.ToString()));
+            Tool.Run("orztools.exe", $"export -orid {c.Chart} \"{file}\"");
+            Assert.Equal("ann,Sales,Ann Adams,\nbo,Sales,Bo,\n", File.ReadAllText(file, Encoding.UTF8));
+        }
     }
 }
