@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using TORVINIA.MailCarrier.StgBase;
 using Xunit;
 
@@ -178,6 +179,46 @@ namespace Backend.Tests
             Ajax(browser, "0_0", "AddMember", ("MemberList", c.Bo.ToString()));
             Tool.Run("orztools.exe", $"export -orid {c.Chart} \"{file}\"");
             Assert.Equal("ann,Sales,Ann Adams,\nbo,Sales,Bo,\n", File.ReadAllText(file, Encoding.UTF8));
+        }
+
+        /// <summary>The postback target or the field name in the page whose name ends with the control's id.</summary>
+        static string Target(string page, string id) => Regex.Match(page, @"__doPostBack\((?:'|&#39;)([^'&]*" + id + ")").Groups[1].Value;
+        static string Field(string page, string id) => Regex.Match(page, "name=\"([^\"]*" + id + ")\"").Groups[1].Value;
+
+        [Fact]
+        public void ListConfigAndTitlesKeepTheDomainsCharts()
+        {
+            Guid dmId = Domains.NewDomain("w4list.example");
+            var browser = Admin();
+            browser.Get("/Domain/Organization/OrganizationList.aspx?value=" + dmId);
+
+            // A new chart, then renamed; the list shows it.
+            browser.Get("/Domain/Organization/OrganizationConfig.aspx?new=true&domain=" + dmId);
+            browser.Post(("NameTextBox", "Staff"), ("DescTextBox", "All of us"), ("ApplyButton", "Apply"));
+            Assert.Equal("/Domain/Organization/OrganizationList.aspx", browser.Url);
+            Guid orId = (Guid)db.Scalar("SELECT or_id FROM McRsOrganization WHERE or_owner_id = @d", ("@d", dmId));
+            browser.Get($"/Domain/Organization/OrganizationConfig.aspx?id={orId}&domain={dmId}");
+            Assert.Contains(">Staff chart<", browser.Post(("NameTextBox", "Staff chart"), ("ApplyButton", "Apply")));
+
+            // Titles: two added, a second "Chief" refused.
+            browser.Get($"/Domain/Organization/OrgzTitleEdit.aspx?id={orId}&domain={dmId}");
+            foreach (string title in new[] { "Chief", "Clerk", "Chief" })
+            {
+                browser.Post(("__EVENTTARGET", Target(browser.Page, "AddButton")));
+                browser.Post((Field(browser.Page, "NameTextBox"), title), ("__EVENTTARGET", Target(browser.Page, "SaveButton")));
+            }
+            Assert.Contains("The chart has a title of that name already.", browser.Page);
+            Assert.Equal(2, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McOrgzTitle WHERE or_id = @o", ("@o", orId))));
+
+            // A domain administrator of another domain sees none of its charts.
+            NewChart("w4list2.example");
+            Assert.DoesNotContain("Staff chart", Admin("boss@w4list2.example", "pw").Get("/Domain/Organization/OrganizationList.aspx?value=" + dmId));
+
+            // Removed from the list, with its titles.
+            browser.Get("/Domain/Organization/OrganizationList.aspx?value=" + dmId);
+            browser.Post(("__EVENTTARGET", Target(browser.Page, "b4")));
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McRsOrganization WHERE or_id = @o", ("@o", orId))));
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McOrgzTitle WHERE or_id = @o", ("@o", orId))));
         }
     }
 }

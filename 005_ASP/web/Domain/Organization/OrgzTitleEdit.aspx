@@ -18,7 +18,7 @@
                 <Columns>
                     <telerik:GridBoundColumn UniqueName="NameColumn" HeaderText="Name" DataField="ort_name" />
                     <telerik:GridBoundColumn UniqueName="OrderColumn" HeaderText="View order" DataField="ort_vieworder" />
-                    <telerik:GridEditCommandColumn UniqueName="EditColumn" />
+                    <telerik:GridButtonColumn UniqueName="EditColumn" CommandName="Edit" Text="Edit" />
                     <telerik:GridButtonColumn UniqueName="DeleteColumn" CommandName="Delete" Text="Delete" />
                 </Columns>
                 <EditFormSettings EditFormType="Template">
