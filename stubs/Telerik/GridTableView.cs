@@ -198,7 +198,7 @@ namespace Telerik.Web.UI
 		public bool ShowFooter { get; set; }
 		public bool ShowHeadersWhenNoRecords { get; set; } = true;
 		public string TableLayout { get; set; } = "";
-		public bool HierarchyLoadMode { get; set; }
+		public string HierarchyLoadMode { get; set; } = "";
 
 		object Get(string key, object fallback) => ViewState[key] ?? fallback;
 
@@ -212,7 +212,7 @@ namespace Telerik.Web.UI
 
 		public int PageSize
 		{
-			get { return (int)Get("PageSize", 10); }
+			get { return Math.Max(1, (int)Get("PageSize", 10)); }
 			set { ViewState["PageSize"] = value; }
 		}
 
