@@ -142,9 +142,15 @@ namespace Telerik.Web.UI
 		{
 		}
 
-		/// <summary>Puts the values of the bound columns' cells, or of the edit form's text boxes named after their fields, into the dictionary.</summary>
+		/// <summary>Puts into the dictionary the edit form's Bind("field") values, or the values of its text boxes named after the bound columns, or a row's bound cells.</summary>
 		public void ExtractValues(IDictionary values)
 		{
+			if (this is GridEditFormItem && OwnerTableView.EditFormSettings.FormTemplate is IBindableTemplate form)
+			{
+				foreach (DictionaryEntry entry in form.ExtractValues(Cells[0]))
+					values[entry.Key] = entry.Value;
+				return;
+			}
 			foreach (GridColumn column in OwnerTableView.AllColumns)
 			{
 				if (string.IsNullOrEmpty(column.DataField) || column.ReadOnly)
