@@ -320,6 +320,7 @@ namespace Telerik.Web.UI
 		public const string SortCommandName = "Sort";
 		public const string RebindGridCommandName = "RebindGrid";
 		public const string ExpandCollapseCommandName = "ExpandCollapse";
+		public const string FilterCommandName = "Filter";
 
 		public RadGrid() : base(HtmlTextWriterTag.Div)
 		{
@@ -407,6 +408,18 @@ namespace Telerik.Web.UI
 		}
 
 		public int PageCount => MasterTableView.PageCount;
+
+		public bool ShowHeader
+		{
+			get { return MasterTableView.ShowHeader; }
+			set { MasterTableView.ShowHeader = value; }
+		}
+
+		public bool ShowFooter
+		{
+			get { return MasterTableView.ShowFooter; }
+			set { MasterTableView.ShowFooter = value; }
+		}
 
 		public object DataSource
 		{
@@ -550,6 +563,13 @@ namespace Telerik.Web.UI
 					break;
 				case SortCommandName:
 					SortBy(e, view);
+					break;
+				case FilterCommandName:
+					if (e.Item is GridFilteringItem filter && int.TryParse(Convert.ToString(e.CommandArgument), out int column))
+						filter.Apply(column);
+					view.CurrentPageIndex = 0;
+					view.EditIndexes.Clear();
+					view.Rebind();
 					break;
 			}
 			reason = old;
