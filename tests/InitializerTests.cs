@@ -104,6 +104,30 @@ namespace Backend.Tests
 		}
 
 		[Fact]
+		public void UpdateBringsAnOlderDatabaseToTheCurrentTablesAndProcedures()
+		{
+			var db = Database.New("Upd" + Guid.NewGuid().ToString("N").Substring(0, 8));
+			db.Execute("UPDATE McGlobalConfig SET gc_attrvalue = '750' WHERE gc_attrname = 'SchemaVersion'");
+			db.Execute("DROP PROCEDURE McDomainInsert");
+			db.Execute("DROP TABLE McDomain");
+
+			Database.Shared.UseInRegistry();
+
+			var messages = Ui.Run(Program, 120,
+				Ui.Created<Init.DbUpProgressForm>(f => Ui.Set(f, "_appPath", ProgramDir)),
+				Choose("updateDBRadio"),
+				Ui.On<Init.UpdatorForm>(f => { FillLogin(f, db.Name); Ui.Click(f, "UpdateDatabaseButton"); }),
+				Ui.Answer(),
+				Ui.On<Init.UpdatorForm>(f => Ui.Click(f, "NonOKButton")),
+				Quit());
+
+			Assert.Equal(new[] { Text("DB_UPDATE_SUCC") }, messages);
+			Assert.Equal("756", db.Scalar("SELECT gc_attrvalue FROM McGlobalConfig WHERE gc_attrname = 'SchemaVersion'"));
+			using (var conn = db.Open())
+				Assert.NotEqual(Guid.Empty, TORVINIA.MailCarrier.StgBase.Mcsp.McDomainInsert(conn, null, "upd.example", ""));
+		}
+
+		[Fact]
 		public void ConnStringIsTestedThenWrittenInOleDbForm()
 		{
 			using (var key = Tool.SystemKey())

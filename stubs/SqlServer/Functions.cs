@@ -33,9 +33,20 @@ namespace SqlServerStandIn
             c.CreateFunction<object, object, object>("tsql_like", (s, p) => IsNull(s) || IsNull(p) ? null : (object)(LikeRegex(Values.ToText(p)).IsMatch(Values.ToText(s)) ? 1L : 0L), true);
             c.CreateFunction<object>("tsql_cast", Cast, true);
             c.CreateFunction<object, object>("tsql_textptr", r => IsNull(r) ? null : TextPtr(Values.ToLong(r)), true);
+            c.CreateFunction<object, object>("tsql_object_id", n => IsNull(n) ? null : ObjectId(c, Values.ToText(n)), false);
         }
 
         static bool IsNull(object v) => v == null || v is DBNull;
+
+        // OBJECT_ID('[dbo].[name]'): the table's, view's or procedure's row id, or NULL where none is so named.
+        static object ObjectId(SqliteConnection c, string name)
+        {
+            using var cmd = c.CreateCommand();
+            cmd.CommandText = "SELECT rowid FROM sqlite_master WHERE type IN ('table', 'view') AND name = @n COLLATE NOCASE " +
+                "UNION ALL SELECT -rowid FROM standin_proc WHERE name = @n";
+            cmd.Parameters.AddWithValue("@n", name.Substring(name.LastIndexOf('.') + 1).Trim('[', ']'));
+            return cmd.ExecuteScalar();
+        }
 
         static string Left(string s, int n) => n < 0 ? throw new SqlError(536, "Invalid length parameter passed to the LEFT function.") : s.Length <= n ? s : s.Substring(0, n);
         static string Right(string s, int n) => n < 0 ? throw new SqlError(536, "Invalid length parameter passed to the RIGHT function.") : s.Length <= n ? s : s.Substring(s.Length - n);

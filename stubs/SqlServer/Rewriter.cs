@@ -478,6 +478,7 @@ namespace SqlServerStandIn
                 case "GETDATE": Args(f, 0, 0); return new Typed("tsql_getdate()", TypeSpec.DateTime);
                 case "GETUTCDATE": Args(f, 0, 0); return new Typed("tsql_getutcdate()", TypeSpec.DateTime);
                 case "NEWID": Args(f, 0, 0); return new Typed("tsql_newid()", TypeSpec.Guid);
+                case "OBJECT_ID": Args(f, 1, 1); return new Typed("tsql_object_id(" + J(A()) + ")", TypeSpec.Int);
                 case "DATEDIFF":
                     {
                         Args(f, 3, 3);
