@@ -197,6 +197,8 @@ namespace Backend.Tests
             browser.Post(("NameTextBox", "Staff"), ("DescTextBox", "All of us"), ("ApplyButton", "Apply"));
             Assert.Equal("/Domain/Organization/OrganizationList.aspx", browser.Url);
             Guid orId = (Guid)db.Scalar("SELECT or_id FROM McRsOrganization WHERE or_owner_id = @d", ("@d", dmId));
+            Func<int> grants = () => Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McResourceAccessGroup WHERE resourceId = @o", ("@o", orId)));
+            Assert.True(grants() > 0);
             browser.Get($"/Domain/Organization/OrganizationConfig.aspx?id={orId}&domain={dmId}");
             Assert.Contains(">Staff chart<", browser.Post(("NameTextBox", "Staff chart"), ("ApplyButton", "Apply")));
 
@@ -219,6 +221,7 @@ namespace Backend.Tests
             browser.Post(("__EVENTTARGET", Target(browser.Page, "b4")));
             Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McRsOrganization WHERE or_id = @o", ("@o", orId))));
             Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McOrgzTitle WHERE or_id = @o", ("@o", orId))));
+            Assert.Equal(0, grants());
         }
     }
 }
