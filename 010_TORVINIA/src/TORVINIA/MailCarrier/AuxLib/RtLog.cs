@@ -50,10 +50,6 @@ namespace TORVINIA.MailCarrier.AuxLib
 			{
 				return false;
 			}
-			catch (UnauthorizedAccessException)
-			{
-				return false;
-			}
 		}
 
 		public void Lock()
