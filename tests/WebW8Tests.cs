@@ -125,6 +125,10 @@ namespace Backend.Tests
             Assert.Contains(user + "12@", page);
             Assert.Contains(user + "10@", page);
             Assert.DoesNotContain(user + "11@", page);
+
+            // A page size that is no number gives three rows a page.
+            page = browser.Post(("BeginDatePicker", DateTime.Today.AddDays(-30).ToString("yyyy-MM-dd")), ("ErrCodeList", "all"), ("PageTextBox", "many"), ("ApplyButton", "Apply"));
+            Assert.Equal(3, Regex.Matches(page, ">" + user + @"\d+@").Count);
         }
 
         [Theory]
