@@ -16,8 +16,14 @@ public class PermitSend
         if (load)
             this.Load();
 	}
+    /// <summary>For the confirmation screens of one domain.</summary>
+    public PermitSend(Guid domainId) : this(false)
+    {
+        DomainId = domainId;
+    }
     #region 필드
     public bool Enabled { get; set; }
+    public Guid DomainId { get; private set; }
     #endregion
     #region 전자결재 메시지 리스트
     public DataSet PsConfirmListSelectByConfirmer(SqlConnection conn, Guid crId, string listMode, string searchField, string searchKeyword)
@@ -135,7 +141,7 @@ public class PermitSend
     }
     #endregion
     #region 승인
-    public void PsConfirmListConfirm(SqlConnection conn, SqlTransaction tran, Guid clId)
+    public int PsConfirmListConfirm(SqlConnection conn, SqlTransaction tran, Guid clId)
     {
         // Only acts while the entry still has cl_flag 0, so approving an already approved or
         // rejected entry changes nothing. Inside the block the queued messages are updated first,
@@ -155,11 +161,13 @@ public class PermitSend
         // must belong to conn or ExecuteNonQuery throws.
         if (tran != null)
             readCommand.Transaction = tran;
+        int flag = GetConfirmFlag(conn, tran, clId);
         readCommand.ExecuteNonQuery();
+        return flag;
     }
     #endregion
     #region 거부
-    public void PsConfirmListReject(SqlConnection conn, SqlTransaction tran, Guid clId)
+    public int PsConfirmListReject(SqlConnection conn, SqlTransaction tran, Guid clId)
     {
         // Same guard as approval: only an entry with cl_flag 0 is rejected, so a repeat call is a
         // no-op. The queued messages are deleted outright, the entry gets flag 2, and every linked
@@ -177,7 +185,9 @@ public class PermitSend
 
         if (tran != null)
             readCommand.Transaction = tran;
+        int flag = GetConfirmFlag(conn, tran, clId);
         readCommand.ExecuteNonQuery();
+        return flag;
     }
     #endregion
     #region 전자결재 거부 메시지 보내기
@@ -255,7 +265,7 @@ public class PermitSend
     public DataSet PsConfirmListSelectById(SqlConnection conn, Guid clId)
     {
         // Returns an empty table when no entry has this id.
-        string strSql = "SELECT cl_fl_id FROM dbo.PsConfirmList WHERE cl_id=@clid";
+        string strSql = "SELECT cl_fl_id, cl_rulerid, cl_subject FROM dbo.PsConfirmList WHERE cl_id=@clid";
 
         SqlCommand readCommand = new SqlCommand(strSql, conn);
         readCommand.Parameters.Add("@clId", System.Data.SqlDbType.UniqueIdentifier);
@@ -267,8 +277,27 @@ public class PermitSend
         readAdapter.Fill(readDataSet, "PsConfirmList");
         return readDataSet;
     }
+    /// <summary>The filebox file holding the message's .eml; Guid.Empty when there is none.</summary>
+    public Guid GetEmlFileID(SqlConnection conn, Guid clId)
+    {
+        DataSet ds = PsConfirmListSelectById(conn, clId);
+        if (ds.Tables[0].Rows.Count == 1 && !(ds.Tables[0].Rows[0]["cl_fl_id"] is DBNull))
+            return (Guid)ds.Tables[0].Rows[0]["cl_fl_id"];
+        return Guid.Empty;
+    }
     #endregion
 
+    /// <summary>
+    /// The entry's cl_flag before confirming or rejecting it: 0 waiting (the call acts), 1
+    /// confirmed, 2 rejected, 3 confirmed automatically; -1 when there is no such entry.
+    /// </summary>
+    private int GetConfirmFlag(SqlConnection conn, SqlTransaction tran, Guid clId)
+    {
+        SqlCommand cmd = new SqlCommand("SELECT cl_flag FROM dbo.PsConfirmList WHERE cl_id=@clId", conn, tran);
+        cmd.Parameters.Add("@clId", SqlDbType.UniqueIdentifier).Value = clId;
+        object flag = cmd.ExecuteScalar();
+        return flag == null ? -1 : (int)flag;
+    }
 
     /// <summary>
     /// Opens its own connection and always closes it, even when reading the config throws.

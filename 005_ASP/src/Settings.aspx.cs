@@ -88,7 +88,7 @@ public partial class Domain_PermitSend_Settings : System.Web.UI.Page, IRequiresS
 			FilterCheckBox1.Checked = (flag & PermitSendFilterFlag.Attach) != 0;
 			FilterCheckBox2.Checked = (flag & PermitSendFilterFlag.DownloadLink) != 0;
 
-			Mcsp.McGlobalConfig2GetValue(conn, "PermitSendFilterUrl", ref value);
+			Mcsp.McGlobalConfig2GetValue(conn, "PermitSendFilterUrl", out value);
 			FilterUrlTextBox.Text = value;
 
 			Mcsp.McGlobalConfigGetValue(conn, "PermitSendRejectMailApply", out value);
@@ -103,7 +103,7 @@ public partial class Domain_PermitSend_Settings : System.Web.UI.Page, IRequiresS
 			Mcsp.McGlobalConfigGetValue(conn, "PermitSendRejectMailSubject", out value);
 			SubjectTextBox.Text = value.Trim();
 
-			Mcsp.McGlobalConfig2GetValue(conn, "PermitSendRejectMailBody", ref value);
+			Mcsp.McGlobalConfig2GetValue(conn, "PermitSendRejectMailBody", out value);
 			BodyTextBox.Text = value;
 		}
 	}

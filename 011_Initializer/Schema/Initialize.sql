@@ -13,3 +13,8 @@ GO
 -- The one row of the mail server's settings; the antivirus is off.
 INSERT INTO dbo.McGlobal (UseAv) VALUES (0)
 GO
+
+-- == Send permission ==
+-- Off, 30 days kept, no filter, no reject mail.
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendApply', N'false'), (N'PermitSendRetainDays', N'30'), (N'PermitSendFilterFlag', N'0'), (N'PermitSendRejectMailApply', N'false'), (N'PermitSendRejectMailFromAddr', N''), (N'PermitSendRejectMailFromName', N''), (N'PermitSendRejectMailSubject', N''), (N'PermitSendAutoApvWaitMin', N'60')
+GO

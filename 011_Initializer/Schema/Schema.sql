@@ -455,3 +455,122 @@ CREATE TABLE [dbo].[McBoardThread] (
 	[bt_searchText] [nvarchar] (max) NOT NULL DEFAULT ('')
 )
 GO
+
+-- == Approval templates ==
+-- A domain's approval document templates. apt_keepdays: days a document is kept, -1 for ever;
+-- apt_referee: <referees><referee label id mid/></referees>; apt_apvline: the approval line's XML.
+CREATE TABLE [dbo].[ApvTemplate] (
+	[apt_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[apt_code] [nvarchar] (64) NOT NULL,
+	[apt_name] [nvarchar] (256) NOT NULL,
+	[apt_content] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[apt_remark] [nvarchar] (512) NOT NULL DEFAULT (''),
+	[apt_keepdays] [int] NOT NULL DEFAULT (-1),
+	[apt_referee] [nvarchar] (max) NULL,
+	[apt_category] [nvarchar] (128) NULL,
+	[apt_apvline] [nvarchar] (max) NULL,
+	[apt_apvline_flag] [int] NULL,
+	[apt_flag] [int] NULL
+)
+GO
+
+-- Approval documents and the persons of their lines (app_rights 1 writer, 2 approver,
+-- 3 agreement), as the export reads them.
+CREATE TABLE [dbo].[ApvDoc] (
+	[apd_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[apd_code] [nvarchar] (64) NOT NULL,
+	[apd_status] [int] NOT NULL DEFAULT (0),
+	[apd_subject] [nvarchar] (512) NOT NULL DEFAULT (''),
+	[apd_createdate] [datetime] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[ApvDocPerson] (
+	[app_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[apd_id] [uniqueidentifier] NOT NULL,
+	[app_step] [int] NOT NULL,
+	[app_rights] [int] NOT NULL,
+	[app_name] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[app_department] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[app_status] [int] NOT NULL DEFAULT (1),
+	[app_decisiondate] [datetime] NULL,
+	[app_reject] [nvarchar] (max) NULL
+)
+GO
+
+CREATE VIEW [dbo].[ApvDocPerson4Report] AS
+	SELECT d.apd_code, d.apd_status, d.apd_subject, d.apd_createdate, p.app_step, p.app_name, p.app_department, p.app_status, p.app_decisiondate, p.app_reject, p.app_rights
+		FROM dbo.ApvDoc d INNER JOIN dbo.ApvDocPerson p ON d.apd_id = p.apd_id
+GO
+
+-- == Send permission ==
+-- Long settings (McGlobalConfig holds 260 characters).
+CREATE TABLE [dbo].[McGlobalConfig2] (
+	[gc_attrname] [nvarchar] (40) NOT NULL PRIMARY KEY,
+	[gc_attrvalue] [nvarchar] (max) NULL
+)
+GO
+
+-- A confirmer (cr_id: the confirmer's du_id) and the senders whose mail he confirms.
+CREATE TABLE [dbo].[PsConfirmRule] (
+	[cr_id] [uniqueidentifier] NOT NULL,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[cr_name] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[cr_flag] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE UNIQUE INDEX [IX_PsConfirmRule] ON [dbo].[PsConfirmRule] ([cr_id])
+GO
+
+CREATE TABLE [dbo].[PsConfirmRuleSender] (
+	[cr_id] [uniqueidentifier] NOT NULL,
+	[cr_senderid] [uniqueidentifier] NOT NULL,
+	[cr_sendername] [nvarchar] (256) NOT NULL
+)
+GO
+
+CREATE UNIQUE INDEX [IX_PsConfirmRuleSender] ON [dbo].[PsConfirmRuleSender] ([cr_senderid])
+GO
+
+-- A held message (cl_flag 0 waiting, 1 confirmed, 2 rejected, 3 confirmed automatically), its
+-- .eml in the filebox (cl_fl_id), and its queued copies, one per recipient (PsConfirmListMsg).
+CREATE TABLE [dbo].[PsConfirmList] (
+	[cl_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[cl_rulerid] [uniqueidentifier] NOT NULL,
+	[cl_senderid] [uniqueidentifier] NOT NULL,
+	[cl_fl_id] [uniqueidentifier] NULL,
+	[cl_from] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[cl_to] [nvarchar] (512) NOT NULL DEFAULT (''),
+	[cl_searchto] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[cl_subject] [nvarchar] (512) NOT NULL DEFAULT (''),
+	[cl_date] [datetime] NOT NULL,
+	[cl_flag] [int] NOT NULL DEFAULT (0),
+	[cl_confirmdate] [datetime] NULL,
+	[cl_count] [int] NOT NULL DEFAULT (1)
+)
+GO
+
+CREATE TABLE [dbo].[PsConfirmListMsg] (
+	[cl_id] [uniqueidentifier] NOT NULL,
+	[cm_msgid] [uniqueidentifier] NOT NULL,
+	[cm_to] [nvarchar] (256) NOT NULL,
+	[mrr_id] [uniqueidentifier] NULL
+)
+GO
+
+-- The sending service's queue: sq_flag 32 held for confirmation, 64 confirmed.
+CREATE TABLE [dbo].[McSmtpsMsgQueue] (
+	[sq_msgid] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[sq_to] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[sq_flag] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+-- Read receipts of sent mail: mrr_sendstatus 8 when sending was refused.
+CREATE TABLE [dbo].[McMailboxRr] (
+	[mrr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[mrr_sendstatus] [int] NOT NULL DEFAULT (0)
+)
+GO

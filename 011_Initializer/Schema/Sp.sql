@@ -682,3 +682,200 @@ AS
 	SET NOCOUNT ON
 	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
 GO
+
+-- == Approval templates ==
+CREATE PROCEDURE [dbo].[ApvTemplateSelectAll]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT apt_id, dm_id, apt_code, apt_name, apt_remark, apt_keepdays, apt_category, apt_apvline_flag, apt_flag FROM dbo.ApvTemplate WHERE dm_id = @dmId ORDER BY apt_code
+GO
+
+CREATE PROCEDURE [dbo].[ApvTemplateSelectById]
+	@aptId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT apt_id, dm_id, apt_code, apt_name, apt_content, apt_remark, apt_keepdays, apt_referee, apt_category, apt_apvline, apt_apvline_flag, apt_flag FROM dbo.ApvTemplate WHERE apt_id = @aptId
+GO
+
+CREATE PROCEDURE [dbo].[ApvTemplateInsert]
+	@dmId uniqueidentifier,
+	@name nvarchar(256),
+	@content nvarchar(max),
+	@remark nvarchar(512),
+	@code nvarchar(64),
+	@keepDays int,
+	@referee nvarchar(max),
+	@category nvarchar(128),
+	@apvLine nvarchar(max),
+	@apvLineFlag int,
+	@flag int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.ApvTemplate (apt_id, dm_id, apt_code, apt_name, apt_content, apt_remark, apt_keepdays, apt_referee, apt_category, apt_apvline, apt_apvline_flag, apt_flag)
+		VALUES (NEWID(), @dmId, @code, @name, @content, @remark, @keepDays, @referee, @category, @apvLine, @apvLineFlag, @flag)
+GO
+
+CREATE PROCEDURE [dbo].[ApvTemplateUpdate]
+	@aptId uniqueidentifier,
+	@name nvarchar(256),
+	@content nvarchar(max),
+	@remark nvarchar(512),
+	@code nvarchar(64),
+	@keepDays int,
+	@referee nvarchar(max),
+	@category nvarchar(128),
+	@apvLine nvarchar(max),
+	@apvLineFlag int,
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.ApvTemplate SET apt_code = @code, apt_name = @name, apt_content = @content, apt_remark = @remark, apt_keepdays = @keepDays, apt_referee = @referee,
+		apt_category = @category, apt_apvline = @apvLine, apt_apvline_flag = @apvLineFlag, apt_flag = @flag WHERE apt_id = @aptId
+GO
+
+CREATE PROCEDURE [dbo].[ApvTemplateDelete]
+	@aptId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.ApvTemplate WHERE apt_id = @aptId
+GO
+
+-- The number of the domain's other templates (not @aptId) with this code.
+CREATE PROCEDURE [dbo].[ApvTemplateExistSameCode]
+	@dmId uniqueidentifier,
+	@aptId uniqueidentifier,
+	@code nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) FROM dbo.ApvTemplate WHERE dm_id = @dmId AND apt_id <> @aptId AND apt_code = @code
+GO
+
+-- == Send permission ==
+CREATE PROCEDURE [dbo].[McGlobalConfig2GetValue]
+	@AttrName nvarchar(40),
+	@AttrValue nvarchar(max) OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @AttrValue = gc_attrvalue FROM dbo.McGlobalConfig2 WHERE gc_attrname = @AttrName
+GO
+
+CREATE PROCEDURE [dbo].[McGlobalConfig2Update]
+	@AttrName nvarchar(40),
+	@AttrValue nvarchar(max)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McGlobalConfig2 WHERE gc_attrname = @AttrName)
+		UPDATE dbo.McGlobalConfig2 SET gc_attrvalue = @AttrValue WHERE gc_attrname = @AttrName
+	ELSE
+		INSERT INTO dbo.McGlobalConfig2 (gc_attrname, gc_attrvalue) VALUES (@AttrName, @AttrValue)
+GO
+
+-- Asks the sending service to read its settings again: it clears SmtpsReqFlag when it has.
+CREATE PROCEDURE [dbo].[McSmtpsSetReqFlag]
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = 'SmtpsReqFlag')
+		UPDATE dbo.McGlobalConfig SET gc_attrvalue = 'true' WHERE gc_attrname = 'SmtpsReqFlag'
+	ELSE
+		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('SmtpsReqFlag', 'true')
+GO
+
+-- A domain's users, with their account and name.
+CREATE PROCEDURE [dbo].[McDomainUserSelectAll2]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, dm_id, du_userId, du_name, du_status FROM dbo.McDomainUser WHERE dm_id = @dmId ORDER BY du_userId
+GO
+
+CREATE PROCEDURE [dbo].[McOrganizationSelectById]
+	@orzId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id, orz_vieworder FROM dbo.McOrganization WHERE orz_id = @orzId
+GO
+
+CREATE PROCEDURE [dbo].[McRsOrganizationSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT or_id, or_owner_id, or_name, or_desc FROM dbo.McRsOrganization WHERE or_owner_id = @ownerId ORDER BY or_name
+GO
+
+-- The root folder of a user's mailbox of that name (mcInbox …).
+CREATE PROCEDURE [dbo].[McMailboxFolderSelectRoot]
+	@duId uniqueidentifier,
+	@name nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT f.md_id, f.mb_id, f.md_name, f.md_parent FROM dbo.McMailboxFolder f INNER JOIN dbo.McRsMailbox m ON f.mb_id = m.mb_id
+		WHERE m.mb_ownerId = @duId AND m.mb_name = @name AND f.md_parent = '00000000-0000-0000-0000-000000000000'
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleSelectByDmId]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT r.cr_id, r.dm_id, r.cr_name, r.cr_flag, u.du_id, u.du_userId, u.du_name,
+		(SELECT COUNT(*) FROM dbo.PsConfirmRuleSender s WHERE s.cr_id = r.cr_id) AS cr_sendercount
+		FROM dbo.PsConfirmRule r INNER JOIN dbo.McDomainUser u ON r.cr_id = u.du_id WHERE r.dm_id = @dmId ORDER BY u.du_name
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleSelectById]
+	@crId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT r.cr_id, r.dm_id, r.cr_name, r.cr_flag, u.du_id, u.du_userId, u.du_name
+		FROM dbo.PsConfirmRule r INNER JOIN dbo.McDomainUser u ON r.cr_id = u.du_id WHERE r.cr_id = @crId
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleInsert]
+	@dmId uniqueidentifier,
+	@confirmerId uniqueidentifier,
+	@name nvarchar(256),
+	@flag int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.PsConfirmRule (cr_id, dm_id, cr_name, cr_flag) VALUES (@confirmerId, @dmId, @name, @flag)
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleUpdate]
+	@crId uniqueidentifier,
+	@name nvarchar(256),
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.PsConfirmRule SET cr_name = @name, cr_flag = @flag WHERE cr_id = @crId
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleDelete]
+	@crId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.PsConfirmRuleSender WHERE cr_id = @crId
+	DELETE FROM dbo.PsConfirmRule WHERE cr_id = @crId
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleSenderSelectByCrId]
+	@crId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT cr_id, cr_senderid, cr_sendername FROM dbo.PsConfirmRuleSender WHERE cr_id = @crId ORDER BY cr_sendername
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleSenderInsert]
+	@crId uniqueidentifier,
+	@senderId uniqueidentifier,
+	@senderName nvarchar(256)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.PsConfirmRuleSender (cr_id, cr_senderid, cr_sendername) VALUES (@crId, @senderId, @senderName)
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleSenderDelete]
+	@crId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.PsConfirmRuleSender WHERE cr_id = @crId
+GO

@@ -18,5 +18,19 @@ namespace TORVINIA.MailCarrier.AuxLib
 			Match match = Body.Match(html);
 			return match.Success ? match.Groups[1].Value : html;
 		}
+
+		/// <summary>What StripBodyTag puts for each image the body loads from elsewhere (http/https).</summary>
+		public string NoImageTag { get; set; } = "";
+
+		static readonly Regex RemoteImage = new Regex(@"<img\b[^>]*\bsrc\s*=\s*[""']?https?:[^>]*>", RegexOptions.IgnoreCase);
+
+		/// <summary>
+		/// The body's content for showing inside a page: the body element's content, with images
+		/// from elsewhere replaced by NoImageTag.
+		/// </summary>
+		public string StripBodyTag(string html)
+		{
+			return RemoteImage.Replace(GetEditableHtml(html), NoImageTag);
+		}
 	}
 }

@@ -6,7 +6,7 @@ namespace TORVINIA.MailCarrier.WebSDK.Mail
 	/// <summary>
 	/// A message file, read with AuxMailParser.
 	/// </summary>
-	public class Message
+	public partial class Message
 	{
 		private string _path;
 		private AuxMailParser _parser = new AuxMailParser(true);

@@ -6,7 +6,7 @@ namespace TORVINIA.MailCarrier.WebSDK.User
 	/// A domain user. The password evaluations are static and need no configuration: they score
 	/// a plain password before it is stored, possibly only as a one-way hash.
 	/// </summary>
-	public class DomainUser
+	public partial class DomainUser
 	{
 		/// <summary>
 		/// How many of the four character categories the password uses: upper-case letters,

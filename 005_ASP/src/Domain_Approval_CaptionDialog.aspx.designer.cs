@@ -1,0 +1,3 @@
+public partial class Domain_Approval_CaptionDialog {
+    protected global::System.Web.UI.WebControls.TextBox CaptionTextBox;
+}
