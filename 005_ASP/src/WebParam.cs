@@ -1,31 +1,32 @@
 using System;
 using System.Web;
 
-/// <summary>
-/// The values of the request's query string (or form) parameters, read as the pages need them;
-/// a missing or unreadable value gives the default.
-/// </summary>
+/// <summary>The request's query string parameters, read as the screens use them.</summary>
 public class WebParam
 {
-    public static string GetStrParamValue(string name)
-    {
-        return GetStrParamValue(name, "");
-    }
+	/// <summary>The parameter, or "" when the request has none.</summary>
+	public static string GetStrParamValue(string name)
+	{
+		return HttpContext.Current.Request.QueryString[name] ?? "";
+	}
 
-    public static string GetStrParamValue(string name, string defaultValue)
-    {
-        return HttpContext.Current.Request[name] ?? defaultValue;
-    }
+	/// <summary>The parameter as a Guid; Guid.Empty when it is absent or no Guid.</summary>
+	public static Guid GetGuidParamValue(string name)
+	{
+		Guid value;
+		return Guid.TryParse(GetStrParamValue(name), out value) ? value : Guid.Empty;
+	}
 
-    public static Guid GetGuidParamValue(string name)
-    {
-        Guid value;
-        return Guid.TryParse(GetStrParamValue(name), out value) ? value : Guid.Empty;
-    }
+	/// <summary>The parameter, or defaultValue when the request has none.</summary>
+	public static string GetStrParamValue(string name, string defaultValue)
+	{
+		return HttpContext.Current.Request.QueryString[name] ?? defaultValue;
+	}
 
-    public static int GetIntParamValue(string name, int defaultValue)
-    {
-        int value;
-        return int.TryParse(GetStrParamValue(name), out value) ? value : defaultValue;
-    }
+	/// <summary>The parameter as an int; defaultValue when it is absent or no number.</summary>
+	public static int GetIntParamValue(string name, int defaultValue)
+	{
+		int value;
+		return int.TryParse(GetStrParamValue(name), out value) ? value : defaultValue;
+	}
 }

@@ -572,5 +572,13 @@ GO
 CREATE TABLE [dbo].[McMailboxRr] (
 	[mrr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[mrr_sendstatus] [int] NOT NULL DEFAULT (0)
+-- == Resource access (W3) ==
+-- An access group's access to a resource (mailbox, address book, calendar, board,
+-- organization chart): accessFlag holds the resource's access bits.
+CREATE TABLE [dbo].[McResourceAccessGroup] (
+	[ag_id] [uniqueidentifier] NOT NULL,
+	[resourceId] [uniqueidentifier] NOT NULL,
+	[accessFlag] [int] NOT NULL,
+	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
 )
 GO

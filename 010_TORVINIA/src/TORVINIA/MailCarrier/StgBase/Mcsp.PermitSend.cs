@@ -110,22 +110,6 @@ namespace TORVINIA.MailCarrier.StgBase
 			return Fill(command, "McOrganization");
 		}
 
-		/// <summary>The organization charts a domain owns, by name.</summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static DataSet McRsOrganizationSelectByOwner(
-			[NonCommandParameter] SqlConnection connection
-			, Guid ownerId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, ownerId
-			);
-			return Fill(command, "McRsOrganization");
-		}
-
 		/// <summary>The root folder of the user's mailbox of that name.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SqlCommandMethod(CommandType.StoredProcedure)]
