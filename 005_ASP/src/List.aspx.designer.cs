@@ -1,0 +1,3 @@
+public partial class Domain_PermitSend_List {
+    protected global::Telerik.Web.UI.RadGrid PsGrid;
+}
