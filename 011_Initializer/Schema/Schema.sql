@@ -572,6 +572,9 @@ GO
 CREATE TABLE [dbo].[McMailboxRr] (
 	[mrr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[mrr_sendstatus] [int] NOT NULL DEFAULT (0)
+)
+GO
+
 -- == Resource access (W3) ==
 -- An access group's access to a resource (mailbox, address book, calendar, board,
 -- organization chart): accessFlag holds the resource's access bits.

@@ -794,6 +794,8 @@ CREATE PROCEDURE [dbo].[McOrganizationSelectById]
 AS
 	SET NOCOUNT ON
 	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id, orz_vieworder FROM dbo.McOrganization WHERE orz_id = @orzId
+GO
+
 -- == Access groups and resource access (W3) ==
 CREATE PROCEDURE [dbo].[McAccessGroupSelectById]
 	@agId uniqueidentifier
@@ -990,6 +992,8 @@ CREATE PROCEDURE [dbo].[PsConfirmRuleSenderDelete]
 AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.PsConfirmRuleSender WHERE cr_id = @crId
+GO
+
 CREATE PROCEDURE [dbo].[McOrganizationSelectByOrId]
 	@orId uniqueidentifier
 AS
