@@ -18,7 +18,9 @@ public class LocalResourceProviderFactory : ResourceProviderFactory
 {
     public override IResourceProvider CreateGlobalResourceProvider(string classKey)
     {
-        return new GlobalProvider(new ResourceManager("Resources." + classKey, typeof(LocalResourceProviderFactory).Assembly));
+        // Mono names the class with its namespace ("Resources.Common").
+        string name = classKey.StartsWith("Resources.") ? classKey : "Resources." + classKey;
+        return new GlobalProvider(new ResourceManager(name, typeof(LocalResourceProviderFactory).Assembly));
     }
 
     public override IResourceProvider CreateLocalResourceProvider(string virtualPath)
