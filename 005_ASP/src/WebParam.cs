@@ -23,7 +23,7 @@ public class WebParam
 		return HttpContext.Current.Request.QueryString[name] ?? defaultValue;
 	}
 
-	/// <summary>The parameter as an int; defaultValue when it is absent or no number.</summary>
+	/// <summary>The parameter as a number; defaultValue when it is absent or no number.</summary>
 	public static int GetIntParamValue(string name, int defaultValue)
 	{
 		int value;

@@ -343,7 +343,9 @@ CREATE TABLE [dbo].[McOrganization] (
 	[orz_name] [nvarchar] (128) NOT NULL,
 	[orz_member_id] [uniqueidentifier] NOT NULL,
 	[ort_id] [uniqueidentifier] NULL,
-	[orz_vieworder] [int] NULL
+	[orz_vieworder] [int] NULL,
+	[orz_extmailaddr] [nvarchar] (256) NULL,
+	[orz_referer] [nvarchar] (512) NULL
 )
 GO
 
@@ -352,6 +354,25 @@ CREATE TABLE [dbo].[McOrgzTitle] (
 	[or_id] [uniqueidentifier] NOT NULL,
 	[ort_name] [nvarchar] (64) NOT NULL,
 	[ort_vieworder] [int] NOT NULL DEFAULT (1)
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McOrgzTitle_name] ON [dbo].[McOrgzTitle] ([or_id], [ort_name])
+GO
+
+-- == User filters (mail rules) ==
+CREATE TABLE [dbo].[McUserFilter] (
+	[uf_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[uf_sequence] [int] NOT NULL,
+	[uf_name] [nvarchar] (64) NOT NULL,
+	[uf_apply] [bit] NOT NULL,
+	[uf_type] [int] NOT NULL,
+	[uf_field] [int] NOT NULL,
+	[uf_keyword] [nvarchar] (256) NOT NULL,
+	[uf_operator] [int] NOT NULL,
+	[uf_action] [int] NOT NULL,
+	[uf_actionparam] [nvarchar] (256) NOT NULL
 )
 GO
 

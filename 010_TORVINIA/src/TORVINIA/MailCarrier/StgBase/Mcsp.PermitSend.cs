@@ -95,21 +95,6 @@ namespace TORVINIA.MailCarrier.StgBase
 			return Fill(command, "McDomainUser");
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static DataSet McOrganizationSelectById(
-			[NonCommandParameter] SqlConnection connection
-			, Guid orzId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, orzId
-			);
-			return Fill(command, "McOrganization");
-		}
-
 		/// <summary>The root folder of the user's mailbox of that name.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SqlCommandMethod(CommandType.StoredProcedure)]

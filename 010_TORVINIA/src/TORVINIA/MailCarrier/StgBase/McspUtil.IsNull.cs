@@ -4,10 +4,16 @@ namespace TORVINIA.MailCarrier.StgBase
 {
 	public partial class McspUtil
 	{
-		/// <summary>The value of a nullable column, or defaultValue when it is DBNull or null.</summary>
-		public static int IsNull(object value, int defaultValue)
+		/// <summary>Whether a column's value is NULL (DBNull) or missing.</summary>
+		public static bool IsNull(object value)
 		{
-			return (value == null || value is DBNull) ? defaultValue : Convert.ToInt32(value);
+			return value == null || value == DBNull.Value;
+		}
+
+		/// <summary>A column's value, or defaultValue where it is NULL.</summary>
+		public static T IsNull<T>(object value, T defaultValue)
+		{
+			return IsNull(value) ? defaultValue : (T)value;
 		}
 	}
 }

@@ -7,24 +7,35 @@ namespace TORVINIA.MailCarrier.WebSDK.User
 {
 	public partial class DomainUser
 	{
-		/// <summary>Reads the user duId; an unknown id leaves Name and MailAddress empty.</summary>
-		public DomainUser(Guid duId)
+		private string _name;
+		private string _mailAddress;
+
+		/// <summary>The user's display name; "" for an unknown user.</summary>
+		public string Name
 		{
-			Name = "";
-			MailAddress = "";
+			get { Load(); return _name; }
+		}
+
+		/// <summary>account@domain; "" for an unknown user.</summary>
+		public string MailAddress
+		{
+			get { Load(); return _mailAddress; }
+		}
+
+		private void Load()
+		{
+			if (_name != null)
+				return;
+			_name = "";
+			_mailAddress = "";
 			SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
-			DataSet ds = Mcsp.McDomainUserSelectById(conn, duId);
+			DataSet ds = Mcsp.McDomainUserSelectById(conn, _duId);
 			if (ds.Tables[0].Rows.Count != 1)
 				return;
 			DataRow row = ds.Tables[0].Rows[0];
 			DataSet dm = Mcsp.McDomainSelectById(conn, (Guid)row["dm_id"]);
-			Name = (string)row["du_name"];
-			MailAddress = (string)row["du_userId"] + "@" + (dm.Tables[0].Rows.Count == 1 ? (string)dm.Tables[0].Rows[0]["dm_name"] : "");
+			_name = (string)row["du_name"];
+			_mailAddress = (string)row["du_userId"] + "@" + (dm.Tables[0].Rows.Count == 1 ? (string)dm.Tables[0].Rows[0]["dm_name"] : "");
 		}
-
-		public string Name { get; private set; }
-
-		/// <summary>account@domain.</summary>
-		public string MailAddress { get; private set; }
 	}
 }
