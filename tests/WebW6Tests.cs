@@ -1,6 +1,8 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
+using System.Text;
 using TORVINIA.MailCarrier.StgBase;
 using Xunit;
 
@@ -44,6 +46,90 @@ namespace Backend.Tests
             string page = browser.Get($"/Domain/PermitSend/Confirmer.aspx?new=true&domain={d.Dm}");
             Assert.Contains("Send mail left unconfirmed for 60 minutes", page);
             Assert.Contains(">Ann (ann)</option>", page);
+        }
+
+        /// <summary>A message from ann to bob@ and carol@ held for boss: its .eml in the filebox, two queued copies.</summary>
+        Guid HeldMessage((Guid Dm, Guid Boss, Guid Ann, Guid Bob) d, string subject)
+        {
+            Guid cl = Guid.NewGuid(), fl = Guid.NewGuid(), fg = new Guid("512162eb-889c-48eb-b1c3-887d27d63413");
+            string file = Path.Combine(db.StoragePath, "Filebox", McspUtil.GetHashValueFromGuid(fl).ToString("0000"), fl.ToString());
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, $"From: Ann <ann@x>\r\nTo: bob@x\r\nCc: carol@x\r\nSubject: {subject}\r\nDate: Mon, 14 Dec 2026 00:00:00 +0000\r\n\r\nPlease send.\r\n");
+            db.Execute("INSERT INTO McFileBoxFile (fl_id, fb_id, fg_id, fl_name, fl_createTime) VALUES (@fl, @fl, @fg, 'm.eml', GETDATE())", ("@fl", fl), ("@fg", fg));
+            db.Execute("INSERT INTO PsConfirmList (cl_id, cl_rulerid, cl_senderid, cl_fl_id, cl_from, cl_to, cl_subject, cl_date, cl_count) VALUES (@cl, @boss, @ann, @fl, 'ann@x', 'bob@x', @s, GETUTCDATE(), 2)",
+                ("@cl", cl), ("@boss", d.Boss), ("@ann", d.Ann), ("@fl", fl), ("@s", subject));
+            foreach (string to in new[] { "bob@x", "dave@x" })
+            {
+                Guid msg = Guid.NewGuid();
+                db.Execute("INSERT INTO PsConfirmListMsg (cl_id, cm_msgid, cm_to) VALUES (@cl, @m, @to)", ("@cl", cl), ("@m", msg), ("@to", to));
+                db.Execute("INSERT INTO McSmtpsMsgQueue (sq_msgid, sq_to, sq_flag) VALUES (@m, @to, 33)", ("@m", msg), ("@to", to));
+            }
+            return cl;
+        }
+
+        int Queued(Guid cl, int flag) => (int)db.Scalar("SELECT COUNT(*) FROM McSmtpsMsgQueue q INNER JOIN PsConfirmListMsg m ON q.sq_msgid = m.cm_msgid WHERE m.cl_id = @cl AND q.sq_flag = @f", ("@cl", cl), ("@f", flag));
+
+        [Fact]
+        public void HeldMessageIsShownAndConfirmedFromItsFrame()
+        {
+            var d = NewDomain("ps2.example");
+            Guid cl = HeldMessage(d, "Quarterly figures");
+            var browser = Admin();
+
+            Assert.Contains($"src=\"View.aspx?domain={d.Dm}&amp;clid={cl}\"", browser.Get($"/Mail/PermitSend/ViewFrame.aspx?domain={d.Dm}&clid={cl}"));
+            string view = browser.Get($"/Mail/PermitSend/View.aspx?domain={d.Dm}&clid={cl}");
+            Assert.Contains("Quarterly figures", view);
+            Assert.Contains("\"Ann\" (ann@x)", view);
+            Assert.Contains("dave@x", view);  // a recipient in neither To nor Cc shows as Bcc
+            Assert.Contains("Please send.", view);
+
+            browser.Get($"/Mail/PermitSend/ViewFrame.aspx?domain={d.Dm}&clid={cl}");
+            Assert.Contains("RefreshOpenerAndClose()", browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "Confirm")));
+            Assert.Equal(1, (int)db.Scalar("SELECT cl_flag FROM PsConfirmList WHERE cl_id = @cl", ("@cl", cl)));
+            Assert.Equal(2, Queued(cl, 65));  // released: 32 (held) off, 64 (confirmed) on
+            // Once confirmed, it can be neither confirmed nor rejected again.
+            Assert.Contains("The message was already confirmed.", browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "Reject")));
+            Assert.Equal(2, Queued(cl, 65));
+        }
+
+        [Fact]
+        public void RejectedMessageSendsTheRejectMailToTheSender()
+        {
+            var d = NewDomain("ps3.example");
+            Guid cl = HeldMessage(d, "Price list");
+            using (var conn = db.Open())
+            {
+                Mcsp.McGlobalConfigUpdate(conn, "PermitSendRejectMailApply", "true");
+                Mcsp.McGlobalConfigUpdate(conn, "PermitSendRejectMailFromAddr", "postmaster@ps3.example");
+                Mcsp.McGlobalConfigUpdate(conn, "PermitSendRejectMailSubject", "Not sent: <$src_subject$>");
+                Mcsp.McGlobalConfig2Update(conn, "PermitSendRejectMailBody", "To <$rcpt_addr$>, refused by <$confirmer_name$>");
+            }
+            var browser = Admin();
+            browser.Get($"/Mail/PermitSend/ViewFrame.aspx?domain={d.Dm}&clid={cl}");
+
+            browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "Reject"));
+
+            Assert.Equal(2, (int)db.Scalar("SELECT cl_flag FROM PsConfirmList WHERE cl_id = @cl", ("@cl", cl)));
+            Assert.Equal(0, Queued(cl, 33));
+            Assert.Equal(1, (int)db.Scalar("SELECT COUNT(*) FROM McMailboxMsg m INNER JOIN McRsMailbox b ON m.mb_id = b.mb_id WHERE b.mb_ownerId = @ann AND b.mb_name = 'mcInbox' AND m.mm_subject = 'Not sent: Price list' AND m.mm_fromAddr = 'postmaster@ps3.example'", ("@ann", d.Ann)));
+        }
+
+        [Fact]
+        public void ExportWritesTheApprovalsOfItsPeriod()
+        {
+            Guid doc = Guid.NewGuid();
+            db.Execute("INSERT INTO ApvDoc (apd_id, apd_code, apd_status, apd_subject, apd_createdate) VALUES (@d, 'E-1', 2, 'Trip', '2016-03-02')", ("@d", doc));
+            db.Execute("INSERT INTO ApvDocPerson (app_id, apd_id, app_step, app_rights, app_name, app_department, app_status) VALUES (NEWID(), @d, 1, 1, 'Ann', 'Sales', 2), (NEWID(), @d, 2, 2, 'Bob', 'Board', 2), (NEWID(), @d, 3, 3, 'Cy', 'Legal', 3)", ("@d", doc));
+            var browser = Admin();
+            browser.Get("/Domain/Approval/Export.aspx");
+
+            browser.Post(("OKButton1", "Approvals and agreements"));
+
+            string temp = Directory.GetDirectories(Path.Combine(Path.GetTempPath(), "backend-tests"), "web-*")
+                .First(w => File.ReadAllText(Path.Combine(w, "web.config")).Contains(db.ConnString)) + "/WebTemp/";
+            Assert.StartsWith("E-1,승인,Ann,Sales,Trip,", File.ReadAllLines(temp + "결재.csv")[1]);
+            Assert.Contains(",Bob,,승인,", File.ReadAllLines(temp + "결재.csv")[1]);
+            Assert.StartsWith("E-1,3,Legal,Cy,,반려,", File.ReadAllLines(temp + "결재-협조.csv")[1]);
         }
     }
 }
