@@ -31,12 +31,6 @@ public class GlobalConfig
     /// <summary>Sort order of the Mailer's campaign tree (a DataTable sort expression).</summary>
     public static string CampaignOrderBy { get; private set; }
 
-    /// <summary>The console's folder for files it makes (~/WebTemp), as the SDK has it.</summary>
-    public static string WebTempPath
-    {
-        get { return TORVINIA.MailCarrier.WebSDK.GlobalConfig.TempDirectory; }
-    }
-
     public static void InitConfig()
     {
         ConnString = ConfigurationManager.ConnectionStrings["MC7DB"].ConnectionString;

@@ -26,6 +26,13 @@ namespace Telerik.Web.UI
 			get { return HttpUtility.HtmlDecode(Regex.Replace(Regex.Replace(Content, "<br\\s*/?>|</p>", "\n", RegexOptions.IgnoreCase), "<[^>]*>", "")); }
 		}
 
+		/// <summary>Style sheets for the content; the text area shows none.</summary>
+		public System.Collections.Generic.List<string> CssFiles { get; } = new System.Collections.Generic.List<string>();
+
+		public string OnClientLoad { get; set; } = "";
+
+		public string Language { get; set; } = "";
+
 		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
 		{
 			string content = postCollection[postDataKey];
