@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using TORVINIA.MailCarrier.StgBase;
 using Xunit;
 
@@ -38,14 +39,95 @@ namespace Backend.Tests
             return browser;
         }
 
+        /// <summary>The name of the field (e.g. "$c0", a row's check box) in the grid row that shows this text.</summary>
+        static string RowField(string page, string text, string nameEnd) =>
+            Regex.Match(Regex.Match(page, "<tr(?:(?!<tr).)*" + Regex.Escape(text) + ".*?</tr>", RegexOptions.Singleline).Value,
+                "name=\"([^\"]+" + Regex.Escape(nameEnd) + ")\"").Groups[1].Value;
+
+        static string Option(string page, string text) =>
+            Regex.Match(page, "<option[^>]*value=\"([^\"]+)\"[^>]*>" + Regex.Escape(text)).Groups[1].Value;
+
         [Fact]
-        public void ConfirmerIsMadeWithItsSenders()
+        public void ConfirmerIsMadeChangedAndDeletedFromTheList()
         {
             var d = NewDomain("ps1.example");
             var browser = Admin();
-            string page = browser.Get($"/Domain/PermitSend/Confirmer.aspx?new=true&domain={d.Dm}");
+            Assert.Contains("Confirmer.aspx?new=true&amp;domain=" + d.Dm, browser.Get($"/Domain/PermitSend/List.aspx?value={d.Dm}"));
+            string page = browser.Get($"/Domain/PermitSend/Confirmer.aspx?new=true&domain={d.Dm}&page=0");
             Assert.Contains("Send mail left unconfirmed for 60 minutes", page);
-            Assert.Contains(">Ann (ann)</option>", page);
+            // ann and bob go to the senders' list, boss confirms them.
+            browser.Post(("UserListBox$items", d.Ann.ToString()), ("AddButton", ">"));
+            browser.Post(("UserListBox$items", d.Bob.ToString()), ("AddButton", ">"));
+            page = browser.Post(("ConfirmerComboBox", Option(browser.Page, "Boss (boss)")), ("DescTextBox", "Sales"), ("AutoApvCheckBox", "on"), ("ApplyButton", "Apply"));
+            Assert.Equal("/Domain/PermitSend/List.aspx", browser.Url);
+            Assert.Contains("Boss (boss)</a>", page);
+            Assert.Equal(1, (int)db.Scalar("SELECT cr_flag FROM PsConfirmRule WHERE cr_id = @b AND cr_name = 'Sales'", ("@b", d.Boss)));
+            Assert.Equal(2, (int)db.Scalar("SELECT COUNT(*) FROM PsConfirmRuleSender WHERE cr_id = @b", ("@b", d.Boss)));
+
+            // A second rule for the same confirmer is refused, and nothing of it stays.
+            browser.Get($"/Domain/PermitSend/Confirmer.aspx?new=true&domain={d.Dm}");
+            Assert.Contains("승인자를 생성할 수 없습니다", browser.Post(("ConfirmerComboBox", d.Boss.ToString()), ("ApplyButton", "Apply")));
+            Assert.Equal(1, (int)db.Scalar("SELECT COUNT(*) FROM PsConfirmRule WHERE dm_id = @d", ("@d", d.Dm)));
+
+            // Changed: bob leaves the senders.
+            page = browser.Get($"/Domain/PermitSend/Confirmer.aspx?domain={d.Dm}&crid={d.Boss}&page=0");
+            Assert.Contains("value=\"Sales\"", page);
+            browser.Post(("ConfirmListBox$items", d.Bob.ToString()), ("DelButton", "<"));
+            browser.Post(("AutoApvCheckBox", null), ("ApplyButton", "Apply"));
+            Assert.Equal(0, (int)db.Scalar("SELECT cr_flag FROM PsConfirmRule WHERE cr_id = @b", ("@b", d.Boss)));
+            Assert.Equal(d.Ann, (Guid)db.Scalar("SELECT cr_senderid FROM PsConfirmRuleSender WHERE cr_id = @b", ("@b", d.Boss)));
+
+            browser.Post((RowField(browser.Page, "Boss (boss)", "$b4"), "Delete"));
+            Assert.Equal(0, (int)db.Scalar("SELECT COUNT(*) FROM PsConfirmRuleSender WHERE cr_id = @b", ("@b", d.Boss)));
+            Assert.Contains("No confirmers.", browser.Page);
+        }
+
+        [Fact]
+        public void SettingsAreSavedAndShown()
+        {
+            var d = NewDomain("ps4.example");
+            var browser = Admin();
+            browser.Get($"/Domain/PermitSend/Settings.aspx?domain={d.Dm}");
+            browser.Post(("ApplyCheckBox", "on"), ("RetainDaysTextBox", "7"), ("FilterCheckBox1", "on"), ("FilterUrlTextBox", "http://files.example/"),
+                ("RejectMailApplyCheckBox", "on"), ("FromAddrTextBox", " postmaster@ps4.example "), ("BodyTextBox", "Refused by <$confirmer_name$>"), ("ApplyButton", "Apply"));
+            Assert.Equal("/Domain/PermitSend/List.aspx", browser.Url);
+            using (var conn = db.Open())
+            {
+                string v;
+                Mcsp.McGlobalConfigGetValue(conn, "PermitSendFilterFlag", out v);
+                Assert.Equal("1", v);
+                Mcsp.McGlobalConfigGetValue(conn, "PermitSendRejectMailFromAddr", out v);
+                Assert.Equal("postmaster@ps4.example", v);
+                Mcsp.McGlobalConfig2GetValue(conn, "PermitSendRejectMailBody", out v);
+                Assert.Equal("Refused by <$confirmer_name$>", v);
+            }
+            string page = browser.Get($"/Domain/PermitSend/Settings.aspx?domain={d.Dm}");
+            Assert.Contains("value=\"7\"", page);
+            Assert.Contains("http://files.example/", page);
+            using (var conn = db.Open())
+                Mcsp.McGlobalConfigUpdate(conn, "PermitSendRejectMailApply", "false");
+        }
+
+        [Fact]
+        public void ConfirmerListConfirmsAndRejectsTheChosenMessages()
+        {
+            var d = NewDomain("ps5.example");
+            Guid first = HeldMessage(d, "First offer"), second = HeldMessage(d, "Second offer");
+            var browser = Admin();
+            string page = browser.Get($"/Domain/PermitSend/ConfirmerList.aspx?domain={d.Dm}&crid={d.Boss}");
+            Assert.Contains("Boss(boss@ps5.example)", page);
+            Assert.Contains("MailViewPopup('" + first, page);
+
+            page = browser.Post((RowField(page, "First offer", "$c0"), "on"), ("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "Confirm"));
+            Assert.Equal(2, Queued(first, 65));
+            Assert.DoesNotContain("First offer", page);  // the waiting list keeps the second only
+            Assert.Contains("Second offer", page);
+
+            page = browser.Post((RowField(page, "Second offer", "$c0"), "on"), ("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "Reject"));
+            Assert.Equal(2, (int)db.Scalar("SELECT cl_flag FROM PsConfirmList WHERE cl_id = @c", ("@c", second)));
+            Assert.Equal(0, Queued(second, 33));
+            Assert.Contains("No messages.", page);
+            Assert.Contains("Confirmed ", browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "SetListMode|ListAll")));
         }
 
         /// <summary>A message from ann to bob@ and carol@ held for boss: its .eml in the filebox, two queued copies.</summary>

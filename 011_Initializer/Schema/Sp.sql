@@ -962,6 +962,8 @@ CREATE PROCEDURE [dbo].[McDomainUserSelectAll2]
 AS
 	SET NOCOUNT ON
 	SELECT du_id, dm_id, du_userId, du_name, du_status FROM dbo.McDomainUser WHERE dm_id = @dmId ORDER BY du_userId
+GO
+
 -- == W2: domains, users, administrators ==
 CREATE PROCEDURE [dbo].[McDomainSelectAll2]
 AS
@@ -1305,6 +1307,8 @@ CREATE PROCEDURE [dbo].[McRetireeDelete]
 AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.McRetiree WHERE du_id = @duId
+GO
+
 -- The group goes with its members and its access to resources.
 CREATE PROCEDURE [dbo].[McAccessGroupDelete]
 	@agId uniqueidentifier
