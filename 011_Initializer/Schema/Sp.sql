@@ -1033,6 +1033,7 @@ CREATE PROCEDURE [dbo].[McDomainUserTobeDeleted]
 AS
 	SET NOCOUNT ON
 	UPDATE dbo.McDomainUser SET du_userId = N'***DEL***' + du_userId WHERE du_id = @duId
+	DELETE FROM dbo.McOrganization WHERE orz_member_id = @duId AND orz_type = 2
 GO
 
 CREATE PROCEDURE [dbo].[McDomainUserSelectAllTobeDeleted]
