@@ -2,20 +2,38 @@ using System;
 using System.Threading;
 
 /// <summary>
-/// Tells a running service that its settings changed, by setting the named event it waits on;
-/// when the service is not running there is nobody to tell.
+/// Tells a running service that its options in the database have changed, by setting the named
+/// event it waits on. Where the service is not running the event is missing and nothing is done.
 /// </summary>
 public class OptionNotifier
 {
-    public static void NotifySmtpsOptionChange()
+    public static void NotifySmtprOptionChange()
     {
-        Notify("Global\\mc7_smtps_optionchange");
+        Notify(@"Global\MC7_SMTPR_OPTION_EVENT");
     }
 
-    private static void Notify(string name)
+    public static void NotifyPop3OptionChange()
     {
-        EventWaitHandle handle;
-        if (EventWaitHandle.TryOpenExisting(name, out handle))
-            handle.Set();
+        Notify(@"Global\MC7_POP3_OPTION_EVENT");
+    }
+
+    public static void NotifyImapOptionChange()
+    {
+        Notify(@"Global\MC7_IMAP_OPTION_EVENT");
+    }
+
+    public static void NotifySmtpsOptionChange()
+    {
+        Notify(@"Global\MC7_SMTPS_OPTION_EVENT");
+    }
+
+    private static void Notify(string eventName)
+    {
+        EventWaitHandle wh;
+        if (EventWaitHandle.TryOpenExisting(eventName, out wh))
+        {
+            wh.Set();
+            wh.Close();
+        }
     }
 }
