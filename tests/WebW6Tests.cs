@@ -207,8 +207,9 @@ namespace Backend.Tests
 
             browser.Post(("OKButton1", "Approvals and agreements"));
 
+            // The web root this console serves from: the one that has just written the file.
             string temp = Directory.GetDirectories(Path.Combine(Path.GetTempPath(), "backend-tests"), "web-*")
-                .First(w => File.ReadAllText(Path.Combine(w, "web.config")).Contains(db.ConnString)) + "/WebTemp/";
+                .Select(w => w + "/WebTemp/").Where(w => File.Exists(w + "결재.csv")).OrderBy(w => File.GetLastWriteTimeUtc(w + "결재.csv")).Last();
             Assert.StartsWith("E-1,승인,Ann,Sales,Trip,", File.ReadAllLines(temp + "결재.csv")[1]);
             Assert.Contains(",Bob,,승인,", File.ReadAllLines(temp + "결재.csv")[1]);
             Assert.StartsWith("E-1,3,Legal,Cy,,반려,", File.ReadAllLines(temp + "결재-협조.csv")[1]);
