@@ -34,6 +34,22 @@ public class AppSetting
     /// <summary>Whether users can be flagged as retired from a date (McRetiree).</summary>
     public static bool EltedexRetiree { get; private set; }
 
+    /// <summary>Whether the maintenance settings offer removing all mail older than some days (web.config RemoveAllOldMsg).</summary>
+    public static bool RemoveAllOldMsg { get; private set; }
+
+    /// <summary>
+    /// The product's install folder: the default value of HKLM\SOFTWARE\Tab\MailCarrier Enterprise\7
+    /// ("" where it is missing).
+    /// </summary>
+    public static string AppPath
+    {
+        get
+        {
+            using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Tab\MailCarrier Enterprise\7", false))
+                return rk == null ? "" : (rk.GetValue("") as string ?? "");
+        }
+    }
+
     public static void Load()
     {
         UseNewEditorWrapTemplate = GlobalConfig.GetAppValue("UseNewEditorWrapTemplate", "false") == "true";
@@ -42,5 +58,6 @@ public class AppSetting
         EditorDefaultLineHeight = GlobalConfig.GetAppValue("EditorDefaultLineHeight", "1.5");
         GridDefaultPageSize = int.Parse(GlobalConfig.GetAppValue("GridDefaultPageSize", "20"));
         EltedexRetiree = GlobalConfig.GetAppValue("EltedexRetiree", "false") == "true";
+        RemoveAllOldMsg = GlobalConfig.GetAppValue("RemoveAllOldMsg", "false") == "true";
     }
 }

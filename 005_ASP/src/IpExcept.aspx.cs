@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using TORVINIA.MailCarrier.Utility;
 using Telerik.Web.UI;
 
 public partial class MailServer_IpExcept : System.Web.UI.Page

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using TORVINIA.MailCarrier.StgBase;
-using TORVINIA.MailCarrier.StgBase.Mcsp;
+using static TORVINIA.MailCarrier.StgBase.Mcsp;
 using Telerik.Web.UI;
 using System.Threading;
 using System.Globalization;
@@ -109,15 +109,15 @@ public partial class MailServer_ImapConfig : System.Web.UI.Page
             int etcFlag = LogOptionPage.EtcFlag;
 
             // IMAP 설정 반영
-            Mcsp.McPop3Update(connection, imapId, NetBindPage.IP, NetBindPage.Port, (int)boolFlag, 
+            Mcsp.McImapUpdate(connection, imapId, NetBindPage.IP, NetBindPage.Port, (int)boolFlag, 
                 (int)IpAccessPage.ListenType, IpAccessPage.AllowIps, IpAccessPage.DenyIps, 
                 AuthPage.AuthType, etcFlag);
 
-            Mcsp.McPop3Update2(connection, imapId, (int)boolFlag, (LockPage.UseLock ? 1 : 0),
+            Mcsp.McImapUpdate2(connection, imapId, (int)boolFlag, (LockPage.UseLock ? 1 : 0),
                 LockPage.LockTime, LockPage.LockFail);
 
             if (_intranetZone)
-                Mcsp.McPop3Update3(connection, imapId, IntranetPage.Type, IntranetPage.IPs);
+                Mcsp.McImapUpdate3(connection, imapId, IntranetPage.Type, IntranetPage.IPs);
 
             // Reached only when every update succeeded, since an exception skips the rest.
             OptionNotifier.NotifyImapOptionChange(); // notify .....

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using TORVINIA.MailCarrier.StgBase;
-using TORVINIA.MailCarrier.StgBase.Mcsp;
+using static TORVINIA.MailCarrier.StgBase.Mcsp;
 using Telerik.Web.UI;
 using System.Threading;
 using System.Globalization;

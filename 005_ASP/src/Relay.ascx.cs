@@ -1,12 +1,14 @@
 using System;
 using System.Web;
 using System.Web.Security;
+using System.Web.Profile;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using TORVINIA.MailCarrier.StgBase;
 using Telerik.Web.UI;
+using ASP;
 
 public partial class MailServer_Relay : System.Web.UI.UserControl
 {

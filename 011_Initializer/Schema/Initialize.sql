@@ -18,3 +18,18 @@ GO
 -- Off, 30 days kept, no filter, no reject mail.
 INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendApply', N'false'), (N'PermitSendRetainDays', N'30'), (N'PermitSendFilterFlag', N'0'), (N'PermitSendRejectMailApply', N'false'), (N'PermitSendRejectMailFromAddr', N''), (N'PermitSendRejectMailFromName', N''), (N'PermitSendRejectMailSubject', N''), (N'PermitSendAutoApvWaitMin', N'60')
 GO
+
+-- == Mail-server services (W7) ==
+-- One of each service, as the product's setup registers them; their settings take the columns'
+-- defaults.
+INSERT INTO dbo.McSmtpR (sr_id, sr_name) VALUES (NEWID(), N'SMTPR')
+GO
+INSERT INTO dbo.McSmtpS (ss_id, ss_name) VALUES (NEWID(), N'SMTPS')
+GO
+INSERT INTO dbo.McPop3 (p3_id, p3_name) VALUES (NEWID(), N'POP3')
+GO
+INSERT INTO dbo.McImap (im_id, im_name) VALUES (NEWID(), N'IMAP')
+GO
+-- The settings the configuration pages read as numbers.
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MassMailAttachRetainDays', N'30'), (N'ProtectServer', N'0'), (N'ProtectServerSendQueueThreshold', N'1024'), (N'RemoveAllMsgRetainDays', N'0'), (N'ServiceNoLoginDays', N'90'), (N'MajServerIP', N'127.0.0.1'), (N'MajListenPort', N'7025'), (N'MajIPFilter', N''), (N'MajSendFlag', N'0'), (N'MajRecvFlag', N'0'), (N'MajSaveFolder', N''), (N'MajLogRetainDays', N'90'), (N'MajMsgRetainDays', N'365'), (N'MajEdbCacheMB', N'256'), (N'MajCurrentChange', N'0')
+GO

@@ -213,28 +213,91 @@ GO
 CREATE TABLE [dbo].[McSmtpR] (
 	[sr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[sr_name] [nvarchar] (64) NOT NULL,
-	[sr_status] [int] NOT NULL DEFAULT (0)
+	[sr_status] [int] NOT NULL DEFAULT (0),
+	[sr_ip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[sr_port] [int] NOT NULL DEFAULT (25),
+	[sr_reqflag] [int] NOT NULL DEFAULT (0),
+	[sr_dnsIp1] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[sr_dnsIp2] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[sr_authType] [int] NOT NULL DEFAULT (0),
+	[sr_listenType] [int] NOT NULL DEFAULT (0),
+	[sr_listenAllowIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_listenDenyIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_relayType] [int] NOT NULL DEFAULT (1),
+	[sr_relayAllowIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_relayDenyIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_uselock] [int] NOT NULL DEFAULT (0),
+	[sr_locktime] [int] NOT NULL DEFAULT (30),
+	[sr_lockfail] [int] NOT NULL DEFAULT (5),
+	[sr_intranet] [int] NOT NULL DEFAULT (0),
+	[sr_intranet_ips] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_etcflag] [int] NOT NULL DEFAULT (3)
 )
 GO
 
 CREATE TABLE [dbo].[McSmtpS] (
 	[ss_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[ss_name] [nvarchar] (64) NOT NULL,
-	[ss_status] [int] NOT NULL DEFAULT (0)
+	[ss_status] [int] NOT NULL DEFAULT (0),
+	[ss_ip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[ss_reqflag] [int] NOT NULL DEFAULT (0),
+	[ss_dnsIp1] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[ss_dnsIp2] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[ss_useOutbound] [bit] NOT NULL DEFAULT (0),
+	[ss_outboundIp] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_outboundPort] [int] NOT NULL DEFAULT (25),
+	[ss_outboundAuthId] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_outboundAuthPwd] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_etcflag] [int] NOT NULL DEFAULT (3),
+	[ss_permitdomain] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[ss_retfromname1] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_retsubject1] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_retmsg1] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[ss_retfromname2] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_retsubject2] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_retmsg2] [nvarchar] (2000) NOT NULL DEFAULT ('')
 )
 GO
 
 CREATE TABLE [dbo].[McPop3] (
 	[p3_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[p3_name] [nvarchar] (64) NOT NULL,
-	[p3_status] [int] NOT NULL DEFAULT (0)
+	[p3_status] [int] NOT NULL DEFAULT (0),
+	[p3_ip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[p3_port] [int] NOT NULL DEFAULT (110),
+	[p3_ssl_port] [int] NOT NULL DEFAULT (995),
+	[p3_reqflag] [int] NOT NULL DEFAULT (0),
+	[p3_authType] [int] NOT NULL DEFAULT (2),
+	[p3_listenType] [int] NOT NULL DEFAULT (0),
+	[p3_listenAllowIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[p3_listenDenyIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[p3_uselock] [int] NOT NULL DEFAULT (0),
+	[p3_locktime] [int] NOT NULL DEFAULT (30),
+	[p3_lockfail] [int] NOT NULL DEFAULT (5),
+	[p3_intranet] [int] NOT NULL DEFAULT (0),
+	[p3_intranet_ips] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[p3_etcflag] [int] NOT NULL DEFAULT (3)
 )
 GO
 
 CREATE TABLE [dbo].[McImap] (
 	[im_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[im_name] [nvarchar] (64) NOT NULL,
-	[im_status] [int] NOT NULL DEFAULT (0)
+	[im_status] [int] NOT NULL DEFAULT (0),
+	[im_ip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[im_port] [int] NOT NULL DEFAULT (143),
+	[im_ssl_port] [int] NOT NULL DEFAULT (993),
+	[im_reqflag] [int] NOT NULL DEFAULT (0),
+	[im_authType] [int] NOT NULL DEFAULT (2),
+	[im_listenType] [int] NOT NULL DEFAULT (0),
+	[im_listenAllowIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[im_listenDenyIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[im_uselock] [int] NOT NULL DEFAULT (0),
+	[im_locktime] [int] NOT NULL DEFAULT (30),
+	[im_lockfail] [int] NOT NULL DEFAULT (5),
+	[im_intranet] [int] NOT NULL DEFAULT (0),
+	[im_intranet_ips] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[im_etcflag] [int] NOT NULL DEFAULT (3)
 )
 GO
 
@@ -461,7 +524,14 @@ GO
 
 -- == Global ==
 CREATE TABLE [dbo].[McGlobal] (
-	[UseAv] [int] NOT NULL DEFAULT (0)
+	[UseAv] [int] NOT NULL DEFAULT (0),
+	[KeepSmtpRLogDay] [int] NOT NULL DEFAULT (30),
+	[KeepSmtpSLogDay] [int] NOT NULL DEFAULT (30),
+	[KeepPop3LogDay] [int] NOT NULL DEFAULT (30),
+	[KeepWebLogDay] [int] NOT NULL DEFAULT (30),
+	[KeepEventLogDay] [int] NOT NULL DEFAULT (30),
+	[KeepSendFailMailDay] [int] NOT NULL DEFAULT (7),
+	[KeepTrashboxDay] [int] NOT NULL DEFAULT (30)
 )
 GO
 
@@ -635,7 +705,8 @@ GO
 CREATE TABLE [dbo].[McSmtpsMsgQueue] (
 	[sq_msgid] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[sq_to] [nvarchar] (256) NOT NULL DEFAULT (''),
-	[sq_flag] [int] NOT NULL DEFAULT (0)
+	[sq_flag] [int] NOT NULL DEFAULT (0),
+	[ss_id] [uniqueidentifier] NULL
 )
 GO
 
@@ -775,7 +846,9 @@ GO
 
 CREATE TABLE [dbo].[McIp4DomesticUserDefined] (
 	[mi_sno] [bigint] NOT NULL,
-	[mi_eno] [bigint] NOT NULL
+	[mi_eno] [bigint] NOT NULL,
+	[mi_snoip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[mi_enoip] [nvarchar] (40) NOT NULL DEFAULT ('')
 )
 GO
 

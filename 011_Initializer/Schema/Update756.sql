@@ -202,7 +202,25 @@ BEGIN
 CREATE TABLE [dbo].[McSmtpR] (
 	[sr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[sr_name] [nvarchar] (64) NOT NULL,
-	[sr_status] [int] NOT NULL DEFAULT (0)
+	[sr_status] [int] NOT NULL DEFAULT (0),
+	[sr_ip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[sr_port] [int] NOT NULL DEFAULT (25),
+	[sr_reqflag] [int] NOT NULL DEFAULT (0),
+	[sr_dnsIp1] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[sr_dnsIp2] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[sr_authType] [int] NOT NULL DEFAULT (0),
+	[sr_listenType] [int] NOT NULL DEFAULT (0),
+	[sr_listenAllowIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_listenDenyIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_relayType] [int] NOT NULL DEFAULT (1),
+	[sr_relayAllowIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_relayDenyIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_uselock] [int] NOT NULL DEFAULT (0),
+	[sr_locktime] [int] NOT NULL DEFAULT (30),
+	[sr_lockfail] [int] NOT NULL DEFAULT (5),
+	[sr_intranet] [int] NOT NULL DEFAULT (0),
+	[sr_intranet_ips] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_etcflag] [int] NOT NULL DEFAULT (3)
 )
 END
 GO
@@ -212,7 +230,24 @@ BEGIN
 CREATE TABLE [dbo].[McSmtpS] (
 	[ss_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[ss_name] [nvarchar] (64) NOT NULL,
-	[ss_status] [int] NOT NULL DEFAULT (0)
+	[ss_status] [int] NOT NULL DEFAULT (0),
+	[ss_ip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[ss_reqflag] [int] NOT NULL DEFAULT (0),
+	[ss_dnsIp1] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[ss_dnsIp2] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[ss_useOutbound] [bit] NOT NULL DEFAULT (0),
+	[ss_outboundIp] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_outboundPort] [int] NOT NULL DEFAULT (25),
+	[ss_outboundAuthId] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_outboundAuthPwd] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_etcflag] [int] NOT NULL DEFAULT (3),
+	[ss_permitdomain] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[ss_retfromname1] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_retsubject1] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_retmsg1] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[ss_retfromname2] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_retsubject2] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_retmsg2] [nvarchar] (2000) NOT NULL DEFAULT ('')
 )
 END
 GO
@@ -222,7 +257,21 @@ BEGIN
 CREATE TABLE [dbo].[McPop3] (
 	[p3_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[p3_name] [nvarchar] (64) NOT NULL,
-	[p3_status] [int] NOT NULL DEFAULT (0)
+	[p3_status] [int] NOT NULL DEFAULT (0),
+	[p3_ip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[p3_port] [int] NOT NULL DEFAULT (110),
+	[p3_ssl_port] [int] NOT NULL DEFAULT (995),
+	[p3_reqflag] [int] NOT NULL DEFAULT (0),
+	[p3_authType] [int] NOT NULL DEFAULT (2),
+	[p3_listenType] [int] NOT NULL DEFAULT (0),
+	[p3_listenAllowIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[p3_listenDenyIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[p3_uselock] [int] NOT NULL DEFAULT (0),
+	[p3_locktime] [int] NOT NULL DEFAULT (30),
+	[p3_lockfail] [int] NOT NULL DEFAULT (5),
+	[p3_intranet] [int] NOT NULL DEFAULT (0),
+	[p3_intranet_ips] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[p3_etcflag] [int] NOT NULL DEFAULT (3)
 )
 END
 GO
@@ -232,7 +281,21 @@ BEGIN
 CREATE TABLE [dbo].[McImap] (
 	[im_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[im_name] [nvarchar] (64) NOT NULL,
-	[im_status] [int] NOT NULL DEFAULT (0)
+	[im_status] [int] NOT NULL DEFAULT (0),
+	[im_ip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[im_port] [int] NOT NULL DEFAULT (143),
+	[im_ssl_port] [int] NOT NULL DEFAULT (993),
+	[im_reqflag] [int] NOT NULL DEFAULT (0),
+	[im_authType] [int] NOT NULL DEFAULT (2),
+	[im_listenType] [int] NOT NULL DEFAULT (0),
+	[im_listenAllowIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[im_listenDenyIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[im_uselock] [int] NOT NULL DEFAULT (0),
+	[im_locktime] [int] NOT NULL DEFAULT (30),
+	[im_lockfail] [int] NOT NULL DEFAULT (5),
+	[im_intranet] [int] NOT NULL DEFAULT (0),
+	[im_intranet_ips] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[im_etcflag] [int] NOT NULL DEFAULT (3)
 )
 END
 GO
@@ -481,7 +544,14 @@ GO
 IF OBJECT_ID('dbo.McGlobal') IS NULL
 BEGIN
 CREATE TABLE [dbo].[McGlobal] (
-	[UseAv] [int] NOT NULL DEFAULT (0)
+	[UseAv] [int] NOT NULL DEFAULT (0),
+	[KeepSmtpRLogDay] [int] NOT NULL DEFAULT (30),
+	[KeepSmtpSLogDay] [int] NOT NULL DEFAULT (30),
+	[KeepPop3LogDay] [int] NOT NULL DEFAULT (30),
+	[KeepWebLogDay] [int] NOT NULL DEFAULT (30),
+	[KeepEventLogDay] [int] NOT NULL DEFAULT (30),
+	[KeepSendFailMailDay] [int] NOT NULL DEFAULT (7),
+	[KeepTrashboxDay] [int] NOT NULL DEFAULT (30)
 )
 END
 GO
@@ -584,6 +654,65 @@ INSERT INTO dbo.McMimeMap (mm_ext, mm_type) VALUES
 	(N'docx', N'application/vnd.openxmlformats-officedocument.wordprocessingml.document'),
 	(N'xlsx', N'application/vnd.openxmlformats-officedocument.spreadsheetml.sheet'),
 	(N'hwp', N'application/x-hwp'), (N'exe', N'application/octet-stream')
+GO
+
+-- == Mail-server services (W7) ==
+IF NOT EXISTS (SELECT * FROM dbo.McSmtpR)
+INSERT INTO dbo.McSmtpR (sr_id, sr_name) VALUES (NEWID(), N'SMTPR')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McSmtpS)
+INSERT INTO dbo.McSmtpS (ss_id, ss_name) VALUES (NEWID(), N'SMTPS')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McPop3)
+INSERT INTO dbo.McPop3 (p3_id, p3_name) VALUES (NEWID(), N'POP3')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McImap)
+INSERT INTO dbo.McImap (im_id, im_name) VALUES (NEWID(), N'IMAP')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MassMailAttachRetainDays')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MassMailAttachRetainDays', N'30')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ProtectServer')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ProtectServer', N'0')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ProtectServerSendQueueThreshold')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ProtectServerSendQueueThreshold', N'1024')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'RemoveAllMsgRetainDays')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'RemoveAllMsgRetainDays', N'0')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ServiceNoLoginDays')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ServiceNoLoginDays', N'90')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajServerIP')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajServerIP', N'127.0.0.1')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajListenPort')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajListenPort', N'7025')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajIPFilter')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajIPFilter', N'')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajSendFlag')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajSendFlag', N'0')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajRecvFlag')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajRecvFlag', N'0')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajSaveFolder')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajSaveFolder', N'')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajLogRetainDays')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajLogRetainDays', N'90')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajMsgRetainDays')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajMsgRetainDays', N'365')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajEdbCacheMB')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajEdbCacheMB', N'256')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajCurrentChange')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajCurrentChange', N'0')
 GO
 
 -- == System ==

@@ -816,3 +816,303 @@ AS
 	SET NOCOUNT ON
 	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
 GO
+
+-- == Mail-server settings (W7) ==
+-- A service's settings; an update sets its reqflag, which the service reads with them.
+IF OBJECT_ID('[dbo].[McSmtpRSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpRSelectById]
+GO
+CREATE PROCEDURE [dbo].[McSmtpRSelectById]
+	@srId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McSmtpR WHERE sr_id = @srId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpRUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpRUpdate]
+GO
+CREATE PROCEDURE [dbo].[McSmtpRUpdate]
+	@srId uniqueidentifier,
+	@srIp nvarchar(40),
+	@srPort int,
+	@srReqflag int,
+	@srDnsIp1 nvarchar(40),
+	@srDnsIp2 nvarchar(40),
+	@srListenType int,
+	@srListenAllowIps nvarchar(2000),
+	@srListenDenyIps nvarchar(2000),
+	@srRelayType int,
+	@srRelayAllowIps nvarchar(2000),
+	@srRelayDenyIps nvarchar(2000),
+	@srAuthType int,
+	@srEtcflag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_ip = @srIp, sr_port = @srPort, sr_reqflag = @srReqflag, sr_dnsIp1 = @srDnsIp1, sr_dnsIp2 = @srDnsIp2,
+		sr_listenType = @srListenType, sr_listenAllowIps = @srListenAllowIps, sr_listenDenyIps = @srListenDenyIps,
+		sr_relayType = @srRelayType, sr_relayAllowIps = @srRelayAllowIps, sr_relayDenyIps = @srRelayDenyIps,
+		sr_authType = @srAuthType, sr_etcflag = @srEtcflag
+	WHERE sr_id = @srId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpRUpdate2]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpRUpdate2]
+GO
+CREATE PROCEDURE [dbo].[McSmtpRUpdate2]
+	@srId uniqueidentifier,
+	@srReqflag int,
+	@srUselock int,
+	@srLocktime int,
+	@srLockfail int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_reqflag = @srReqflag, sr_uselock = @srUselock, sr_locktime = @srLocktime, sr_lockfail = @srLockfail WHERE sr_id = @srId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpRUpdate3]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpRUpdate3]
+GO
+CREATE PROCEDURE [dbo].[McSmtpRUpdate3]
+	@srId uniqueidentifier,
+	@srIntranet int,
+	@srIntranetIps nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_intranet = @srIntranet, sr_intranet_ips = @srIntranetIps WHERE sr_id = @srId
+GO
+
+IF OBJECT_ID('[dbo].[McPop3SelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3SelectById]
+GO
+CREATE PROCEDURE [dbo].[McPop3SelectById]
+	@p3Id uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McPop3 WHERE p3_id = @p3Id
+GO
+
+IF OBJECT_ID('[dbo].[McPop3Update]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3Update]
+GO
+CREATE PROCEDURE [dbo].[McPop3Update]
+	@p3Id uniqueidentifier,
+	@p3Ip nvarchar(40),
+	@p3Port int,
+	@p3Reqflag int,
+	@p3ListenType int,
+	@p3ListenAllowIps nvarchar(2000),
+	@p3ListenDenyIps nvarchar(2000),
+	@p3AuthType int,
+	@p3Etcflag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_ip = @p3Ip, p3_port = @p3Port, p3_reqflag = @p3Reqflag, p3_listenType = @p3ListenType,
+		p3_listenAllowIps = @p3ListenAllowIps, p3_listenDenyIps = @p3ListenDenyIps, p3_authType = @p3AuthType, p3_etcflag = @p3Etcflag
+	WHERE p3_id = @p3Id
+GO
+
+IF OBJECT_ID('[dbo].[McPop3Update2]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3Update2]
+GO
+CREATE PROCEDURE [dbo].[McPop3Update2]
+	@p3Id uniqueidentifier,
+	@p3Reqflag int,
+	@p3Uselock int,
+	@p3Locktime int,
+	@p3Lockfail int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_reqflag = @p3Reqflag, p3_uselock = @p3Uselock, p3_locktime = @p3Locktime, p3_lockfail = @p3Lockfail WHERE p3_id = @p3Id
+GO
+
+IF OBJECT_ID('[dbo].[McPop3Update3]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3Update3]
+GO
+CREATE PROCEDURE [dbo].[McPop3Update3]
+	@p3Id uniqueidentifier,
+	@p3Intranet int,
+	@p3IntranetIps nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_intranet = @p3Intranet, p3_intranet_ips = @p3IntranetIps WHERE p3_id = @p3Id
+GO
+
+IF OBJECT_ID('[dbo].[McImapSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McImapSelectById]
+GO
+CREATE PROCEDURE [dbo].[McImapSelectById]
+	@imId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McImap WHERE im_id = @imId
+GO
+
+IF OBJECT_ID('[dbo].[McImapUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McImapUpdate]
+GO
+CREATE PROCEDURE [dbo].[McImapUpdate]
+	@imId uniqueidentifier,
+	@imIp nvarchar(40),
+	@imPort int,
+	@imReqflag int,
+	@imListenType int,
+	@imListenAllowIps nvarchar(2000),
+	@imListenDenyIps nvarchar(2000),
+	@imAuthType int,
+	@imEtcflag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_ip = @imIp, im_port = @imPort, im_reqflag = @imReqflag, im_listenType = @imListenType,
+		im_listenAllowIps = @imListenAllowIps, im_listenDenyIps = @imListenDenyIps, im_authType = @imAuthType, im_etcflag = @imEtcflag
+	WHERE im_id = @imId
+GO
+
+IF OBJECT_ID('[dbo].[McImapUpdate2]') IS NOT NULL DROP PROCEDURE [dbo].[McImapUpdate2]
+GO
+CREATE PROCEDURE [dbo].[McImapUpdate2]
+	@imId uniqueidentifier,
+	@imReqflag int,
+	@imUselock int,
+	@imLocktime int,
+	@imLockfail int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_reqflag = @imReqflag, im_uselock = @imUselock, im_locktime = @imLocktime, im_lockfail = @imLockfail WHERE im_id = @imId
+GO
+
+IF OBJECT_ID('[dbo].[McImapUpdate3]') IS NOT NULL DROP PROCEDURE [dbo].[McImapUpdate3]
+GO
+CREATE PROCEDURE [dbo].[McImapUpdate3]
+	@imId uniqueidentifier,
+	@imIntranet int,
+	@imIntranetIps nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_intranet = @imIntranet, im_intranet_ips = @imIntranetIps WHERE im_id = @imId
+GO
+
+-- Asks the receiving services to read their settings again.
+IF OBJECT_ID('[dbo].[McSmtprSetReqFlag]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtprSetReqFlag]
+GO
+CREATE PROCEDURE [dbo].[McSmtprSetReqFlag]
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_reqflag = 1
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpSSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpSSelectById]
+GO
+CREATE PROCEDURE [dbo].[McSmtpSSelectById]
+	@ssId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McSmtpS WHERE ss_id = @ssId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpSUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpSUpdate]
+GO
+CREATE PROCEDURE [dbo].[McSmtpSUpdate]
+	@ssId uniqueidentifier,
+	@ssIp nvarchar(40),
+	@ssReqflag int,
+	@ssDnsIp1 nvarchar(40),
+	@ssDnsIp2 nvarchar(40),
+	@ssUseOutbound bit,
+	@ssOutboundIp nvarchar(256),
+	@ssOutboundPort int,
+	@ssOutboundAuthId nvarchar(256),
+	@ssOutboundAuthPwd nvarchar(256),
+	@ssEtcflag int,
+	@ssPermitdomain nvarchar(2000),
+	@ssRetfromname1 nvarchar(256),
+	@ssRetsubject1 nvarchar(256),
+	@ssRetmsg1 nvarchar(2000),
+	@ssRetfromname2 nvarchar(256),
+	@ssRetsubject2 nvarchar(256),
+	@ssRetmsg2 nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpS SET ss_ip = @ssIp, ss_reqflag = @ssReqflag, ss_dnsIp1 = @ssDnsIp1, ss_dnsIp2 = @ssDnsIp2,
+		ss_useOutbound = @ssUseOutbound, ss_outboundIp = @ssOutboundIp, ss_outboundPort = @ssOutboundPort,
+		ss_outboundAuthId = @ssOutboundAuthId, ss_outboundAuthPwd = @ssOutboundAuthPwd, ss_etcflag = @ssEtcflag,
+		ss_permitdomain = @ssPermitdomain, ss_retfromname1 = @ssRetfromname1, ss_retsubject1 = @ssRetsubject1, ss_retmsg1 = @ssRetmsg1,
+		ss_retfromname2 = @ssRetfromname2, ss_retsubject2 = @ssRetsubject2, ss_retmsg2 = @ssRetmsg2
+	WHERE ss_id = @ssId
+GO
+
+-- The sending service's queued messages: how many, a batch of them, one removed.
+IF OBJECT_ID('[dbo].[McSmtpsMsgQueueSelectLength]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsMsgQueueSelectLength]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsMsgQueueSelectLength]
+	@ssId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) FROM dbo.McSmtpsMsgQueue WHERE ss_id = @ssId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpsMsgQueueSelectTop2]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsMsgQueueSelectTop2]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsMsgQueueSelectTop2]
+	@ssId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT TOP 100 sq_msgid FROM dbo.McSmtpsMsgQueue WHERE ss_id = @ssId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpsMsgQueueDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsMsgQueueDelete]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsMsgQueueDelete]
+	@sqMsgid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McSmtpsMsgQueue WHERE sq_msgid = @sqMsgid
+GO
+
+-- Days the services keep their logs and old mail.
+IF OBJECT_ID('[dbo].[McGlobalKeepDayUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McGlobalKeepDayUpdate]
+GO
+CREATE PROCEDURE [dbo].[McGlobalKeepDayUpdate]
+	@keepSmtpRLogDay int,
+	@keepSmtpSLogDay int,
+	@keepPop3LogDay int,
+	@keepWebLogDay int,
+	@keepEventLogDay int,
+	@keepSendFailMailDay int,
+	@keepTrashboxDay int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McGlobal SET KeepSmtpRLogDay = @keepSmtpRLogDay, KeepSmtpSLogDay = @keepSmtpSLogDay, KeepPop3LogDay = @keepPop3LogDay,
+		KeepWebLogDay = @keepWebLogDay, KeepEventLogDay = @keepEventLogDay, KeepSendFailMailDay = @keepSendFailMailDay, KeepTrashboxDay = @keepTrashboxDay
+GO
+
+-- The administrator's own domestic IPv4 ranges (numbers and the addresses as typed).
+IF OBJECT_ID('[dbo].[McIp4DomesticUserDefinedSelect]') IS NOT NULL DROP PROCEDURE [dbo].[McIp4DomesticUserDefinedSelect]
+GO
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedSelect]
+AS
+	SET NOCOUNT ON
+	SELECT mi_sno, mi_eno, mi_snoip, mi_enoip FROM dbo.McIp4DomesticUserDefined ORDER BY mi_sno
+GO
+
+IF OBJECT_ID('[dbo].[McIp4DomesticUserDefinedInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McIp4DomesticUserDefinedInsert]
+GO
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedInsert]
+	@miSno bigint,
+	@miEno bigint,
+	@miSnoip nvarchar(40),
+	@miEnoip nvarchar(40)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McIp4DomesticUserDefined (mi_sno, mi_eno, mi_snoip, mi_enoip) VALUES (@miSno, @miEno, @miSnoip, @miEnoip)
+GO
+
+IF OBJECT_ID('[dbo].[McIp4DomesticUserDefinedDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McIp4DomesticUserDefinedDelete]
+GO
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedDelete]
+	@miSnoip nvarchar(40),
+	@miEnoip nvarchar(40)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McIp4DomesticUserDefined WHERE mi_snoip = @miSnoip AND mi_enoip = @miEnoip
+GO
+
+-- Every user's web-push subscription (the server's keys changed).
+IF OBJECT_ID('[dbo].[WpuUserSubscriptionDeleteAll]') IS NOT NULL DROP PROCEDURE [dbo].[WpuUserSubscriptionDeleteAll]
+GO
+CREATE PROCEDURE [dbo].[WpuUserSubscriptionDeleteAll]
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.WpuUserSubscription
+GO
+

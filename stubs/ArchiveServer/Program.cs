@@ -7,6 +7,7 @@
 //                           <loglist total="n"><log><sno>…</sno><actime>…</actime><adminid>…
 //                           </adminid><browserip4>…</browserip4><command>…</command>
 //                           <msgownerid>…</msgownerid><msgid>…</msgid></log>…</loglist>
+//   STAT                    "version filesize available datasize diskfree disktotal" of its folder
 // answered "OK length" and the UTF-8 body, or "ERR 1" for a request it doesn't know.
 //
 //   dotnet ArchiveServer.dll --dir <data folder> [--port N]   (port 0 = a free one) prints
@@ -62,8 +63,24 @@ namespace ArchiveServer
 					byte[] body = Encoding.UTF8.GetBytes(LogList(int.Parse(words[1]), int.Parse(words[2])));
 					answer = Encoding.ASCII.GetBytes("OK " + body.Length + "\r\n").Concat(body).ToArray();
 				}
+				else if (words[0] == "STAT" && words.Length == 1)
+				{
+					byte[] body = Encoding.ASCII.GetBytes(Stat());
+					answer = Encoding.ASCII.GetBytes("OK " + body.Length + "\r\n").Concat(body).ToArray();
+				}
 				stream.Write(answer, 0, answer.Length);
 			}
+		}
+
+		/// <summary>
+		/// "version filesize available datasize diskfree disktotal": the data folder's files as the
+		/// store (all of it in use) and the disk that holds it.
+		/// </summary>
+		static string Stat()
+		{
+			long size = new DirectoryInfo(dir).GetFiles("*", SearchOption.AllDirectories).Sum(f => f.Length);
+			var drive = new DriveInfo(Path.GetFullPath(dir));
+			return string.Join(" ", 0x100, size, 0, size, drive.AvailableFreeSpace, drive.TotalSize);
 		}
 
 		static readonly string[] Fields = { "sno", "actime", "adminid", "browserip4", "command", "msgownerid", "msgid" };

@@ -33,6 +33,33 @@ namespace TORVINIA.MailCarrier.AuxLib
 			return ok;
 		}
 
+		/// <summary>The archive store's version and sizes in bytes.</summary>
+		public class StatInfo
+		{
+			public int DBVersion;
+			public long DBFilesize;
+			public long DBAvailable;
+			public long DBDatasize;
+			public long DBDiskfree;
+			public long DBDisktotal;
+		}
+
+		/// <summary>Fills si from the server's STAT answer; false when it can't be had.</summary>
+		public bool GetStat(StatInfo si)
+		{
+			byte[] body;
+			if (!Request("STAT", out body))
+				return false;
+			string[] v = Encoding.ASCII.GetString(body).Split(' ');
+			si.DBVersion = int.Parse(v[0]);
+			si.DBFilesize = long.Parse(v[1]);
+			si.DBAvailable = long.Parse(v[2]);
+			si.DBDatasize = long.Parse(v[3]);
+			si.DBDiskfree = long.Parse(v[4]);
+			si.DBDisktotal = long.Parse(v[5]);
+			return true;
+		}
+
 		private bool Request(string line, out byte[] body)
 		{
 			body = null;

@@ -1,0 +1,6 @@
+public partial class MailServer_LogOption {
+    protected global::System.Web.UI.WebControls.CheckBox FileCheckBox;
+    protected global::System.Web.UI.WebControls.CheckBox DbCheckBox;
+    protected global::System.Web.UI.WebControls.Label DescLabel1;
+    protected global::System.Web.UI.WebControls.Label DescLabel2;
+}

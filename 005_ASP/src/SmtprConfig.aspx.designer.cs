@@ -1,0 +1,15 @@
+public partial class MailServer_SmtprConfig {
+    protected global::System.Web.UI.WebControls.Label TitleLabel;
+    protected global::Telerik.Web.UI.RadTabStrip RadTabStrip1;
+    protected global::MailServer_NetBind4Smtpr NetBindPage;
+    protected global::MailServer_Dns DnsPage;
+    protected global::MailServer_Auth AuthPage;
+    protected global::MailServer_IpAccess IpAccessPage;
+    protected global::MailServer_Relay RelayPage;
+    protected global::MailServer_UserLock LockPage;
+    protected global::MailServer_Intranet IntranetPage;
+    protected global::MailServer_LogOption LogOptionPage;
+    protected global::System.Web.UI.WebControls.TextBox MaxMsgSizeTextBox;
+    protected global::System.Web.UI.WebControls.RangeValidator RangeValidator1;
+    protected global::System.Web.UI.WebControls.Button ApplyButton;
+}
