@@ -82,5 +82,146 @@ namespace Backend.Tests
             Assert.Contains(">10.7.0.0~10.7.0.9<", page);
             Assert.Contains("value=\"12\"", page);
         }
+
+        [Theory]
+        [InlineData("pop3", "McPop3", "p3")]
+        [InlineData("imap", "McImap", "im")]
+        public void Pop3AndImapSettingsAreSavedForTheirOwnService(string key, string table, string p)
+        {
+            Guid id = (Guid)db.Scalar($"SELECT {p}_id FROM {table} WHERE {p}_name = @n", ("@n", key.ToUpper()));
+            var browser = Open(key, id.ToString());
+            Assert.Contains("value=\"" + (key == "pop3" ? 995 : 993) + "\"", browser.Page);
+
+            browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "IpAccess|1|10.7.2.1|a10.7.2.1"));
+            browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "IpAccess|1|10.7.3.0(255.255.255.0)|b10.7.3.0,255.255.255.0"));
+            browser.Post(("NetBindPage$PortTextBox", "1110"), ("IpAccessPage$IpAccess", "DenyButton"), ("LogOptionPage$DbCheckBox", null), ("ApplyButton", "Apply"));
+
+            var row = Row($"SELECT * FROM {table} WHERE {p}_id = @id", ("@id", id));
+            Assert.Equal(1110, row[p + "_port"]);
+            Assert.Equal(1, row[p + "_listenType"]);
+            Assert.Equal("a10.7.2.1;b10.7.3.0,255.255.255.0;", row[p + "_listenAllowIps"]);
+            Assert.Equal(1, row[p + "_etcflag"]);
+            Assert.Contains(">10.7.3.0(255.255.255.0)<", browser.Get(browser.Url + "?value=" + id));
+        }
+
+        [Fact]
+        public void SmtpSendSettingsKeepTheDomainListAndEmptyTheQueue()
+        {
+            Guid id = (Guid)db.Scalar("SELECT ss_id FROM McSmtpS WHERE ss_name = 'SMTPS'"), other = Guid.NewGuid();
+            foreach (Guid ss in new[] { id, id, other })
+                db.Execute("INSERT INTO McSmtpsMsgQueue (sq_msgid, sq_to, ss_id) VALUES (NEWID(), 'to@w7.example', @s)", ("@s", ss));
+            var browser = Open("smtps", id.ToString());
+            Assert.Contains("id=\"SenderQueuePage_MsgCountLabel\">2<", browser.Page);
+
+            // Lower-cased, without doubles; a name without a dot is left in the box.
+            foreach (string domain in new[] { "B.org", "a.com", "a.com", "nodot" })
+                browser.Post(("BlockSending$DomainTextBox", domain), ("BlockSending$AddButton", "Add"));
+            Assert.Contains("value=\"nodot\"", browser.Page);
+            browser.Post(("NetBindPage$NetBind", "AllowIpButton"), ("NetBindPage$IpTextBox", "10.7.4.1"), ("OutboundPage$OutboundCheckBox", "on"),
+                ("OutboundPage$IPTextBox", "relay.w7.example"), ("OutboundPage$PortTextBox", "587"), ("BlockSending$BlockCheckBox", "on"),
+                ("SenderQueuePage$HeloTextBox", "mx.w7.example"), ("ApplyButton", "Apply"));
+
+            var row = Row("SELECT * FROM McSmtpS WHERE ss_id = @id", ("@id", id));
+            Assert.Equal("10.7.4.1", row["ss_ip"]);
+            Assert.Equal(true, row["ss_useOutbound"]);
+            Assert.Equal("relay.w7.example", row["ss_outboundIp"]);
+            Assert.Equal(587, row["ss_outboundPort"]);
+            Assert.Equal("b.org;a.com", row["ss_permitdomain"]);
+            Assert.Equal(4 | 3, row["ss_etcflag"]);
+            Assert.Equal("mx.w7.example", Config("SmtpsHeloDomain"));
+
+            browser.Post(("SenderQueuePage$DeleteButton", "Empty the queue"));
+            Assert.Contains("id=\"SenderQueuePage_MsgCountLabel\">0<", browser.Page);
+            Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McSmtpsMsgQueue WHERE ss_id = @s", ("@s", other))));
+        }
+
+        [Fact]
+        public void ServerSettingsGoToMcGlobalAndTheDomesticRanges()
+        {
+            var browser = Open("config");
+            browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "Ip4Domestic|10.70.0.0|10.70.255.255"));
+            browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "Ip4Domestic|10.71.0.0|10.71.0.255"));
+            browser.Post(("MaintenancePage$RLogTextBox", "15"), ("ProtectServerPage$SendQueueCheckBox", "on"), ("ProtectServerPage$SendQueueTextBox", "500"),
+                ("NotifyMailPage$MailsTextBox", "a@w7.example;b@w7.example"), ("Pop3RetrPage$Pop3CheckBox", "on"), ("Pop3RetrPage$IntervalTextBox", "20"), ("ApplyButton", "Apply"));
+
+            Assert.Equal(15, Convert.ToInt32(db.Scalar("SELECT KeepSmtpRLogDay FROM McGlobal")));
+            Assert.Equal("1", Config("ProtectServer"));
+            Assert.Equal("500", Config("ProtectServerSendQueueThreshold"));
+            Assert.Equal("a@w7.example;b@w7.example", Config("NotifyAdminEmails"));
+            Assert.Equal("true", Config("AutoPop3Retrieval"));
+            Assert.Equal("20", Config("AutoPop3RetrInterval"));
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McSmtpR WHERE sr_reqflag <> 1")));
+            Assert.Equal(0x0A460000L, db.Scalar("SELECT mi_sno FROM McIp4DomesticUserDefined WHERE mi_snoip = '10.70.0.0'"));
+
+            string page = browser.Get("/MailServer/MtConfig.aspx");
+            Assert.Contains("value=\"500\"", page);
+            Assert.Contains(">10.71.0.0 ~ 10.71.0.255<", page);
+            browser.Post(("Ip4DomesticPage$IpListBox", "10.71.0.0~10.71.0.255"), ("Ip4DomesticPage$RemoveButton", "Remove"));
+            browser.Post(("ApplyButton", "Apply"));
+            Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McIp4DomesticUserDefined WHERE mi_snoip LIKE '10.7_.0.0'")));
+        }
+
+        [Theory]
+        [InlineData("ldap", "/MailServer/LdapConfig.aspx", "HostTextBox", "LdapHost", "ldap.w7.example")]
+        [InlineData("ldap", "/MailServer/LdapConfig.aspx", "DnTextBox", "LdapRootDn", "cn=admin,dc=w7")]
+        [InlineData("archive", "/MailServer/ArchiveConfig.aspx", "IpFilterTextBox", "MajIPFilter", "10.7.5.1;10.7.6.0/255.255.255.0")]
+        [InlineData("archive", "/MailServer/ArchiveConfig.aspx", "DaysTextBox", "MajMsgRetainDays", "400")]
+        [InlineData(null, "/MailServer/LoginInfoConfig.aspx", "NoLoginDaysTextBox", "ServiceNoLoginDays", "45")]
+        public void GlobalSettingPagesSaveWhatIsTyped(string key, string url, string field, string name, string value)
+        {
+            var browser = key == null ? Admin() : Open(key);
+            if (key == null)
+                browser.Get(url);
+            Assert.Equal(url, browser.Url);
+            browser.Post((field, value), ("ApplyButton", "Apply"));
+            Assert.Equal(value, Config(name));
+            Assert.Contains("value=\"" + System.Net.WebUtility.HtmlEncode(value) + "\"", browser.Get(url));
+        }
+
+        [Fact]
+        public void ArchiveSettingsCountEachApplyAndKeepTheFlags()
+        {
+            var browser = Open("archive");
+            int change = int.Parse(Config("MajCurrentChange"));
+            browser.Post(("RecvFlagCheckBox1", "on"), ("RecvFlagCheckBox5", "on"), ("SendFlagCheckBox2", "on"), ("ApplyButton", "Apply"));
+            Assert.Equal("17", Config("MajRecvFlag"));
+            Assert.Equal("2", Config("MajSendFlag"));
+            Assert.Equal((change + 1).ToString(), Config("MajCurrentChange"));
+        }
+
+        [Fact]
+        public void ServiceListStartsAndStopsAServiceForTheSystemAdminOnly()
+        {
+            var browser = Open("root");
+            string page = browser.Post(("PasswdTextBox", "secret"), ("ApplyButton", "Apply"));
+            Assert.Contains(">mce7smtpr<", page);
+            string row = ServiceRow(page, "mce7imap");
+            if (row.Contains(">Running<"))
+                row = ServiceRow(RowCommand(browser, row), "mce7imap");
+            Assert.Contains(">Stopped<", row);
+
+            Assert.Contains(">Running<", ServiceRow(RowCommand(browser, row), "mce7imap"));
+            Assert.Contains(">Stopped<", ServiceRow(RowCommand(browser, ServiceRow(browser.Page, "mce7imap")), "mce7imap"));
+
+            Guid dm = Domains.NewDomain("w7svc.example"), boss = Domains.NewUser(dm, "boss", "Boss");
+            using (var conn = db.Open())
+                foreach (DataRow group in Mcsp.McAccessGroupSelectByDomain(conn, dm).Tables[0].Rows)
+                    if ((int)group["ag_type"] == (int)Mcsp.AccessGroupType.DomainAdmin)
+                        Mcsp.McAccessGroupUserInsert(conn, null, (Guid)group["ag_id"], boss);
+            var domainAdmin = new WebConsole.Session(console);
+            domainAdmin.LogOn("boss@w7svc.example", "pw");
+            Assert.Matches("<input[^>]*name=\"ApplyButton\"[^>]*disabled", domainAdmin.Get("/MailServer/ServiceList.aspx"));
+        }
+
+        static string ServiceRow(string page, string name)
+        {
+            return Regex.Match(page, "<tr[^>]*>(?:(?!</tr>).)*>" + name + "<.*?</tr>", RegexOptions.Singleline).Value;
+        }
+
+        /// <summary>Posts back the link in this grid row.</summary>
+        static string RowCommand(WebConsole.Session browser, string row)
+        {
+            return browser.Post(("__EVENTTARGET", Regex.Match(row, @"__doPostBack\((?:&#39;|')([^&']+)").Groups[1].Value), ("__EVENTARGUMENT", ""));
+        }
     }
 }
