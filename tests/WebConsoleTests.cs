@@ -229,6 +229,47 @@ namespace Backend.Tests
             Assert.Contains("<iframe id=\"ContentPane\" name=\"ContentPane\"", mailer);
         }
 
+        [Fact]
+        public void MailerTreeCommandsMakeRenameAndDeleteFoldersAndCampaigns()
+        {
+            db.Execute("INSERT INTO LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (NEWID(), 'sa|sa', '', 1, 1, '')");
+            var browser = new WebConsole.Session(console);
+            browser.LogOn("sa", "admin");
+            browser.Get("/Navigator/Navigator.aspx");
+            const string sendRoot = "9aa77c74-ac8b-4028-9d7e-54af0e5d8d13", relayRoot = "860d135e-4bb9-4fcb-97a4-53fdc420ed47";
+            string Path(object id) => Regex.Match(browser.Page, "data-path=\"([0-9_]+)\" data-value=\"" + id + "\"").Groups[1].Value;
+            // A context menu's item sends its command by ajaxRequest, with the right-clicked node selected.
+            void Command(object node, string command) => browser.Post(("__EVENTTARGET", "Navigator$MainTreeView$RadAjaxManager1"),
+                ("__EVENTARGUMENT", command), ("Navigator$MainTreeView$MainTreeView", Path(node)));
+            Guid Newest(string parent, int type) => (Guid)db.Scalar("SELECT c_id FROM CampaignTree WHERE ct_parent = @p AND ct_type = @t AND c_id NOT IN " +
+                "('421c2f8e-8b77-402e-9063-9906a190fef9') ORDER BY ct_name DESC, c_id", ("@p", new Guid(parent)), ("@t", type));
+            Assert.Contains("oncontextmenu=\"return Telerik_TreeContext(this, event)\"", browser.Page);
+
+            Command(sendRoot, "NewFolder");
+            Guid folder = Newest(sendRoot, 1);
+            Command(folder, "NewCampaign");
+            Guid send = Newest(folder.ToString(), 2);
+            Command(relayRoot, "NewCampaign");
+            Command(sendRoot, "NewSecureMail");
+            Assert.Contains("data-value=\"" + send + "\" data-category=\"Send\"", browser.Page);
+            Assert.Equal(1, db.Scalar("SELECT c_type FROM Campaign WHERE c_id = @c", ("@c", send)));
+            Assert.Equal(2, db.Scalar("SELECT c_type FROM Campaign WHERE c_id = @c", ("@c", Newest(relayRoot, 2))));
+            Assert.Equal(3, db.Scalar("SELECT c_type FROM Campaign c INNER JOIN CampaignTree t ON t.c_id = c.c_id WHERE t.ct_parent = @p AND t.ct_type = 2", ("@p", new Guid(sendRoot))));
+            int no = (int)db.Scalar("SELECT c_no FROM Campaign WHERE c_id = @c", ("@c", send));
+            Assert.Equal(0, db.Scalar($"SELECT COUNT(*) FROM SendLog_{no}"));
+
+            browser.Post(("__EVENTTARGET", "Navigator$MainTreeView$MainTreeView"), ("__EVENTARGUMENT", "Edit|" + Path(send) + "|Spring sale"));
+            Assert.Equal("Spring sale", db.Scalar("SELECT ct_name FROM CampaignTree WHERE c_id = @c", ("@c", send)));
+            Assert.Equal("Spring sale", db.Scalar("SELECT c_name FROM Campaign WHERE c_id = @c", ("@c", send)));
+            Assert.Contains(">Spring sale</a>", browser.Page);
+
+            // Deleting the folder takes its campaign with it.
+            Command(folder, "DeleteCampaign");
+            Assert.Equal(0, db.Scalar("SELECT COUNT(*) FROM CampaignTree WHERE c_id IN (@f, @c)", ("@f", folder), ("@c", send)));
+            Assert.Equal(0, db.Scalar("SELECT COUNT(*) FROM CampaignTarget WHERE c_id = @c", ("@c", send)));
+            Assert.DoesNotContain(send.ToString(), browser.Page);
+        }
+
         /// <summary>A new domain with a domain administrator "boss" and a user "clerk", password "pw".</summary>
         Guid NewDomain(string name)
         {

@@ -13,3 +13,14 @@ GO
 -- The one row of the mail server's settings; the antivirus is off.
 INSERT INTO dbo.McGlobal (UseAv) VALUES (0)
 GO
+
+-- == Mailer ==
+-- The campaign tree's roots (send, relay) and the send root's folder of the login users' own folders.
+INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES ('9AA77C74-AC8B-4028-9D7E-54AF0E5D8D13', '00000000-0000-0000-0000-000000000000', N'Send campaigns', 1)
+GO
+
+INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES ('860D135E-4BB9-4FCB-97A4-53FDC420ED47', '00000000-0000-0000-0000-000000000000', N'Relay campaigns', 1)
+GO
+
+INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES ('421C2F8E-8B77-402E-9063-9906A190FEF9', '9AA77C74-AC8B-4028-9D7E-54AF0E5D8D13', N'User folders', 1)
+GO

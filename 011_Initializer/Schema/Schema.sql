@@ -266,6 +266,30 @@ CREATE TABLE [dbo].[CampaignTree] (
 )
 GO
 
+-- A campaign's message and recipients; each send, relay or secure campaign has one row.
+CREATE TABLE [dbo].[CampaignTarget] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ct_connstr] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_query] [ntext] NOT NULL DEFAULT (''),
+	[ct_from_addr] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ct_from_name] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ct_toaddr_field] [nvarchar] (100) NOT NULL DEFAULT (''),
+	[ct_toname_field] [nvarchar] (100) NOT NULL DEFAULT (''),
+	[ct_subject] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_htmlbody] [ntext] NOT NULL DEFAULT (''),
+	[ct_charset] [nvarchar] (50) NOT NULL DEFAULT (''),
+	[ct_trace] [int] NOT NULL DEFAULT (0),
+	[ct_trace_url] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_test_toaddr] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ct_activex_template] [ntext] NOT NULL DEFAULT (''),
+	[ct_pwd_field] [nvarchar] (100) NOT NULL DEFAULT (''),
+	[ct_pwd_hint] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_pwd_fail] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_encrypt_body] [ntext] NOT NULL DEFAULT (''),
+	[ct_final_htmlbody] [ntext] NOT NULL DEFAULT ('')
+)
+GO
+
 -- == Calendar ==
 CREATE TABLE [dbo].[McCalendar] (
 	[ci_id] [uniqueidentifier] NOT NULL PRIMARY KEY,

@@ -313,6 +313,142 @@ AS
 	SELECT c_id, c_no, c_type, c_name, c_name_desc FROM dbo.Campaign WHERE c_id = @campaignId
 GO
 
+CREATE PROCEDURE [dbo].[CampaignTreeSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, ct_parent, ct_name, ct_type FROM dbo.CampaignTree WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTreeInsert]
+	@cid uniqueidentifier,
+	@name nvarchar(120),
+	@parent uniqueidentifier,
+	@type int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES (@cid, @parent, @name, @type)
+GO
+
+-- A campaign's node and the campaign itself carry one name.
+CREATE PROCEDURE [dbo].[CampaignTreeNameUpdate]
+	@cid uniqueidentifier,
+	@name nvarchar(100)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTree SET ct_name = @name WHERE c_id = @cid
+	UPDATE dbo.Campaign SET c_name = @name WHERE c_id = @cid
+GO
+
+-- One node; the caller removes the children first.
+CREATE PROCEDURE [dbo].[CampaignTreeDelete]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.CampaignTarget WHERE c_id = @cid
+	DELETE FROM dbo.Campaign WHERE c_id = @cid
+	DELETE FROM dbo.CampaignTree WHERE c_id = @cid
+GO
+
+-- A new campaign of a type (1 send, 2 relay, 3 secure mail) under a folder, numbered after the
+-- last; its message and recipients are copied from copyCampaignId where one is given.
+CREATE PROCEDURE [dbo].[CampaignCreate]
+	@type int,
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @campaignNo = ISNULL(MAX(c_no), 0) + 1 FROM dbo.Campaign
+	INSERT INTO dbo.Campaign (c_id, c_no, c_type, c_name, c_name_desc) VALUES (@campaignId, @campaignNo, @type, @name, @desc)
+	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES (@campaignId, @parentId, @name, 2)
+	IF @copyCampaignId IS NULL
+		INSERT INTO dbo.CampaignTarget (c_id) VALUES (@campaignId)
+	ELSE
+		INSERT INTO dbo.CampaignTarget (c_id, ct_connstr, ct_query, ct_from_addr, ct_from_name, ct_toaddr_field, ct_toname_field,
+			ct_subject, ct_htmlbody, ct_charset, ct_trace, ct_trace_url, ct_test_toaddr, ct_activex_template, ct_pwd_field,
+			ct_pwd_hint, ct_pwd_fail, ct_encrypt_body, ct_final_htmlbody)
+		SELECT @campaignId, ct_connstr, ct_query, ct_from_addr, ct_from_name, ct_toaddr_field, ct_toname_field,
+			ct_subject, ct_htmlbody, ct_charset, ct_trace, ct_trace_url, ct_test_toaddr, ct_activex_template, ct_pwd_field,
+			ct_pwd_hint, ct_pwd_fail, ct_encrypt_body, ct_final_htmlbody
+		FROM dbo.CampaignTarget WHERE c_id = @copyCampaignId
+GO
+
+CREATE PROCEDURE [dbo].[CreateSendCampaign]
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	EXEC dbo.CampaignCreate 1, @campaignId, @parentId, @name, @desc, @copyCampaignId, @campaignNo OUTPUT
+GO
+
+CREATE PROCEDURE [dbo].[CreateRelayCampaign]
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	EXEC dbo.CampaignCreate 2, @campaignId, @parentId, @name, @desc, @copyCampaignId, @campaignNo OUTPUT
+GO
+
+CREATE PROCEDURE [dbo].[CreateSecureCampaign]
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	EXEC dbo.CampaignCreate 3, @campaignId, @parentId, @name, @desc, @copyCampaignId, @campaignNo OUTPUT
+GO
+
+-- The campaign's own tables, named with its number: its sends, their errors, link clicks and queue.
+CREATE PROCEDURE [dbo].[CreateSendLogTable]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	SET @n = CAST(@cno AS nvarchar(10))
+	EXEC (N'CREATE TABLE dbo.SendLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL PRIMARY KEY, sl_to nvarchar(256) NOT NULL, sl_to_domain nvarchar(128) NOT NULL, sl_time datetime NOT NULL, sl_errtype int NOT NULL DEFAULT (0), sl_errcode int NOT NULL DEFAULT (0), sl_read int NOT NULL DEFAULT (0), sl_read_time datetime NULL)')
+	EXEC (N'CREATE TABLE dbo.SendLogDetail_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, sld_errtype int NOT NULL, sld_errcode int NOT NULL, sld_errmsg nvarchar(512) NULL)')
+	EXEC (N'CREATE TABLE dbo.LinkClickLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, cl_id uniqueidentifier NOT NULL, cl_clicktime datetime NOT NULL)')
+	EXEC (N'CREATE TABLE dbo.SendQueue_' + @n + N' (sq_msgid uniqueidentifier NOT NULL PRIMARY KEY, sq_flag int NOT NULL DEFAULT (0), sq_size int NOT NULL DEFAULT (0))')
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTargetSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.CampaignTarget WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTargetMessageUpdate]
+	@cid uniqueidentifier,
+	@fromAddr nvarchar(128),
+	@fromName nvarchar(128),
+	@toAddrField nvarchar(100),
+	@toAddrNameField nvarchar(100),
+	@subject nvarchar(200),
+	@body ntext,
+	@charset nvarchar(50)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_from_addr = @fromAddr, ct_from_name = @fromName, ct_toaddr_field = @toAddrField,
+		ct_toname_field = @toAddrNameField, ct_subject = @subject, ct_htmlbody = @body, ct_charset = @charset
+	WHERE c_id = @cid
+GO
+
 -- == DomainAdmin ==
 CREATE PROCEDURE [dbo].[McDomainSelectById]
 	@dmId uniqueidentifier

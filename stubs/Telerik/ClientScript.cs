@@ -19,16 +19,30 @@ function Telerik_Node(li) {
 		get_category: function () { return li.getAttribute('data-category'); } };
 }
 function Telerik_Tree(el) { while (el.className != 'RadTreeView') el = el.parentNode; return el; }
-function Telerik_TreeClick(a) {
+function Telerik_TreeSelect(a, handlerAttribute, args) {
 	var li = a.parentNode, tree = Telerik_Tree(li);
 	document.getElementById(tree.id + '_selected').value = li.getAttribute('data-path');
 	var old = tree.querySelector('a.rtSelected');
 	if (old) old.className = '';
 	a.className = 'rtSelected';
-	var handler = tree.getAttribute('data-onclicked');
+	var handler = tree.getAttribute(handlerAttribute);
+	args.get_node = function () { return Telerik_Node(li); };
 	if (handler && window[handler])
-		window[handler](Telerik_Objects[tree.id], { get_node: function () { return Telerik_Node(li); } });
+		window[handler](Telerik_Objects[tree.id], args);
 	return false;
+}
+function Telerik_TreeClick(a) { return Telerik_TreeSelect(a, 'data-onclicked', {}); }
+function Telerik_TreeContext(a, e) { return Telerik_TreeSelect(a, 'data-oncontextmenu', { get_domEvent: function () { return e; } }); }
+function Telerik_MenuShow(id, e) {
+	var box = document.getElementById(id).parentNode;
+	box.style.cssText = 'display:block; position:absolute; left:' + e.pageX + 'px; top:' + e.pageY + 'px';
+	document.addEventListener('click', function hide() { box.style.display = 'none'; document.removeEventListener('click', hide); });
+}
+function Telerik_MenuClick(menu, e) {
+	var li = e.target.closest('li'), handler = menu.getAttribute('data-onclicked');
+	if (li && handler && window[handler])
+		window[handler](Telerik_Objects[menu.id], { get_item: function () { return {
+			get_value: function () { return li.getAttribute('data-value'); }, get_text: function () { return li.textContent; } }; } });
 }
 function Telerik_TreeEdit(a) {
 	var tree = Telerik_Tree(a), text = prompt('', a.textContent);
@@ -71,6 +85,8 @@ function Telerik_TabClick(a, tab, view) {
 .RadMenu li ul { display: none; position: absolute; left: 0; background: #fff; border: 1px solid #999; z-index: 10; white-space: nowrap; }
 .RadMenu li:hover > ul { display: block; }
 .RadMenu li li { padding: 2px 8px; }
+.RadContextMenu { background: #fff; border: 1px solid #999; z-index: 20; }
+.RadContextMenu .RadMenu > ul > li { display: block; }
 .RadTreeView ul { list-style: none; margin: 0; padding-left: 16px; }
 .RadTreeView > ul { padding-left: 0; }
 .RadTreeView span.rtToggle { display: inline-block; width: 12px; cursor: pointer; }

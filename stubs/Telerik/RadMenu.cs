@@ -104,9 +104,13 @@ namespace Telerik.Web.UI
 			ClientScript.Register(this);
 		}
 
+		/// <summary>Name of the client function called as handler(sender, args) on an item's click; args.get_item() is the item.</summary>
+		public string OnClientItemClicked { get; set; } = "";
+
 		protected override void Render(HtmlTextWriter writer)
 		{
-			writer.Write("<div id=\"" + ClientID + "\" class=\"RadMenu\">");
+			writer.Write("<div id=\"" + ClientID + "\" class=\"RadMenu\" data-onclicked=\"" + HttpUtility.HtmlAttributeEncode(OnClientItemClicked)
+				+ "\" onclick=\"Telerik_MenuClick(this, event)\">");
 			RenderItems(writer, Items);
 			writer.Write("</div>");
 		}
@@ -134,14 +138,16 @@ namespace Telerik.Web.UI
 		}
 	}
 
-	/// <summary>A menu that is not shown in place; the page's client code shows it.</summary>
+	/// <summary>A menu that is not shown in place; the page's client code shows it with $find(id).show(domEvent).</summary>
 	public class RadContextMenu : RadMenu
 	{
 		protected override void Render(HtmlTextWriter writer)
 		{
-			writer.Write("<div style=\"display:none\">");
+			writer.Write("<div class=\"RadContextMenu\" style=\"display:none\">");
 			base.Render(writer);
 			writer.Write("</div>");
+			writer.Write(ClientScript.Object(ClientID, "show: function (e) { Telerik_MenuShow('" + ClientID + "', e); }, "
+				+ "hide: function () { document.getElementById('" + ClientID + "').parentNode.style.display = 'none'; }"));
 		}
 	}
 }

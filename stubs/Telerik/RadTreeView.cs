@@ -150,6 +150,9 @@ namespace Telerik.Web.UI
 		/// <summary>Name of the client function called as handler(sender, args) on a node click.</summary>
 		public string OnClientNodeClicked { get; set; } = "";
 
+		/// <summary>Name of the client function called as handler(sender, args) on a node's right click, the node selected first; args.get_domEvent() is the click.</summary>
+		public string OnClientContextMenu { get; set; } = "";
+
 		public bool AllowNodeEditing { get; set; }
 
 		/// <summary>Each node gets a check box; the client's get_checkedNodes() gives the checked ones.</summary>
@@ -279,7 +282,8 @@ function Telerik_TreeDrop(e, a) {
 		protected override void Render(HtmlTextWriter writer)
 		{
 			writer.Write("<div id=\"" + ClientID + "\" class=\"RadTreeView\" data-uniqueid=\"" + UniqueID
-				+ "\" data-onclicked=\"" + HttpUtility.HtmlAttributeEncode(OnClientNodeClicked) + "\">");
+				+ "\" data-onclicked=\"" + HttpUtility.HtmlAttributeEncode(OnClientNodeClicked)
+				+ "\" data-oncontextmenu=\"" + HttpUtility.HtmlAttributeEncode(OnClientContextMenu) + "\">");
 			RenderNodes(writer, Nodes, "", true);
 			writer.Write("<input type=\"hidden\" id=\"" + ClientID + "_selected\" name=\"" + UniqueID + "\" value=\"\" />");
 			writer.Write("</div>");
@@ -307,6 +311,7 @@ function Telerik_TreeDrop(e, a) {
 					writer.Write("<img src=\"" + HttpUtility.HtmlAttributeEncode(ResolveClientUrl(node.ImageUrl)) + "\" alt=\"\" />");
 				writer.Write("<a href=\"#\"" + (node.Selected ? " class=\"rtSelected\"" : "")
 					+ " onclick=\"return Telerik_TreeClick(this)\""
+					+ (OnClientContextMenu.Length > 0 ? " oncontextmenu=\"return Telerik_TreeContext(this, event)\"" : "")
 					+ (AllowNodeEditing ? " ondblclick=\"return Telerik_TreeEdit(this)\"" : "")
 					+ (EnableDragAndDrop ? " draggable=\"true\" ondragstart=\"Telerik_TreeDrag(event, this)\""
 						+ " ondragover=\"event.preventDefault()\" ondrop=\"Telerik_TreeDrop(event, this)\"" : "") + ">"

@@ -82,12 +82,12 @@ namespace TORVINIA.Mailer.StgBase
 
 			if (type == typeof(Guid)) return SqlDbType.UniqueIdentifier;
 			if (type == typeof(System.Data.SqlTypes.SqlGuid)) return SqlDbType.UniqueIdentifier;
-			if (type == typeof(int)) return SqlDbType.Int;
+			if (type == typeof(int) || type == typeof(System.Data.SqlTypes.SqlInt32)) return SqlDbType.Int;
 			if (type == typeof(long)) return SqlDbType.BigInt;
 			if (type == typeof(short)) return SqlDbType.SmallInt;
 			if (type == typeof(byte)) return SqlDbType.TinyInt;
 			if (type == typeof(bool)) return SqlDbType.Bit;
-			if (type == typeof(DateTime)) return SqlDbType.DateTime;
+			if (type == typeof(DateTime) || type == typeof(System.Data.SqlTypes.SqlDateTime)) return SqlDbType.DateTime;
 			if (type == typeof(double)) return SqlDbType.Float;
 			if (type == typeof(float)) return SqlDbType.Real;
 			if (type == typeof(decimal)) return SqlDbType.Money;
