@@ -11,7 +11,7 @@ namespace TORVINIA.MailCarrier.WebSDK.User
 	/// A domain user. The password evaluations are static and need no configuration: they score
 	/// a plain password before it is stored, possibly only as a one-way hash.
 	/// </summary>
-	public class DomainUser
+	public partial class DomainUser
 	{
 		private Guid _duId;
 
