@@ -124,5 +124,115 @@ namespace Backend.Tests
             Assert.Contains("The mail was put into 1 mailboxes.", sa.Page);
             Assert.Equal("Welcome", db.Scalar("SELECT m.mm_subject FROM McMailboxMsg m INNER JOIN McRsMailbox b ON m.mb_id = b.mb_id WHERE b.mb_ownerId = @id AND b.mb_name = 'mcInbox'", ("@id", clerk)));
         }
+
+        /// <summary>The full name of the form field whose id ends so (controls inside a grid's rows).</summary>
+        static string Field(string page, string id)
+        {
+            return Regex.Match(page, "name=\"([^\"]*\\$)?" + id + "\"").Value.Substring(6).TrimEnd('"');
+        }
+
+        /// <summary>The postback target of the grid row holding the text (its first command link).</summary>
+        static string RowTarget(string page, string text)
+        {
+            string row = Regex.Match(page, "<tr[^>]*>(?:(?!</tr>).)*" + Regex.Escape(text) + "(?:(?!</tr>).)*</tr>", RegexOptions.Singleline).Value;
+            return Regex.Match(row, "__doPostBack\\(&#39;([^&]*)&#39;").Groups[1].Value;
+        }
+
+        [Fact]
+        public void DomainsAreAddedRefusedTwiceAndDeletedWithWhatTheyHold()
+        {
+            var sa = As("sa", "admin");
+            sa.Get("/Domain/DomainList.aspx");
+            string form = sa.Post(("__EVENTTARGET", "DomainGrid$CommandTop$InitInsertButton"));
+            sa.Post((Field(form, "DomainTextBox"), "W2New.Example"), (Field(form, "DescTextBox"), "new one"), (Field(form, "InsertButton"), "Add"));
+            Assert.Equal("new one", db.Scalar("SELECT dm_desc FROM McDomain WHERE dm_name = 'w2new.example'"));
+            Assert.Contains("RefreshMainTree()", sa.Page);
+            Assert.Contains("w2new.example", sa.Page);
+
+            form = sa.Post(("__EVENTTARGET", "DomainGrid$CommandTop$InitInsertButton"));
+            sa.Post((Field(form, "DomainTextBox"), "w2new.example"), (Field(form, "DescTextBox"), "twice"), (Field(form, "InsertButton"), "Add"));
+            Assert.Contains("ShowErrorDupDomain()", sa.Page);
+            Assert.Equal(1, (int)db.Scalar("SELECT COUNT(*) FROM McDomain WHERE dm_name = 'w2new.example'"));
+
+            Guid dmId = NewDomain("w2gone.example", out Guid clerk);
+            string list = sa.Get("/Domain/DomainList.aspx");
+            sa.Post(("__EVENTTARGET", RowTarget(list, "w2gone.example")));
+            Assert.Equal(0, (int)db.Scalar("SELECT COUNT(*) FROM McDomain WHERE dm_id = @dm", ("@dm", dmId)));
+            Assert.Equal(0, Users(dmId));
+            Assert.Equal(0, (int)db.Scalar("SELECT COUNT(*) FROM McAccessGroup WHERE dm_id = @dm", ("@dm", dmId)));
+            Assert.Equal(0, (int)db.Scalar("SELECT COUNT(*) FROM McRsMailbox WHERE mb_ownerId = @id", ("@id", clerk)));
+            Assert.Equal(1, (int)db.Scalar("SELECT COUNT(*) FROM McDomain WHERE dm_name = 'w2new.example'"));
+
+            // A domain administrator gets no list.
+            NewDomain("w2own.example", out _);
+            Assert.DoesNotContain("DomainGrid", As("boss@w2own.example").Get("/Domain/DomainList.aspx"));
+        }
+
+        [Fact]
+        public void SystemAdministratorsAreListedAndDeletedButSa()
+        {
+            db.Execute("INSERT INTO McSystemAdmin (sa_id, sa_pwd, sa_name) VALUES ('w2ops', 'x', 'Operator')");
+            var sa = As("sa", "admin");
+            string list = sa.Get("/SysAdmin/AdminList.aspx");
+            Assert.Contains(">Operator<", list);
+            Assert.DoesNotContain("type=\"image\"", Regex.Match(list, "<tr[^>]*>(?:(?!</tr>).)*>System administrator<.*?</tr>", RegexOptions.Singleline).Value);
+            string delete = Regex.Match(Regex.Match(list, "<tr[^>]*>(?:(?!</tr>).)*>Operator<.*?</tr>", RegexOptions.Singleline).Value, "type=\"image\" name=\"([^\"]*)\"").Groups[1].Value;
+            sa.Post((delete + ".x", "1"), (delete + ".y", "1"));
+            Assert.Equal(0, (int)db.Scalar("SELECT COUNT(*) FROM McSystemAdmin WHERE sa_id = 'w2ops'"));
+            Assert.Equal(1, (int)db.Scalar("SELECT COUNT(*) FROM McAdminAccessLog WHERE al_desc LIKE '%w2ops%'"));
+
+            // Anyone else is sent to AdminInfo.aspx, which exists nowhere.
+            NewDomain("w2admins.example", out _);
+            var boss = As("boss@w2admins.example");
+            Assert.Contains("/SysAdmin/AdminInfo.aspx", Assert.ThrowsAny<Exception>(() => boss.Get("/SysAdmin/AdminList.aspx")).Message);
+        }
+
+        [Fact]
+        public void UserListSearchesFlagsWeakPasswordsAndRetiresUsers()
+        {
+            Guid dmId = NewDomain("w2list.example", out Guid clerk);
+            using (var conn = db.Open())
+            {
+                Mcsp.McDomainUserInsert(conn, null, dmId, "strong", "Strong", "Str0ng-Passw0rd", 1, 0, "", 1 << 20, 0, 15, 1 << 20);
+                Mcsp.McDomainUserInsert(conn, null, dmId, "weak", "Weak", "pw", 1, 0, "", 1 << 20, 0, 15, 1 << 20);
+            }
+            var sa = As("sa", "admin");
+            sa.Get("/Domain/PasswordPolicy.aspx");
+            sa.Post(("MinLenTextBox", "8"), ("MaxAgeTextBox", "90"), ("MatchCountDropDownList", "3"), ("ApplyButton", "Apply"));
+
+            string list = sa.Get("/Domain/User/UserList.aspx?value=" + dmId);
+            Assert.Contains(">clerk</a>", list);
+            list = sa.Post(("UserIdTextBox", "ler"), ("ApplyButton", "Search"));
+            Assert.Contains(">clerk</a>", list);
+            Assert.DoesNotContain(">boss</a>", list);
+            list = sa.Post(("UserIdTextBox", ""), ("NoComplexCheckBox", "on"), ("ApplyButton", "Search"));
+            Assert.Contains(">weak</a>", list);
+            Assert.DoesNotContain(">strong</a>", list);
+
+            // Deleting retires the account: UserRestore lists it and brings it back.
+            list = sa.Post(("NoComplexCheckBox", null), ("ApplyButton", "Search"));
+            sa.Post(("__EVENTTARGET", RowTarget(list, ">clerk</a>")));
+            Assert.Equal("***DEL***clerk", db.Scalar("SELECT du_userId FROM McDomainUser WHERE du_id = @id", ("@id", clerk)));
+            Assert.DoesNotContain(">clerk</a>", sa.Page);
+            sa.Get("/Domain/User/UserRestore.aspx?domain=" + dmId);
+            sa.Post(("AccountListBox", clerk.ToString()), ("RecoverButton", "Restore"));
+            Assert.Equal("/Domain/User/UserList.aspx", sa.Url);
+            Assert.Contains(">clerk</a>", sa.Page);
+        }
+
+        [Fact]
+        public void DomainAdministratorIsKeptOutOfAnotherDomainsUsers()
+        {
+            Guid own = NewDomain("w2mine.example", out _), other = NewDomain("w2theirs.example", out Guid clerk);
+            var boss = As("boss@w2mine.example");
+            Assert.Contains(">clerk</a>", boss.Get("/Domain/User/UserList.aspx?value=" + own));
+
+            string list = boss.Get("/Domain/User/UserList.aspx?value=" + other);
+            Assert.DoesNotContain(">clerk</a>", list);
+            Assert.Matches("name=\"NewButton\"[^>]*disabled", list);
+            Assert.DoesNotContain("clerk (Clerk)", boss.Get("/Domain/User/UserRestore.aspx?domain=" + other));
+            Assert.Matches("name=\"ApplyButton\"[^>]*disabled", boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={other}"));
+            Assert.DoesNotContain("clerk (Clerk)", boss.Get("/Domain/User/SendMail.aspx?domain=" + other));
+        }
     }
 }

@@ -388,8 +388,18 @@ namespace Telerik.Web.UI
 			var rows = new List<object>();
 			if (source is IEnumerable enumerable)
 				foreach (object row in enumerable)
-					rows.Add(row);
+					rows.Add(row is DataRow dataRow ? RowView(dataRow, ref schema) : row);
 			return rows;
+		}
+
+		/// <summary>A DataRow (of a DataRow[] such as DataTable.Select gives) binds as its DataRowView.</summary>
+		static object RowView(DataRow row, ref DataTable schema)
+		{
+			schema = row.Table;
+			foreach (DataRowView view in row.Table.DefaultView)
+				if (view.Row == row)
+					return view;
+			return row;
 		}
 
 		List<object> Sort(List<object> rows, DataTable schema)

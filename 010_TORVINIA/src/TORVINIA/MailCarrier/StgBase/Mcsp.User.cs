@@ -35,6 +35,13 @@ namespace TORVINIA.MailCarrier.StgBase
 			SaveCopy = 0x02,
 		}
 
+		/// <summary>du_forward as the user list reads it: AutomaticFarward is UserForwardFlag.Apply.</summary>
+		[Flags]
+		public enum UserExFlag
+		{
+			AutomaticFarward = UserForwardFlag.Apply,
+		}
+
 		/// <summary>du_SpamOption. Mark is another name of SpamSubject: the subject is marked.</summary>
 		[Flags]
 		public enum UserSpamFlag
