@@ -13,6 +13,9 @@ public class GlobalConfig
 
     public static int SchemaVersion { get; private set; }
 
+    /// <summary>The product's version, shown on About and sent with a licence activation.</summary>
+    public static string MainVersion { get; private set; }
+
     /// <summary>Version given to the MailCarrier manual's address.</summary>
     public static string HelpVersion { get; private set; }
 
@@ -34,6 +37,7 @@ public class GlobalConfig
     public static void InitConfig()
     {
         ConnString = ConfigurationManager.ConnectionStrings["MC7DB"].ConnectionString;
+        MainVersion = GetAppValue("MainVersion", "");
         HelpVersion = GetAppValue("HelpVersion", "");
         HelpURL = GetAppValue("HelpURL", "");
         EnableSend = GetAppValue("EnableSend", "true") == "true";

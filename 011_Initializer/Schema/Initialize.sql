@@ -29,3 +29,9 @@ GO
 -- Off, 30 days kept, no filter, no reject mail.
 INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendApply', N'false'), (N'PermitSendRetainDays', N'30'), (N'PermitSendFilterFlag', N'0'), (N'PermitSendRejectMailApply', N'false'), (N'PermitSendRejectMailFromAddr', N''), (N'PermitSendRejectMailFromName', N''), (N'PermitSendRejectMailSubject', N''), (N'PermitSendAutoApvWaitMin', N'60')
 GO
+
+-- == Licence and updates ==
+-- The maker's licence server (activation) and update server (new versions); on this machine the
+-- stand-in stubs/MakerServers.
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ActivationUrl', N'http://127.0.0.1:19980/activate'), (N'NewVersionUrl', N'http://127.0.0.1:19980/version')
+GO

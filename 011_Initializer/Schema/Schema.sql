@@ -813,3 +813,15 @@ CREATE TABLE [dbo].[McResourceAccessGroup] (
 	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
 )
 GO
+
+-- == Mobile ==
+-- The sync keys of users' mobile devices (one row per device and folder), kept by the sync service.
+CREATE TABLE [dbo].[AsSyncKeyCache] (
+	[du_id] [uniqueidentifier] NOT NULL,
+	[sc_deviceid] [nvarchar] (64) NOT NULL,
+	[sc_devicetype] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_collectionid] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_synckey] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_synctime] [datetime] NOT NULL
+)
+GO

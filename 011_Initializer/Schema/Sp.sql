@@ -1755,3 +1755,23 @@ AS
 	SET NOCOUNT ON
 	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id, orz_vieworder FROM dbo.McOrganization WHERE or_id = @orId
 GO
+
+-- == Mobile ==
+-- One row per user's device: its type and last sync time (UTC), with the user's address.
+CREATE PROCEDURE [dbo].[AsSyncKeyCacheSelectDevice]
+AS
+	SET NOCOUNT ON
+	SELECT s.du_id, s.sc_deviceid, MAX(s.sc_devicetype) AS sc_devicetype, MAX(s.sc_synctime) AS sc_synctime,
+		u.du_userId + N'@' + d.dm_name AS du_email, u.du_name
+	FROM dbo.AsSyncKeyCache s INNER JOIN dbo.McDomainUser u ON u.du_id = s.du_id INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id
+	GROUP BY s.du_id, s.sc_deviceid, u.du_userId, d.dm_name, u.du_name
+	ORDER BY du_email, s.sc_deviceid
+GO
+
+CREATE PROCEDURE [dbo].[AsSyncKeyCacheDelete]
+	@duId uniqueidentifier,
+	@deviceId nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.AsSyncKeyCache WHERE du_id = @duId AND sc_deviceid = @deviceId
+GO

@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlClient;
+using System.Net;
 using TORVINIA.MailCarrier.StgBase;
 
 namespace TORVINIA.MailCarrier.AuxLib
@@ -25,6 +26,32 @@ namespace TORVINIA.MailCarrier.AuxLib
 			public bool Valid { get; set; }
 			public string LicenseName { get; set; }
 			public DateTime ExpireDate { get; set; }
+		}
+
+		/// <summary>
+		/// What the stored licence key grants, by kind. Every kind is false and every count 0
+		/// unless the key reads as valid.
+		/// </summary>
+		public class LicenseSummary
+		{
+			private LicenseInfo _info;
+
+			public LicenseSummary(LicenseInfo info)
+			{
+				_info = info;
+			}
+
+			public bool IsTrial { get { return _info.Valid && _info.LicenseName == "Trial"; } }
+			public bool IsTrialExpired { get { return false; } }
+			public bool IsFreeKey { get { return _info.Valid && _info.LicenseName == "Free"; } }
+			public bool IsExpress { get { return _info.Valid && _info.LicenseName == "Express"; } }
+			public bool IsPermanent { get { return _info.Valid && _info.LicenseName == "User Permanent"; } }
+
+			/// <summary>The users the key grants ("" names the users).</summary>
+			public int this[string feature]
+			{
+				get { return _info.Valid ? _info.PermitCount : 0; }
+			}
 		}
 
 		private string _connString;
@@ -67,6 +94,58 @@ namespace TORVINIA.MailCarrier.AuxLib
 				string key;
 				Mcsp.McGlobalConfigGetValue(conn, "MaintenanceKey", out key);
 				return GetMaintenanceLicenseInfo(key);
+			}
+		}
+
+		/// <summary>The stored licence key (McGlobalConfig "LicenseKey"), read.</summary>
+		public LicenseSummary GetLicenseSummary()
+		{
+			using (SqlConnection conn = new SqlConnection(_connString))
+			{
+				conn.Open();
+				string key;
+				Mcsp.McGlobalConfigGetValue(conn, "LicenseKey", out key);
+				return new LicenseSummary(GetLicenseInfo(key));
+			}
+		}
+
+		/// <summary>Activates a key at the maker's licence server: 1 activated, 0 refused, 2 the server could not be asked.</summary>
+		public int Activation(string key, string version)
+		{
+			return Activate("activate", key, version);
+		}
+
+		/// <summary>Activates a free or express key, as Activation does.</summary>
+		public int FreeActivation(string key, string version)
+		{
+			return Activate("freeactivate", key, version);
+		}
+
+		/// <summary>
+		/// Asks the licence server whose address McGlobalConfig "ActivationUrl" holds, with the key
+		/// and the product version; it answers "1" for an activated key.
+		/// </summary>
+		private int Activate(string kind, string key, string version)
+		{
+			try
+			{
+				string url;
+				using (SqlConnection conn = new SqlConnection(_connString))
+				{
+					conn.Open();
+					Mcsp.McGlobalConfigGetValue(conn, "ActivationUrl", out url);
+				}
+				using (WebClient client = new WebClient())
+				{
+					client.QueryString.Add("kind", kind);
+					client.QueryString.Add("key", key);
+					client.QueryString.Add("version", version);
+					return client.DownloadString(url).Trim() == "1" ? 1 : 0;
+				}
+			}
+			catch (Exception)
+			{
+				return 2;
 			}
 		}
 

@@ -1,0 +1,3 @@
+public partial class Etc_Mobile {
+    protected global::Telerik.Web.UI.RadGrid MobileGrid;
+}
