@@ -1208,7 +1208,8 @@ AS
 GO
 
 -- Middle name, nick name, e-mail, home fax and page, pager and office have no column: the
--- console passes them empty. @pointer gives the picture's text pointer for UPDATETEXT.
+-- console passes them empty. @pointer gives the text pointer of the picture (empty when there
+-- is none yet), for UPDATETEXT.
 CREATE PROCEDURE [dbo].[McDomainUserInfoUpdate]
 	@duId uniqueidentifier,
 	@firstName nvarchar(256), @lastName nvarchar(256), @middleName nvarchar(256), @displayName nvarchar(256), @nickName nvarchar(256), @email nvarchar(256),
@@ -1228,7 +1229,7 @@ AS
 		du_home_phone = @homePhone, du_home_mobile = @homeMobile,
 		du_job_street = @jobStreet, du_job_city = @jobCity, du_job_zipcode = @jobZipcode, du_job_state = @jobState, du_job_country = @jobCountry,
 		du_job_webpage = @jobWebpage, du_job_phone = @jobPhone, du_job_fax = @jobFax,
-		du_job_company = @jobCompany, du_job_title = @jobTitle, du_job_department = @jobDepartment, du_memo = @memo, du_picture = 0x
+		du_job_company = @jobCompany, du_job_title = @jobTitle, du_job_department = @jobDepartment, du_memo = @memo, du_picture = ISNULL(du_picture, 0x)
 		WHERE du_id = @duId
 	SELECT @pointer = TEXTPTR(du_picture) FROM dbo.McDomainUserInfo WHERE du_id = @duId
 GO

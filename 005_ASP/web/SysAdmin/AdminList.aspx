@@ -13,7 +13,7 @@
                     <telerik:GridBoundColumn DataField="sa_id" HeaderText="ID" />
                     <telerik:GridBoundColumn DataField="sa_name" HeaderText="Name" />
                     <telerik:GridBoundColumn DataField="sa_lastlogon" HeaderText="Last logon" />
-                    <telerik:GridButtonColumn UniqueName="DeleteColumn" ButtonType="ImageButton" CommandName="Delete" ImageUrl="~/Images/Delete.gif" Text="Delete" ConfirmText="Delete this administrator?" />
+                    <telerik:GridButtonColumn UniqueName="DeleteColumn" ButtonType="ImageButton" CommandName="Delete" Text="Delete" ConfirmText="Delete this administrator?" />
                 </Columns>
             </MasterTableView>
         </telerik:RadGrid>
