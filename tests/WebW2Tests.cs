@@ -56,7 +56,7 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void RetiredUsersAreRestoredOrDeleted()
+        public void RetiredUsersAreDeletedOrRefusedBackWhenTheirAccountIsTaken()
         {
             Guid dmId = NewDomain("w2restore.example", out Guid clerk);
             Guid temp = Domains.NewUser(dmId, "temp", "Temp");
@@ -74,6 +74,12 @@ namespace Backend.Tests
             sa.Post(("AccountListBox", temp.ToString()), ("RemoveButton", "Delete now"));
             Assert.Equal(0, (int)db.Scalar("SELECT COUNT(*) FROM McDomainUser WHERE du_id = @id", ("@id", temp)));
             Assert.Equal(0, (int)db.Scalar("SELECT COUNT(*) FROM McRsMailbox WHERE mb_ownerId = @id", ("@id", temp)));
+
+            // The account was taken again meanwhile: restoring it is refused.
+            Domains.NewUser(dmId, "clerk", "Clerk 2");
+            sa.Post(("AccountListBox", clerk.ToString()), ("RecoverButton", "Restore"));
+            Assert.Contains("An account could not be restored: the domain has an account of that name.", sa.Page);
+            Assert.Equal("***DEL***clerk", db.Scalar("SELECT du_userId FROM McDomainUser WHERE du_id = @id", ("@id", clerk)));
         }
 
         int Users(Guid dmId)
