@@ -22,6 +22,11 @@ public class OptionNotifier
         Notify(@"Global\MC7_IMAP_OPTION_EVENT");
     }
 
+    public static void NotifySmtpsOptionChange()
+    {
+        Notify(@"Global\MC7_SMTPS_OPTION_EVENT");
+    }
+
     private static void Notify(string eventName)
     {
         EventWaitHandle wh;

@@ -212,6 +212,10 @@ CREATE PROCEDURE [dbo].[McResourceDomainUserInsert]
 	@accessFlag int
 AS
 	SET NOCOUNT ON
+	-- The forms that grant access save every listed user again: a user granted already gets the new flags.
+	IF EXISTS (SELECT * FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId)
+		UPDATE dbo.McResourceDomainUser SET accessFlag = @accessFlag WHERE du_id = @duId AND resourceId = @resourceId
+	ELSE
 	INSERT INTO dbo.McResourceDomainUser (du_id, resourceId, accessFlag) VALUES (@duId, @resourceId, @accessFlag)
 GO
 
@@ -311,6 +315,142 @@ CREATE PROCEDURE [dbo].[CampaignSelectById]
 AS
 	SET NOCOUNT ON
 	SELECT c_id, c_no, c_type, c_name, c_name_desc FROM dbo.Campaign WHERE c_id = @campaignId
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTreeSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, ct_parent, ct_name, ct_type FROM dbo.CampaignTree WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTreeInsert]
+	@cid uniqueidentifier,
+	@name nvarchar(120),
+	@parent uniqueidentifier,
+	@type int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES (@cid, @parent, @name, @type)
+GO
+
+-- A campaign's node and the campaign itself carry one name.
+CREATE PROCEDURE [dbo].[CampaignTreeNameUpdate]
+	@cid uniqueidentifier,
+	@name nvarchar(100)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTree SET ct_name = @name WHERE c_id = @cid
+	UPDATE dbo.Campaign SET c_name = @name WHERE c_id = @cid
+GO
+
+-- One node; the caller removes the children first.
+CREATE PROCEDURE [dbo].[CampaignTreeDelete]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.CampaignTarget WHERE c_id = @cid
+	DELETE FROM dbo.Campaign WHERE c_id = @cid
+	DELETE FROM dbo.CampaignTree WHERE c_id = @cid
+GO
+
+-- A new campaign of a type (1 send, 2 relay, 3 secure mail) under a folder, numbered after the
+-- last; its message and recipients are copied from copyCampaignId where one is given.
+CREATE PROCEDURE [dbo].[CampaignCreate]
+	@type int,
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @campaignNo = ISNULL(MAX(c_no), 0) + 1 FROM dbo.Campaign
+	INSERT INTO dbo.Campaign (c_id, c_no, c_type, c_name, c_name_desc) VALUES (@campaignId, @campaignNo, @type, @name, @desc)
+	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES (@campaignId, @parentId, @name, 2)
+	IF @copyCampaignId IS NULL
+		INSERT INTO dbo.CampaignTarget (c_id) VALUES (@campaignId)
+	ELSE
+		INSERT INTO dbo.CampaignTarget (c_id, ct_connstr, ct_query, ct_from_addr, ct_from_name, ct_toaddr_field, ct_toname_field,
+			ct_subject, ct_htmlbody, ct_charset, ct_trace, ct_trace_url, ct_test_toaddr, ct_activex_template, ct_pwd_field,
+			ct_pwd_hint, ct_pwd_fail, ct_encrypt_body, ct_final_htmlbody)
+		SELECT @campaignId, ct_connstr, ct_query, ct_from_addr, ct_from_name, ct_toaddr_field, ct_toname_field,
+			ct_subject, ct_htmlbody, ct_charset, ct_trace, ct_trace_url, ct_test_toaddr, ct_activex_template, ct_pwd_field,
+			ct_pwd_hint, ct_pwd_fail, ct_encrypt_body, ct_final_htmlbody
+		FROM dbo.CampaignTarget WHERE c_id = @copyCampaignId
+GO
+
+CREATE PROCEDURE [dbo].[CreateSendCampaign]
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	EXEC dbo.CampaignCreate 1, @campaignId, @parentId, @name, @desc, @copyCampaignId, @campaignNo OUTPUT
+GO
+
+CREATE PROCEDURE [dbo].[CreateRelayCampaign]
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	EXEC dbo.CampaignCreate 2, @campaignId, @parentId, @name, @desc, @copyCampaignId, @campaignNo OUTPUT
+GO
+
+CREATE PROCEDURE [dbo].[CreateSecureCampaign]
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	EXEC dbo.CampaignCreate 3, @campaignId, @parentId, @name, @desc, @copyCampaignId, @campaignNo OUTPUT
+GO
+
+-- The campaign's own tables, named with its number: its sends, their errors, link clicks and queue.
+CREATE PROCEDURE [dbo].[CreateSendLogTable]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	SET @n = CAST(@cno AS nvarchar(10))
+	EXEC (N'CREATE TABLE dbo.SendLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL PRIMARY KEY, sl_to nvarchar(256) NOT NULL, sl_to_domain nvarchar(128) NOT NULL, sl_time datetime NOT NULL, sl_errtype int NOT NULL DEFAULT (0), sl_errcode int NOT NULL DEFAULT (0), sl_read int NOT NULL DEFAULT (0), sl_read_time datetime NULL)')
+	EXEC (N'CREATE TABLE dbo.SendLogDetail_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, sld_errtype int NOT NULL, sld_errcode int NOT NULL, sld_errmsg nvarchar(512) NULL)')
+	EXEC (N'CREATE TABLE dbo.LinkClickLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, cl_id uniqueidentifier NOT NULL, cl_clicktime datetime NOT NULL)')
+	EXEC (N'CREATE TABLE dbo.SendQueue_' + @n + N' (sq_msgid uniqueidentifier NOT NULL PRIMARY KEY, sq_flag int NOT NULL DEFAULT (0), sq_size int NOT NULL DEFAULT (0))')
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTargetSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.CampaignTarget WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTargetMessageUpdate]
+	@cid uniqueidentifier,
+	@fromAddr nvarchar(128),
+	@fromName nvarchar(128),
+	@toAddrField nvarchar(100),
+	@toAddrNameField nvarchar(100),
+	@subject nvarchar(200),
+	@body ntext,
+	@charset nvarchar(50)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_from_addr = @fromAddr, ct_from_name = @fromName, ct_toaddr_field = @toAddrField,
+		ct_toname_field = @toAddrNameField, ct_subject = @subject, ct_htmlbody = @body, ct_charset = @charset
+	WHERE c_id = @cid
 GO
 
 -- == DomainAdmin ==
@@ -856,6 +996,112 @@ CREATE PROCEDURE [dbo].[McExtPop3UidlInsert]
 AS
 	SET NOCOUNT ON
 	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
+GO
+
+-- == Approval templates ==
+CREATE PROCEDURE [dbo].[ApvTemplateSelectAll]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT apt_id, dm_id, apt_code, apt_name, apt_remark, apt_keepdays, apt_category, apt_apvline_flag, apt_flag FROM dbo.ApvTemplate WHERE dm_id = @dmId ORDER BY apt_code
+GO
+
+CREATE PROCEDURE [dbo].[ApvTemplateSelectById]
+	@aptId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT apt_id, dm_id, apt_code, apt_name, apt_content, apt_remark, apt_keepdays, apt_referee, apt_category, apt_apvline, apt_apvline_flag, apt_flag FROM dbo.ApvTemplate WHERE apt_id = @aptId
+GO
+
+CREATE PROCEDURE [dbo].[ApvTemplateInsert]
+	@dmId uniqueidentifier,
+	@name nvarchar(256),
+	@content nvarchar(max),
+	@remark nvarchar(512),
+	@code nvarchar(64),
+	@keepDays int,
+	@referee nvarchar(max),
+	@category nvarchar(128),
+	@apvLine nvarchar(max),
+	@apvLineFlag int,
+	@flag int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.ApvTemplate (apt_id, dm_id, apt_code, apt_name, apt_content, apt_remark, apt_keepdays, apt_referee, apt_category, apt_apvline, apt_apvline_flag, apt_flag)
+		VALUES (NEWID(), @dmId, @code, @name, @content, @remark, @keepDays, @referee, @category, @apvLine, @apvLineFlag, @flag)
+GO
+
+CREATE PROCEDURE [dbo].[ApvTemplateUpdate]
+	@aptId uniqueidentifier,
+	@name nvarchar(256),
+	@content nvarchar(max),
+	@remark nvarchar(512),
+	@code nvarchar(64),
+	@keepDays int,
+	@referee nvarchar(max),
+	@category nvarchar(128),
+	@apvLine nvarchar(max),
+	@apvLineFlag int,
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.ApvTemplate SET apt_code = @code, apt_name = @name, apt_content = @content, apt_remark = @remark, apt_keepdays = @keepDays, apt_referee = @referee,
+		apt_category = @category, apt_apvline = @apvLine, apt_apvline_flag = @apvLineFlag, apt_flag = @flag WHERE apt_id = @aptId
+GO
+
+CREATE PROCEDURE [dbo].[ApvTemplateDelete]
+	@aptId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.ApvTemplate WHERE apt_id = @aptId
+GO
+
+-- The number of the domain's other templates (not @aptId) with this code.
+CREATE PROCEDURE [dbo].[ApvTemplateExistSameCode]
+	@dmId uniqueidentifier,
+	@aptId uniqueidentifier,
+	@code nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) FROM dbo.ApvTemplate WHERE dm_id = @dmId AND apt_id <> @aptId AND apt_code = @code
+GO
+
+-- == Send permission ==
+CREATE PROCEDURE [dbo].[McGlobalConfig2GetValue]
+	@AttrName nvarchar(40),
+	@AttrValue nvarchar(max) OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @AttrValue = gc_attrvalue FROM dbo.McGlobalConfig2 WHERE gc_attrname = @AttrName
+GO
+
+CREATE PROCEDURE [dbo].[McGlobalConfig2Update]
+	@AttrName nvarchar(40),
+	@AttrValue nvarchar(max)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McGlobalConfig2 WHERE gc_attrname = @AttrName)
+		UPDATE dbo.McGlobalConfig2 SET gc_attrvalue = @AttrValue WHERE gc_attrname = @AttrName
+	ELSE
+		INSERT INTO dbo.McGlobalConfig2 (gc_attrname, gc_attrvalue) VALUES (@AttrName, @AttrValue)
+GO
+
+-- Asks the sending service to read its settings again: it clears SmtpsReqFlag when it has.
+CREATE PROCEDURE [dbo].[McSmtpsSetReqFlag]
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = 'SmtpsReqFlag')
+		UPDATE dbo.McGlobalConfig SET gc_attrvalue = 'true' WHERE gc_attrname = 'SmtpsReqFlag'
+	ELSE
+		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('SmtpsReqFlag', 'true')
+GO
+
+-- A domain's users, with their account and name.
+CREATE PROCEDURE [dbo].[McDomainUserSelectAll2]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, dm_id, du_userId, du_name, du_status FROM dbo.McDomainUser WHERE dm_id = @dmId ORDER BY du_userId
 GO
 
 -- == Logs ==
@@ -1425,6 +1671,83 @@ CREATE PROCEDURE [dbo].[McRsOrganizationSelectByOwner]
 AS
 	SET NOCOUNT ON
 	SELECT or_id, or_owner_id, or_name, or_desc FROM dbo.McRsOrganization WHERE or_owner_id = @ownerId ORDER BY or_name
+GO
+
+-- The root folder of a user's mailbox of that name (mcInbox …).
+CREATE PROCEDURE [dbo].[McMailboxFolderSelectRoot]
+	@duId uniqueidentifier,
+	@name nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT f.md_id, f.mb_id, f.md_name, f.md_parent FROM dbo.McMailboxFolder f INNER JOIN dbo.McRsMailbox m ON f.mb_id = m.mb_id
+		WHERE m.mb_ownerId = @duId AND m.mb_name = @name AND f.md_parent = '00000000-0000-0000-0000-000000000000'
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleSelectByDmId]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT r.cr_id, r.dm_id, r.cr_name, r.cr_flag, u.du_id, u.du_userId, u.du_name,
+		(SELECT COUNT(*) FROM dbo.PsConfirmRuleSender s WHERE s.cr_id = r.cr_id) AS cr_sendercount
+		FROM dbo.PsConfirmRule r INNER JOIN dbo.McDomainUser u ON r.cr_id = u.du_id WHERE r.dm_id = @dmId ORDER BY u.du_name
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleSelectById]
+	@crId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT r.cr_id, r.dm_id, r.cr_name, r.cr_flag, u.du_id, u.du_userId, u.du_name
+		FROM dbo.PsConfirmRule r INNER JOIN dbo.McDomainUser u ON r.cr_id = u.du_id WHERE r.cr_id = @crId
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleInsert]
+	@dmId uniqueidentifier,
+	@confirmerId uniqueidentifier,
+	@name nvarchar(256),
+	@flag int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.PsConfirmRule (cr_id, dm_id, cr_name, cr_flag) VALUES (@confirmerId, @dmId, @name, @flag)
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleUpdate]
+	@crId uniqueidentifier,
+	@name nvarchar(256),
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.PsConfirmRule SET cr_name = @name, cr_flag = @flag WHERE cr_id = @crId
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleDelete]
+	@crId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.PsConfirmRuleSender WHERE cr_id = @crId
+	DELETE FROM dbo.PsConfirmRule WHERE cr_id = @crId
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleSenderSelectByCrId]
+	@crId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT cr_id, cr_senderid, cr_sendername FROM dbo.PsConfirmRuleSender WHERE cr_id = @crId ORDER BY cr_sendername
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleSenderInsert]
+	@crId uniqueidentifier,
+	@senderId uniqueidentifier,
+	@senderName nvarchar(256)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.PsConfirmRuleSender (cr_id, cr_senderid, cr_sendername) VALUES (@crId, @senderId, @senderName)
+GO
+
+CREATE PROCEDURE [dbo].[PsConfirmRuleSenderDelete]
+	@crId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.PsConfirmRuleSender WHERE cr_id = @crId
 GO
 
 CREATE PROCEDURE [dbo].[McOrganizationSelectByOrId]
