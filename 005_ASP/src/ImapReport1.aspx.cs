@@ -15,11 +15,7 @@ using Telerik.Charting.Styles;
 using Telerik.Web.UI;
 
 using TORVINIA.MailCarrier;
-using TORVINIA.MailCarrier.Common;
 using TORVINIA.MailCarrier.StgBase;
-using TORVINIA.MailCarrier.PopBox;
-using TORVINIA.MailCarrier.MailBox;
-using TORVINIA.MailCarrier.MailRoute;
 
 public partial class MailServer_Report_ImapReport1 : System.Web.UI.Page
 {

@@ -8,11 +8,9 @@ using System.Data.SqlClient;
 using Telerik.Web.UI;
 using Telerik.Charting;
 
-using TABS;
 using TORVINIA.MailCarrier;
 using TORVINIA.MailCarrier.StgBase;
 
-using TabsResourceProvider;
 
 /// <summary>
 /// Pop3Log-Report

@@ -8,9 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
 using TORVINIA.MailCarrier;
-using TORVINIA.MailCarrier.Common;
 using TORVINIA.MailCarrier.StgBase;
-using TORVINIA.MailCarrier.PopBox;
 
 public partial class MailServer_Report_Pop3ReportList : System.Web.UI.Page
 {

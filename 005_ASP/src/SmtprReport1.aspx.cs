@@ -7,10 +7,8 @@ using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Drawing;
 using Telerik.Web.UI;
-using Telerik.Web.UI.Calendar;
 using Telerik.Charting.Styles;
 
-using TORVINIA.MailCarrier.SLib;
 using TORVINIA.MailCarrier.StgBase;
 
 public partial class MailServer_Report_SmtprReport1 : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState

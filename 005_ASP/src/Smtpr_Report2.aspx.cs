@@ -11,6 +11,8 @@ using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using Telerik.Web.UI;
 using TORVINIA.MailCarrier;
+using Telerik.Charting;
+using StgBase = TORVINIA.MailCarrier.StgBase;
 
 public partial class MailServer_Report_SmtprReport2 : System.Web.UI.Page,
     System.Web.SessionState.IRequiresSessionState
@@ -156,7 +158,7 @@ public partial class MailServer_Report_SmtprReport2 : System.Web.UI.Page,
             table.Rows.Add(row);
         }
 
-        ((Grid2 as BaseDataBoundControl)).DataSource = table;
+        Grid2.DataSource = table;
         // Keeps the column header in line with the renamed _spamName[5] and the chart series.
         if (GlobalConfig.SchemaVersion >= 716)
             Grid2.MasterTableView.GetColumn("spamout").HeaderText ="SPAMAS";
@@ -168,7 +170,7 @@ public partial class MailServer_Report_SmtprReport2 : System.Web.UI.Page,
         DateTime et = EndDatePicker.SelectedDate ?? System.DateTime.Now;
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
         DataSet ds = StgBase.McspReport.McSmtprLogSelectIpSum(conn, bt, et.AddDays(1.0));
-        ((Grid1 as BaseDataBoundControl)).DataSource = ds;
+        Grid1.DataSource = ds;
     }
 
     protected void ApplyButton_Click(object sender, EventArgs e)

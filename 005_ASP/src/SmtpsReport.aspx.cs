@@ -90,6 +90,7 @@ public partial class MailServer_Report_SmtpsReport1 : System.Web.UI.Page
     {
         Grid1.Rebind();
         Grid2.Rebind();
+        Grid3.Rebind();
     }
     protected DataTable CreateDailyTable(DataSet ds)
     {

@@ -537,7 +537,12 @@ CREATE TABLE [dbo].[McSmtprLog] (
 	[sl_fromaddr] [nvarchar] (256) NOT NULL DEFAULT (''),
 	[sl_toaddr] [nvarchar] (1024) NOT NULL DEFAULT (''),
 	[sl_spamtype] [int] NOT NULL DEFAULT (0),
-	[sl_msgsize] [bigint] NOT NULL DEFAULT (0)
+	[sl_msgsize] [bigint] NOT NULL DEFAULT (0),
+	[sl_toaddrcount] [int] NOT NULL DEFAULT (0),
+	[sl_relaycount] [int] NOT NULL DEFAULT (0),
+	[sl_recvbytes] [int] NOT NULL DEFAULT (0),
+	[sl_relaybytes] [int] NOT NULL DEFAULT (0),
+	[sl_auth] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -548,7 +553,11 @@ CREATE TABLE [dbo].[McSmtpsLog] (
 	[sl_from] [nvarchar] (256) NOT NULL DEFAULT (''),
 	[sl_to] [nvarchar] (256) NOT NULL DEFAULT (''),
 	[sl_errtype] [int] NOT NULL DEFAULT (0),
-	[sl_errmsg] [nvarchar] (512) NULL
+	[sl_errmsg] [nvarchar] (512) NULL,
+	[sl_from_domain] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_to_domain] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_bytes] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -559,7 +568,9 @@ CREATE TABLE [dbo].[McPop3Log] (
 	[sl_etime] [datetime] NOT NULL,
 	[sl_clientip] [nvarchar] (40) NOT NULL,
 	[sl_user] [nvarchar] (128) NOT NULL DEFAULT (''),
-	[sl_errcode] [int] NOT NULL DEFAULT (0)
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_sendcount] [int] NOT NULL DEFAULT (0),
+	[sl_sendbytes] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -570,7 +581,9 @@ CREATE TABLE [dbo].[McImapLog] (
 	[sl_etime] [datetime] NOT NULL,
 	[sl_clientip] [nvarchar] (40) NOT NULL,
 	[sl_user] [nvarchar] (128) NOT NULL DEFAULT (''),
-	[sl_errcode] [int] NOT NULL DEFAULT (0)
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_sendcount] [int] NOT NULL DEFAULT (0),
+	[sl_sendbytes] [int] NOT NULL DEFAULT (0)
 )
 GO
 

@@ -1432,3 +1432,147 @@ AS
 	SET NOCOUNT ON
 	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id, orz_vieworder FROM dbo.McOrganization WHERE or_id = @orId
 GO
+
+-- == Reports (W9): the log rows of [@beginTime, @endTime), or their sums ==
+CREATE PROCEDURE [dbo].[McSmtprLogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_btime, sl_spamtype, sl_toaddrcount, sl_relaycount, sl_recvbytes, sl_relaybytes FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+GO
+
+-- By the sender's domain.
+CREATE PROCEDURE [dbo].[McSmtprLogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT SUBSTRING(sl_fromaddr, CHARINDEX('@', sl_fromaddr) + 1, 256) AS sl_domain, COUNT(*) AS sl_count,
+		SUM(CASE WHEN sl_spamtype = 0 THEN 0 ELSE 1 END) AS sl_spamcount, SUM(sl_toaddrcount) AS sl_toaddrcount, SUM(sl_recvbytes) AS sl_recvbytes
+	FROM dbo.McSmtprLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+	GROUP BY SUBSTRING(sl_fromaddr, CHARINDEX('@', sl_fromaddr) + 1, 256) ORDER BY COUNT(*) DESC, sl_domain
+GO
+
+-- The spam each client address sent, by spam type.
+CREATE PROCEDURE [dbo].[McSmtprLogSelectIpSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_clientip, sl_spamtype, COUNT(*) AS sl_count FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime AND sl_spamtype <> 0
+	GROUP BY sl_clientip, sl_spamtype ORDER BY COUNT(*) DESC, sl_clientip, sl_spamtype
+GO
+
+-- The sessions by their authentication result (0 none, 1 passed, 2 failed, 3 locked out).
+CREATE PROCEDURE [dbo].[McSmtprLogSelectAuthSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_auth, COUNT(*) AS authcount FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime GROUP BY sl_auth
+GO
+
+-- The authenticating sessions by client address and result.
+CREATE PROCEDURE [dbo].[McSmtprLogSelectAuthSum2]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_clientip, sl_auth, COUNT(*) AS authcount FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime AND sl_auth <> 0
+	GROUP BY sl_clientip, sl_auth ORDER BY sl_clientip, sl_auth
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_time, sl_errtype, sl_bytes FROM dbo.McSmtpsLog WHERE sl_time >= @beginTime AND sl_time < @endTime
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_to_domain, sl_errtype, COUNT(*) AS sl_count, SUM(sl_bytes) AS sl_bytes FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime GROUP BY sl_to_domain, sl_errtype ORDER BY sl_to_domain, sl_errtype
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectFromDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_from_domain, sl_errtype, COUNT(*) AS sl_count, SUM(sl_bytes) AS sl_bytes FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime GROUP BY sl_from_domain, sl_errtype ORDER BY sl_from_domain, sl_errtype
+GO
+
+-- The failed sends by sender and recipient domain and error code; Ex: the sends of one of them.
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectErrorDomain]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_from_domain, sl_to_domain, sl_errtype, sl_errcode, COUNT(*) AS sl_count FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime AND sl_errtype <> 0
+	GROUP BY sl_from_domain, sl_to_domain, sl_errtype, sl_errcode ORDER BY COUNT(*) DESC, sl_from_domain, sl_to_domain
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectErrorDomainEx]
+	@beginTime datetime,
+	@endTime datetime,
+	@domainFrom nvarchar(128),
+	@domainTo nvarchar(128),
+	@errCode int
+AS
+	SET NOCOUNT ON
+	SELECT sl_time, sl_from, sl_to, sl_errtype, sl_errcode, sl_errmsg FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime AND sl_errtype <> 0
+		AND sl_from_domain = @domainFrom AND sl_to_domain = @domainTo AND sl_errcode = @errCode
+	ORDER BY sl_time
+GO
+
+CREATE PROCEDURE [dbo].[McPop3LogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_btime, sl_errcode, sl_sendbytes, sl_sendcount FROM dbo.McPop3Log WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+GO
+
+-- By the user's domain and result.
+CREATE PROCEDURE [dbo].[McPop3LogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128) AS sl_domain, sl_errcode, COUNT(*) AS sl_count,
+		SUM(sl_sendcount) AS sl_sendcount, SUM(sl_sendbytes) AS sl_sendbytes
+	FROM dbo.McPop3Log WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+	GROUP BY SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128), sl_errcode ORDER BY sl_domain, sl_errcode
+GO
+
+CREATE PROCEDURE [dbo].[McImapLogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_btime, sl_errcode, sl_sendbytes, sl_sendcount FROM dbo.McImapLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+GO
+
+CREATE PROCEDURE [dbo].[McImapLogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128) AS sl_domain, sl_errcode, COUNT(*) AS sl_count,
+		SUM(sl_sendcount) AS sl_sendcount, SUM(sl_sendbytes) AS sl_sendbytes
+	FROM dbo.McImapLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+	GROUP BY SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128), sl_errcode ORDER BY sl_domain, sl_errcode
+GO
