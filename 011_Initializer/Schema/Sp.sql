@@ -1775,6 +1775,8 @@ CREATE PROCEDURE [dbo].[AsSyncKeyCacheDelete]
 AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.AsSyncKeyCache WHERE du_id = @duId AND sc_deviceid = @deviceId
+GO
+
 -- == Reports (W9): the log rows of [@beginTime, @endTime), or their sums ==
 CREATE PROCEDURE [dbo].[McSmtprLogSelectDailySum]
 	@beginTime datetime,
