@@ -84,6 +84,8 @@ namespace Telerik.Web.UI
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, "RadChart" + (CssClass.Length > 0 ? " " + CssClass : ""));
+			writer.AddAttribute(HtmlTextWriterAttribute.Rules, "all");
+			writer.AddAttribute(HtmlTextWriterAttribute.Border, "1");
 			writer.RenderBeginTag(HtmlTextWriterTag.Table);
 			List<ChartAxisItem> axis = PlotArea.XAxis.Items;
 			if (axis.Count > 0)
