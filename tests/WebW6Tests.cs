@@ -130,6 +130,93 @@ namespace Backend.Tests
             Assert.Contains("Confirmed ", browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "SetListMode|ListAll")));
         }
 
+        int Templates(Guid dm, string code) => (int)db.Scalar("SELECT COUNT(*) FROM ApvTemplate WHERE dm_id = @d AND apt_code = @c", ("@d", dm), ("@c", code));
+
+        [Fact]
+        public void TemplatesAreMadeChangedAndDeletedWithUniqueCodes()
+        {
+            var d = NewDomain("apv1.example");
+            var browser = Admin();
+            Assert.Contains($"TemplateEdit.aspx?new=true&amp;domain={d.Dm}", browser.Get($"/Domain/Approval/TemplateList.aspx?value={d.Dm}"));
+            foreach (string code in new[] { "T-1", "T-2" })
+            {
+                browser.Get($"/Domain/Approval/TemplateEdit.aspx?new=true&domain={d.Dm}");
+                browser.Post(("CodeTextBox", code), ("NameTextBox", "Leave " + code), ("KeepDaysTextBox", "3"), ("ContentEditor", Uri.EscapeDataString("<p>Dates</p>")), ("ApplyButton", "Apply"));
+            }
+            Assert.Equal("/Domain/Approval/TemplateList.aspx", browser.Url);
+            Assert.Contains(">Leave T-2</a>", browser.Page);
+            Assert.Contains("3 years", browser.Page);
+            Assert.Equal(1095, (int)db.Scalar("SELECT apt_keepdays FROM ApvTemplate WHERE dm_id = @d AND apt_code = 'T-1'", ("@d", d.Dm)));
+
+            // A code the domain already has is refused, new or changed.
+            browser.Get($"/Domain/Approval/TemplateEdit.aspx?new=true&domain={d.Dm}");
+            Assert.Contains("ShowErrorDuplicateCode();", browser.Post(("CodeTextBox", " T-1 "), ("NameTextBox", "Again"), ("ApplyButton", "Apply")));
+            Guid t2 = (Guid)db.Scalar("SELECT apt_id FROM ApvTemplate WHERE apt_code = 'T-2' AND dm_id = @d", ("@d", d.Dm));
+            Assert.Contains("value=\"Leave T-2\"", browser.Get($"/Domain/Approval/TemplateEdit.aspx?new=false&template={t2}&domain={d.Dm}"));
+            Assert.Contains("ShowErrorDuplicateCode();", browser.Post(("CodeTextBox", "T-1"), ("ApplyButton", "Apply")));
+            Assert.Equal(1, Templates(d.Dm, "T-1"));
+            browser.Post(("CodeTextBox", "T-3"), ("ApvLineFixCheckBox", "on"), ("ApplyButton", "Apply"));
+            Assert.Equal(1, (int)db.Scalar("SELECT apt_apvline_flag FROM ApvTemplate WHERE apt_id = @t AND apt_code = 'T-3'", ("@t", t2)));
+
+            browser.Post((RowField(browser.Page, ">Leave T-1<", "$b5"), "Delete"));
+            Assert.Equal(0, Templates(d.Dm, "T-1"));
+            Assert.Equal(1, (int)db.Scalar("SELECT COUNT(*) FROM McAdminAccessLog WHERE al_desc LIKE '%삭제: T-1/apv1.example'"));
+        }
+
+        [Fact]
+        public void ApprovalLineIsMadeInItsEditorAndDialogsAndKeptWithTheTemplate()
+        {
+            var d = NewDomain("apv2.example");
+            Guid or = Guid.NewGuid(), part = Guid.NewGuid();
+            db.Execute("INSERT INTO McRsOrganization (or_id, or_owner_id, or_name) VALUES (@or, @dm, 'Chart')", ("@or", or), ("@dm", d.Dm));
+            db.Execute("INSERT INTO McOrganization (orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, orz_vieworder) VALUES (@p, @or, @e, 1, 'Sales', @e, 1), (NEWID(), @or, @p, 2, 'Bob', @bob, 1)",
+                ("@p", part), ("@or", or), ("@e", Guid.Empty), ("@bob", d.Bob));
+            var browser = Admin();
+            // The dialogs: the person picked from the domain's chart, and the caption.
+            Assert.Contains("data-value=\"" + d.Bob + "\"", browser.Get($"/Domain/Approval/PersonSelectDialog.aspx?domain={d.Dm}&key=k"));
+            Assert.Contains("CaptionTextBox", browser.Get("/Domain/Approval/CaptionDialog.aspx?key=k"));
+            browser.Get($"/Domain/Approval/TemplateEdit.aspx?new=true&domain={d.Dm}");
+            Assert.Contains("<td>Writer</td>", browser.Get($"/Domain/Approval/AppLineEdit.aspx?domain={d.Dm}"));
+            browser.Post(("AddApvLineButton", "Add step"));
+            string page = browser.Post(("StepNoTextBox", "2"), ("RightsComboBox", "3"), ("AddApvPersonButton", "Add person"));
+            Assert.Contains(">Agreement</td>", page);
+
+            string key = Regex.Matches(page, "OpenCaptionDialog\\(&#39;([^&]+)&#39;\\)")[1].Groups[1].Value;  // step 2's approver
+            browser.Post(("__EVENTTARGET", "RadAjaxPanel1"), ("__EVENTARGUMENT", $"SetCaption|{key}|Team lead"));
+            Assert.Contains("<td>Bob</td><td>Sales</td>", browser.Post(("__EVENTTARGET", "RadAjaxPanel1"), ("__EVENTARGUMENT", $"SetPerson|{key}|Bob|Sales|{d.Bob}")));
+            string xml = Regex.Unescape(Regex.Match(browser.Post(("OKButton", "OK")), "ApvLineDataCreated\\('(.*?)'\\);").Groups[1].Value);
+            Assert.Contains("caption=\"Team lead\"", xml);
+
+            browser.Get($"/Domain/Approval/TemplateEdit.aspx?new=true&domain={d.Dm}");
+            browser.Post(("CodeTextBox", "L-1"), ("NameTextBox", "Purchase"), ("ApvLineHidden", xml), ("ApplyButton", "Apply"));
+            string line = (string)db.Scalar("SELECT apt_apvline FROM ApvTemplate WHERE dm_id = @d", ("@d", d.Dm));
+            Assert.Contains($"duid=\"{d.Bob}\"", line);
+            Assert.Contains("rights=\"3\"", line);
+        }
+
+        [Fact]
+        public void DomainAdminWorksInTheirOwnDomainOnly()
+        {
+            var own = NewDomain("apv3.example");
+            var other = NewDomain("apv4.example");
+            var boss = new WebConsole.Session(console);
+            boss.LogOn("boss@apv3.example", "pw");
+            using (var conn = db.Open())
+            {
+                Mcsp.ApvTemplateInsert(conn, null, other.Dm, "Theirs", "", "", "X-1", -1, "", "", "", 0, 0);
+                McspPs.PsConfirmRuleInsert(conn, null, other.Dm, other.Boss, "Theirs", 0);
+            }
+            Assert.DoesNotContain("X-1", boss.Get($"/Domain/Approval/TemplateList.aspx?value={other.Dm}"));
+            Assert.DoesNotContain("Theirs", boss.Get($"/Domain/PermitSend/List.aspx?value={other.Dm}"));
+            boss.Get($"/Domain/Approval/TemplateEdit.aspx?new=true&domain={other.Dm}");
+            boss.Post(("CodeTextBox", "X-2"), ("NameTextBox", "Mine"), ("ApplyButton", "Apply"));
+            Assert.Equal(0, Templates(other.Dm, "X-2"));
+
+            boss.Get($"/Domain/Approval/TemplateEdit.aspx?new=true&domain={own.Dm}");
+            boss.Post(("CodeTextBox", "X-2"), ("NameTextBox", "Mine"), ("ApplyButton", "Apply"));
+            Assert.Equal(1, Templates(own.Dm, "X-2"));
+        }
+
         /// <summary>A message from ann to bob@ and carol@ held for boss: its .eml in the filebox, two queued copies.</summary>
         Guid HeldMessage((Guid Dm, Guid Boss, Guid Ann, Guid Bob) d, string subject)
         {

@@ -29,6 +29,7 @@
 </head>
 <body>
     <form id="AppLineEditForm" runat="server">
+        <telerik:RadScriptManager ID="RadScriptManager1" runat="server" />
         <telerik:RadAjaxPanel ID="RadAjaxPanel1" runat="server" OnAjaxRequest="RadAjaxPanel1_AjaxRequest">
             <asp:Button ID="AddApvLineButton" runat="server" Text="Add step" OnClick="AddApvLineButton_Click" />
             <asp:Button ID="DelApvLineButton" runat="server" Text="Remove last step" OnClick="DelApvLineButton_Click" />

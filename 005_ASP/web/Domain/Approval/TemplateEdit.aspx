@@ -20,6 +20,7 @@
 </head>
 <body>
     <form id="TemplateEditForm" runat="server">
+        <telerik:RadScriptManager ID="RadScriptManager1" runat="server" />
         <table>
             <tr><td>Code</td><td><asp:TextBox ID="CodeTextBox" runat="server" MaxLength="64" /></td></tr>
             <tr><td>Name</td><td><asp:TextBox ID="NameTextBox" runat="server" MaxLength="256" Width="300px" /></td></tr>

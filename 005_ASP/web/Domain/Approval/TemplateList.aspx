@@ -6,11 +6,12 @@
 </head>
 <body>
     <form id="TemplateListForm" runat="server">
-        <telerik:RadScriptManager ID="RadScriptManager1" runat="server" EnableHistory="true" OnNavigate="RadScriptManager1_OnNavigate" />
+        <%-- Mono's ScriptManager keeps no browser history (no EnableHistory, Navigate or AddHistoryPoint):
+             RadScriptManager1_OnNavigate and ApvTemplateGrid_PageIndexChanged stay unwired. --%>
+        <telerik:RadScriptManager ID="RadScriptManager1" runat="server" />
         <a href="TemplateEdit.aspx?new=true&amp;domain=<%= _domainId %>">New template</a>
         <telerik:RadGrid ID="ApvTemplateGrid" runat="server" AutoGenerateColumns="false" AllowPaging="true"
-            OnNeedDataSource="ApvTemplateGrid_NeedDataSource" OnDeleteCommand="ApvTemplateGrid_DeleteCommand"
-            OnPageIndexChanged="ApvTemplateGrid_PageIndexChanged">
+            OnNeedDataSource="ApvTemplateGrid_NeedDataSource" OnDeleteCommand="ApvTemplateGrid_DeleteCommand">
             <MasterTableView DataKeyNames="apt_id,apt_code" NoMasterRecordsText="No templates.">
                 <Columns>
                     <telerik:GridBoundColumn DataField="apt_code" HeaderText="Code" />

@@ -17,9 +17,19 @@ namespace TORVINIA.MailCarrier.WebSDK.Approval
 		public string Department { get; set; }
 		public Guid DuId { get; set; }
 
+		/// <summary>The rights' first name (the enum's other names share their values).</summary>
 		public string AppRightName
 		{
-			get { return AppRight.ToString(); }
+			get
+			{
+				switch (AppRight)
+				{
+					case ApprovalPerson.AppRights.Writer: return "Writer";
+					case ApprovalPerson.AppRights.Approver: return "Approver";
+					case ApprovalPerson.AppRights.Agreement: return "Agreement";
+					default: return "Reception";
+				}
+			}
 		}
 	}
 }
