@@ -14,7 +14,24 @@ GO
 INSERT INTO dbo.McGlobal (UseAv) VALUES (0)
 GO
 
+-- == Mailer ==
+-- The campaign tree's roots (send, relay) and the send root's folder of the login users' own folders.
+INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES ('9AA77C74-AC8B-4028-9D7E-54AF0E5D8D13', '00000000-0000-0000-0000-000000000000', N'Send campaigns', 1)
+GO
+
+INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES ('860D135E-4BB9-4FCB-97A4-53FDC420ED47', '00000000-0000-0000-0000-000000000000', N'Relay campaigns', 1)
+GO
+
+INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES ('421C2F8E-8B77-402E-9063-9906A190FEF9', '9AA77C74-AC8B-4028-9D7E-54AF0E5D8D13', N'User folders', 1)
+GO
+
 -- == Send permission ==
 -- Off, 30 days kept, no filter, no reject mail.
 INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendApply', N'false'), (N'PermitSendRetainDays', N'30'), (N'PermitSendFilterFlag', N'0'), (N'PermitSendRejectMailApply', N'false'), (N'PermitSendRejectMailFromAddr', N''), (N'PermitSendRejectMailFromName', N''), (N'PermitSendRejectMailSubject', N''), (N'PermitSendAutoApvWaitMin', N'60')
+GO
+
+-- == Licence and updates ==
+-- The maker's licence server (activation) and update server (new versions); on this machine the
+-- stand-in stubs/MakerServers.
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ActivationUrl', N'http://127.0.0.1:19980/activate'), (N'NewVersionUrl', N'http://127.0.0.1:19980/version')
 GO

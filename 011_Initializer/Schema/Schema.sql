@@ -266,6 +266,30 @@ CREATE TABLE [dbo].[CampaignTree] (
 )
 GO
 
+-- A campaign's message and recipients; each send, relay or secure campaign has one row.
+CREATE TABLE [dbo].[CampaignTarget] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ct_connstr] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_query] [ntext] NOT NULL DEFAULT (''),
+	[ct_from_addr] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ct_from_name] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ct_toaddr_field] [nvarchar] (100) NOT NULL DEFAULT (''),
+	[ct_toname_field] [nvarchar] (100) NOT NULL DEFAULT (''),
+	[ct_subject] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_htmlbody] [ntext] NOT NULL DEFAULT (''),
+	[ct_charset] [nvarchar] (50) NOT NULL DEFAULT (''),
+	[ct_trace] [int] NOT NULL DEFAULT (0),
+	[ct_trace_url] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_test_toaddr] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ct_activex_template] [ntext] NOT NULL DEFAULT (''),
+	[ct_pwd_field] [nvarchar] (100) NOT NULL DEFAULT (''),
+	[ct_pwd_hint] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_pwd_fail] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_encrypt_body] [ntext] NOT NULL DEFAULT (''),
+	[ct_final_htmlbody] [ntext] NOT NULL DEFAULT ('')
+)
+GO
+
 -- == Calendar ==
 CREATE TABLE [dbo].[McCalendar] (
 	[ci_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
@@ -656,7 +680,12 @@ CREATE TABLE [dbo].[McSmtprLog] (
 	[sl_fromaddr] [nvarchar] (256) NOT NULL DEFAULT (''),
 	[sl_toaddr] [nvarchar] (1024) NOT NULL DEFAULT (''),
 	[sl_spamtype] [int] NOT NULL DEFAULT (0),
-	[sl_msgsize] [bigint] NOT NULL DEFAULT (0)
+	[sl_msgsize] [bigint] NOT NULL DEFAULT (0),
+	[sl_toaddrcount] [int] NOT NULL DEFAULT (0),
+	[sl_relaycount] [int] NOT NULL DEFAULT (0),
+	[sl_recvbytes] [int] NOT NULL DEFAULT (0),
+	[sl_relaybytes] [int] NOT NULL DEFAULT (0),
+	[sl_auth] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -667,7 +696,11 @@ CREATE TABLE [dbo].[McSmtpsLog] (
 	[sl_from] [nvarchar] (256) NOT NULL DEFAULT (''),
 	[sl_to] [nvarchar] (256) NOT NULL DEFAULT (''),
 	[sl_errtype] [int] NOT NULL DEFAULT (0),
-	[sl_errmsg] [nvarchar] (512) NULL
+	[sl_errmsg] [nvarchar] (512) NULL,
+	[sl_from_domain] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_to_domain] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_bytes] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -678,7 +711,9 @@ CREATE TABLE [dbo].[McPop3Log] (
 	[sl_etime] [datetime] NOT NULL,
 	[sl_clientip] [nvarchar] (40) NOT NULL,
 	[sl_user] [nvarchar] (128) NOT NULL DEFAULT (''),
-	[sl_errcode] [int] NOT NULL DEFAULT (0)
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_sendcount] [int] NOT NULL DEFAULT (0),
+	[sl_sendbytes] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -689,7 +724,9 @@ CREATE TABLE [dbo].[McImapLog] (
 	[sl_etime] [datetime] NOT NULL,
 	[sl_clientip] [nvarchar] (40) NOT NULL,
 	[sl_user] [nvarchar] (128) NOT NULL DEFAULT (''),
-	[sl_errcode] [int] NOT NULL DEFAULT (0)
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_sendcount] [int] NOT NULL DEFAULT (0),
+	[sl_sendbytes] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -787,5 +824,17 @@ CREATE TABLE [dbo].[McResourceAccessGroup] (
 	[resourceId] [uniqueidentifier] NOT NULL,
 	[accessFlag] [int] NOT NULL,
 	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
+)
+GO
+
+-- == Mobile ==
+-- The sync keys of users' mobile devices (one row per device and folder), kept by the sync service.
+CREATE TABLE [dbo].[AsSyncKeyCache] (
+	[du_id] [uniqueidentifier] NOT NULL,
+	[sc_deviceid] [nvarchar] (64) NOT NULL,
+	[sc_devicetype] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_collectionid] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_synckey] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_synctime] [datetime] NOT NULL
 )
 GO

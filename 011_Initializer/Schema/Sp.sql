@@ -212,6 +212,10 @@ CREATE PROCEDURE [dbo].[McResourceDomainUserInsert]
 	@accessFlag int
 AS
 	SET NOCOUNT ON
+	-- The forms that grant access save every listed user again: a user granted already gets the new flags.
+	IF EXISTS (SELECT * FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId)
+		UPDATE dbo.McResourceDomainUser SET accessFlag = @accessFlag WHERE du_id = @duId AND resourceId = @resourceId
+	ELSE
 	INSERT INTO dbo.McResourceDomainUser (du_id, resourceId, accessFlag) VALUES (@duId, @resourceId, @accessFlag)
 GO
 
@@ -311,6 +315,142 @@ CREATE PROCEDURE [dbo].[CampaignSelectById]
 AS
 	SET NOCOUNT ON
 	SELECT c_id, c_no, c_type, c_name, c_name_desc FROM dbo.Campaign WHERE c_id = @campaignId
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTreeSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, ct_parent, ct_name, ct_type FROM dbo.CampaignTree WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTreeInsert]
+	@cid uniqueidentifier,
+	@name nvarchar(120),
+	@parent uniqueidentifier,
+	@type int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES (@cid, @parent, @name, @type)
+GO
+
+-- A campaign's node and the campaign itself carry one name.
+CREATE PROCEDURE [dbo].[CampaignTreeNameUpdate]
+	@cid uniqueidentifier,
+	@name nvarchar(100)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTree SET ct_name = @name WHERE c_id = @cid
+	UPDATE dbo.Campaign SET c_name = @name WHERE c_id = @cid
+GO
+
+-- One node; the caller removes the children first.
+CREATE PROCEDURE [dbo].[CampaignTreeDelete]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.CampaignTarget WHERE c_id = @cid
+	DELETE FROM dbo.Campaign WHERE c_id = @cid
+	DELETE FROM dbo.CampaignTree WHERE c_id = @cid
+GO
+
+-- A new campaign of a type (1 send, 2 relay, 3 secure mail) under a folder, numbered after the
+-- last; its message and recipients are copied from copyCampaignId where one is given.
+CREATE PROCEDURE [dbo].[CampaignCreate]
+	@type int,
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @campaignNo = ISNULL(MAX(c_no), 0) + 1 FROM dbo.Campaign
+	INSERT INTO dbo.Campaign (c_id, c_no, c_type, c_name, c_name_desc) VALUES (@campaignId, @campaignNo, @type, @name, @desc)
+	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES (@campaignId, @parentId, @name, 2)
+	IF @copyCampaignId IS NULL
+		INSERT INTO dbo.CampaignTarget (c_id) VALUES (@campaignId)
+	ELSE
+		INSERT INTO dbo.CampaignTarget (c_id, ct_connstr, ct_query, ct_from_addr, ct_from_name, ct_toaddr_field, ct_toname_field,
+			ct_subject, ct_htmlbody, ct_charset, ct_trace, ct_trace_url, ct_test_toaddr, ct_activex_template, ct_pwd_field,
+			ct_pwd_hint, ct_pwd_fail, ct_encrypt_body, ct_final_htmlbody)
+		SELECT @campaignId, ct_connstr, ct_query, ct_from_addr, ct_from_name, ct_toaddr_field, ct_toname_field,
+			ct_subject, ct_htmlbody, ct_charset, ct_trace, ct_trace_url, ct_test_toaddr, ct_activex_template, ct_pwd_field,
+			ct_pwd_hint, ct_pwd_fail, ct_encrypt_body, ct_final_htmlbody
+		FROM dbo.CampaignTarget WHERE c_id = @copyCampaignId
+GO
+
+CREATE PROCEDURE [dbo].[CreateSendCampaign]
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	EXEC dbo.CampaignCreate 1, @campaignId, @parentId, @name, @desc, @copyCampaignId, @campaignNo OUTPUT
+GO
+
+CREATE PROCEDURE [dbo].[CreateRelayCampaign]
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	EXEC dbo.CampaignCreate 2, @campaignId, @parentId, @name, @desc, @copyCampaignId, @campaignNo OUTPUT
+GO
+
+CREATE PROCEDURE [dbo].[CreateSecureCampaign]
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	EXEC dbo.CampaignCreate 3, @campaignId, @parentId, @name, @desc, @copyCampaignId, @campaignNo OUTPUT
+GO
+
+-- The campaign's own tables, named with its number: its sends, their errors, link clicks and queue.
+CREATE PROCEDURE [dbo].[CreateSendLogTable]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	SET @n = CAST(@cno AS nvarchar(10))
+	EXEC (N'CREATE TABLE dbo.SendLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL PRIMARY KEY, sl_to nvarchar(256) NOT NULL, sl_to_domain nvarchar(128) NOT NULL, sl_time datetime NOT NULL, sl_errtype int NOT NULL DEFAULT (0), sl_errcode int NOT NULL DEFAULT (0), sl_read int NOT NULL DEFAULT (0), sl_read_time datetime NULL)')
+	EXEC (N'CREATE TABLE dbo.SendLogDetail_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, sld_errtype int NOT NULL, sld_errcode int NOT NULL, sld_errmsg nvarchar(512) NULL)')
+	EXEC (N'CREATE TABLE dbo.LinkClickLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, cl_id uniqueidentifier NOT NULL, cl_clicktime datetime NOT NULL)')
+	EXEC (N'CREATE TABLE dbo.SendQueue_' + @n + N' (sq_msgid uniqueidentifier NOT NULL PRIMARY KEY, sq_flag int NOT NULL DEFAULT (0), sq_size int NOT NULL DEFAULT (0))')
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTargetSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.CampaignTarget WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTargetMessageUpdate]
+	@cid uniqueidentifier,
+	@fromAddr nvarchar(128),
+	@fromName nvarchar(128),
+	@toAddrField nvarchar(100),
+	@toAddrNameField nvarchar(100),
+	@subject nvarchar(200),
+	@body ntext,
+	@charset nvarchar(50)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_from_addr = @fromAddr, ct_from_name = @fromName, ct_toaddr_field = @toAddrField,
+		ct_toname_field = @toAddrNameField, ct_subject = @subject, ct_htmlbody = @body, ct_charset = @charset
+	WHERE c_id = @cid
 GO
 
 -- == DomainAdmin ==
@@ -1314,7 +1454,8 @@ AS
 GO
 
 -- Middle name, nick name, e-mail, home fax and page, pager and office have no column: the
--- console passes them empty. @pointer gives the picture's text pointer for UPDATETEXT.
+-- console passes them empty. @pointer gives the text pointer of the picture (empty when there
+-- is none yet), for UPDATETEXT.
 CREATE PROCEDURE [dbo].[McDomainUserInfoUpdate]
 	@duId uniqueidentifier,
 	@firstName nvarchar(256), @lastName nvarchar(256), @middleName nvarchar(256), @displayName nvarchar(256), @nickName nvarchar(256), @email nvarchar(256),
@@ -1334,7 +1475,7 @@ AS
 		du_home_phone = @homePhone, du_home_mobile = @homeMobile,
 		du_job_street = @jobStreet, du_job_city = @jobCity, du_job_zipcode = @jobZipcode, du_job_state = @jobState, du_job_country = @jobCountry,
 		du_job_webpage = @jobWebpage, du_job_phone = @jobPhone, du_job_fax = @jobFax,
-		du_job_company = @jobCompany, du_job_title = @jobTitle, du_job_department = @jobDepartment, du_memo = @memo, du_picture = 0x
+		du_job_company = @jobCompany, du_job_title = @jobTitle, du_job_department = @jobDepartment, du_memo = @memo, du_picture = ISNULL(du_picture, 0x)
 		WHERE du_id = @duId
 	SELECT @pointer = TEXTPTR(du_picture) FROM dbo.McDomainUserInfo WHERE du_id = @duId
 GO
@@ -1614,4 +1755,168 @@ CREATE PROCEDURE [dbo].[McOrganizationSelectByOrId]
 AS
 	SET NOCOUNT ON
 	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id, orz_vieworder FROM dbo.McOrganization WHERE or_id = @orId
+GO
+
+-- == Mobile ==
+-- One row per user's device: its type and last sync time (UTC), with the user's address.
+CREATE PROCEDURE [dbo].[AsSyncKeyCacheSelectDevice]
+AS
+	SET NOCOUNT ON
+	SELECT s.du_id, s.sc_deviceid, MAX(s.sc_devicetype) AS sc_devicetype, MAX(s.sc_synctime) AS sc_synctime,
+		u.du_userId + N'@' + d.dm_name AS du_email, u.du_name
+	FROM dbo.AsSyncKeyCache s INNER JOIN dbo.McDomainUser u ON u.du_id = s.du_id INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id
+	GROUP BY s.du_id, s.sc_deviceid, u.du_userId, d.dm_name, u.du_name
+	ORDER BY du_email, s.sc_deviceid
+GO
+
+CREATE PROCEDURE [dbo].[AsSyncKeyCacheDelete]
+	@duId uniqueidentifier,
+	@deviceId nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.AsSyncKeyCache WHERE du_id = @duId AND sc_deviceid = @deviceId
+GO
+
+-- == Reports (W9): the log rows of [@beginTime, @endTime), or their sums ==
+CREATE PROCEDURE [dbo].[McSmtprLogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_btime, sl_spamtype, sl_toaddrcount, sl_relaycount, sl_recvbytes, sl_relaybytes FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+GO
+
+-- By the sender's domain.
+CREATE PROCEDURE [dbo].[McSmtprLogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT SUBSTRING(sl_fromaddr, CHARINDEX('@', sl_fromaddr) + 1, 256) AS sl_domain, COUNT(*) AS sl_count,
+		SUM(CASE WHEN sl_spamtype = 0 THEN 0 ELSE 1 END) AS sl_spamcount, SUM(sl_toaddrcount) AS sl_toaddrcount, SUM(sl_recvbytes) AS sl_recvbytes
+	FROM dbo.McSmtprLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+	GROUP BY SUBSTRING(sl_fromaddr, CHARINDEX('@', sl_fromaddr) + 1, 256) ORDER BY COUNT(*) DESC, sl_domain
+GO
+
+-- The spam each client address sent, by spam type.
+CREATE PROCEDURE [dbo].[McSmtprLogSelectIpSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_clientip, sl_spamtype, COUNT(*) AS sl_count FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime AND sl_spamtype <> 0
+	GROUP BY sl_clientip, sl_spamtype ORDER BY COUNT(*) DESC, sl_clientip, sl_spamtype
+GO
+
+-- The sessions by their authentication result (0 none, 1 passed, 2 failed, 3 locked out).
+CREATE PROCEDURE [dbo].[McSmtprLogSelectAuthSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_auth, COUNT(*) AS authcount FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime GROUP BY sl_auth
+GO
+
+-- The authenticating sessions by client address and result.
+CREATE PROCEDURE [dbo].[McSmtprLogSelectAuthSum2]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_clientip, sl_auth, COUNT(*) AS authcount FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime AND sl_auth <> 0
+	GROUP BY sl_clientip, sl_auth ORDER BY sl_clientip, sl_auth
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_time, sl_errtype, sl_bytes FROM dbo.McSmtpsLog WHERE sl_time >= @beginTime AND sl_time < @endTime
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_to_domain, sl_errtype, COUNT(*) AS sl_count, SUM(sl_bytes) AS sl_bytes FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime GROUP BY sl_to_domain, sl_errtype ORDER BY sl_to_domain, sl_errtype
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectFromDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_from_domain, sl_errtype, COUNT(*) AS sl_count, SUM(sl_bytes) AS sl_bytes FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime GROUP BY sl_from_domain, sl_errtype ORDER BY sl_from_domain, sl_errtype
+GO
+
+-- The failed sends by sender and recipient domain and error code; Ex: the sends of one of them.
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectErrorDomain]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_from_domain, sl_to_domain, sl_errtype, sl_errcode, COUNT(*) AS sl_count FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime AND sl_errtype <> 0
+	GROUP BY sl_from_domain, sl_to_domain, sl_errtype, sl_errcode ORDER BY COUNT(*) DESC, sl_from_domain, sl_to_domain
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectErrorDomainEx]
+	@beginTime datetime,
+	@endTime datetime,
+	@domainFrom nvarchar(128),
+	@domainTo nvarchar(128),
+	@errCode int
+AS
+	SET NOCOUNT ON
+	SELECT sl_time, sl_from, sl_to, sl_errtype, sl_errcode, sl_errmsg FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime AND sl_errtype <> 0
+		AND sl_from_domain = @domainFrom AND sl_to_domain = @domainTo AND sl_errcode = @errCode
+	ORDER BY sl_time
+GO
+
+CREATE PROCEDURE [dbo].[McPop3LogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_btime, sl_errcode, sl_sendbytes, sl_sendcount FROM dbo.McPop3Log WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+GO
+
+-- By the user's domain and result.
+CREATE PROCEDURE [dbo].[McPop3LogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128) AS sl_domain, sl_errcode, COUNT(*) AS sl_count,
+		SUM(sl_sendcount) AS sl_sendcount, SUM(sl_sendbytes) AS sl_sendbytes
+	FROM dbo.McPop3Log WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+	GROUP BY SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128), sl_errcode ORDER BY sl_domain, sl_errcode
+GO
+
+CREATE PROCEDURE [dbo].[McImapLogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_btime, sl_errcode, sl_sendbytes, sl_sendcount FROM dbo.McImapLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+GO
+
+CREATE PROCEDURE [dbo].[McImapLogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128) AS sl_domain, sl_errcode, COUNT(*) AS sl_count,
+		SUM(sl_sendcount) AS sl_sendcount, SUM(sl_sendbytes) AS sl_sendbytes
+	FROM dbo.McImapLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+	GROUP BY SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128), sl_errcode ORDER BY sl_domain, sl_errcode
 GO
