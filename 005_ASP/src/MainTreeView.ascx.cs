@@ -47,6 +47,8 @@ public partial class Navigator_MainTreeView : System.Web.UI.UserControl
         {
             DataRow dr = ds.Tables[0].Rows[0];
             type = (int)dr["lu_type"];
+            Session["userId"] = dr["lu_id"];
+            Session["loginId"] = loginId;
         }
         return type;
     }

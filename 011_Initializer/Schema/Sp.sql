@@ -1900,3 +1900,55 @@ AS
 	FROM dbo.McImapLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
 	GROUP BY SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128), sl_errcode ORDER BY sl_domain, sl_errcode
 GO
+
+-- == Mailer (W14): login users, address books, templates, system settings ==
+CREATE PROCEDURE [dbo].[LoginUserSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc FROM dbo.LoginUser ORDER BY lu_name
+GO
+
+CREATE PROCEDURE [dbo].[LoginUserSelectById]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc, LEN(ISNULL(lu_desc, N'')) AS lu_desc_len FROM dbo.LoginUser WHERE lu_id = @userId
+GO
+
+-- One row: 1 when the user was added, 0 when the name is taken.
+CREATE PROCEDURE [dbo].[LoginUserInsert]
+	@userId uniqueidentifier,
+	@name nvarchar(60),
+	@pwd nvarchar(60),
+	@type int,
+	@status int,
+	@desc nvarchar(250)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.LoginUser WHERE lu_name = @name)
+	BEGIN
+		SELECT 0 AS result
+		RETURN
+	END
+	INSERT INTO dbo.LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (@userId, @name, @pwd, @type, @status, @desc)
+	SELECT 1 AS result
+GO
+
+CREATE PROCEDURE [dbo].[LoginUserUpdate]
+	@userId uniqueidentifier,
+	@name nvarchar(60),
+	@pwd nvarchar(60),
+	@type int,
+	@status int,
+	@desc nvarchar(250)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.LoginUser SET lu_name = @name, lu_pwd = @pwd, lu_type = @type, lu_status = @status, lu_desc = @desc WHERE lu_id = @userId
+GO
+
+CREATE PROCEDURE [dbo].[LoginUserDelete]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.LoginUser WHERE lu_id = @userId
+GO
