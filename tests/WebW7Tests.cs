@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.IO;
+using Microsoft.Win32;
 using System.Text.RegularExpressions;
 using TORVINIA.MailCarrier.StgBase;
 using Xunit;
@@ -187,6 +189,58 @@ namespace Backend.Tests
             Assert.Equal("17", Config("MajRecvFlag"));
             Assert.Equal("2", Config("MajSendFlag"));
             Assert.Equal((change + 1).ToString(), Config("MajCurrentChange"));
+        }
+
+        [Fact]
+        public void CreateKeysRunsEvleriaAndApplyKeepsTheKeys()
+        {
+            // evleria in the install folder (HKLM\SOFTWARE\Tab\MailCarrier Enterprise\7's default value), as setup puts it.
+            string folder;
+            using (var key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Tab\MailCarrier Enterprise\7"))
+            {
+                folder = key.GetValue("") as string;
+                if (folder == null)
+                    key.SetValue("", folder = Tool.NewFolder("inst"));
+            }
+            string tools = Path.Combine(folder, "Tools", "WebPush"), bin = Path.Combine(Database.RepoRoot, "012_evleria", "bin", "Debug", "net48");
+            Directory.CreateDirectory(tools);
+            foreach (string file in Directory.GetFiles(bin))
+                File.Copy(file, Path.Combine(tools, Path.GetFileName(file)), true);
+            db.Execute("INSERT INTO WpuUserSubscription (du_id, ud_service, ud_subscription) VALUES (NEWID(), 1, '{}')");
+            var browser = Open("config");
+
+            string page = browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "CreateWebPushKey"));
+            string publicKey = Regex.Match(page, "name=\"WebPushPage\\$PublicKeyTextBox\"[^>]*value=\"([^\"]+)\"|value=\"([^\"]+)\"[^>]*name=\"WebPushPage\\$PublicKeyTextBox\"").Value;
+            Assert.Matches("value=\"B[A-Za-z0-9_-]{80,}\"", publicKey);
+            browser.Post(("WebPushPage$WebPushCheckBox", "on"), ("ApplyButton", "Apply"));
+            Assert.Equal("true", Config("WebPushApply"));
+            Assert.StartsWith("B", Config("WebPushAppServerPublicKey"));
+            Assert.NotEqual("", Config("WebPushAppServerPrivateKey"));
+            // New keys: the old subscriptions can't be used any more.
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM WpuUserSubscription")));
+        }
+
+        [Fact]
+        public void AnInvalidPortOrRangeIsRefusedInTheBrowserWithItsMessage()
+        {
+            Guid id = (Guid)db.Scalar("SELECT sr_id FROM McSmtpR WHERE sr_name = 'SMTPR'");
+            var browser = Open("smtpr", id.ToString());
+            // Asked for by a browser, the page checks its fields before Apply posts them.
+            var client = (System.Net.Http.HttpClient)typeof(WebConsole.Session).GetField("client", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser);
+            client.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0.0.0 Safari/537.36");
+            string page = browser.Get(browser.Url + "?value=" + id);
+            Assert.Contains("if (!window.ValidatorOnSubmit()) return false;", page);
+            Assert.Contains("NetBindPage_RegularExpressionValidator1.errormessage = \"The port is a number from 1 to 65535.\"", page);
+            string rule = Regex.Unescape(Regex.Match(page, "NetBindPage_RegularExpressionValidator1.validationexpression = \"(.*)\";").Groups[1].Value);
+            Assert.Matches(rule, "2525");
+            Assert.DoesNotMatch(rule, "70000");
+            Assert.DoesNotMatch(rule, "25a");
+
+            // The address dialog of the domestic ranges takes a range only, and refuses one that runs backwards.
+            page = browser.Get("/MailServer/IpExcept.aspx?select=range");
+            Assert.Contains("checked", Regex.Match(page, "<input[^>]*id=\"IpType3\"[^>]*>").Value);
+            Assert.Contains("disabled", Regex.Match(page, "<input[^>]*id=\"Ip1\"[^>]*>").Value);
+            Assert.Contains("last < first) { alert('Invalid IP range", page);
         }
 
         [Fact]

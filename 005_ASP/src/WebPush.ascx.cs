@@ -44,7 +44,8 @@ public partial class MailServer_WebPush : System.Web.UI.UserControl
     public void CreateKeys()
     {
         Process process = new Process();
-        process.StartInfo.FileName = AppSetting.AppPath + @"\Tools\WebPush\evleria.exe";
+        // Mono takes the program's folder (where its libraries are) from the path up to the last /.
+        process.StartInfo.FileName = (AppSetting.AppPath + @"\Tools\WebPush\evleria.exe").Replace('\\', System.IO.Path.DirectorySeparatorChar);
         process.StartInfo.Arguments = "createkey";
         process.StartInfo.RedirectStandardOutput = true;
         process.StartInfo.RedirectStandardInput = false;
