@@ -121,7 +121,7 @@ namespace Backend.Tests
             Assert.Contains("value=\"nodot\"", browser.Page);
             browser.Post(("NetBindPage$NetBind", "AllowIpButton"), ("NetBindPage$IpTextBox", "10.7.4.1"), ("OutboundPage$OutboundCheckBox", "on"),
                 ("OutboundPage$IPTextBox", "relay.w7.example"), ("OutboundPage$PortTextBox", "587"), ("BlockSending$BlockCheckBox", "on"),
-                ("SenderQueuePage$HeloTextBox", "mx.w7.example"), ("ApplyButton", "Apply"));
+                ("SenderQueuePage$HeloTextBox", "mx.w7.example"), ("LogOption$DetailCheckBox", "on"), ("ApplyButton", "Apply"));
 
             var row = Row("SELECT * FROM McSmtpS WHERE ss_id = @id", ("@id", id));
             Assert.Equal("10.7.4.1", row["ss_ip"]);
@@ -131,6 +131,7 @@ namespace Backend.Tests
             Assert.Equal("b.org;a.com", row["ss_permitdomain"]);
             Assert.Equal(4 | 3, row["ss_etcflag"]);
             Assert.Equal("mx.w7.example", Config("SmtpsHeloDomain"));
+            Assert.Equal("true", Config("SmtpsTransLogging"));
 
             browser.Post(("SenderQueuePage$DeleteButton", "Empty the queue"));
             Assert.Contains("id=\"SenderQueuePage_MsgCountLabel\">0<", browser.Page);

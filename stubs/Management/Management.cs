@@ -2,7 +2,7 @@
 // manager it reaches. Compiled as source into the web console (005_ASP), whose service list uses
 // it. It answers "SELECT * FROM Win32_Service" and the Win32_Service methods StartService and
 // StopService for this machine only, over the services kept in Mono's registry under
-// HKLM\SYSTEM\CurrentControlSet\Services\<name> (values DisplayName, State), where the product's
+// HKLM\SYSTEM\CurrentControlSet\Services\<name> (values Name, DisplayName, State), where the product's
 // services (and its directory server) are registered, stopped, when first asked. Only the members
 // the console calls are here.
 using System;
@@ -70,6 +70,7 @@ namespace System.Management
 				if (Array.IndexOf(key.GetSubKeyNames(), service[0]) < 0)
 					using (RegistryKey s = key.CreateSubKey(service[0]))
 					{
+						s.SetValue("Name", service[0]);
 						s.SetValue("DisplayName", service[1]);
 						s.SetValue("State", "Stopped");
 					}
@@ -164,7 +165,7 @@ namespace System.Management
 					using (RegistryKey s = key.OpenSubKey(name))
 					{
 						var service = new ManagementObject();
-						service.Properties["Name"] = name;
+						service.Properties["Name"] = s.GetValue("Name", name);
 						service.Properties["DisplayName"] = s.GetValue("DisplayName", name);
 						service.Properties["State"] = s.GetValue("State", "Stopped");
 						service.Properties["StartMode"] = s.GetValue("StartMode", "Auto");
