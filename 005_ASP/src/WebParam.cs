@@ -36,4 +36,10 @@ public class WebParam
 		int value;
 		return int.TryParse(GetStrParamValue(name), out value) ? value : defaultValue;
 	}
+
+	/// <summary>The parameter as a number; 0 when it is absent or no number.</summary>
+	public static int GetIntParamValue(string name)
+	{
+		return GetIntParamValue(name, 0);
+	}
 }

@@ -290,6 +290,15 @@ CREATE TABLE [dbo].[CampaignTarget] (
 )
 GO
 
+-- A campaign's tracked links; clicks on them are kept in LinkClickLog_<c_no>.
+CREATE TABLE [dbo].[CampaignLink] (
+	[cl_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_id] [uniqueidentifier] NOT NULL,
+	[cl_name] [nvarchar] (500) NOT NULL,
+	[cl_desturl] [nvarchar] (1500) NOT NULL
+)
+GO
+
 -- == Calendar ==
 CREATE TABLE [dbo].[McCalendar] (
 	[ci_id] [uniqueidentifier] NOT NULL PRIMARY KEY,

@@ -424,7 +424,7 @@ AS
 	SET NOCOUNT ON
 	DECLARE @n nvarchar(10)
 	SET @n = CAST(@cno AS nvarchar(10))
-	EXEC (N'CREATE TABLE dbo.SendLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL PRIMARY KEY, sl_to nvarchar(256) NOT NULL, sl_to_domain nvarchar(128) NOT NULL, sl_time datetime NOT NULL, sl_errtype int NOT NULL DEFAULT (0), sl_errcode int NOT NULL DEFAULT (0), sl_read int NOT NULL DEFAULT (0), sl_read_time datetime NULL)')
+	EXEC (N'CREATE TABLE dbo.SendLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL PRIMARY KEY, sl_to nvarchar(256) NOT NULL, sl_to_domain nvarchar(128) NOT NULL, sl_time datetime NOT NULL, sl_errtype int NOT NULL DEFAULT (0), sl_errcode int NOT NULL DEFAULT (0), sl_read bit NOT NULL DEFAULT (0), sl_read_time datetime NULL, sl_from nvarchar(256) NOT NULL DEFAULT (''''), sl_from_domain nvarchar(128) NOT NULL DEFAULT (''''), sl_bytes int NOT NULL DEFAULT (0), sl_serverip nvarchar(50) NOT NULL DEFAULT (''''), sl_nsend tinyint NOT NULL DEFAULT (1))')
 	EXEC (N'CREATE TABLE dbo.SendLogDetail_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, sld_errtype int NOT NULL, sld_errcode int NOT NULL, sld_errmsg nvarchar(512) NULL)')
 	EXEC (N'CREATE TABLE dbo.LinkClickLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, cl_id uniqueidentifier NOT NULL, cl_clicktime datetime NOT NULL)')
 	EXEC (N'CREATE TABLE dbo.SendQueue_' + @n + N' (sq_msgid uniqueidentifier NOT NULL PRIMARY KEY, sq_flag int NOT NULL DEFAULT (0), sq_size int NOT NULL DEFAULT (0))')
@@ -451,6 +451,193 @@ AS
 	UPDATE dbo.CampaignTarget SET ct_from_addr = @fromAddr, ct_from_name = @fromName, ct_toaddr_field = @toAddrField,
 		ct_toname_field = @toAddrNameField, ct_subject = @subject, ct_htmlbody = @body, ct_charset = @charset
 	WHERE c_id = @cid
+GO
+
+-- Campaign reports. The per-campaign tables are named with the campaign number, so the queries
+-- are built here; @b and @e bound sl_time where given (NULL: no bound).
+-- The sends matching @subQuery (a where clause the page builds): their count, then the rows.
+CREATE PROCEDURE [dbo].[SendLogSelectAll]
+	@cno int,
+	@subQuery nvarchar(500)
+AS
+	SET NOCOUNT ON
+	DECLARE @t nvarchar(30)
+	SET @t = N'dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+	EXEC (N'SELECT COUNT(*) FROM ' + @t + N' WHERE ' + @subQuery)
+	EXEC (N'SELECT * FROM ' + @t + N' WHERE ' + @subQuery + N' ORDER BY sl_time DESC')
+GO
+
+CREATE PROCEDURE [dbo].[SendLogSelectSummary]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_errtype, sl_read, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) GROUP BY sl_errtype, sl_read'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+CREATE PROCEDURE [dbo].[SendLogSelectByDate]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_time, sl_errtype, sl_bytes, sl_read FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_time >= @b AND sl_time < @e ORDER BY sl_time'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+CREATE PROCEDURE [dbo].[SendLogSelectByHour]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT CAST(DATEPART(hh, sl_time) AS tinyint) AS sl_hh, sl_errtype, sl_read, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) GROUP BY DATEPART(hh, sl_time), sl_errtype, sl_read'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+-- Per receiving domain in @rangeQuery (a where clause on sl_to_domain), ordered by domain.
+CREATE PROCEDURE [dbo].[SendLogSelectByToDomain]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime,
+	@rangeQuery nvarchar(100)
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_to_domain, sl_errtype, sl_read, COUNT(*) AS sl_count, CAST(SUM(sl_bytes) AS bigint) AS sl_bytes FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) AND ' + @rangeQuery
+		+ N' GROUP BY sl_to_domain, sl_errtype, sl_read ORDER BY sl_to_domain'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+-- The failed sends per receiving domain in @rangeQuery, ordered by domain.
+CREATE PROCEDURE [dbo].[SendLogSelectByErrDomain]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime,
+	@rangeQuery nvarchar(100)
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_to_domain, sl_errtype, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_errtype <> 0 AND (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) AND ' + @rangeQuery
+		+ N' GROUP BY sl_to_domain, sl_errtype ORDER BY sl_to_domain'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+-- The newest @topCount failed sends.
+CREATE PROCEDURE [dbo].[SendLogSelectErrorAll]
+	@cno int,
+	@topCount int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT TOP (@n) sl_msgid, sl_time, sl_to, sl_errtype, sl_errcode FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_errtype <> 0 AND (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) ORDER BY sl_time DESC'
+	EXEC sp_executesql @sql, N'@n int, @b datetime, @e datetime', @topCount, @beginDate, @endDate
+GO
+
+-- One send's attempts that failed.
+CREATE PROCEDURE [dbo].[SendLogDetailSelectByMsgId]
+	@cno int,
+	@msgId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_msgid, sld_errtype, sld_errcode, sld_errmsg FROM dbo.SendLogDetail_' + CAST(@cno AS nvarchar(10)) + N' WHERE sl_msgid = @m'
+	EXEC sp_executesql @sql, N'@m uniqueidentifier', @msgId
+GO
+
+-- The newest @topCount failed attempts to one receiving domain.
+CREATE PROCEDURE [dbo].[SendLogDetailSelectByDomain]
+	@cno int,
+	@toDomain nvarchar(64),
+	@topCount int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @sql nvarchar(1000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @sql = N'SELECT TOP (@top) s.sl_msgid, s.sl_time, s.sl_to, d.sld_errtype, d.sld_errcode, d.sld_errmsg FROM dbo.SendLog_' + @n
+		+ N' s INNER JOIN dbo.SendLogDetail_' + @n + N' d ON d.sl_msgid = s.sl_msgid'
+		+ N' WHERE s.sl_to_domain = @d AND (@b IS NULL OR s.sl_time >= @b) AND (@e IS NULL OR s.sl_time < @e) ORDER BY s.sl_time DESC'
+	EXEC sp_executesql @sql, N'@d nvarchar(64), @top int, @b datetime, @e datetime', @toDomain, @topCount, @beginDate, @endDate
+GO
+
+-- The campaign's links with their clicks and the sends that clicked them.
+CREATE PROCEDURE [dbo].[LinkClickLogSelectClickCount]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT l.cl_id, l.cl_name, l.cl_desturl, (SELECT COUNT(*) FROM dbo.LinkClickLog_' + CAST(@cno AS nvarchar(10)) + N' k WHERE k.cl_id = l.cl_id) AS clickcount,'
+		+ N' (SELECT COUNT(DISTINCT k.sl_msgid) FROM dbo.LinkClickLog_' + CAST(@cno AS nvarchar(10)) + N' k WHERE k.cl_id = l.cl_id) AS visitcount'
+		+ N' FROM dbo.CampaignLink l INNER JOIN dbo.Campaign c ON c.c_id = l.c_id WHERE c.c_no = @c ORDER BY l.cl_name'
+	EXEC sp_executesql @sql, N'@c int', @cno
+GO
+
+-- One link's clicks per send (a = click, b = send) matching @subQuery: their count, then the rows.
+CREATE PROCEDURE [dbo].[LinkClickLogSelectMsgId]
+	@cno int,
+	@clId uniqueidentifier,
+	@subQuery nvarchar(500)
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @from nvarchar(1000)
+	DECLARE @sql nvarchar(2000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @from = N' FROM dbo.LinkClickLog_' + @n + N' a INNER JOIN dbo.SendLog_' + @n + N' b ON b.sl_msgid = a.sl_msgid WHERE a.cl_id = @c AND ' + @subQuery
+	SET @sql = N'SELECT COUNT(DISTINCT a.sl_msgid)' + @from
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+	SET @sql = N'SELECT b.sl_msgid, b.sl_time, b.sl_from, b.sl_to, b.sl_read_time, MAX(a.cl_clicktime) AS cl_clicktime, COUNT(*) AS cl_clickcount' + @from
+		+ N' GROUP BY b.sl_msgid, b.sl_time, b.sl_from, b.sl_to, b.sl_read_time ORDER BY MAX(a.cl_clicktime) DESC'
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+GO
+
+-- One link's clicks per receiving domain: the domains' count, then the rows.
+CREATE PROCEDURE [dbo].[LinkClickLogSelectByDomain]
+	@cno int,
+	@clId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @from nvarchar(1000)
+	DECLARE @sql nvarchar(2000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @from = N' FROM dbo.LinkClickLog_' + @n + N' a INNER JOIN dbo.SendLog_' + @n + N' b ON b.sl_msgid = a.sl_msgid WHERE a.cl_id = @c'
+	SET @sql = N'SELECT COUNT(DISTINCT b.sl_to_domain)' + @from
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+	SET @sql = N'SELECT b.sl_to_domain, COUNT(DISTINCT a.sl_msgid) AS visit, COUNT(*) AS clicks' + @from
+		+ N' GROUP BY b.sl_to_domain ORDER BY COUNT(*) DESC, b.sl_to_domain'
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+GO
+
+-- The first 1000 messages waiting in the campaign's queue.
+CREATE PROCEDURE [dbo].[SendQueueSelectAllTop]
+	@cno int
+AS
+	SET NOCOUNT ON
+	EXEC (N'SELECT TOP 1000 sq_msgid, sq_flag, sq_size FROM dbo.SendQueue_' + CAST(@cno AS nvarchar(10)))
+GO
+
+CREATE PROCEDURE [dbo].[CampaignLinkSelectById]
+	@clid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT cl_id, c_id, cl_name, cl_desturl FROM dbo.CampaignLink WHERE cl_id = @clid
 GO
 
 -- == DomainAdmin ==

@@ -13,7 +13,7 @@ namespace ASP {
     using System.Data.SqlClient;
     using System.Text.RegularExpressions;
     using TORVINIA.Mailer.StgBase;
-    using TORVINIA.Mailer.StgBase.Tmsp;
+    using static TORVINIA.Mailer.StgBase.Tmsp;
     using Telerik.Web.UI;
 
     public class Campaign_Report_ErrorEmail : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {

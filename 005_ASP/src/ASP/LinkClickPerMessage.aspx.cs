@@ -15,7 +15,7 @@ namespace ASP {
     using Telerik.Web.UI;
     using Telerik.Charting;
     using TORVINIA.Mailer.StgBase;
-    using TORVINIA.Mailer.StgBase.Tmsp;
+    using static TORVINIA.Mailer.StgBase.Tmsp;
 
     public class Campaign_Report_LinkClickPerMessage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
         protected ASP.global_asax ApplicationInstance {

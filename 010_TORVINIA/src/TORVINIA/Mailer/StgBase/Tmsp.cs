@@ -2895,6 +2895,7 @@ namespace TORVINIA.Mailer.StgBase
 		public enum SmtpsErrType : int
 		{
 			None = 0,
+			ERR_SUCCESS = 0,
 			Dns = 1,
 			Tcp = 2,
 			Smtp = 3,

@@ -1,0 +1,45 @@
+<%@ Page Language="C#" Inherits="Campaign_Report_SendPerDomain" %>
+<!DOCTYPE html>
+<html>
+<head>
+    <title>Sends by domain</title>
+    <script type="text/javascript">
+        function ToggleFilter() {
+            var f = document.getElementById('Filter');
+            f.style.display = f.style.display == 'none' ? '' : 'none';
+        }
+    </script>
+</head>
+<body>
+    <form id="form1" runat="server">
+        <h3>Sends by domain: <asp:Label ID="CampaignLabel" runat="server" /></h3>
+        <asp:HyperLink ID="ReportLink" runat="server" Text="Reports" />
+        <asp:LinkButton ID="RefreshButton" runat="server" Text="Refresh" OnClick="RefreshButton_Click" />
+        <a id="FilterLink" runat="server" href="#" onclick="ToggleFilter(); return false;">Dates</a>
+        <asp:HyperLink ID="ExportLink" runat="server" Text="Export" />
+        <div id="Filter" style="display:none">
+            <telerik:RadDatePicker ID="BeginDatePicker" runat="server" /> ~ <telerik:RadDatePicker ID="EndDatePicker" runat="server" />
+            <asp:CheckBox ID="NoRangeCheckBox" runat="server" Text="All dates" Enabled="false" />
+            <asp:Button ID="ApplyButton" runat="server" Text="Apply" OnClick="ApplyButton_Click" />
+        </div>
+        Domains <asp:DropDownList ID="RangeList" runat="server" />
+        <asp:Button ID="RangeButton" runat="server" Text="Show" OnClick="RangeButton_Click" />
+        <telerik:RadGrid ID="DomainGrid" runat="server" AutoGenerateColumns="false" OnNeedDataSource="DomainGrid_NeedDataSource">
+            <MasterTableView NoMasterRecordsText="No sends.">
+                <Columns>
+                    <telerik:GridBoundColumn DataField="No" HeaderText="No" />
+                    <telerik:GridBoundColumn DataField="Domain" HeaderText="Domain" />
+                    <telerik:GridBoundColumn DataField="TotalCount" HeaderText="Sent" />
+                    <telerik:GridBoundColumn DataField="SuccessCount" HeaderText="Delivered" />
+                    <telerik:GridBoundColumn DataField="FailCount" HeaderText="Failed" />
+                    <telerik:GridBoundColumn DataField="DnsErrorCount" HeaderText="DNS" />
+                    <telerik:GridBoundColumn DataField="TcpErrorCount" HeaderText="TCP" />
+                    <telerik:GridBoundColumn DataField="SmtpErrorCount" HeaderText="SMTP" />
+                    <telerik:GridBoundColumn DataField="SendBytes" HeaderText="Bytes" />
+                    <telerik:GridTemplateColumn HeaderText="Opened"><ItemTemplate><%# GetReadCount((int)Eval("SuccessCount"), (int)Eval("ReadCount")) %></ItemTemplate></telerik:GridTemplateColumn>
+                </Columns>
+            </MasterTableView>
+        </telerik:RadGrid>
+    </form>
+</body>
+</html>

@@ -1,0 +1,181 @@
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Backend.Tests
+{
+    /// <summary>
+    /// W13: a campaign's reports, opened at their own URLs with ?campaign= (the reporting frame that
+    /// links them is W12's). The sending service is absent: its rows are put in with SQL.
+    /// </summary>
+    public class WebW13Tests : IClassFixture<WebConsole>
+    {
+        readonly Database db = Database.Shared;
+        readonly WebConsole.Session browser;
+
+        public WebW13Tests(WebConsole console)
+        {
+            if ((int)db.Scalar("SELECT COUNT(*) FROM LoginUser WHERE lu_name = 'sa|sa'") == 0)
+                db.Execute("INSERT INTO LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (NEWID(), 'sa|sa', '', 1, 1, '')");
+            browser = new WebConsole.Session(console);
+            browser.LogOn("sa", "admin");
+        }
+
+        // A campaign of a type (1 send, 2 relay) with its tables, as the send screens make it.
+        (Guid Id, int No) Campaign(int type)
+        {
+            var id = Guid.NewGuid();
+            int no = (int)db.Scalar("SELECT ISNULL(MAX(c_no), 0) + 1 FROM Campaign");
+            db.Execute("INSERT INTO Campaign (c_id, c_no, c_type, c_name) VALUES (@c, @n, @t, @name)", ("@c", id), ("@n", no), ("@t", type), ("@name", "report " + no));
+            db.Execute("EXEC CreateSendLogTable @n", ("@n", no));
+            return (id, no);
+        }
+
+        // One send as the service logs it, with its failed attempt where errType isn't 0.
+        Guid Send((Guid Id, int No) c, string to, int errType, int code = 0, bool read = false, DateTime? time = null)
+        {
+            var msg = Guid.NewGuid();
+            db.Execute($"INSERT INTO SendLog_{c.No} (sl_msgid, sl_to, sl_to_domain, sl_time, sl_errtype, sl_errcode, sl_read, sl_from, sl_bytes) " +
+                "VALUES (@m, @to, @d, @t, @e, @code, @r, 'news@sender.test', 1000)", ("@m", msg), ("@to", to), ("@d", to.Split('@')[1]),
+                ("@t", time ?? DateTime.Today.AddHours(9)), ("@e", errType), ("@code", code), ("@r", read));
+            if (errType != 0)
+                db.Execute($"INSERT INTO SendLogDetail_{c.No} (sl_msgid, sld_errtype, sld_errcode, sld_errmsg) VALUES (@m, @e, @code, @text)",
+                    ("@m", msg), ("@e", errType), ("@code", code), ("@text", "RCPT: " + code + " no such user " + to));
+            return msg;
+        }
+
+        string Open(string page, (Guid Id, int No) c, string more = "") => browser.Get($"/Campaign/Report/{page}.aspx?campaign={c.Id}{more}");
+
+        static int Rows(string page) => Regex.Matches(page, "class=\"rg(Alt)?Row\"").Count;
+
+        [Fact]
+        public void SendLogListsTheSendsAndFiltersThemByResult()
+        {
+            var c = Campaign(1);
+            Send(c, "ann@a.test", 0);
+            Send(c, "bob@a.test", 0, read: true);
+            Guid failed = Send(c, "cid@b.test", 3, 550);
+
+            string page = Open("LogList", c);
+            Assert.Equal(3, Rows(page));
+            Assert.Contains($"ShowErrDetail('{failed}')\">SMTP</a>", page);
+            browser.Post(("ErrTypeList", "err"), ("ApplyButton", "Apply"));
+            Assert.Equal(1, Rows(browser.Page));
+            Assert.Contains("cid@b.test", browser.Page);
+
+            page = browser.Get($"/Campaign/Report/ErrLogList.aspx?cno={c.No}&msg={failed}");
+            Assert.Contains("RCPT: 550 no such user cid@b.test", page);
+        }
+
+        [Fact]
+        public void DomainReportsCountTheSendsOfEachDomain()
+        {
+            var c = Campaign(1);
+            Send(c, "ann@a.test", 0, read: true);
+            Send(c, "bob@a.test", 0);
+            Send(c, "cid@a.test", 1);
+            Send(c, "dan@b.test", 3, 550);
+            Send(c, "eve@b.test", 3, 451);
+            Send(c, "fay@9.test", 2);
+
+            // Sends by domain: a letter's domains; the first entry lists those before 'a'.
+            Assert.Contains("<td>9.test</td><td>1</td><td>0</td><td>1</td><td>0</td><td>1</td>", Open("SendPerDomain", c));
+            browser.Post(("RangeList", "A"), ("RangeButton", "Show"));
+            Assert.Contains("<td>a.test</td><td>3</td><td>2</td><td>1</td><td>1</td><td>0</td><td>0</td><td>2000</td><td>1(50.00 %)</td>", browser.Page);
+            Assert.Equal(1, Rows(browser.Page));
+            // The most delivered domains first.
+            Assert.Matches("(?s)<td>1</td><td>a.test</td>.*<td>2</td><td>(b|9).test</td>", Open("SendPerDomain2", c));
+
+            Open("ErrorDomain", c);
+            browser.Post(("RangeList", "B"), ("RangeButton", "Show"));
+            Assert.Contains(">b.test</a></td><td>2</td><td>0</td><td>0</td><td>2</td>", browser.Page);
+            Assert.Matches("<td>1</td><td><a href=\"ErrDomainDetail.aspx\\?cno=" + c.No + "&amp;domain=b.test[^\"]*\">b.test</a>", Open("ErrorDomain2", c));
+            Assert.Equal(3, Rows(browser.Page));
+
+            string detail = browser.Get($"/Campaign/Report/ErrDomainDetail.aspx?cno={c.No}&domain=b.test&begin=&end=");
+            Assert.Equal(2, Rows(detail));
+            Assert.Contains("no such user eve@b.test", detail);
+            Assert.Contains("ExportErrDomainDetail.ashx?cno=" + c.No + "&amp;domain=b.test", detail);
+        }
+
+        [Fact]
+        public void ErrorsByAddressListTheFailedSends()
+        {
+            var c = Campaign(1);
+            Send(c, "ann@a.test", 0);
+            Guid failed = Send(c, "bob@b.test", 3, 550);
+
+            string page = Open("ErrorEmail", c);
+            Assert.Equal(1, Rows(page));
+            Assert.Contains($"ShowErrDetail('{failed}')\">SMTP</a>", page);
+            // Unknown recipients are unsubscribed only from the address books the campaign reads.
+            browser.Post(("__EVENTTARGET", "DelFailedMailLink"));
+            Assert.Contains("alert(", browser.Page);
+        }
+
+        [Fact]
+        public void LinkReportsCountTheClicks()
+        {
+            var c = Campaign(1);
+            Guid ann = Send(c, "ann@a.test", 0, read: true), bob = Send(c, "bob@a.test", 0), cid = Send(c, "cid@b.test", 0);
+            Guid link = Guid.NewGuid(), other = Guid.NewGuid();
+            db.Execute("INSERT INTO CampaignLink (cl_id, c_id, cl_name, cl_desturl) VALUES (@l, @c, 'Shop', 'http://shop.test/'), (@o, @c, 'Home', 'http://home.test/')",
+                ("@l", link), ("@o", other), ("@c", c.Id));
+            foreach (Guid msg in new[] { ann, ann, bob, cid })
+                db.Execute($"INSERT INTO LinkClickLog_{c.No} (sl_msgid, cl_id, cl_clicktime) VALUES (@m, @l, GETDATE())", ("@m", msg), ("@l", link));
+
+            string page = Open("LinkClick", c);
+            Assert.Contains($"LinkClickPerMessage.aspx?campaign={c.Id}&link={link}\" title=\"메일 수신자별 링크 클릭 분석\">4</a>", page);
+            Assert.Contains($"LinkClickByDomain.aspx?campaign={c.Id}&link={link}\" title=\"수신 도메인별 링크 클릭 분석\">3</a>", page);
+            Assert.Contains($"link={other}\" title=\"수신 도메인별 링크 클릭 분석\">0</a>", page);
+
+            page = Open("LinkClickByDomain", c, "&link=" + link);
+            Assert.Contains("Shop (http://shop.test/)", page);
+            Assert.Contains("<td>a.test</td><td>2</td><td>3</td>", page);
+            Assert.Contains("<td>b.test</td><td>1</td><td>1</td>", page);
+
+            page = Open("LinkClickPerMessage", c, "&link=" + link);
+            Assert.Equal(3, Rows(page));
+            browser.Post(("ToDomainTextBox", "a.test"), ("ApplyButton", "Apply"));
+            Assert.Equal(2, Rows(browser.Page));
+            Assert.Matches("<td>ann@a.test</td>(<td>[^<]*</td>){3}<td>2</td>", browser.Page);
+        }
+
+        [Fact]
+        public void SendQueueListsTheWaitingMessages()
+        {
+            var c = Campaign(1);
+            db.Execute($"INSERT INTO SendQueue_{c.No} (sq_msgid, sq_flag, sq_size) VALUES (NEWID(), 0, 1200), (NEWID(), 1, 3400)");
+
+            string page = Open("SendQueueList", c);
+            Assert.Equal(2, Rows(page));
+            Assert.Contains("<td>3400</td>", page);
+        }
+
+        [Fact]
+        public void ACampaignWithNoSendsShowsEmptyReports()
+        {
+            var c = Campaign(1);
+            foreach (string report in new[] { "LogList", "ErrorEmail", "ErrorDomain2", "SendPerDomain2", "LinkClick", "SendQueueList" })
+                Assert.Equal(0, Rows(Open(report, c)));
+        }
+
+        [Fact]
+        public void RelayReportsCountOnlyTheChosenDates()
+        {
+            var c = Campaign(2);
+            Send(c, "ann@a.test", 0, time: DateTime.Today.AddHours(1));
+            Send(c, "bob@a.test", 3, 550, time: DateTime.Today.AddDays(-3));
+            Send(c, "cid@a.test", 0, time: DateTime.Today.AddDays(-30));
+
+            Assert.Equal(2, Rows(Open("LogList", c)));
+            browser.Post(("NoRangeCheckBox", "on"), ("ApplyButton", "Apply"));
+            Assert.Equal(3, Rows(browser.Page));
+
+            Assert.Equal(1, Rows(Open("ErrorEmail", c)));
+            string from = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+            browser.Post(("BeginDatePicker", from), ("ApplyButton", "Apply"));
+            Assert.Equal(0, Rows(browser.Page));
+        }
+    }
+}
