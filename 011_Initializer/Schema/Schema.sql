@@ -689,7 +689,12 @@ CREATE TABLE [dbo].[McSmtprLog] (
 	[sl_fromaddr] [nvarchar] (256) NOT NULL DEFAULT (''),
 	[sl_toaddr] [nvarchar] (1024) NOT NULL DEFAULT (''),
 	[sl_spamtype] [int] NOT NULL DEFAULT (0),
-	[sl_msgsize] [bigint] NOT NULL DEFAULT (0)
+	[sl_msgsize] [bigint] NOT NULL DEFAULT (0),
+	[sl_toaddrcount] [int] NOT NULL DEFAULT (0),
+	[sl_relaycount] [int] NOT NULL DEFAULT (0),
+	[sl_recvbytes] [int] NOT NULL DEFAULT (0),
+	[sl_relaybytes] [int] NOT NULL DEFAULT (0),
+	[sl_auth] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -700,7 +705,11 @@ CREATE TABLE [dbo].[McSmtpsLog] (
 	[sl_from] [nvarchar] (256) NOT NULL DEFAULT (''),
 	[sl_to] [nvarchar] (256) NOT NULL DEFAULT (''),
 	[sl_errtype] [int] NOT NULL DEFAULT (0),
-	[sl_errmsg] [nvarchar] (512) NULL
+	[sl_errmsg] [nvarchar] (512) NULL,
+	[sl_from_domain] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_to_domain] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_bytes] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -711,7 +720,9 @@ CREATE TABLE [dbo].[McPop3Log] (
 	[sl_etime] [datetime] NOT NULL,
 	[sl_clientip] [nvarchar] (40) NOT NULL,
 	[sl_user] [nvarchar] (128) NOT NULL DEFAULT (''),
-	[sl_errcode] [int] NOT NULL DEFAULT (0)
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_sendcount] [int] NOT NULL DEFAULT (0),
+	[sl_sendbytes] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -722,7 +733,9 @@ CREATE TABLE [dbo].[McImapLog] (
 	[sl_etime] [datetime] NOT NULL,
 	[sl_clientip] [nvarchar] (40) NOT NULL,
 	[sl_user] [nvarchar] (128) NOT NULL DEFAULT (''),
-	[sl_errcode] [int] NOT NULL DEFAULT (0)
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_sendcount] [int] NOT NULL DEFAULT (0),
+	[sl_sendbytes] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -820,5 +833,17 @@ CREATE TABLE [dbo].[McResourceAccessGroup] (
 	[resourceId] [uniqueidentifier] NOT NULL,
 	[accessFlag] [int] NOT NULL,
 	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
+)
+GO
+
+-- == Mobile ==
+-- The sync keys of users' mobile devices (one row per device and folder), kept by the sync service.
+CREATE TABLE [dbo].[AsSyncKeyCache] (
+	[du_id] [uniqueidentifier] NOT NULL,
+	[sc_deviceid] [nvarchar] (64) NOT NULL,
+	[sc_devicetype] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_collectionid] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_synckey] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_synctime] [datetime] NOT NULL
 )
 GO
