@@ -142,6 +142,43 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void SummaryCountsTheSendsAndDrawsThem()
+        {
+            var c = Campaign(1);
+            Send(c, "ann@a.test", 0, read: true);
+            Send(c, "bob@a.test", 0);
+            Send(c, "cid@a.test", 1);
+            Send(c, "dan@b.test", 3, 550);
+
+            string page = Open("Summary", c);
+            Assert.Contains("<td>전체 발송</td><td>4</td>", page);
+            Assert.Contains("<td>발송 성공</td><td>2(50.00 %)</td>", page);
+            Assert.Contains("<td>수신 확인</td><td>1(50.00 %)</td>", page);
+            Assert.Contains("<td>DNS 오류</td><td>1(50.00 %)</td>", page);
+            Assert.Contains("<td>TCP 오류</td><td>0(0.00 %)</td>", page);
+            Assert.Matches("발송실패: #Y \\(#%\\)</th><td>2</td>", page);
+        }
+
+        [Fact]
+        public void SendsPerDayAndHourCountTheirSends()
+        {
+            var c = Campaign(1);
+            Send(c, "ann@a.test", 0, read: true, time: DateTime.Today.AddHours(9));
+            Send(c, "bob@a.test", 2, time: DateTime.Today.AddHours(9.5));
+            Send(c, "cid@a.test", 0, time: DateTime.Today.AddDays(-1).AddHours(14));
+
+            string page = Open("SendPerDay", c);
+            Assert.Contains($"<td>{DateTime.Today.ToLongDateString()}</td><td>1</td><td>1</td><td>1000</td><td>1(100.00 %)</td>", page);
+            Assert.Contains("<td>합계</td><td>2</td><td>1</td><td>2000</td>", page);
+            Assert.Contains("Delivered</th><td>0</td><td>0</td><td>0</td><td>0</td><td>0</td><td>0</td><td>1</td><td>1</td></tr>", page);
+
+            page = Open("SendPerHour", c);
+            Assert.Contains("<td>9 ~ 10</td><td>2</td><td>1</td><td>1</td><td>0</td><td>1</td><td>0</td>", page);
+            Assert.Contains("<td>14 ~ 15</td><td>1</td><td>1</td><td>0</td>", page);
+            Assert.Contains("<td>합계</td><td>3</td><td>2</td><td>1</td>", page);
+        }
+
+        [Fact]
         public void SendQueueListsTheWaitingMessages()
         {
             var c = Campaign(1);

@@ -43,6 +43,11 @@ namespace Telerik.Charting
 		{
 			Items.Add(new ChartSeriesItem { YValue = value });
 		}
+
+		public void AddItem(ChartSeriesItem item)
+		{
+			Items.Add(item);
+		}
 	}
 
 	public class ChartAxisItem
@@ -54,6 +59,24 @@ namespace Telerik.Charting
 
 		public bool Visible { get; set; } = true;
 		internal string Text { get; }
+		// The label's text block: hiding it hides the label.
+		public ChartTextBlock TextBlock => new ChartTextBlock(this);
+	}
+
+	public class ChartTextBlock
+	{
+		readonly ChartAxisItem item;
+
+		internal ChartTextBlock(ChartAxisItem item)
+		{
+			this.item = item;
+		}
+
+		public bool Visible
+		{
+			get => item.Visible;
+			set => item.Visible = value;
+		}
 	}
 
 	public class ChartXAxis
@@ -67,8 +90,18 @@ namespace Telerik.Charting
 		}
 	}
 
+	// The value axis' scale, kept only: the table shows the values themselves.
+	public class ChartYAxis
+	{
+		public bool AutoScale { get; set; } = true;
+		public double MinValue { get; set; }
+		public double MaxValue { get; set; }
+		public double Step { get; set; }
+	}
+
 	public class ChartPlotArea
 	{
 		public ChartXAxis XAxis { get; } = new ChartXAxis();
+		public ChartYAxis YAxis { get; } = new ChartYAxis();
 	}
 }

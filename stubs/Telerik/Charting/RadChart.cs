@@ -13,8 +13,12 @@ using Telerik.Charting;
 
 namespace Telerik.Web.UI
 {
+	// Series may be declared in the markup: <Series><telerik:ChartSeries Name="..." /></Series>.
+	[ParseChildren(true)]
+	[PersistChildren(false)]
 	public class RadChart : WebControl
 	{
+		[PersistenceMode(PersistenceMode.InnerProperty)]
 		public List<ChartSeries> Series { get; } = new List<ChartSeries>();
 		public ChartPlotArea PlotArea { get; } = new ChartPlotArea();
 		public bool IntelligentLabelsEnabled { get; set; }
