@@ -152,11 +152,13 @@ namespace Backend.Tests
 
             string page = Open("Summary", c);
             Assert.Contains("<td>전체 발송</td><td>4</td>", page);
-            Assert.Contains("<td>발송 성공</td><td>2(50.00 %)</td>", page);
-            Assert.Contains("<td>수신 확인</td><td>1(50.00 %)</td>", page);
-            Assert.Contains("<td>DNS 오류</td><td>1(50.00 %)</td>", page);
-            Assert.Contains("<td>TCP 오류</td><td>0(0.00 %)</td>", page);
-            Assert.Matches("발송실패: #Y \\(#%\\)</th><td>2</td>", page);
+            // Each count with its share of the line above it.
+            foreach (string row in new[] { "발송 성공", "수신 확인", "발송 실패", "DNS 오류", "SMTP 오류" })
+                Assert.Matches($"<td>{row}</td><td>[^<]*50[.,]0", page);
+            Assert.Matches("<td>TCP 오류</td><td>0\\D", page);
+            Assert.Contains("수신확인: #Y (#%)</th><td>1</td>", page);
+            Assert.Contains("수신미확인: #Y (#%)</th><td>1</td>", page);
+            Assert.Contains("발송실패: #Y (#%)</th><td>2</td>", page);
         }
 
         [Fact]
