@@ -200,7 +200,9 @@ namespace Backend.Tests
             var own = NewDomain("apv3.example");
             var other = NewDomain("apv4.example");
             var boss = new WebConsole.Session(console);
-            boss.LogOn("boss@apv3.example", "pw");
+            string frame = boss.LogOn("boss@apv3.example", "pw");
+            Assert.Contains($"data-value=\"domain_template|{own.Dm}\"", frame);
+            Assert.Contains($"data-value=\"permit_send|{own.Dm}\"", frame);
             using (var conn = db.Open())
             {
                 Mcsp.ApvTemplateInsert(conn, null, other.Dm, "Theirs", "", "", "X-1", -1, "", "", "", 0, 0);
