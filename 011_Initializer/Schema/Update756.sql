@@ -564,6 +564,154 @@ CREATE TABLE [dbo].[McBoardThread] (
 END
 GO
 
+-- == Approval templates ==
+-- A domain's approval document templates. apt_keepdays: days a document is kept, -1 for ever;
+-- apt_referee: <referees><referee label id mid/></referees>; apt_apvline: the approval line's XML.
+IF OBJECT_ID('dbo.ApvTemplate') IS NULL
+BEGIN
+CREATE TABLE [dbo].[ApvTemplate] (
+	[apt_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[apt_code] [nvarchar] (64) NOT NULL,
+	[apt_name] [nvarchar] (256) NOT NULL,
+	[apt_content] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[apt_remark] [nvarchar] (512) NOT NULL DEFAULT (''),
+	[apt_keepdays] [int] NOT NULL DEFAULT (-1),
+	[apt_referee] [nvarchar] (max) NULL,
+	[apt_category] [nvarchar] (128) NULL,
+	[apt_apvline] [nvarchar] (max) NULL,
+	[apt_apvline_flag] [int] NULL,
+	[apt_flag] [int] NULL
+)
+END
+GO
+
+-- Approval documents and the persons of their lines (app_rights 1 writer, 2 approver,
+-- 3 agreement), as the export reads them.
+IF OBJECT_ID('dbo.ApvDoc') IS NULL
+BEGIN
+CREATE TABLE [dbo].[ApvDoc] (
+	[apd_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[apd_code] [nvarchar] (64) NOT NULL,
+	[apd_status] [int] NOT NULL DEFAULT (0),
+	[apd_subject] [nvarchar] (512) NOT NULL DEFAULT (''),
+	[apd_createdate] [datetime] NOT NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.ApvDocPerson') IS NULL
+BEGIN
+CREATE TABLE [dbo].[ApvDocPerson] (
+	[app_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[apd_id] [uniqueidentifier] NOT NULL,
+	[app_step] [int] NOT NULL,
+	[app_rights] [int] NOT NULL,
+	[app_name] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[app_department] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[app_status] [int] NOT NULL DEFAULT (1),
+	[app_decisiondate] [datetime] NULL,
+	[app_reject] [nvarchar] (max) NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.ApvDocPerson4Report') IS NOT NULL DROP VIEW [dbo].[ApvDocPerson4Report]
+GO
+
+CREATE VIEW [dbo].[ApvDocPerson4Report] AS
+	SELECT d.apd_code, d.apd_status, d.apd_subject, d.apd_createdate, p.app_step, p.app_name, p.app_department, p.app_status, p.app_decisiondate, p.app_reject, p.app_rights
+		FROM dbo.ApvDoc d INNER JOIN dbo.ApvDocPerson p ON d.apd_id = p.apd_id
+GO
+
+-- == Send permission ==
+-- Long settings (McGlobalConfig holds 260 characters).
+IF OBJECT_ID('dbo.McGlobalConfig2') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McGlobalConfig2] (
+	[gc_attrname] [nvarchar] (40) NOT NULL PRIMARY KEY,
+	[gc_attrvalue] [nvarchar] (max) NULL
+)
+END
+GO
+
+-- A confirmer (cr_id: the confirmer's du_id) and the senders whose mail he confirms.
+IF OBJECT_ID('dbo.PsConfirmRule') IS NULL
+BEGIN
+CREATE TABLE [dbo].[PsConfirmRule] (
+	[cr_id] [uniqueidentifier] NOT NULL,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[cr_name] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[cr_flag] [int] NOT NULL DEFAULT (0)
+)
+CREATE UNIQUE INDEX [IX_PsConfirmRule] ON [dbo].[PsConfirmRule] ([cr_id])
+END
+GO
+
+IF OBJECT_ID('dbo.PsConfirmRuleSender') IS NULL
+BEGIN
+CREATE TABLE [dbo].[PsConfirmRuleSender] (
+	[cr_id] [uniqueidentifier] NOT NULL,
+	[cr_senderid] [uniqueidentifier] NOT NULL,
+	[cr_sendername] [nvarchar] (256) NOT NULL
+)
+CREATE UNIQUE INDEX [IX_PsConfirmRuleSender] ON [dbo].[PsConfirmRuleSender] ([cr_senderid])
+END
+GO
+
+-- A held message (cl_flag 0 waiting, 1 confirmed, 2 rejected, 3 confirmed automatically), its
+-- .eml in the filebox (cl_fl_id), and its queued copies, one per recipient (PsConfirmListMsg).
+IF OBJECT_ID('dbo.PsConfirmList') IS NULL
+BEGIN
+CREATE TABLE [dbo].[PsConfirmList] (
+	[cl_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[cl_rulerid] [uniqueidentifier] NOT NULL,
+	[cl_senderid] [uniqueidentifier] NOT NULL,
+	[cl_fl_id] [uniqueidentifier] NULL,
+	[cl_from] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[cl_to] [nvarchar] (512) NOT NULL DEFAULT (''),
+	[cl_searchto] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[cl_subject] [nvarchar] (512) NOT NULL DEFAULT (''),
+	[cl_date] [datetime] NOT NULL,
+	[cl_flag] [int] NOT NULL DEFAULT (0),
+	[cl_confirmdate] [datetime] NULL,
+	[cl_count] [int] NOT NULL DEFAULT (1)
+)
+END
+GO
+
+IF OBJECT_ID('dbo.PsConfirmListMsg') IS NULL
+BEGIN
+CREATE TABLE [dbo].[PsConfirmListMsg] (
+	[cl_id] [uniqueidentifier] NOT NULL,
+	[cm_msgid] [uniqueidentifier] NOT NULL,
+	[cm_to] [nvarchar] (256) NOT NULL,
+	[mrr_id] [uniqueidentifier] NULL
+)
+END
+GO
+
+-- The sending service's queue: sq_flag 32 held for confirmation, 64 confirmed.
+IF OBJECT_ID('dbo.McSmtpsMsgQueue') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McSmtpsMsgQueue] (
+	[sq_msgid] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[sq_to] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[sq_flag] [int] NOT NULL DEFAULT (0)
+)
+END
+GO
+
+-- Read receipts of sent mail: mrr_sendstatus 8 when sending was refused.
+IF OBJECT_ID('dbo.McMailboxRr') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McMailboxRr] (
+	[mrr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[mrr_sendstatus] [int] NOT NULL DEFAULT (0)
+)
+END
+GO
+
 -- == SysAdmin ==
 IF NOT EXISTS (SELECT * FROM dbo.McSystemAdmin WHERE sa_id = N'sa')
 INSERT INTO dbo.McSystemAdmin (sa_id, sa_pwd, sa_name) VALUES (N'sa', N'admin', N'System administrator')
@@ -584,6 +732,11 @@ INSERT INTO dbo.McMimeMap (mm_ext, mm_type) VALUES
 	(N'docx', N'application/vnd.openxmlformats-officedocument.wordprocessingml.document'),
 	(N'xlsx', N'application/vnd.openxmlformats-officedocument.spreadsheetml.sheet'),
 	(N'hwp', N'application/x-hwp'), (N'exe', N'application/octet-stream')
+GO
+
+-- == Send permission ==
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'PermitSendApply')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendApply', N'false'), (N'PermitSendRetainDays', N'30'), (N'PermitSendFilterFlag', N'0'), (N'PermitSendRejectMailApply', N'false'), (N'PermitSendRejectMailFromAddr', N''), (N'PermitSendRejectMailFromName', N''), (N'PermitSendRejectMailSubject', N''), (N'PermitSendAutoApvWaitMin', N'60')
 GO
 
 -- == System ==

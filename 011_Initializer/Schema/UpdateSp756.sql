@@ -816,3 +816,909 @@ AS
 	SET NOCOUNT ON
 	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
 GO
+
+-- == Approval templates ==
+IF OBJECT_ID('[dbo].[ApvTemplateSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[ApvTemplateSelectAll]
+GO
+CREATE PROCEDURE [dbo].[ApvTemplateSelectAll]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT apt_id, dm_id, apt_code, apt_name, apt_remark, apt_keepdays, apt_category, apt_apvline_flag, apt_flag FROM dbo.ApvTemplate WHERE dm_id = @dmId ORDER BY apt_code
+GO
+
+IF OBJECT_ID('[dbo].[ApvTemplateSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[ApvTemplateSelectById]
+GO
+CREATE PROCEDURE [dbo].[ApvTemplateSelectById]
+	@aptId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT apt_id, dm_id, apt_code, apt_name, apt_content, apt_remark, apt_keepdays, apt_referee, apt_category, apt_apvline, apt_apvline_flag, apt_flag FROM dbo.ApvTemplate WHERE apt_id = @aptId
+GO
+
+IF OBJECT_ID('[dbo].[ApvTemplateInsert]') IS NOT NULL DROP PROCEDURE [dbo].[ApvTemplateInsert]
+GO
+CREATE PROCEDURE [dbo].[ApvTemplateInsert]
+	@dmId uniqueidentifier,
+	@name nvarchar(256),
+	@content nvarchar(max),
+	@remark nvarchar(512),
+	@code nvarchar(64),
+	@keepDays int,
+	@referee nvarchar(max),
+	@category nvarchar(128),
+	@apvLine nvarchar(max),
+	@apvLineFlag int,
+	@flag int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.ApvTemplate (apt_id, dm_id, apt_code, apt_name, apt_content, apt_remark, apt_keepdays, apt_referee, apt_category, apt_apvline, apt_apvline_flag, apt_flag)
+		VALUES (NEWID(), @dmId, @code, @name, @content, @remark, @keepDays, @referee, @category, @apvLine, @apvLineFlag, @flag)
+GO
+
+IF OBJECT_ID('[dbo].[ApvTemplateUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[ApvTemplateUpdate]
+GO
+CREATE PROCEDURE [dbo].[ApvTemplateUpdate]
+	@aptId uniqueidentifier,
+	@name nvarchar(256),
+	@content nvarchar(max),
+	@remark nvarchar(512),
+	@code nvarchar(64),
+	@keepDays int,
+	@referee nvarchar(max),
+	@category nvarchar(128),
+	@apvLine nvarchar(max),
+	@apvLineFlag int,
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.ApvTemplate SET apt_code = @code, apt_name = @name, apt_content = @content, apt_remark = @remark, apt_keepdays = @keepDays, apt_referee = @referee,
+		apt_category = @category, apt_apvline = @apvLine, apt_apvline_flag = @apvLineFlag, apt_flag = @flag WHERE apt_id = @aptId
+GO
+
+IF OBJECT_ID('[dbo].[ApvTemplateDelete]') IS NOT NULL DROP PROCEDURE [dbo].[ApvTemplateDelete]
+GO
+CREATE PROCEDURE [dbo].[ApvTemplateDelete]
+	@aptId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.ApvTemplate WHERE apt_id = @aptId
+GO
+
+-- The number of the domain's other templates (not @aptId) with this code.
+IF OBJECT_ID('[dbo].[ApvTemplateExistSameCode]') IS NOT NULL DROP PROCEDURE [dbo].[ApvTemplateExistSameCode]
+GO
+CREATE PROCEDURE [dbo].[ApvTemplateExistSameCode]
+	@dmId uniqueidentifier,
+	@aptId uniqueidentifier,
+	@code nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) FROM dbo.ApvTemplate WHERE dm_id = @dmId AND apt_id <> @aptId AND apt_code = @code
+GO
+
+-- == Send permission ==
+IF OBJECT_ID('[dbo].[McGlobalConfig2GetValue]') IS NOT NULL DROP PROCEDURE [dbo].[McGlobalConfig2GetValue]
+GO
+CREATE PROCEDURE [dbo].[McGlobalConfig2GetValue]
+	@AttrName nvarchar(40),
+	@AttrValue nvarchar(max) OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @AttrValue = gc_attrvalue FROM dbo.McGlobalConfig2 WHERE gc_attrname = @AttrName
+GO
+
+IF OBJECT_ID('[dbo].[McGlobalConfig2Update]') IS NOT NULL DROP PROCEDURE [dbo].[McGlobalConfig2Update]
+GO
+CREATE PROCEDURE [dbo].[McGlobalConfig2Update]
+	@AttrName nvarchar(40),
+	@AttrValue nvarchar(max)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McGlobalConfig2 WHERE gc_attrname = @AttrName)
+		UPDATE dbo.McGlobalConfig2 SET gc_attrvalue = @AttrValue WHERE gc_attrname = @AttrName
+	ELSE
+		INSERT INTO dbo.McGlobalConfig2 (gc_attrname, gc_attrvalue) VALUES (@AttrName, @AttrValue)
+GO
+
+-- Asks the sending service to read its settings again: it clears SmtpsReqFlag when it has.
+IF OBJECT_ID('[dbo].[McSmtpsSetReqFlag]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsSetReqFlag]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsSetReqFlag]
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = 'SmtpsReqFlag')
+		UPDATE dbo.McGlobalConfig SET gc_attrvalue = 'true' WHERE gc_attrname = 'SmtpsReqFlag'
+	ELSE
+		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('SmtpsReqFlag', 'true')
+GO
+
+-- A domain's users, with their account and name.
+IF OBJECT_ID('[dbo].[McDomainUserSelectAll2]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserSelectAll2]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserSelectAll2]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, dm_id, du_userId, du_name, du_status FROM dbo.McDomainUser WHERE dm_id = @dmId ORDER BY du_userId
+GO
+
+-- == Logs ==
+-- One page (from 0) of the rows the filter (a WHERE clause the console builds) keeps, newest first,
+-- after their number.
+IF OBJECT_ID('[dbo].[McSmtprLogSelectPage]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtprLogSelectPage]
+GO
+CREATE PROCEDURE [dbo].[McSmtprLogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McSmtprLog WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McSmtprLog WHERE (' + @filter + ') AND sl_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' sl_id FROM dbo.McSmtprLog WHERE ' + @filter + ' ORDER BY sl_btime DESC, sl_id DESC) ORDER BY sl_btime DESC, sl_id DESC')
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpsLogSelectPage]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsLogSelectPage]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McSmtpsLog WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McSmtpsLog WHERE (' + @filter + ') AND sl_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' sl_id FROM dbo.McSmtpsLog WHERE ' + @filter + ' ORDER BY sl_time DESC, sl_id DESC) ORDER BY sl_time DESC, sl_id DESC')
+GO
+
+IF OBJECT_ID('[dbo].[McPop3LogSelectPage]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3LogSelectPage]
+GO
+CREATE PROCEDURE [dbo].[McPop3LogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McPop3Log WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McPop3Log WHERE (' + @filter + ') AND sl_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' sl_id FROM dbo.McPop3Log WHERE ' + @filter + ' ORDER BY sl_btime DESC, sl_id DESC) ORDER BY sl_btime DESC, sl_id DESC')
+GO
+
+IF OBJECT_ID('[dbo].[McImapLogSelectPage]') IS NOT NULL DROP PROCEDURE [dbo].[McImapLogSelectPage]
+GO
+CREATE PROCEDURE [dbo].[McImapLogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McImapLog WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McImapLog WHERE (' + @filter + ') AND sl_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' sl_id FROM dbo.McImapLog WHERE ' + @filter + ' ORDER BY sl_btime DESC, sl_id DESC) ORDER BY sl_btime DESC, sl_id DESC')
+GO
+
+IF OBJECT_ID('[dbo].[McWebAccessLogSelectPage]') IS NOT NULL DROP PROCEDURE [dbo].[McWebAccessLogSelectPage]
+GO
+CREATE PROCEDURE [dbo].[McWebAccessLogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McWebAccessLog WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McWebAccessLog WHERE (' + @filter + ') AND wl_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' wl_id FROM dbo.McWebAccessLog WHERE ' + @filter + ' ORDER BY wl_time DESC, wl_id DESC) ORDER BY wl_time DESC, wl_id DESC')
+GO
+
+IF OBJECT_ID('[dbo].[McFileboxLogSelectPage]') IS NOT NULL DROP PROCEDURE [dbo].[McFileboxLogSelectPage]
+GO
+CREATE PROCEDURE [dbo].[McFileboxLogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McFileboxLog WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McFileboxLog WHERE (' + @filter + ') AND fl_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' fl_id FROM dbo.McFileboxLog WHERE ' + @filter + ' ORDER BY fl_time DESC, fl_id DESC) ORDER BY fl_time DESC, fl_id DESC')
+GO
+
+IF OBJECT_ID('[dbo].[McAdminAccessLogSelectPage]') IS NOT NULL DROP PROCEDURE [dbo].[McAdminAccessLogSelectPage]
+GO
+CREATE PROCEDURE [dbo].[McAdminAccessLogSelectPage]
+	@page int,
+	@pageSize int,
+	@filter nvarchar(max)
+AS
+	SET NOCOUNT ON
+	EXEC ('SELECT COUNT(*) FROM dbo.McAdminAccessLog WHERE ' + @filter)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.McAdminAccessLog WHERE (' + @filter + ') AND al_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' al_id FROM dbo.McAdminAccessLog WHERE ' + @filter + ' ORDER BY al_time DESC, al_id DESC) ORDER BY al_time DESC, al_id DESC')
+GO
+
+-- == Locked users ==
+IF OBJECT_ID('[dbo].[McServerUserLockSelectSmtp]') IS NOT NULL DROP PROCEDURE [dbo].[McServerUserLockSelectSmtp]
+GO
+CREATE PROCEDURE [dbo].[McServerUserLockSelectSmtp]
+AS
+	SET NOCOUNT ON
+	SELECT l.svr_id, s.sr_name AS svr_name, l.uc_email, l.uc_ip, l.uc_failcount, l.uc_locktime FROM dbo.McServerUserLock l
+		LEFT JOIN dbo.McSmtpR s ON s.sr_id = l.svr_id WHERE l.uc_type = 1 ORDER BY l.uc_locktime DESC
+GO
+
+IF OBJECT_ID('[dbo].[McServerUserLockSelectPop3]') IS NOT NULL DROP PROCEDURE [dbo].[McServerUserLockSelectPop3]
+GO
+CREATE PROCEDURE [dbo].[McServerUserLockSelectPop3]
+AS
+	SET NOCOUNT ON
+	SELECT l.svr_id, s.p3_name AS svr_name, l.uc_email, l.uc_ip, l.uc_failcount, l.uc_locktime FROM dbo.McServerUserLock l
+		LEFT JOIN dbo.McPop3 s ON s.p3_id = l.svr_id WHERE l.uc_type = 2 ORDER BY l.uc_locktime DESC
+GO
+
+IF OBJECT_ID('[dbo].[McServerUserLockSelectImap]') IS NOT NULL DROP PROCEDURE [dbo].[McServerUserLockSelectImap]
+GO
+CREATE PROCEDURE [dbo].[McServerUserLockSelectImap]
+AS
+	SET NOCOUNT ON
+	SELECT l.svr_id, s.im_name AS svr_name, l.uc_email, l.uc_ip, l.uc_failcount, l.uc_locktime FROM dbo.McServerUserLock l
+		LEFT JOIN dbo.McImap s ON s.im_id = l.svr_id WHERE l.uc_type = 3 ORDER BY l.uc_locktime DESC
+GO
+
+IF OBJECT_ID('[dbo].[McServerCmdQueueInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McServerCmdQueueInsert]
+GO
+CREATE PROCEDURE [dbo].[McServerCmdQueueInsert]
+	@svrId uniqueidentifier,
+	@cmd nvarchar(64),
+	@param nvarchar(1024)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McServerCmdQueue (svr_id, cq_command, cq_param, cq_time) VALUES (@svrId, @cmd, @param, GETDATE())
+GO
+
+IF OBJECT_ID('[dbo].[McWebAccessLockSelectLocked]') IS NOT NULL DROP PROCEDURE [dbo].[McWebAccessLockSelectLocked]
+GO
+CREATE PROCEDURE [dbo].[McWebAccessLockSelectLocked]
+AS
+	SET NOCOUNT ON
+	SELECT wlk_id, wlk_email, wlk_ip, wlk_failcount, wlk_time FROM dbo.McWebAccessLock WHERE wlk_locked = 1 ORDER BY wlk_time DESC
+GO
+
+IF OBJECT_ID('[dbo].[McWebAccessLockDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McWebAccessLockDelete]
+GO
+CREATE PROCEDURE [dbo].[McWebAccessLockDelete]
+	@wlkId int
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McWebAccessLock WHERE wlk_id = @wlkId
+GO
+
+IF OBJECT_ID('[dbo].[McWebLoginUserSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[McWebLoginUserSelectAll]
+GO
+CREATE PROCEDURE [dbo].[McWebLoginUserSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT au_email, au_appname, au_ip, au_logintime FROM dbo.McWebLoginUser ORDER BY au_email, au_appname
+GO
+
+IF OBJECT_ID('[dbo].[McWebLoginUserDeleteByEmail]') IS NOT NULL DROP PROCEDURE [dbo].[McWebLoginUserDeleteByEmail]
+GO
+CREATE PROCEDURE [dbo].[McWebLoginUserDeleteByEmail]
+	@auEmail nvarchar(128),
+	@auAppname nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McWebLoginUser WHERE au_email = @auEmail AND au_appname = @auAppname
+GO
+
+IF OBJECT_ID('[dbo].[McLoginInfoSelect]') IS NOT NULL DROP PROCEDURE [dbo].[McLoginInfoSelect]
+GO
+CREATE PROCEDURE [dbo].[McLoginInfoSelect]
+AS
+	SET NOCOUNT ON
+	SELECT u.du_id, u.dm_id, u.du_userId + '@' + d.dm_name AS du_email, u.du_name, u.du_permitProtocol,
+		i.li_smtp_ip, i.li_smtp_lat, i.li_pop3_ip, i.li_pop3_lat, i.li_imap_ip, i.li_imap_lat, i.li_web_ip, i.li_web_lat
+		FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id LEFT JOIN dbo.McLoginInfo i ON i.du_id = u.du_id
+		ORDER BY d.dm_name, u.du_userId
+GO
+
+IF OBJECT_ID('[dbo].[McIp4DomesticSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[McIp4DomesticSelectAll]
+GO
+CREATE PROCEDURE [dbo].[McIp4DomesticSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT mi_sno, mi_eno FROM dbo.McIp4Domestic
+GO
+
+IF OBJECT_ID('[dbo].[McIp4DomesticUserDefinedSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[McIp4DomesticUserDefinedSelectAll]
+GO
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT mi_sno, mi_eno FROM dbo.McIp4DomesticUserDefined
+GO
+
+-- == W2: domains, users, administrators ==
+IF OBJECT_ID('[dbo].[McDomainSelectAll2]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainSelectAll2]
+GO
+CREATE PROCEDURE [dbo].[McDomainSelectAll2]
+AS
+	SET NOCOUNT ON
+	SELECT d.dm_id, d.dm_name, d.dm_desc, d.dm_default, d.dm_maxuser, d.dm_maxmbox, d.dm_maxfbox,
+		(SELECT COUNT(*) FROM dbo.McDomainUser u WHERE u.dm_id = d.dm_id) AS dm_sumuser
+		FROM dbo.McDomain d ORDER BY d.dm_name
+GO
+
+-- The domain's users, their resources, group memberships and information, its access groups
+-- and the domain itself.
+IF OBJECT_ID('[dbo].[McDomainDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainDelete]
+GO
+CREATE PROCEDURE [dbo].[McDomainDelete]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McMailboxMsg WHERE mb_id IN (SELECT mb_id FROM dbo.McRsMailbox WHERE mb_ownerId IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId))
+	DELETE FROM dbo.McMailboxFolder WHERE mb_id IN (SELECT mb_id FROM dbo.McRsMailbox WHERE mb_ownerId IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId))
+	DELETE FROM dbo.McRsMailbox WHERE mb_ownerId IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McRsAddressBook WHERE ab_ownerId IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McRsFileBox WHERE fb_ownerId IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McRsCalendar WHERE c_owner_id IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McResourceDomainUser WHERE du_id IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McDomainUserInfo WHERE du_id IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McRetiree WHERE du_id IN (SELECT du_id FROM dbo.McDomainUser WHERE dm_id = @dmId)
+	DELETE FROM dbo.McAccessGroupUser WHERE ag_id IN (SELECT ag_id FROM dbo.McAccessGroup WHERE dm_id = @dmId)
+	DELETE FROM dbo.McAccessGroup WHERE dm_id = @dmId
+	DELETE FROM dbo.McReferee WHERE dm_id = @dmId
+	DELETE FROM dbo.McDomainUser WHERE dm_id = @dmId
+	DELETE FROM dbo.McDomain WHERE dm_id = @dmId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUpdateAllFlag]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUpdateAllFlag]
+GO
+CREATE PROCEDURE [dbo].[McDomainUpdateAllFlag]
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomain SET dm_flag = dm_flag | @flag
+GO
+
+IF OBJECT_ID('[dbo].[McDomainGetPermitInfo]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainGetPermitInfo]
+GO
+CREATE PROCEDURE [dbo].[McDomainGetPermitInfo]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT d.dm_maxuser, d.dm_maxmbox, d.dm_maxfbox,
+		(SELECT COUNT(*) FROM dbo.McDomainUser u WHERE u.dm_id = d.dm_id) AS dm_sumuser,
+		(SELECT ISNULL(SUM(u.du_permitMboxSize), CAST(0 AS bigint)) FROM dbo.McDomainUser u WHERE u.dm_id = d.dm_id) AS dm_summbox,
+		(SELECT ISNULL(SUM(u.du_permitFboxSize), CAST(0 AS bigint)) FROM dbo.McDomainUser u WHERE u.dm_id = d.dm_id) AS dm_sumfbox
+		FROM dbo.McDomain d WHERE d.dm_id = @dmId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserSelectAllEx]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserSelectAllEx]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserSelectAllEx]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McDomainUser WHERE dm_id = @dmId AND du_userId NOT LIKE N'***DEL***%' ORDER BY du_userId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserSelectById2]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserSelectById2]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserSelectById2]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT u.du_id, u.dm_id, u.du_userId, u.du_name, d.dm_name FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id
+		WHERE u.du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserTobeDeleted]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserTobeDeleted]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserTobeDeleted]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_userId = N'***DEL***' + du_userId WHERE du_id = @duId
+	DELETE FROM dbo.McOrganization WHERE orz_member_id = @duId AND orz_type = 2
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserSelectAllTobeDeleted]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserSelectAllTobeDeleted]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserSelectAllTobeDeleted]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, du_userId, du_name FROM dbo.McDomainUser WHERE dm_id = @dmId AND du_userId LIKE N'***DEL***%' ORDER BY du_userId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserRecoverFromTobeDeleted]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserRecoverFromTobeDeleted]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserRecoverFromTobeDeleted]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_userId = REPLACE(du_userId, N'***DEL***', N'') WHERE du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserDelete]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserDelete]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McMailboxMsg WHERE mb_id IN (SELECT mb_id FROM dbo.McRsMailbox WHERE mb_ownerId = @duId)
+	DELETE FROM dbo.McMailboxFolder WHERE mb_id IN (SELECT mb_id FROM dbo.McRsMailbox WHERE mb_ownerId = @duId)
+	DELETE FROM dbo.McRsMailbox WHERE mb_ownerId = @duId
+	DELETE FROM dbo.McRsAddressBook WHERE ab_ownerId = @duId
+	DELETE FROM dbo.McRsFileBox WHERE fb_ownerId = @duId
+	DELETE FROM dbo.McRsCalendar WHERE c_owner_id = @duId
+	DELETE FROM dbo.McResourceDomainUser WHERE du_id = @duId
+	DELETE FROM dbo.McAccessGroupUser WHERE du_id = @duId
+	DELETE FROM dbo.McDomainUserInfo WHERE du_id = @duId
+	DELETE FROM dbo.McRetiree WHERE du_id = @duId
+	DELETE FROM dbo.McDomainUser WHERE du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserGetMailboxUsage]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserGetMailboxUsage]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserGetMailboxUsage]
+	@duId uniqueidentifier,
+	@permit bigint OUTPUT,
+	@usage bigint OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @permit = du_permitMboxSize, @usage = du_usedMboxSize FROM dbo.McDomainUser WHERE du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserGetFileboxUsage]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserGetFileboxUsage]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserGetFileboxUsage]
+	@duId uniqueidentifier,
+	@permit bigint OUTPUT,
+	@usage bigint OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @permit = du_permitFboxSize FROM dbo.McDomainUser WHERE du_id = @duId
+	SELECT @usage = ISNULL(SUM(fb_usedSize), CAST(0 AS bigint)) FROM dbo.McRsFileBox WHERE fb_ownerId = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserUpdate]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserUpdate]
+	@duId uniqueidentifier,
+	@name nvarchar(128),
+	@pwd nvarchar(256),
+	@status int,
+	@forward int,
+	@forwardList nvarchar(max),
+	@useSignature bit,
+	@textSignature nvarchar(max),
+	@htmlSignature nvarchar(max),
+	@permitMboxSize bigint,
+	@spamOption int,
+	@permitProtocol int,
+	@permitFboxSize bigint,
+	@imapClient int,
+	@etcFlag int,
+	@permitSentDaily int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_pwdSetDate = GETUTCDATE() WHERE du_id = @duId AND du_pwd <> @pwd
+	UPDATE dbo.McDomainUser SET du_name = @name, du_pwd = @pwd, du_status = @status, du_forward = @forward, du_forwardList = @forwardList,
+		du_useSignature = @useSignature, du_textSignature = @textSignature, du_htmlSignature = @htmlSignature,
+		du_permitMboxSize = @permitMboxSize, du_SpamOption = @spamOption, du_permitProtocol = @permitProtocol, du_permitFboxSize = @permitFboxSize,
+		du_imapclient = @imapClient, du_etcflag = @etcFlag, du_permitSentDaily = @permitSentDaily
+		WHERE du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserUpdateDesc]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserUpdateDesc]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserUpdateDesc]
+	@duId uniqueidentifier,
+	@desc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_desc = @desc WHERE du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserUpdate2ndUserId]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserUpdate2ndUserId]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserUpdate2ndUserId]
+	@duId uniqueidentifier,
+	@userId2 nvarchar(64)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_2ndUserId = @userId2 WHERE du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserDisplayNameUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserDisplayNameUpdate]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserDisplayNameUpdate]
+	@duId uniqueidentifier,
+	@name nvarchar(128)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_name = @name WHERE du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserUpdateOtpSecret]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserUpdateOtpSecret]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserUpdateOtpSecret]
+	@duId uniqueidentifier,
+	@otpSecret nvarchar(128)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McDomainUser SET du_otpSecret = @otpSecret WHERE du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserInfoSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserInfoSelectById]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserInfoSelectById]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, du_firstname, du_lastname, du_home_street, du_home_city, du_home_zipcode, du_home_state, du_home_country, du_home_phone, du_home_mobile,
+		du_job_street, du_job_city, du_job_zipcode, du_job_state, du_job_country, du_job_webpage, du_job_phone, du_job_fax, du_job_company, du_job_title, du_job_department,
+		du_memo, DATALENGTH(du_picture) AS picturelen FROM dbo.McDomainUserInfo WHERE du_id = @duId
+GO
+
+-- Middle name, nick name, e-mail, home fax and page, pager and office have no column: the
+-- console passes them empty. @pointer gives the text pointer of the picture (empty when there
+-- is none yet), for UPDATETEXT.
+IF OBJECT_ID('[dbo].[McDomainUserInfoUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserInfoUpdate]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserInfoUpdate]
+	@duId uniqueidentifier,
+	@firstName nvarchar(256), @lastName nvarchar(256), @middleName nvarchar(256), @displayName nvarchar(256), @nickName nvarchar(256), @email nvarchar(256),
+	@homeStreet nvarchar(256), @homeCity nvarchar(256), @homeZipcode nvarchar(256), @homeState nvarchar(256), @homeCountry nvarchar(256),
+	@homePhone nvarchar(256), @homeFax nvarchar(256), @homeMobile nvarchar(256), @homePage nvarchar(256),
+	@jobStreet nvarchar(256), @jobCity nvarchar(256), @jobZipcode nvarchar(256), @jobState nvarchar(256), @jobCountry nvarchar(256),
+	@jobWebpage nvarchar(256), @jobPhone nvarchar(256), @jobFax nvarchar(256), @jobPager nvarchar(256),
+	@jobCompany nvarchar(256), @jobTitle nvarchar(256), @jobDepartment nvarchar(256), @jobOffice nvarchar(256),
+	@memo nvarchar(max),
+	@pointer binary(16) OUTPUT
+AS
+	SET NOCOUNT ON
+	IF NOT EXISTS (SELECT * FROM dbo.McDomainUserInfo WHERE du_id = @duId)
+		INSERT INTO dbo.McDomainUserInfo (du_id) VALUES (@duId)
+	UPDATE dbo.McDomainUserInfo SET du_firstname = @firstName, du_lastname = @lastName,
+		du_home_street = @homeStreet, du_home_city = @homeCity, du_home_zipcode = @homeZipcode, du_home_state = @homeState, du_home_country = @homeCountry,
+		du_home_phone = @homePhone, du_home_mobile = @homeMobile,
+		du_job_street = @jobStreet, du_job_city = @jobCity, du_job_zipcode = @jobZipcode, du_job_state = @jobState, du_job_country = @jobCountry,
+		du_job_webpage = @jobWebpage, du_job_phone = @jobPhone, du_job_fax = @jobFax,
+		du_job_company = @jobCompany, du_job_title = @jobTitle, du_job_department = @jobDepartment, du_memo = @memo, du_picture = ISNULL(du_picture, 0x)
+		WHERE du_id = @duId
+	SELECT @pointer = TEXTPTR(du_picture) FROM dbo.McDomainUserInfo WHERE du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McSystemAdminSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[McSystemAdminSelectAll]
+GO
+CREATE PROCEDURE [dbo].[McSystemAdminSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT sa_id, sa_name, sa_lastlogon FROM dbo.McSystemAdmin ORDER BY sa_id
+GO
+
+IF OBJECT_ID('[dbo].[McSystemAdminDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McSystemAdminDelete]
+GO
+CREATE PROCEDURE [dbo].[McSystemAdminDelete]
+	@saId nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McSystemAdmin WHERE sa_id = @saId
+GO
+
+-- == Access groups and resource access (W3) ==
+IF OBJECT_ID('[dbo].[McAccessGroupSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McAccessGroupSelectById]
+GO
+CREATE PROCEDURE [dbo].[McAccessGroupSelectById]
+	@agId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ag_id, dm_id, ag_name, ag_desc, ag_type FROM dbo.McAccessGroup WHERE ag_id = @agId
+GO
+
+IF OBJECT_ID('[dbo].[McAccessGroupUserSelectByGroup]') IS NOT NULL DROP PROCEDURE [dbo].[McAccessGroupUserSelectByGroup]
+GO
+CREATE PROCEDURE [dbo].[McAccessGroupUserSelectByGroup]
+	@agId uniqueidentifier,
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT u.du_id, u.du_userId, u.du_name FROM dbo.McAccessGroupUser gu INNER JOIN dbo.McDomainUser u ON gu.du_id = u.du_id
+		WHERE gu.ag_id = @agId AND u.dm_id = @dmId ORDER BY u.du_userId
+GO
+
+-- A custom group (ag_type 4); a name the domain already has is refused.
+IF OBJECT_ID('[dbo].[McAccessGroupInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McAccessGroupInsert]
+GO
+CREATE PROCEDURE [dbo].[McAccessGroupInsert]
+	@dmId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McAccessGroup WHERE dm_id = @dmId AND ag_name = @name)
+	BEGIN
+		RAISERROR('The access group name is in use.', 16, 1)
+		RETURN
+	END
+	DECLARE @agId uniqueidentifier
+	SET @agId = NEWID()
+	INSERT INTO dbo.McAccessGroup (ag_id, dm_id, ag_name, ag_desc, ag_type) VALUES (@agId, @dmId, @name, @desc, 4)
+	SELECT @agId
+GO
+
+IF OBJECT_ID('[dbo].[McAccessGroupUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McAccessGroupUpdate]
+GO
+CREATE PROCEDURE [dbo].[McAccessGroupUpdate]
+	@agId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McAccessGroup g INNER JOIN dbo.McAccessGroup o ON g.dm_id = o.dm_id
+		WHERE o.ag_id = @agId AND g.ag_id <> @agId AND g.ag_name = @name)
+	BEGIN
+		RAISERROR('The access group name is in use.', 16, 1)
+		RETURN
+	END
+	UPDATE dbo.McAccessGroup SET ag_name = @name, ag_desc = ISNULL(@desc, ag_desc) WHERE ag_id = @agId
+GO
+
+IF OBJECT_ID('[dbo].[McAccessGroupUserDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McAccessGroupUserDelete]
+GO
+CREATE PROCEDURE [dbo].[McAccessGroupUserDelete]
+	@agId uniqueidentifier,
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McAccessGroupUser WHERE ag_id = @agId AND du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McRefereeSelectByOwner]') IS NOT NULL DROP PROCEDURE [dbo].[McRefereeSelectByOwner]
+GO
+CREATE PROCEDURE [dbo].[McRefereeSelectByOwner]
+	@dmId uniqueidentifier,
+	@owner nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT rf_referee FROM dbo.McReferee WHERE dm_id = @dmId AND rf_owner = @owner
+GO
+
+IF OBJECT_ID('[dbo].[McRefereeInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McRefereeInsert]
+GO
+CREATE PROCEDURE [dbo].[McRefereeInsert]
+	@dmId uniqueidentifier,
+	@owner nvarchar(64),
+	@referee nvarchar(256)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McReferee (dm_id, rf_owner, rf_referee) VALUES (@dmId, @owner, @referee)
+GO
+
+IF OBJECT_ID('[dbo].[McRefereeDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McRefereeDelete]
+GO
+CREATE PROCEDURE [dbo].[McRefereeDelete]
+	@dmId uniqueidentifier,
+	@owner nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McReferee WHERE dm_id = @dmId AND rf_owner = @owner
+GO
+
+-- McMailingList is the mailing lists' table (ml_mailId: the list's account).
+IF OBJECT_ID('[dbo].[McMailingListExistAccount]') IS NOT NULL DROP PROCEDURE [dbo].[McMailingListExistAccount]
+GO
+CREATE PROCEDURE [dbo].[McMailingListExistAccount]
+	@dmId uniqueidentifier,
+	@account nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) FROM dbo.McMailingList WHERE dm_id = @dmId AND LOWER(ml_mailId) = LOWER(@account)
+GO
+
+IF OBJECT_ID('[dbo].[McRetireeSelectByDuId]') IS NOT NULL DROP PROCEDURE [dbo].[McRetireeSelectByDuId]
+GO
+CREATE PROCEDURE [dbo].[McRetireeSelectByDuId]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT du_id, rt_time FROM dbo.McRetiree WHERE du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McRetireeInsertOrUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McRetireeInsertOrUpdate]
+GO
+CREATE PROCEDURE [dbo].[McRetireeInsertOrUpdate]
+	@duId uniqueidentifier,
+	@rtTime datetime
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McRetiree WHERE du_id = @duId)
+		UPDATE dbo.McRetiree SET rt_time = @rtTime WHERE du_id = @duId
+	ELSE
+		INSERT INTO dbo.McRetiree (du_id, rt_time) VALUES (@duId, @rtTime)
+GO
+
+IF OBJECT_ID('[dbo].[McRetireeDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McRetireeDelete]
+GO
+CREATE PROCEDURE [dbo].[McRetireeDelete]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McRetiree WHERE du_id = @duId
+GO
+
+-- The group goes with its members and its access to resources.
+IF OBJECT_ID('[dbo].[McAccessGroupDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McAccessGroupDelete]
+GO
+CREATE PROCEDURE [dbo].[McAccessGroupDelete]
+	@agId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McAccessGroupUser WHERE ag_id = @agId
+	DELETE FROM dbo.McResourceAccessGroup WHERE ag_id = @agId
+	DELETE FROM dbo.McAccessGroup WHERE ag_id = @agId
+GO
+
+IF OBJECT_ID('[dbo].[McResourceAccessGroupSelectByResource]') IS NOT NULL DROP PROCEDURE [dbo].[McResourceAccessGroupSelectByResource]
+GO
+CREATE PROCEDURE [dbo].[McResourceAccessGroupSelectByResource]
+	@resourceId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT g.ag_id, g.ag_name, g.ag_type, r.resourceId, r.accessFlag FROM dbo.McResourceAccessGroup r INNER JOIN dbo.McAccessGroup g ON r.ag_id = g.ag_id
+		WHERE r.resourceId = @resourceId ORDER BY g.ag_type, g.ag_name
+GO
+
+IF OBJECT_ID('[dbo].[McResourceDomainUserSelectByResource]') IS NOT NULL DROP PROCEDURE [dbo].[McResourceDomainUserSelectByResource]
+GO
+CREATE PROCEDURE [dbo].[McResourceDomainUserSelectByResource]
+	@resourceId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT u.du_id, u.du_userId, u.du_name, r.resourceId, r.accessFlag FROM dbo.McResourceDomainUser r INNER JOIN dbo.McDomainUser u ON r.du_id = u.du_id
+		WHERE r.resourceId = @resourceId ORDER BY u.du_userId
+GO
+
+-- The forms that grant access save every listed group again: a group already granted gets the
+-- new flags.
+IF OBJECT_ID('[dbo].[McResourceAccessGroupInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McResourceAccessGroupInsert]
+GO
+CREATE PROCEDURE [dbo].[McResourceAccessGroupInsert]
+	@agId uniqueidentifier,
+	@resourceId uniqueidentifier,
+	@accessFlag int
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McResourceAccessGroup WHERE ag_id = @agId AND resourceId = @resourceId)
+		UPDATE dbo.McResourceAccessGroup SET accessFlag = @accessFlag WHERE ag_id = @agId AND resourceId = @resourceId
+	ELSE
+		INSERT INTO dbo.McResourceAccessGroup (ag_id, resourceId, accessFlag) VALUES (@agId, @resourceId, @accessFlag)
+GO
+
+IF OBJECT_ID('[dbo].[McResourceAccessGroupDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McResourceAccessGroupDelete]
+GO
+CREATE PROCEDURE [dbo].[McResourceAccessGroupDelete]
+	@agId uniqueidentifier,
+	@resourceId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McResourceAccessGroup WHERE ag_id = @agId AND resourceId = @resourceId
+GO
+
+IF OBJECT_ID('[dbo].[McResourceDomainUserDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McResourceDomainUserDelete]
+GO
+CREATE PROCEDURE [dbo].[McResourceDomainUserDelete]
+	@duId uniqueidentifier,
+	@resourceId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId
+GO
+
+IF OBJECT_ID('[dbo].[McRsOrganizationSelectByOwner]') IS NOT NULL DROP PROCEDURE [dbo].[McRsOrganizationSelectByOwner]
+GO
+CREATE PROCEDURE [dbo].[McRsOrganizationSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT or_id, or_owner_id, or_name, or_desc FROM dbo.McRsOrganization WHERE or_owner_id = @ownerId ORDER BY or_name
+GO
+
+-- The root folder of a user's mailbox of that name (mcInbox …).
+IF OBJECT_ID('[dbo].[McMailboxFolderSelectRoot]') IS NOT NULL DROP PROCEDURE [dbo].[McMailboxFolderSelectRoot]
+GO
+CREATE PROCEDURE [dbo].[McMailboxFolderSelectRoot]
+	@duId uniqueidentifier,
+	@name nvarchar(64)
+AS
+	SET NOCOUNT ON
+	SELECT f.md_id, f.mb_id, f.md_name, f.md_parent FROM dbo.McMailboxFolder f INNER JOIN dbo.McRsMailbox m ON f.mb_id = m.mb_id
+		WHERE m.mb_ownerId = @duId AND m.mb_name = @name AND f.md_parent = '00000000-0000-0000-0000-000000000000'
+GO
+
+IF OBJECT_ID('[dbo].[PsConfirmRuleSelectByDmId]') IS NOT NULL DROP PROCEDURE [dbo].[PsConfirmRuleSelectByDmId]
+GO
+CREATE PROCEDURE [dbo].[PsConfirmRuleSelectByDmId]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT r.cr_id, r.dm_id, r.cr_name, r.cr_flag, u.du_id, u.du_userId, u.du_name,
+		(SELECT COUNT(*) FROM dbo.PsConfirmRuleSender s WHERE s.cr_id = r.cr_id) AS cr_sendercount
+		FROM dbo.PsConfirmRule r INNER JOIN dbo.McDomainUser u ON r.cr_id = u.du_id WHERE r.dm_id = @dmId ORDER BY u.du_name
+GO
+
+IF OBJECT_ID('[dbo].[PsConfirmRuleSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[PsConfirmRuleSelectById]
+GO
+CREATE PROCEDURE [dbo].[PsConfirmRuleSelectById]
+	@crId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT r.cr_id, r.dm_id, r.cr_name, r.cr_flag, u.du_id, u.du_userId, u.du_name
+		FROM dbo.PsConfirmRule r INNER JOIN dbo.McDomainUser u ON r.cr_id = u.du_id WHERE r.cr_id = @crId
+GO
+
+IF OBJECT_ID('[dbo].[PsConfirmRuleInsert]') IS NOT NULL DROP PROCEDURE [dbo].[PsConfirmRuleInsert]
+GO
+CREATE PROCEDURE [dbo].[PsConfirmRuleInsert]
+	@dmId uniqueidentifier,
+	@confirmerId uniqueidentifier,
+	@name nvarchar(256),
+	@flag int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.PsConfirmRule (cr_id, dm_id, cr_name, cr_flag) VALUES (@confirmerId, @dmId, @name, @flag)
+GO
+
+IF OBJECT_ID('[dbo].[PsConfirmRuleUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[PsConfirmRuleUpdate]
+GO
+CREATE PROCEDURE [dbo].[PsConfirmRuleUpdate]
+	@crId uniqueidentifier,
+	@name nvarchar(256),
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.PsConfirmRule SET cr_name = @name, cr_flag = @flag WHERE cr_id = @crId
+GO
+
+IF OBJECT_ID('[dbo].[PsConfirmRuleDelete]') IS NOT NULL DROP PROCEDURE [dbo].[PsConfirmRuleDelete]
+GO
+CREATE PROCEDURE [dbo].[PsConfirmRuleDelete]
+	@crId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.PsConfirmRuleSender WHERE cr_id = @crId
+	DELETE FROM dbo.PsConfirmRule WHERE cr_id = @crId
+GO
+
+IF OBJECT_ID('[dbo].[PsConfirmRuleSenderSelectByCrId]') IS NOT NULL DROP PROCEDURE [dbo].[PsConfirmRuleSenderSelectByCrId]
+GO
+CREATE PROCEDURE [dbo].[PsConfirmRuleSenderSelectByCrId]
+	@crId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT cr_id, cr_senderid, cr_sendername FROM dbo.PsConfirmRuleSender WHERE cr_id = @crId ORDER BY cr_sendername
+GO
+
+IF OBJECT_ID('[dbo].[PsConfirmRuleSenderInsert]') IS NOT NULL DROP PROCEDURE [dbo].[PsConfirmRuleSenderInsert]
+GO
+CREATE PROCEDURE [dbo].[PsConfirmRuleSenderInsert]
+	@crId uniqueidentifier,
+	@senderId uniqueidentifier,
+	@senderName nvarchar(256)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.PsConfirmRuleSender (cr_id, cr_senderid, cr_sendername) VALUES (@crId, @senderId, @senderName)
+GO
+
+IF OBJECT_ID('[dbo].[PsConfirmRuleSenderDelete]') IS NOT NULL DROP PROCEDURE [dbo].[PsConfirmRuleSenderDelete]
+GO
+CREATE PROCEDURE [dbo].[PsConfirmRuleSenderDelete]
+	@crId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.PsConfirmRuleSender WHERE cr_id = @crId
+GO
