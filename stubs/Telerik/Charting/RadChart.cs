@@ -13,8 +13,12 @@ using Telerik.Charting;
 
 namespace Telerik.Web.UI
 {
+	// Series may be declared in the markup: <Series><telerik:ChartSeries Name="..." /></Series>.
+	[ParseChildren(true)]
+	[PersistChildren(false)]
 	public class RadChart : WebControl
 	{
+		[PersistenceMode(PersistenceMode.InnerProperty)]
 		public List<ChartSeries> Series { get; } = new List<ChartSeries>();
 		public ChartPlotArea PlotArea { get; } = new ChartPlotArea();
 		public bool IntelligentLabelsEnabled { get; set; }
@@ -84,6 +88,8 @@ namespace Telerik.Web.UI
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, "RadChart" + (CssClass.Length > 0 ? " " + CssClass : ""));
+			writer.AddAttribute(HtmlTextWriterAttribute.Rules, "all");
+			writer.AddAttribute(HtmlTextWriterAttribute.Border, "1");
 			writer.RenderBeginTag(HtmlTextWriterTag.Table);
 			List<ChartAxisItem> axis = PlotArea.XAxis.Items;
 			if (axis.Count > 0)
