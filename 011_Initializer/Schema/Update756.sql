@@ -634,659 +634,6 @@ CREATE TABLE [dbo].[McBoardThread] (
 END
 GO
 
--- == SysAdmin ==
-IF NOT EXISTS (SELECT * FROM dbo.McSystemAdmin WHERE sa_id = N'sa')
-INSERT INTO dbo.McSystemAdmin (sa_id, sa_pwd, sa_name) VALUES (N'sa', N'admin', N'System administrator')
-GO
-
--- == Global ==
-IF NOT EXISTS (SELECT * FROM dbo.McGlobal)
-INSERT INTO dbo.McGlobal (UseAv) VALUES (0)
-GO
-
-IF NOT EXISTS (SELECT * FROM dbo.McMimeMap)
-INSERT INTO dbo.McMimeMap (mm_ext, mm_type) VALUES
-	(N'txt', N'text/plain'), (N'htm', N'text/html'), (N'html', N'text/html'), (N'css', N'text/css'),
-	(N'xml', N'text/xml'), (N'csv', N'text/csv'), (N'eml', N'message/rfc822'), (N'ics', N'text/calendar'),
-	(N'vcf', N'text/x-vcard'), (N'gif', N'image/gif'), (N'jpg', N'image/jpeg'), (N'jpeg', N'image/jpeg'),
-	(N'png', N'image/png'), (N'bmp', N'image/bmp'), (N'pdf', N'application/pdf'), (N'zip', N'application/zip'),
-	(N'doc', N'application/msword'), (N'xls', N'application/vnd.ms-excel'), (N'ppt', N'application/vnd.ms-powerpoint'),
-	(N'docx', N'application/vnd.openxmlformats-officedocument.wordprocessingml.document'),
-	(N'xlsx', N'application/vnd.openxmlformats-officedocument.spreadsheetml.sheet'),
-	(N'hwp', N'application/x-hwp'), (N'exe', N'application/octet-stream')
-GO
-
--- == Mail-server services (W7) ==
-IF NOT EXISTS (SELECT * FROM dbo.McSmtpR)
-INSERT INTO dbo.McSmtpR (sr_id, sr_name) VALUES (NEWID(), N'SMTPR')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McSmtpS)
-INSERT INTO dbo.McSmtpS (ss_id, ss_name) VALUES (NEWID(), N'SMTPS')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McPop3)
-INSERT INTO dbo.McPop3 (p3_id, p3_name) VALUES (NEWID(), N'POP3')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McImap)
-INSERT INTO dbo.McImap (im_id, im_name) VALUES (NEWID(), N'IMAP')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MassMailAttachRetainDays')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MassMailAttachRetainDays', N'30')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ProtectServer')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ProtectServer', N'0')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ProtectServerSendQueueThreshold')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ProtectServerSendQueueThreshold', N'1024')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'RemoveAllMsgRetainDays')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'RemoveAllMsgRetainDays', N'0')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ServiceNoLoginDays')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ServiceNoLoginDays', N'90')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajServerIP')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajServerIP', N'127.0.0.1')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajListenPort')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajListenPort', N'7025')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajIPFilter')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajIPFilter', N'')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajSendFlag')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajSendFlag', N'0')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajRecvFlag')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajRecvFlag', N'0')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajSaveFolder')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajSaveFolder', N'')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajLogRetainDays')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajLogRetainDays', N'90')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajMsgRetainDays')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajMsgRetainDays', N'365')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajEdbCacheMB')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajEdbCacheMB', N'256')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajCurrentChange')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajCurrentChange', N'0')
-GO
-
--- == System ==
-IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'SchemaVersion')
-	UPDATE dbo.McGlobalConfig SET gc_attrvalue = N'756' WHERE gc_attrname = N'SchemaVersion'
-ELSE
-	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'SchemaVersion', N'756')
-GO
--- Brings a database older than 756 to the current tables (split at GO): each table of Schema.sql
--- that it lacks is created with its indexes, the seed rows of Initialize.sql and McMimeMap.sql
--- that it lacks are added, and SchemaVersion becomes 756.
-
--- == System ==
-IF OBJECT_ID('dbo.McGlobalConfig') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McGlobalConfig] (
-	[gc_attrname] [nvarchar] (40) NOT NULL PRIMARY KEY,
-	[gc_attrvalue] [nvarchar] (260) NULL
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McFileGroup') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McFileGroup] (
-	[fg_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[fg_type] [int] NOT NULL,
-	[fg_name] [nvarchar] (64) NOT NULL,
-	[fg_path] [nvarchar] (260) NOT NULL,
-	[fg_weight] [int] NOT NULL DEFAULT (100)
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McMimeMap') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McMimeMap] (
-	[mm_ext] [nvarchar] (32) NOT NULL PRIMARY KEY,
-	[mm_type] [nvarchar] (128) NOT NULL
-)
-END
-GO
-
--- == Domain ==
-IF OBJECT_ID('dbo.McDomain') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McDomain] (
-	[dm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[dm_name] [nvarchar] (128) NOT NULL,
-	[dm_desc] [nvarchar] (256) NULL,
-	[dm_default] [int] NOT NULL DEFAULT (0),
-	[dm_maxuser] [int] NOT NULL DEFAULT (-1),
-	[dm_maxmbox] [bigint] NOT NULL DEFAULT (-1),
-	[dm_maxfbox] [bigint] NOT NULL DEFAULT (-1)
-)
-CREATE UNIQUE INDEX [IX_McDomain_name] ON [dbo].[McDomain] ([dm_name])
-END
-GO
-
--- == User ==
-IF OBJECT_ID('dbo.McDomainUser') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McDomainUser] (
-	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[dm_id] [uniqueidentifier] NOT NULL,
-	[du_userId] [nvarchar] (64) NOT NULL,
-	[du_name] [nvarchar] (128) NOT NULL,
-	[du_pwd] [nvarchar] (256) NOT NULL,
-	[du_status] [int] NOT NULL,
-	[du_forward] [int] NOT NULL DEFAULT (0),
-	[du_forwardList] [nvarchar] (max) NOT NULL DEFAULT (''),
-	[du_permitMboxSize] [bigint] NOT NULL,
-	[du_usedMboxSize] [bigint] NOT NULL DEFAULT (0),
-	[du_SpamOption] [int] NOT NULL DEFAULT (0),
-	[du_permitProtocol] [int] NOT NULL,
-	[du_permitFboxSize] [bigint] NOT NULL,
-	[du_maxMsgSize] [bigint] NOT NULL DEFAULT (0),
-	[du_desc] [nvarchar] (256) NULL,
-	[du_pwdSetDate] [datetime] NOT NULL DEFAULT (GETUTCDATE()),
-	[du_etcflag] [int] NULL DEFAULT (0),
-	[du_2ndUserId] [nvarchar] (64) NULL,
-	[du_pwdLen] [int] NULL,
-	[du_pwdCategory] [int] NULL,
-	[du_pwdAccountDup] [int] NULL
-)
-CREATE UNIQUE INDEX [IX_McDomainUser_account] ON [dbo].[McDomainUser] ([dm_id], [du_userId])
-END
-GO
-
--- == Resource ==
-IF OBJECT_ID('dbo.McRsMailbox') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McRsMailbox] (
-	[mb_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[mb_ownerId] [uniqueidentifier] NOT NULL,
-	[mb_name] [nvarchar] (64) NOT NULL,
-	[mb_desc] [nvarchar] (256) NULL,
-	[mb_type] [int] NOT NULL,
-	[mb_order] [int] NOT NULL DEFAULT (0),
-	[mb_usedSize] [bigint] NOT NULL DEFAULT (0)
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McRsAddressBook') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McRsAddressBook] (
-	[ab_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[ab_ownerId] [uniqueidentifier] NOT NULL,
-	[ab_name] [nvarchar] (64) NOT NULL,
-	[ab_desc] [nvarchar] (256) NULL,
-	[ab_type] [int] NOT NULL
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McRsFileBox') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McRsFileBox] (
-	[fb_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[fb_ownerId] [uniqueidentifier] NOT NULL,
-	[fb_name] [nvarchar] (64) NOT NULL,
-	[fb_desc] [nvarchar] (256) NULL,
-	[fb_type] [int] NOT NULL,
-	[fb_permitSize] [bigint] NOT NULL DEFAULT (-1),
-	[fb_order] [int] NOT NULL DEFAULT (0),
-	[fb_password] [nvarchar] (64) NULL,
-	[fb_permFlag] [int] NOT NULL DEFAULT (0),
-	[fb_usedSize] [bigint] NOT NULL DEFAULT (0)
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McRsCalendar') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McRsCalendar] (
-	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[c_owner_id] [uniqueidentifier] NOT NULL,
-	[c_name] [nvarchar] (64) NOT NULL,
-	[c_desc] [nvarchar] (256) NOT NULL DEFAULT (''),
-	[c_type] [int] NOT NULL DEFAULT (0),
-	[c_order] [int] NOT NULL DEFAULT (0)
-)
-CREATE INDEX [IX_McRsCalendar_Owner] ON [dbo].[McRsCalendar] ([c_owner_id])
-END
-GO
-
-IF OBJECT_ID('dbo.McResourceDomainUser') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McResourceDomainUser] (
-	[du_id] [uniqueidentifier] NOT NULL,
-	[resourceId] [uniqueidentifier] NOT NULL,
-	[accessFlag] [int] NOT NULL,
-	CONSTRAINT [PK_McResourceDomainUser] PRIMARY KEY ([du_id], [resourceId])
-)
-END
-GO
-
--- == AccessGroup ==
-IF OBJECT_ID('dbo.McAccessGroup') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McAccessGroup] (
-	[ag_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[dm_id] [uniqueidentifier] NOT NULL,
-	[ag_name] [nvarchar] (64) NOT NULL,
-	[ag_desc] [nvarchar] (256) NOT NULL DEFAULT (''),
-	[ag_type] [int] NOT NULL
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McAccessGroupUser') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McAccessGroupUser] (
-	[ag_id] [uniqueidentifier] NOT NULL,
-	[du_id] [uniqueidentifier] NOT NULL,
-	CONSTRAINT [PK_McAccessGroupUser] PRIMARY KEY ([ag_id], [du_id])
-)
-END
-GO
-
--- == SysAdmin ==
-IF OBJECT_ID('dbo.McSystemAdmin') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McSystemAdmin] (
-	[sa_id] [nvarchar] (64) NOT NULL PRIMARY KEY,
-	[sa_pwd] [nvarchar] (256) NOT NULL,
-	[sa_name] [nvarchar] (64) NULL,
-	[sa_lastlogon] [datetime] NULL
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McAdminAccessLog') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McAdminAccessLog] (
-	[al_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
-	[al_time] [datetime] NOT NULL DEFAULT (GETDATE()),
-	[al_ip] [nvarchar] (40) NULL,
-	[al_loginaddr] [nvarchar] (128) NULL,
-	[al_operation] [int] NOT NULL,
-	[al_desc] [nvarchar] (512) NULL
-)
-END
-GO
-
--- == Services ==
-IF OBJECT_ID('dbo.McSmtpR') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McSmtpR] (
-	[sr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[sr_name] [nvarchar] (64) NOT NULL,
-	[sr_status] [int] NOT NULL DEFAULT (0)
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McSmtpS') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McSmtpS] (
-	[ss_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[ss_name] [nvarchar] (64) NOT NULL,
-	[ss_status] [int] NOT NULL DEFAULT (0)
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McPop3') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McPop3] (
-	[p3_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[p3_name] [nvarchar] (64) NOT NULL,
-	[p3_status] [int] NOT NULL DEFAULT (0)
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McImap') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McImap] (
-	[im_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[im_name] [nvarchar] (64) NOT NULL,
-	[im_status] [int] NOT NULL DEFAULT (0)
-)
-END
-GO
-
--- == Mailer ==
-IF OBJECT_ID('dbo.LoginUser') IS NULL
-BEGIN
-CREATE TABLE [dbo].[LoginUser] (
-	[lu_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[lu_name] [nvarchar] (60) NOT NULL,
-	[lu_pwd] [nvarchar] (60) NULL,
-	[lu_type] [int] NOT NULL,
-	[lu_status] [int] NOT NULL,
-	[lu_desc] [nvarchar] (250) NULL
-)
-END
-GO
-
-IF OBJECT_ID('dbo.Campaign') IS NULL
-BEGIN
-CREATE TABLE [dbo].[Campaign] (
-	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[c_no] [int] NOT NULL DEFAULT (0),
-	[c_type] [int] NOT NULL,
-	[c_name] [nvarchar] (50) NOT NULL,
-	[c_name_desc] [nvarchar] (250) NULL
-)
-END
-GO
-
-IF OBJECT_ID('dbo.CampaignTree') IS NULL
-BEGIN
-CREATE TABLE [dbo].[CampaignTree] (
-	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[ct_parent] [uniqueidentifier] NOT NULL,
-	[ct_name] [nvarchar] (50) NOT NULL,
-	[ct_type] [int] NOT NULL
-)
-END
-GO
-
--- == Calendar ==
-IF OBJECT_ID('dbo.McCalendar') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McCalendar] (
-	[ci_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[c_id] [uniqueidentifier] NOT NULL,
-	[cr_id] [uniqueidentifier] NOT NULL,
-	[ci_begin] [datetime] NOT NULL,
-	[ci_end] [datetime] NOT NULL,
-	[ci_subject] [nvarchar] (256) NOT NULL,
-	[ci_place] [nvarchar] (256) NOT NULL DEFAULT (''),
-	[ci_flag] [int] NOT NULL DEFAULT (0),
-	[ci_alertminute] [int] NOT NULL DEFAULT (0),
-	[ci_excepttime] [datetime] NULL
-)
-CREATE INDEX [IX_McCalendar_Calendar] ON [dbo].[McCalendar] ([c_id], [ci_begin])
-END
-GO
-
-IF OBJECT_ID('dbo.McCalendarRecur2') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McCalendarRecur2] (
-	[cr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[c_id] [uniqueidentifier] NOT NULL,
-	[cr_type] [int] NOT NULL,
-	[cr_begin] [datetime] NOT NULL,
-	[cr_end] [datetime] NOT NULL,
-	[cr_subject] [nvarchar] (256) NOT NULL,
-	[cr_memo] [nvarchar] (max) NOT NULL DEFAULT (''),
-	[cr_place] [nvarchar] (256) NOT NULL DEFAULT (''),
-	[cr_flag] [int] NOT NULL DEFAULT (0),
-	[cr_alertminute] [int] NOT NULL DEFAULT (0),
-	[cr_endtype] [int] NOT NULL DEFAULT (0),
-	[cr_occurrence] [int] NOT NULL DEFAULT (0),
-	[cr_until] [datetime] NOT NULL,
-	[cr_interval] [int] NOT NULL DEFAULT (1),
-	[cr_weekofmonth] [int] NOT NULL DEFAULT (1),
-	[cr_dayofweek] [int] NOT NULL DEFAULT (0),
-	[cr_monthofyear] [int] NOT NULL DEFAULT (0),
-	[cr_dayofmonth] [int] NOT NULL DEFAULT (0)
-)
-CREATE INDEX [IX_McCalendarRecur2_Calendar] ON [dbo].[McCalendarRecur2] ([c_id])
-END
-GO
-
--- == WebPush ==
-IF OBJECT_ID('dbo.WpuUserSubscription') IS NULL
-BEGIN
-CREATE TABLE [dbo].[WpuUserSubscription] (
-	[ud_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
-	[du_id] [uniqueidentifier] NOT NULL,
-	[ud_service] [int] NOT NULL,
-	[ud_scope] [nvarchar] (260) NULL,
-	[ud_subscription] [nvarchar] (max) NOT NULL,
-	[ud_time] [datetime] NOT NULL DEFAULT (GETDATE())
-)
-END
-GO
-
-IF OBJECT_ID('dbo.WpuUserNotifyRule') IS NULL
-BEGIN
-CREATE TABLE [dbo].[WpuUserNotifyRule] (
-	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[ur_flag] [int] NOT NULL,
-	[ur_weekday] [int] NOT NULL,
-	[ur_begintime] [bigint] NOT NULL,
-	[ur_endtime] [bigint] NOT NULL,
-	[ur_utcoffset] [bigint] NOT NULL
-)
-END
-GO
-
-IF OBJECT_ID('dbo.WpuMailNotifyList') IS NULL
-BEGIN
-CREATE TABLE [dbo].[WpuMailNotifyList] (
-	[mn_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
-	[du_id] [uniqueidentifier] NOT NULL,
-	[mm_id] [uniqueidentifier] NOT NULL,
-	[mn_rstime] [datetime] NOT NULL,
-	[mn_from] [nvarchar] (256) NOT NULL,
-	[mn_subject] [nvarchar] (512) NOT NULL
-)
-END
-GO
-
-IF OBJECT_ID('dbo.WpuCalendarNotifyList') IS NULL
-BEGIN
-CREATE TABLE [dbo].[WpuCalendarNotifyList] (
-	[cn_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
-	[du_id] [uniqueidentifier] NOT NULL,
-	[cn_key] [nvarchar] (160) NOT NULL,
-	[cn_calname] [nvarchar] (64) NOT NULL,
-	[cn_subject] [nvarchar] (256) NOT NULL,
-	[cn_indate] [datetime] NOT NULL,
-	[cn_notified] [bit] NOT NULL
-)
-END
-GO
-
-IF OBJECT_ID('dbo.WpuBoardNotifyList') IS NULL
-BEGIN
-CREATE TABLE [dbo].[WpuBoardNotifyList] (
-	[bn_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
-	[du_id] [uniqueidentifier] NOT NULL,
-	[bt_id] [int] NOT NULL,
-	[bn_bname] [nvarchar] (64) NOT NULL,
-	[bn_writer] [nvarchar] (128) NOT NULL,
-	[bn_subject] [nvarchar] (256) NOT NULL,
-	[bn_type] [int] NOT NULL,
-	[bn_indate] [datetime] NOT NULL DEFAULT (GETDATE())
-)
-END
-GO
-
-IF OBJECT_ID('dbo.WpuApvNotifyList') IS NULL
-BEGIN
-CREATE TABLE [dbo].[WpuApvNotifyList] (
-	[an_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
-	[du_id] [uniqueidentifier] NOT NULL,
-	[apd_id] [uniqueidentifier] NOT NULL,
-	[an_drafter] [nvarchar] (128) NOT NULL,
-	[an_subject] [nvarchar] (256) NOT NULL,
-	[an_comment] [nvarchar] (1024) NOT NULL,
-	[an_acttype] [int] NOT NULL,
-	[an_actdate] [datetime] NOT NULL,
-	[an_apvtype] [nvarchar] (32) NOT NULL
-)
-END
-GO
-
--- == Organization ==
-IF OBJECT_ID('dbo.McRsOrganization') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McRsOrganization] (
-	[or_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[or_owner_id] [uniqueidentifier] NOT NULL,
-	[or_name] [nvarchar] (64) NOT NULL,
-	[or_desc] [nvarchar] (256) NOT NULL DEFAULT ('')
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McOrganization') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McOrganization] (
-	[orz_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[or_id] [uniqueidentifier] NOT NULL,
-	[orz_parent] [uniqueidentifier] NOT NULL,
-	[orz_type] [int] NOT NULL,
-	[orz_name] [nvarchar] (128) NOT NULL,
-	[orz_member_id] [uniqueidentifier] NOT NULL,
-	[ort_id] [uniqueidentifier] NULL,
-	[orz_vieworder] [int] NULL
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McOrgzTitle') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McOrgzTitle] (
-	[ort_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[or_id] [uniqueidentifier] NOT NULL,
-	[ort_name] [nvarchar] (64) NOT NULL,
-	[ort_vieworder] [int] NOT NULL DEFAULT (1)
-)
-END
-GO
-
--- == Mailbox ==
-IF OBJECT_ID('dbo.McMailboxFolder') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McMailboxFolder] (
-	[md_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[mb_id] [uniqueidentifier] NOT NULL,
-	[md_name] [nvarchar] (128) NOT NULL,
-	[md_parent] [uniqueidentifier] NOT NULL
-)
-CREATE INDEX [IX_McMailboxFolder_mb] ON [dbo].[McMailboxFolder] ([mb_id])
-END
-GO
-
-IF OBJECT_ID('dbo.McMailboxMsg') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McMailboxMsg] (
-	[mm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[mb_id] [uniqueidentifier] NOT NULL,
-	[md_id] [uniqueidentifier] NOT NULL,
-	[fg_id] [uniqueidentifier] NOT NULL,
-	[mm_subject] [nvarchar] (512) NOT NULL DEFAULT (''),
-	[mm_fromName] [nvarchar] (128) NOT NULL DEFAULT (''),
-	[mm_fromAddr] [nvarchar] (256) NOT NULL DEFAULT (''),
-	[mm_sentTo] [nvarchar] (max) NOT NULL DEFAULT (''),
-	[mm_rsTime] [datetime] NOT NULL,
-	[mm_size] [bigint] NOT NULL,
-	[mm_newFlag] [int] NOT NULL,
-	[mm_actionFlag] [int] NOT NULL,
-	[mm_attach] [bit] NOT NULL DEFAULT (0),
-	[mm_searchText] [nvarchar] (max) NOT NULL DEFAULT ('')
-)
-CREATE INDEX [IX_McMailboxMsg_md] ON [dbo].[McMailboxMsg] ([md_id])
-END
-GO
-
--- == Global ==
-IF OBJECT_ID('dbo.McGlobal') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McGlobal] (
-	[UseAv] [int] NOT NULL DEFAULT (0)
-)
-END
-GO
-
--- == ExternalPop3 ==
-IF OBJECT_ID('dbo.McExtPop3') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McExtPop3] (
-	[ep_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[du_id] [uniqueidentifier] NOT NULL,
-	[ep_server] [nvarchar] (256) NOT NULL,
-	[ep_port] [int] NOT NULL DEFAULT (110),
-	[ep_account] [nvarchar] (256) NOT NULL,
-	[ep_password] [nvarchar] (256) NOT NULL,
-	[ep_leaveMail] [bit] NOT NULL DEFAULT (0),
-	[md_id] [uniqueidentifier] NOT NULL
-)
-END
-GO
-
-IF OBJECT_ID('dbo.McExtPop3Uidl') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McExtPop3Uidl] (
-	[ep_id] [uniqueidentifier] NOT NULL,
-	[eu_uidl] [nvarchar] (256) NOT NULL,
-	CONSTRAINT [PK_McExtPop3Uidl] PRIMARY KEY ([ep_id], [eu_uidl])
-)
-END
-GO
-
--- == Filebox ==
-IF OBJECT_ID('dbo.McFileBoxFile') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McFileBoxFile] (
-	[fl_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[fb_id] [uniqueidentifier] NOT NULL,
-	[fg_id] [uniqueidentifier] NOT NULL,
-	[fl_name] [nvarchar] (260) NOT NULL,
-	[fl_creatorName] [nvarchar] (128) NOT NULL DEFAULT (''),
-	[fl_createTime] [datetime] NOT NULL
-)
-CREATE INDEX [IX_McFileBoxFile_fb] ON [dbo].[McFileBoxFile] ([fb_id])
-END
-GO
-
--- == Board ==
-IF OBJECT_ID('dbo.McBoardFile') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McBoardFile] (
-	[bf_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[fg_id] [uniqueidentifier] NOT NULL,
-	[bf_name] [nvarchar] (260) NOT NULL,
-	[bf_size] [bigint] NOT NULL DEFAULT (0)
-)
-END
-GO
-
--- == Approval ==
-IF OBJECT_ID('dbo.ApvFile') IS NULL
-BEGIN
-CREATE TABLE [dbo].[ApvFile] (
-	[apf_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[fg_id] [uniqueidentifier] NOT NULL,
-	[bf_name] [nvarchar] (260) NOT NULL,
-	[apf_owner] [nvarchar] (128) NOT NULL DEFAULT (''),
-	[apf_size] [bigint] NOT NULL DEFAULT (0)
-)
-END
-GO
-
--- == EtcTools ==
-IF OBJECT_ID('dbo.McBoardThread') IS NULL
-BEGIN
-CREATE TABLE [dbo].[McBoardThread] (
-	[bt_id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
-	[bt_title] [nvarchar] (256) NOT NULL,
-	[bt_content] [nvarchar] (max) NOT NULL DEFAULT (''),
-	[bt_searchText] [nvarchar] (max) NOT NULL DEFAULT ('')
-)
-END
-GO
-
 -- == Approval templates ==
 -- A domain's approval document templates. apt_keepdays: days a document is kept, -1 for ever;
 -- apt_referee: <referees><referee label id mid/></referees>; apt_apvline: the approval line's XML.
@@ -1420,7 +767,8 @@ BEGIN
 CREATE TABLE [dbo].[McSmtpsMsgQueue] (
 	[sq_msgid] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[sq_to] [nvarchar] (256) NOT NULL DEFAULT (''),
-	[sq_flag] [int] NOT NULL DEFAULT (0)
+	[sq_flag] [int] NOT NULL DEFAULT (0),
+	[ss_id] [uniqueidentifier] NULL
 )
 END
 GO
@@ -1455,6 +803,65 @@ INSERT INTO dbo.McMimeMap (mm_ext, mm_type) VALUES
 	(N'docx', N'application/vnd.openxmlformats-officedocument.wordprocessingml.document'),
 	(N'xlsx', N'application/vnd.openxmlformats-officedocument.spreadsheetml.sheet'),
 	(N'hwp', N'application/x-hwp'), (N'exe', N'application/octet-stream')
+GO
+
+-- == Mail-server services (W7) ==
+IF NOT EXISTS (SELECT * FROM dbo.McSmtpR)
+INSERT INTO dbo.McSmtpR (sr_id, sr_name) VALUES (NEWID(), N'SMTPR')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McSmtpS)
+INSERT INTO dbo.McSmtpS (ss_id, ss_name) VALUES (NEWID(), N'SMTPS')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McPop3)
+INSERT INTO dbo.McPop3 (p3_id, p3_name) VALUES (NEWID(), N'POP3')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McImap)
+INSERT INTO dbo.McImap (im_id, im_name) VALUES (NEWID(), N'IMAP')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MassMailAttachRetainDays')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MassMailAttachRetainDays', N'30')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ProtectServer')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ProtectServer', N'0')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ProtectServerSendQueueThreshold')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ProtectServerSendQueueThreshold', N'1024')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'RemoveAllMsgRetainDays')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'RemoveAllMsgRetainDays', N'0')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ServiceNoLoginDays')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ServiceNoLoginDays', N'90')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajServerIP')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajServerIP', N'127.0.0.1')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajListenPort')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajListenPort', N'7025')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajIPFilter')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajIPFilter', N'')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajSendFlag')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajSendFlag', N'0')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajRecvFlag')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajRecvFlag', N'0')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajSaveFolder')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajSaveFolder', N'')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajLogRetainDays')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajLogRetainDays', N'90')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajMsgRetainDays')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajMsgRetainDays', N'365')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajEdbCacheMB')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajEdbCacheMB', N'256')
+GO
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajCurrentChange')
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajCurrentChange', N'0')
 GO
 
 -- == Send permission ==
