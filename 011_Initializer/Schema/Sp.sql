@@ -2195,6 +2195,8 @@ CREATE PROCEDURE [dbo].[WpuUserSubscriptionDeleteAll]
 AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.WpuUserSubscription
+GO
+
 -- == Mobile ==
 -- One row per user's device: its type and last sync time (UTC), with the user's address.
 CREATE PROCEDURE [dbo].[AsSyncKeyCacheSelectDevice]
