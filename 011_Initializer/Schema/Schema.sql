@@ -84,7 +84,9 @@ CREATE TABLE [dbo].[McRsAddressBook] (
 	[ab_ownerId] [uniqueidentifier] NOT NULL,
 	[ab_name] [nvarchar] (64) NOT NULL,
 	[ab_desc] [nvarchar] (256) NULL,
-	[ab_type] [int] NOT NULL
+	[ab_type] [int] NOT NULL,
+	[ab_flag] [int] NULL DEFAULT (0),
+	[ab_order] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -453,5 +455,122 @@ CREATE TABLE [dbo].[McBoardThread] (
 	[bt_title] [nvarchar] (256) NOT NULL,
 	[bt_content] [nvarchar] (max) NOT NULL DEFAULT (''),
 	[bt_searchText] [nvarchar] (max) NOT NULL DEFAULT ('')
+)
+GO
+
+-- == Domain resources (W5) ==
+-- A duplicate name among one owner's resources of a kind is refused.
+CREATE UNIQUE INDEX [IX_McRsMailbox_name] ON [dbo].[McRsMailbox] ([mb_ownerId], [mb_name])
+GO
+
+CREATE UNIQUE INDEX [IX_McRsAddressBook_name] ON [dbo].[McRsAddressBook] ([ab_ownerId], [ab_name])
+GO
+
+CREATE UNIQUE INDEX [IX_McRsCalendar_name] ON [dbo].[McRsCalendar] ([c_owner_id], [c_name])
+GO
+
+CREATE TABLE [dbo].[McRsBoard] (
+	[b_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[b_ownerId] [uniqueidentifier] NOT NULL,
+	[b_foldername] [nvarchar] (64) NULL,
+	[b_name] [nvarchar] (64) NOT NULL,
+	[b_desc] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[b_rsType] [int] NOT NULL,
+	[b_boardType] [int] NOT NULL,
+	[b_flag] [int] NOT NULL DEFAULT (0),
+	[b_order] [int] NOT NULL DEFAULT (0),
+	[b_usedSize] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McRsBoard_name] ON [dbo].[McRsBoard] ([b_ownerId], [b_name])
+GO
+
+CREATE TABLE [dbo].[McBoardSubscribe] (
+	[b_id] [uniqueidentifier] NOT NULL,
+	[du_id] [uniqueidentifier] NOT NULL,
+	CONSTRAINT [PK_McBoardSubscribe] PRIMARY KEY ([b_id], [du_id])
+)
+GO
+
+-- An access group's access to a resource, as McResourceDomainUser is a user's.
+CREATE TABLE [dbo].[McResourceAccessGroup] (
+	[ag_id] [uniqueidentifier] NOT NULL,
+	[resourceId] [uniqueidentifier] NOT NULL,
+	[accessFlag] [int] NOT NULL,
+	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
+)
+GO
+
+-- h_type 1: every year (h_lunar 1: by the lunar calendar); 2: on h_year only.
+CREATE TABLE [dbo].[McHoliday] (
+	[h_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[h_type] [int] NOT NULL,
+	[h_year] [int] NOT NULL DEFAULT (0),
+	[h_month] [int] NOT NULL,
+	[h_day] [int] NOT NULL,
+	[h_name] [nvarchar] (128) NOT NULL,
+	[h_lunar] [int] NOT NULL DEFAULT (0),
+	[h_dayoff] [int] NOT NULL DEFAULT (0),
+	[h_culture] [nvarchar] (16) NOT NULL
+)
+GO
+
+-- ml_list: the members' addresses, each followed by ';'. ml_flag 1: members only may send.
+CREATE TABLE [dbo].[McMailingList] (
+	[ml_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ml_mailId] [nvarchar] (64) NOT NULL,
+	[ml_name] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ml_list] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[ml_flag] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McMailingList_mailId] ON [dbo].[McMailingList] ([dm_id], [ml_mailId])
+GO
+
+-- A domain's spam settings and message filters (dms_flag: Mcsp.SpamFilterFlag and MsgFilterFlag
+-- bits). A domain without a row reads as all off.
+CREATE TABLE [dbo].[McDomainSpam] (
+	[dm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dms_flag] [int] NOT NULL DEFAULT (0),
+	[dms_maxRcpt] [int] NOT NULL DEFAULT (0),
+	[dms_Rbls] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_maxMailSize] [int] NOT NULL DEFAULT (0),
+	[dms_fromFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_subjectFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_bodyFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_attachFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_blockDomains] [nvarchar] (max) NOT NULL DEFAULT ('')
+)
+GO
+
+CREATE TABLE [dbo].[McDomainSpamExcept] (
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ex_ip] [nvarchar] (64) NOT NULL,
+	[ex_tag] [nvarchar] (128) NULL,
+	CONSTRAINT [PK_McDomainSpamExcept] PRIMARY KEY ([dm_id], [ex_ip])
+)
+GO
+
+CREATE TABLE [dbo].[McDomainSpamExcept2] (
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ex_domain] [nvarchar] (128) NOT NULL,
+	CONSTRAINT [PK_McDomainSpamExcept2] PRIMARY KEY ([dm_id], [ex_domain])
+)
+GO
+
+CREATE TABLE [dbo].[McDomainSpamNotify] (
+	[dm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dmn_apply] [int] NOT NULL,
+	[dmn_week] [int] NOT NULL,
+	[dmn_timelist] [nvarchar] (256) NOT NULL,
+	[dmn_fromaddr] [nvarchar] (256) NOT NULL,
+	[dmn_fromname] [nvarchar] (128) NOT NULL,
+	[dmn_subject] [nvarchar] (256) NOT NULL,
+	[dmn_bodyhtml] [nvarchar] (max) NOT NULL,
+	[dmn_linkvalidhour] [int] NOT NULL
 )
 GO

@@ -166,12 +166,14 @@ CREATE PROCEDURE [dbo].[McRsAddressBookInsert]
 	@ownerId uniqueidentifier,
 	@name nvarchar(64),
 	@desc nvarchar(256),
-	@abType int
+	@abType int,
+	@abFlag int = 0,
+	@abOrder int = 0
 AS
 	SET NOCOUNT ON
 	DECLARE @abId uniqueidentifier
 	SET @abId = NEWID()
-	INSERT INTO dbo.McRsAddressBook (ab_id, ab_ownerId, ab_name, ab_desc, ab_type) VALUES (@abId, @ownerId, @name, @desc, @abType)
+	INSERT INTO dbo.McRsAddressBook (ab_id, ab_ownerId, ab_name, ab_desc, ab_type, ab_flag, ab_order) VALUES (@abId, @ownerId, @name, @desc, @abType, @abFlag, @abOrder)
 	SELECT @abId
 GO
 
@@ -197,12 +199,13 @@ CREATE PROCEDURE [dbo].[McRsCalendarInsert]
 	@ownerId uniqueidentifier,
 	@name nvarchar(64),
 	@desc nvarchar(256),
-	@cType int
+	@cType int,
+	@cOrder int = 0
 AS
 	SET NOCOUNT ON
 	DECLARE @cId uniqueidentifier
 	SET @cId = NEWID()
-	INSERT INTO dbo.McRsCalendar (c_id, c_owner_id, c_name, c_desc, c_type) VALUES (@cId, @ownerId, @name, @desc, @cType)
+	INSERT INTO dbo.McRsCalendar (c_id, c_owner_id, c_name, c_desc, c_type, c_order) VALUES (@cId, @ownerId, @name, @desc, @cType, @cOrder)
 	SELECT @cId
 GO
 
@@ -681,4 +684,452 @@ CREATE PROCEDURE [dbo].[McExtPop3UidlInsert]
 AS
 	SET NOCOUNT ON
 	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
+GO
+
+-- == Domain resources (W5) ==
+CREATE PROCEDURE [dbo].[McRsMailboxSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_ownerId = @ownerId ORDER BY mb_order, mb_name
+GO
+
+CREATE PROCEDURE [dbo].[McRsMailboxSelectById]
+	@mbId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_id = @mbId
+GO
+
+CREATE PROCEDURE [dbo].[McRsMailboxUpdate]
+	@mbId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@mbOrder int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsMailbox SET mb_name = @name, mb_desc = @desc, mb_order = @mbOrder WHERE mb_id = @mbId
+GO
+
+-- The mailbox with its folders, its messages' rows (their files stay) and who may use it.
+CREATE PROCEDURE [dbo].[McRsMailboxDelete]
+	@mbId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McMailboxMsg WHERE mb_id = @mbId
+	DELETE FROM dbo.McMailboxFolder WHERE mb_id = @mbId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @mbId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @mbId
+	DELETE FROM dbo.McRsMailbox WHERE mb_id = @mbId
+GO
+
+CREATE PROCEDURE [dbo].[McResourceAccessGroupInsert]
+	@agId uniqueidentifier,
+	@resourceId uniqueidentifier,
+	@accessFlag int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McResourceAccessGroup (ag_id, resourceId, accessFlag) VALUES (@agId, @resourceId, @accessFlag)
+GO
+
+CREATE PROCEDURE [dbo].[McResourceAccessGroupDelete]
+	@agId uniqueidentifier,
+	@resourceId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McResourceAccessGroup WHERE ag_id = @agId AND resourceId = @resourceId
+GO
+
+CREATE PROCEDURE [dbo].[McResourceDomainUserDelete]
+	@duId uniqueidentifier,
+	@resourceId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId
+GO
+
+-- A user's access to a resource: the user's own flags with those of every group the user is in.
+CREATE PROCEDURE [dbo].[McspGetAccessFlag]
+	@duId uniqueidentifier,
+	@resourceId uniqueidentifier,
+	@accessFlag int OUTPUT
+AS
+	SET NOCOUNT ON
+	DECLARE @flag int
+	SET @accessFlag = 0
+	SELECT @accessFlag = accessFlag FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId
+	DECLARE @agId uniqueidentifier, @lastId uniqueidentifier
+	SELECT TOP 1 @agId = r.ag_id, @flag = r.accessFlag FROM dbo.McResourceAccessGroup r INNER JOIN dbo.McAccessGroupUser u ON u.ag_id = r.ag_id
+		WHERE u.du_id = @duId AND r.resourceId = @resourceId ORDER BY r.ag_id
+	WHILE @agId IS NOT NULL
+	BEGIN
+		SET @accessFlag = @accessFlag | @flag
+		SET @lastId = @agId
+		SET @agId = NULL
+		SELECT TOP 1 @agId = r.ag_id, @flag = r.accessFlag FROM dbo.McResourceAccessGroup r INNER JOIN dbo.McAccessGroupUser u ON u.ag_id = r.ag_id
+			WHERE u.du_id = @duId AND r.resourceId = @resourceId AND r.ag_id > @lastId ORDER BY r.ag_id
+	END
+GO
+
+CREATE PROCEDURE [dbo].[McRsAddressBookSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_ownerId, ab_name, ab_desc, ab_type, ab_flag, ab_order FROM dbo.McRsAddressBook WHERE ab_ownerId = @ownerId ORDER BY ab_order, ab_name
+GO
+
+CREATE PROCEDURE [dbo].[McRsAddressBookSelectById]
+	@abId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_ownerId, ab_name, ab_desc, ab_type, ab_flag, ab_order FROM dbo.McRsAddressBook WHERE ab_id = @abId
+GO
+
+-- A NULL flag or order keeps the book's own.
+CREATE PROCEDURE [dbo].[McRsAddressBookUpdate]
+	@abId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@abFlag int = NULL,
+	@abOrder int = NULL
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsAddressBook SET ab_name = @name, ab_desc = @desc, ab_flag = ISNULL(@abFlag, ab_flag), ab_order = ISNULL(@abOrder, ab_order) WHERE ab_id = @abId
+GO
+
+CREATE PROCEDURE [dbo].[McRsAddressBookDelete]
+	@abId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @abId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @abId
+	DELETE FROM dbo.McRsAddressBook WHERE ab_id = @abId
+GO
+
+CREATE PROCEDURE [dbo].[McRsCalendarSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, c_owner_id, c_name, c_desc, c_type, c_order FROM dbo.McRsCalendar WHERE c_owner_id = @ownerId ORDER BY c_order, c_name
+GO
+
+-- A NULL order keeps the calendar's own.
+CREATE PROCEDURE [dbo].[McRsCalendarUpdate]
+	@cId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@cOrder int = NULL
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsCalendar SET c_name = @name, c_desc = @desc, c_order = ISNULL(@cOrder, c_order) WHERE c_id = @cId
+GO
+
+-- The calendar with its items and who may use it.
+CREATE PROCEDURE [dbo].[McRsCalendarDelete]
+	@cId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McCalendar WHERE c_id = @cId
+	DELETE FROM dbo.McCalendarRecur2 WHERE c_id = @cId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @cId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @cId
+	DELETE FROM dbo.McRsCalendar WHERE c_id = @cId
+GO
+
+CREATE PROCEDURE [dbo].[McRsFileboxSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT fb_id, fb_ownerId, fb_name, fb_desc, fb_type, fb_permitSize, fb_order, fb_permFlag, fb_usedSize FROM dbo.McRsFileBox WHERE fb_ownerId = @ownerId ORDER BY fb_order, fb_name
+GO
+
+-- The filebox with its files' rows (the files stay) and who may use it.
+CREATE PROCEDURE [dbo].[McRsFileboxDelete]
+	@fbId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McFileBoxFile WHERE fb_id = @fbId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @fbId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @fbId
+	DELETE FROM dbo.McRsFileBox WHERE fb_id = @fbId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT b_id, b_ownerId, b_foldername, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order, b_usedSize FROM dbo.McRsBoard WHERE b_ownerId = @ownerId ORDER BY b_order, b_name
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardSelectById]
+	@bId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT b_id, b_ownerId, b_foldername, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order, b_usedSize FROM dbo.McRsBoard WHERE b_id = @bId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardInsert]
+	@ownerId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@rsType int,
+	@boardType int,
+	@flag int,
+	@order int
+AS
+	SET NOCOUNT ON
+	DECLARE @bId uniqueidentifier
+	SET @bId = NEWID()
+	INSERT INTO dbo.McRsBoard (b_id, b_ownerId, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order) VALUES (@bId, @ownerId, @name, @desc, @rsType, @boardType, @flag, @order)
+	SELECT @bId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardInsert2]
+	@ownerId uniqueidentifier,
+	@folderName nvarchar(64),
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@rsType int,
+	@boardType int,
+	@flag int,
+	@order int
+AS
+	SET NOCOUNT ON
+	DECLARE @bId uniqueidentifier
+	SET @bId = NEWID()
+	INSERT INTO dbo.McRsBoard (b_id, b_ownerId, b_foldername, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order) VALUES (@bId, @ownerId, @folderName, @name, @desc, @rsType, @boardType, @flag, @order)
+	SELECT @bId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardUpdate]
+	@bId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@flag int,
+	@order int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsBoard SET b_name = @name, b_desc = @desc, b_flag = @flag, b_order = @order WHERE b_id = @bId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardUpdate2]
+	@bId uniqueidentifier,
+	@folderName nvarchar(64),
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@flag int,
+	@order int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsBoard SET b_foldername = @folderName, b_name = @name, b_desc = @desc, b_flag = @flag, b_order = @order WHERE b_id = @bId
+GO
+
+-- The board with its subscriptions and who may use it.
+CREATE PROCEDURE [dbo].[McRsBoardDelete]
+	@bId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McBoardSubscribe WHERE b_id = @bId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @bId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @bId
+	DELETE FROM dbo.McRsBoard WHERE b_id = @bId
+GO
+
+CREATE PROCEDURE [dbo].[McBoardSubscribeSelectByBoard]
+	@bId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT b_id, du_id FROM dbo.McBoardSubscribe WHERE b_id = @bId
+GO
+
+CREATE PROCEDURE [dbo].[McBoardSubscribeDelete]
+	@bId uniqueidentifier,
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McBoardSubscribe WHERE b_id = @bId AND du_id = @duId
+GO
+
+CREATE PROCEDURE [dbo].[McHolidaySelectByCulture]
+	@dmId uniqueidentifier,
+	@culture nvarchar(16)
+AS
+	SET NOCOUNT ON
+	SELECT h_id, dm_id, h_type, h_year, h_month, h_day, h_name, h_lunar, h_dayoff, h_culture FROM dbo.McHoliday
+		WHERE dm_id = @dmId AND h_culture = @culture ORDER BY h_type, h_year, h_month, h_day
+GO
+
+CREATE PROCEDURE [dbo].[McHolidayInsert]
+	@dmId uniqueidentifier,
+	@hType int,
+	@year int,
+	@month int,
+	@day int,
+	@name nvarchar(128),
+	@lunar int,
+	@dayoff int,
+	@culture nvarchar(16)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McHoliday (h_id, dm_id, h_type, h_year, h_month, h_day, h_name, h_lunar, h_dayoff, h_culture)
+		VALUES (NEWID(), @dmId, @hType, @year, @month, @day, @name, @lunar, @dayoff, @culture)
+GO
+
+CREATE PROCEDURE [dbo].[McHolidayDelete]
+	@hId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McHoliday WHERE h_id = @hId
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListSelectAll]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ml_id, dm_id, ml_mailId, ml_name, ml_list, ml_flag FROM dbo.McMailingList WHERE dm_id = @dmId ORDER BY ml_mailId
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListSelectById]
+	@mlId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ml_id, dm_id, ml_mailId, ml_name, ml_list, ml_flag FROM dbo.McMailingList WHERE ml_id = @mlId
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListInsert]
+	@dmId uniqueidentifier,
+	@mailId nvarchar(64),
+	@name nvarchar(128),
+	@list nvarchar(max)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McMailingList (ml_id, dm_id, ml_mailId, ml_name, ml_list) VALUES (NEWID(), @dmId, @mailId, @name, @list)
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListUpdate]
+	@mlId uniqueidentifier,
+	@name nvarchar(128),
+	@list nvarchar(max),
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McMailingList SET ml_name = @name, ml_list = @list, ml_flag = @flag WHERE ml_id = @mlId
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListDelete]
+	@mlId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McMailingList WHERE ml_id = @mlId
+GO
+
+-- A domain without a row of its own reads as all off.
+CREATE PROCEDURE [dbo].[McDomainSpamSelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT d.dm_id, ISNULL(s.dms_flag, 0) AS dms_flag, ISNULL(s.dms_maxRcpt, 0) AS dms_maxRcpt, ISNULL(s.dms_Rbls, '') AS dms_Rbls,
+		ISNULL(s.dms_maxMailSize, 0) AS dms_maxMailSize, ISNULL(s.dms_fromFilter, '') AS dms_fromFilter, ISNULL(s.dms_subjectFilter, '') AS dms_subjectFilter,
+		ISNULL(s.dms_bodyFilter, '') AS dms_bodyFilter, ISNULL(s.dms_attachFilter, '') AS dms_attachFilter, ISNULL(s.dms_blockDomains, '') AS dms_blockDomains
+		FROM dbo.McDomain d LEFT JOIN dbo.McDomainSpam s ON s.dm_id = d.dm_id WHERE d.dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamUpdate]
+	@dmId uniqueidentifier,
+	@flag int,
+	@maxRcpt int,
+	@rbls nvarchar(max),
+	@maxMailSize int,
+	@fromFilter nvarchar(max),
+	@subjectFilter nvarchar(max),
+	@bodyFilter nvarchar(max),
+	@attachFilter nvarchar(max),
+	@blockDomains nvarchar(max)
+AS
+	SET NOCOUNT ON
+	IF NOT EXISTS (SELECT * FROM dbo.McDomainSpam WHERE dm_id = @dmId)
+		INSERT INTO dbo.McDomainSpam (dm_id) VALUES (@dmId)
+	UPDATE dbo.McDomainSpam SET dms_flag = @flag, dms_maxRcpt = @maxRcpt, dms_Rbls = @rbls, dms_maxMailSize = @maxMailSize, dms_fromFilter = @fromFilter,
+		dms_subjectFilter = @subjectFilter, dms_bodyFilter = @bodyFilter, dms_attachFilter = @attachFilter, dms_blockDomains = @blockDomains WHERE dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExceptSelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, ex_ip, ex_tag FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId ORDER BY ex_ip
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExceptInsert]
+	@dmId uniqueidentifier,
+	@ip nvarchar(64),
+	@tag nvarchar(128)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McDomainSpamExcept (dm_id, ex_ip, ex_tag) VALUES (@dmId, @ip, @tag)
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExceptDelete]
+	@dmId uniqueidentifier,
+	@ip nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId AND ex_ip = @ip
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExcept2SelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, ex_domain FROM dbo.McDomainSpamExcept2 WHERE dm_id = @dmId ORDER BY ex_domain
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExcept2Insert]
+	@dmId uniqueidentifier,
+	@domain nvarchar(128)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McDomainSpamExcept2 (dm_id, ex_domain) VALUES (@dmId, @domain)
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExcept2Delete]
+	@dmId uniqueidentifier,
+	@domain nvarchar(128)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McDomainSpamExcept2 WHERE dm_id = @dmId AND ex_domain = @domain
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamNotifySelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, dmn_apply, dmn_week, dmn_timelist, dmn_fromaddr, dmn_fromname, dmn_subject, dmn_bodyhtml, dmn_linkvalidhour FROM dbo.McDomainSpamNotify WHERE dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamNotifyUpdate]
+	@dmId uniqueidentifier,
+	@apply int,
+	@week int,
+	@timeList nvarchar(256),
+	@fromAddr nvarchar(256),
+	@fromName nvarchar(128),
+	@subject nvarchar(256),
+	@bodyHtml nvarchar(max),
+	@linkValidHour int
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McDomainSpamNotify WHERE dm_id = @dmId)
+		UPDATE dbo.McDomainSpamNotify SET dmn_apply = @apply, dmn_week = @week, dmn_timelist = @timeList, dmn_fromaddr = @fromAddr, dmn_fromname = @fromName,
+			dmn_subject = @subject, dmn_bodyhtml = @bodyHtml, dmn_linkvalidhour = @linkValidHour WHERE dm_id = @dmId
+	ELSE
+		INSERT INTO dbo.McDomainSpamNotify (dm_id, dmn_apply, dmn_week, dmn_timelist, dmn_fromaddr, dmn_fromname, dmn_subject, dmn_bodyhtml, dmn_linkvalidhour)
+			VALUES (@dmId, @apply, @week, @timeList, @fromAddr, @fromName, @subject, @bodyHtml, @linkValidHour)
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSelectByDomain]
+	@dmName nvarchar(128)
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, dm_name, dm_desc, dm_default, dm_maxuser, dm_maxmbox, dm_maxfbox FROM dbo.McDomain WHERE LOWER(dm_name) = LOWER(@dmName)
 GO
