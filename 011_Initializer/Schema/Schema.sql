@@ -493,15 +493,6 @@ CREATE TABLE [dbo].[McBoardSubscribe] (
 )
 GO
 
--- An access group's access to a resource, as McResourceDomainUser is a user's.
-CREATE TABLE [dbo].[McResourceAccessGroup] (
-	[ag_id] [uniqueidentifier] NOT NULL,
-	[resourceId] [uniqueidentifier] NOT NULL,
-	[accessFlag] [int] NOT NULL,
-	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
-)
-GO
-
 -- h_type 1: every year (h_lunar 1: by the lunar calendar); 2: on h_year only.
 CREATE TABLE [dbo].[McHoliday] (
 	[h_id] [uniqueidentifier] NOT NULL PRIMARY KEY,

@@ -723,31 +723,6 @@ AS
 	DELETE FROM dbo.McRsMailbox WHERE mb_id = @mbId
 GO
 
-CREATE PROCEDURE [dbo].[McResourceAccessGroupInsert]
-	@agId uniqueidentifier,
-	@resourceId uniqueidentifier,
-	@accessFlag int
-AS
-	SET NOCOUNT ON
-	INSERT INTO dbo.McResourceAccessGroup (ag_id, resourceId, accessFlag) VALUES (@agId, @resourceId, @accessFlag)
-GO
-
-CREATE PROCEDURE [dbo].[McResourceAccessGroupDelete]
-	@agId uniqueidentifier,
-	@resourceId uniqueidentifier
-AS
-	SET NOCOUNT ON
-	DELETE FROM dbo.McResourceAccessGroup WHERE ag_id = @agId AND resourceId = @resourceId
-GO
-
-CREATE PROCEDURE [dbo].[McResourceDomainUserDelete]
-	@duId uniqueidentifier,
-	@resourceId uniqueidentifier
-AS
-	SET NOCOUNT ON
-	DELETE FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId
-GO
-
 -- A user's access to a resource: the user's own flags with those of every group the user is in.
 CREATE PROCEDURE [dbo].[McspGetAccessFlag]
 	@duId uniqueidentifier,

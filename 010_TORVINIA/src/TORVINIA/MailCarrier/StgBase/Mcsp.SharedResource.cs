@@ -26,20 +26,6 @@ namespace TORVINIA.MailCarrier.StgBase
 			User = 1,
 		}
 
-		/// <summary>Whose access a ResourceAccess entry is: an access group's (0) or a user's.</summary>
-		public enum OwnerType
-		{
-			Group = 0,
-			User = 1,
-		}
-
-		/// <summary>Whose access a ResourceAccess entry is, as the address books name it.</summary>
-		public enum ResourceAccessType
-		{
-			AccessGroup = 0,
-			DomainUser = 1,
-		}
-
 		/// <summary>ab_flag.</summary>
 		[Flags]
 		public enum RsAddressBookFlag
@@ -142,71 +128,6 @@ namespace TORVINIA.MailCarrier.StgBase
 				, null
 				, mbId
 			);
-			command.ExecuteNonQuery();
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static void McResourceAccessGroupInsert(
-			[NonCommandParameter] SqlConnection connection
-			, [NonCommandParameter] SqlTransaction tran
-			, Guid agId
-			, Guid resourceId
-			, int accessFlag
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, agId
-				, resourceId
-				, accessFlag
-			);
-			if( tran != null )
-				command.Transaction = tran;
-
-			command.ExecuteNonQuery();
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static void McResourceAccessGroupDelete(
-			[NonCommandParameter] SqlConnection connection
-			, [NonCommandParameter] SqlTransaction tran
-			, Guid agId
-			, Guid resourceId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, agId
-				, resourceId
-			);
-			if( tran != null )
-				command.Transaction = tran;
-
-			command.ExecuteNonQuery();
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static void McResourceDomainUserDelete(
-			[NonCommandParameter] SqlConnection connection
-			, [NonCommandParameter] SqlTransaction tran
-			, Guid duId
-			, Guid resourceId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, duId
-				, resourceId
-			);
-			if( tran != null )
-				command.Transaction = tran;
-
 			command.ExecuteNonQuery();
 		}
 
