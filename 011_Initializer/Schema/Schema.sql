@@ -563,5 +563,13 @@ CREATE TABLE [dbo].[McDomainSpamNotify] (
 	[dmn_subject] [nvarchar] (256) NOT NULL,
 	[dmn_bodyhtml] [nvarchar] (max) NOT NULL,
 	[dmn_linkvalidhour] [int] NOT NULL
+-- == Resource access (W3) ==
+-- An access group's access to a resource (mailbox, address book, calendar, board,
+-- organization chart): accessFlag holds the resource's access bits.
+CREATE TABLE [dbo].[McResourceAccessGroup] (
+	[ag_id] [uniqueidentifier] NOT NULL,
+	[resourceId] [uniqueidentifier] NOT NULL,
+	[accessFlag] [int] NOT NULL,
+	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
 )
 GO
