@@ -209,13 +209,18 @@ AS
 	SELECT @cId
 GO
 
+-- The forms that grant access save every listed user again: a user already granted gets the
+-- new flags.
 CREATE PROCEDURE [dbo].[McResourceDomainUserInsert]
 	@duId uniqueidentifier,
 	@resourceId uniqueidentifier,
 	@accessFlag int
 AS
 	SET NOCOUNT ON
-	INSERT INTO dbo.McResourceDomainUser (du_id, resourceId, accessFlag) VALUES (@duId, @resourceId, @accessFlag)
+	IF EXISTS (SELECT * FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId)
+		UPDATE dbo.McResourceDomainUser SET accessFlag = @accessFlag WHERE du_id = @duId AND resourceId = @resourceId
+	ELSE
+		INSERT INTO dbo.McResourceDomainUser (du_id, resourceId, accessFlag) VALUES (@duId, @resourceId, @accessFlag)
 GO
 
 -- == AccessGroup ==
