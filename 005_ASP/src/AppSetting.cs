@@ -11,6 +11,8 @@ public class AppSetting
     public static string EditorDefaultFont { get; private set; }
     public static string EditorDefaultFontSize { get; private set; }
     public static string EditorDefaultLineHeight { get; private set; }
+    /// <summary>Rows on a page of the lists' grids.</summary>
+    public static int GridDefaultPageSize { get; private set; }
 
     public static void Load()
     {
@@ -18,5 +20,6 @@ public class AppSetting
         EditorDefaultFont = GlobalConfig.GetAppValue("EditorDefaultFont", "sans-serif");
         EditorDefaultFontSize = GlobalConfig.GetAppValue("EditorDefaultFontSize", "10pt");
         EditorDefaultLineHeight = GlobalConfig.GetAppValue("EditorDefaultLineHeight", "1.5");
+        GridDefaultPageSize = int.Parse(GlobalConfig.GetAppValue("GridDefaultPageSize", "20"));
     }
 }

@@ -14,7 +14,6 @@ using System.Globalization;
 
 using TORVINIA.MailCarrier.WebSDK.Board;
 using TORVINIA.MailCarrier.WebSDK;
-using TORVINIA.MailCarrier.WebSDK.MultiDomain;
 using TORVINIA.MailCarrier.StgBase;
 
 public class Domain_Board_BoardList : System.Web.UI.Page, IRequiresSessionState

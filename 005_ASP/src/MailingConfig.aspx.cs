@@ -14,7 +14,7 @@ using TORVINIA.MailCarrier;
 using TORVINIA.MailCarrier.AuxLib;
 using TORVINIA.MailCarrier.StgBase;
 using TORVINIA.MailCarrier.StgBase.MqCv;
-using TORVINIA.MailCarrier.StgBase.Mcsp;
+using static TORVINIA.MailCarrier.StgBase.Mcsp;
 using System.Globalization;
 
 public partial class Domain_Mailing_MailingConfig : System.Web.UI.Page

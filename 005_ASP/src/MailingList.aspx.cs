@@ -16,7 +16,7 @@ using TORVINIA.MailCarrier;
 using TORVINIA.MailCarrier.AuxLib;
 using TORVINIA.MailCarrier.StgBase;
 using TORVINIA.MailCarrier.StgBase.MqCv;
-using TORVINIA.MailCarrier.StgBase.Mcsp;
+using static TORVINIA.MailCarrier.StgBase.Mcsp;
 
 public partial class Domain_Mailing_MailingList : System.Web.UI.Page
 {

@@ -16,4 +16,17 @@ public class WebParam
 		Guid value;
 		return Guid.TryParse(GetStrParamValue(name), out value) ? value : Guid.Empty;
 	}
+
+	/// <summary>The parameter as a number; defaultValue when it is absent or no number.</summary>
+	public static int GetIntParamValue(string name, int defaultValue)
+	{
+		int value;
+		return int.TryParse(GetStrParamValue(name), out value) ? value : defaultValue;
+	}
+
+	/// <summary>The parameter, or defaultValue when the request has none.</summary>
+	public static string GetStrParamValue(string name, string defaultValue)
+	{
+		return HttpContext.Current.Request.QueryString[name] ?? defaultValue;
+	}
 }

@@ -1,7 +1,8 @@
 // Stand-in for the commercial Telerik UI for ASP.NET AJAX library (Telerik.Web.UI): RadTreeView and
 // its nodes. The tree renders as nested lists; a click selects the node (posted back in a hidden
 // field) and calls the OnClientNodeClicked function with Telerik's (sender, args) shape. The
-// nodes are kept in view state unless EnableViewState is off.
+// nodes are kept in view state unless EnableViewState is off; with CheckBoxes each node's check box
+// posts back into its Checked.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -35,6 +36,8 @@ namespace Telerik.Web.UI
 		public string ImageUrl { get; set; } = "";
 		public bool Expanded { get; set; }
 		public bool Selected { get; set; }
+		/// <summary>The node's check box, shown when the tree's CheckBoxes is on.</summary>
+		public bool Checked { get; set; }
 		public RadTreeNodeCollection Nodes { get; }
 
 		/// <summary>The parent node, or the tree for a root node.</summary>
@@ -57,7 +60,7 @@ namespace Telerik.Web.UI
 			var children = new object[Nodes.Count];
 			for (int i = 0; i < Nodes.Count; i++)
 				children[i] = Nodes[i].Save();
-			return new object[] { Text, Value, Category, ImageUrl, Expanded, Selected, children };
+			return new object[] { Text, Value, Category, ImageUrl, Expanded, Selected, children, Checked };
 		}
 
 		internal static RadTreeNode Load(object state)
@@ -65,7 +68,7 @@ namespace Telerik.Web.UI
 			var s = (object[])state;
 			var node = new RadTreeNode((string)s[0], (string)s[1])
 			{
-				Category = (string)s[2], ImageUrl = (string)s[3], Expanded = (bool)s[4], Selected = (bool)s[5]
+				Category = (string)s[2], ImageUrl = (string)s[3], Expanded = (bool)s[4], Selected = (bool)s[5], Checked = (bool)s[7]
 			};
 			foreach (object child in (object[])s[6])
 				node.Nodes.Add(Load(child));
@@ -124,6 +127,9 @@ namespace Telerik.Web.UI
 		public string OnClientNodeClicked { get; set; } = "";
 
 		public bool AllowNodeEditing { get; set; }
+
+		/// <summary>Each node shows a check box, posted back into its Checked.</summary>
+		public bool CheckBoxes { get; set; }
 
 		public event RadTreeViewEditEventHandler NodeEdit;
 
@@ -202,7 +208,19 @@ namespace Telerik.Web.UI
 			string path = postCollection[postDataKey];
 			if (!string.IsNullOrEmpty(path))
 				postedPath = path;
+			if (CheckBoxes)
+				CheckPosted(Nodes, "", postCollection);
 			return false;
+		}
+
+		void CheckPosted(RadTreeNodeCollection nodes, string path, NameValueCollection postCollection)
+		{
+			for (int i = 0; i < nodes.Count; i++)
+			{
+				string nodePath = path.Length == 0 ? i.ToString() : path + "_" + i;
+				nodes[i].Checked = postCollection[UniqueID + "$c" + nodePath] != null;
+				CheckPosted(nodes[i].Nodes, nodePath, postCollection);
+			}
 		}
 
 		public void RaisePostDataChangedEvent()
@@ -247,6 +265,8 @@ namespace Telerik.Web.UI
 					+ "\" data-category=\"" + HttpUtility.HtmlAttributeEncode(node.Category) + "\">");
 				writer.Write("<span class=\"rtToggle\" onclick=\"Telerik_TreeToggle(this)\">"
 					+ (node.Nodes.Count == 0 ? "" : node.Expanded ? "-" : "+") + "</span>");
+				if (CheckBoxes)
+					writer.Write("<input type=\"checkbox\" name=\"" + UniqueID + "$c" + nodePath + "\"" + (node.Checked ? " checked=\"checked\"" : "") + " />");
 				if (node.ImageUrl.Length > 0)
 					writer.Write("<img src=\"" + HttpUtility.HtmlAttributeEncode(ResolveClientUrl(node.ImageUrl)) + "\" alt=\"\" />");
 				writer.Write("<a href=\"#\"" + (node.Selected ? " class=\"rtSelected\"" : "")

@@ -1,0 +1,3 @@
+public partial class Domain_Mailbox_MailboxList {
+    protected global::Telerik.Web.UI.RadGrid MailboxGrid;
+}
