@@ -9,6 +9,8 @@ using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.Threading;
+using System.Web.Profile;
+using ASP;
 using TORVINIA.MailCarrier.StgBase;
 using Telerik.Web.UI;
 

@@ -11,6 +11,8 @@ using TORVINIA.MailCarrier.StgBase;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.Threading;
+using System.Web.Profile;
+using ASP;
 
 public partial class Domain_Mailbox_MailboxList : System.Web.UI.Page
 {

@@ -34,5 +34,13 @@ namespace TORVINIA.MailCarrier.StgBase
 			object value = ds.Tables[0].Rows[0][columnName];
 			return value is Guid ? (Guid)value : Guid.Empty;
 		}
+
+		/// <summary>The value, or defaultValue where it is NULL.</summary>
+		public static T IsNull<T>(object value, T defaultValue)
+		{
+			if (value == null || value is DBNull)
+				return defaultValue;
+			return value is T ? (T)value : (T)Convert.ChangeType(value, typeof(T));
+		}
 	}
 }
