@@ -39,6 +39,19 @@ namespace Telerik.Web.UI
 		/// <summary>The node's check box, shown when the tree's CheckBoxes is on.</summary>
 		public bool Checked { get; set; }
 		public RadTreeNodeCollection Nodes { get; }
+		/// <summary>The context menu of the node; kept for the page's client code.</summary>
+		public string ContextMenuID { get; set; } = "";
+
+		/// <summary>The next node on the same level, or null.</summary>
+		public RadTreeNode Next
+		{
+			get
+			{
+				var siblings = Parent is RadTreeNode node ? node.Nodes : (Parent as RadTreeView)?.Nodes;
+				int i = siblings == null ? -1 : siblings.IndexOf(this);
+				return i >= 0 && i + 1 < siblings.Count ? siblings[i + 1] : null;
+			}
+		}
 
 		/// <summary>The parent node, or the tree for a root node.</summary>
 		public object Parent { get; internal set; }
@@ -112,6 +125,20 @@ namespace Telerik.Web.UI
 
 	public delegate void RadTreeViewEditEventHandler(object sender, RadTreeNodeEditEventArgs e);
 
+	public class RadTreeNodeDragDropEventArgs : EventArgs
+	{
+		public RadTreeNodeDragDropEventArgs(RadTreeNode source, RadTreeNode dest)
+		{
+			SourceDragNode = source;
+			DestDragNode = dest;
+		}
+
+		public RadTreeNode SourceDragNode { get; }
+		public RadTreeNode DestDragNode { get; }
+	}
+
+	public delegate void RadTreeViewDragDropEventHandler(object sender, RadTreeNodeDragDropEventArgs e);
+
 	public class RadTreeView : WebControl, IPostBackDataHandler, IPostBackEventHandler
 	{
 		string postedPath;
@@ -128,10 +155,15 @@ namespace Telerik.Web.UI
 
 		public bool AllowNodeEditing { get; set; }
 
-		/// <summary>Each node shows a check box, posted back into its Checked.</summary>
+		/// <summary>Each node gets a check box, posted back into its Checked; the client's get_checkedNodes() gives the checked ones.</summary>
 		public bool CheckBoxes { get; set; }
 
 		public event RadTreeViewEditEventHandler NodeEdit;
+
+		/// <summary>Nodes may be dragged onto others; a drop posts back and raises NodeDrop.</summary>
+		public bool EnableDragAndDrop { get; set; }
+
+		public event RadTreeViewDragDropEventHandler NodeDrop;
 
 		public RadTreeNode SelectedNode
 		{
@@ -227,10 +259,17 @@ namespace Telerik.Web.UI
 		{
 		}
 
-		/// <summary>"Edit|path|text" comes from the client's node editing.</summary>
+		/// <summary>"Edit|path|text" comes from the client's node editing, "Drop|path|path" from a drop.</summary>
 		public void RaisePostBackEvent(string eventArgument)
 		{
 			string[] parts = eventArgument.Split(new[] { '|' }, 3);
+			if (parts.Length == 3 && parts[0] == "Drop")
+			{
+				RadTreeNode source = FindByPath(parts[1]), dest = FindByPath(parts[2]);
+				if (source != null && dest != null)
+					NodeDrop?.Invoke(this, new RadTreeNodeDragDropEventArgs(source, dest));
+				return;
+			}
 			RadTreeNode node = parts.Length == 3 && parts[0] == "Edit" ? FindByPath(parts[1]) : null;
 			if (node != null)
 				NodeEdit?.Invoke(this, new RadTreeNodeEditEventArgs(node, parts[2]));
@@ -240,7 +279,17 @@ namespace Telerik.Web.UI
 		{
 			base.OnPreRender(e);
 			ClientScript.Register(this);
+			if (EnableDragAndDrop)
+				Page.ClientScript.RegisterClientScriptBlock(typeof(RadTreeView), "Drag", DragScript, true);
 		}
+
+		const string DragScript = @"
+function Telerik_TreeDrag(e, a) { e.dataTransfer.setData('text', a.parentNode.getAttribute('data-path')); }
+function Telerik_TreeDrop(e, a) {
+	e.preventDefault();
+	__doPostBack(Telerik_Tree(a).getAttribute('data-uniqueid'), 'Drop|' + e.dataTransfer.getData('text') + '|' + a.parentNode.getAttribute('data-path'));
+}
+";
 
 		protected override void Render(HtmlTextWriter writer)
 		{
@@ -249,7 +298,9 @@ namespace Telerik.Web.UI
 			RenderNodes(writer, Nodes, "", true);
 			writer.Write("<input type=\"hidden\" id=\"" + ClientID + "_selected\" name=\"" + UniqueID + "\" value=\"\" />");
 			writer.Write("</div>");
-			writer.Write(ClientScript.Object(ClientID, "get_id: function () { return '" + ClientID + "'; }"));
+			writer.Write(ClientScript.Object(ClientID, "get_id: function () { return '" + ClientID + "'; }, "
+				+ "get_checkedNodes: function () { var r = [], c = document.querySelectorAll('#" + ClientID + " input.rtChk:checked'); "
+				+ "for (var i = 0; i < c.length; i++) r.push(Telerik_Node(c[i].parentNode)); return r; }"));
 		}
 
 		void RenderNodes(HtmlTextWriter writer, RadTreeNodeCollection nodes, string path, bool visible)
@@ -266,12 +317,14 @@ namespace Telerik.Web.UI
 				writer.Write("<span class=\"rtToggle\" onclick=\"Telerik_TreeToggle(this)\">"
 					+ (node.Nodes.Count == 0 ? "" : node.Expanded ? "-" : "+") + "</span>");
 				if (CheckBoxes)
-					writer.Write("<input type=\"checkbox\" name=\"" + UniqueID + "$c" + nodePath + "\"" + (node.Checked ? " checked=\"checked\"" : "") + " />");
+					writer.Write("<input type=\"checkbox\" class=\"rtChk\" name=\"" + UniqueID + "$c" + nodePath + "\"" + (node.Checked ? " checked=\"checked\"" : "") + " />");
 				if (node.ImageUrl.Length > 0)
 					writer.Write("<img src=\"" + HttpUtility.HtmlAttributeEncode(ResolveClientUrl(node.ImageUrl)) + "\" alt=\"\" />");
 				writer.Write("<a href=\"#\"" + (node.Selected ? " class=\"rtSelected\"" : "")
 					+ " onclick=\"return Telerik_TreeClick(this)\""
-					+ (AllowNodeEditing ? " ondblclick=\"return Telerik_TreeEdit(this)\"" : "") + ">"
+					+ (AllowNodeEditing ? " ondblclick=\"return Telerik_TreeEdit(this)\"" : "")
+					+ (EnableDragAndDrop ? " draggable=\"true\" ondragstart=\"Telerik_TreeDrag(event, this)\""
+						+ " ondragover=\"event.preventDefault()\" ondrop=\"Telerik_TreeDrop(event, this)\"" : "") + ">"
 					+ HttpUtility.HtmlEncode(node.Text) + "</a>");
 				RenderNodes(writer, node.Nodes, nodePath, node.Expanded);
 				writer.Write("</li>");
