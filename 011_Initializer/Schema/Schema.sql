@@ -584,6 +584,9 @@ CREATE TABLE [dbo].[McDomainSpamNotify] (
 	[dmn_subject] [nvarchar] (256) NOT NULL,
 	[dmn_bodyhtml] [nvarchar] (max) NOT NULL,
 	[dmn_linkvalidhour] [int] NOT NULL
+)
+GO
+
 -- == Resource access (W3) ==
 -- An access group's access to a resource (mailbox, address book, calendar, board,
 -- organization chart): accessFlag holds the resource's access bits.

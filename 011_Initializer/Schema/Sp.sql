@@ -1298,6 +1298,8 @@ CREATE PROCEDURE [dbo].[McDomainSelectByDomain]
 AS
 	SET NOCOUNT ON
 	SELECT dm_id, dm_name, dm_desc, dm_default, dm_maxuser, dm_maxmbox, dm_maxfbox FROM dbo.McDomain WHERE LOWER(dm_name) = LOWER(@dmName)
+GO
+
 -- == Access groups and resource access (W3) ==
 CREATE PROCEDURE [dbo].[McAccessGroupSelectById]
 	@agId uniqueidentifier
