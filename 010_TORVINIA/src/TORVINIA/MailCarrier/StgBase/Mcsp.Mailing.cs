@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Data.SqlTypes;
 using System.Runtime.CompilerServices;
 using TORVINIA.Mailer.StgBase;
 
@@ -18,6 +19,17 @@ namespace TORVINIA.MailCarrier.StgBase
 		public static DataSet McMailingListSelectAll(
 			[NonCommandParameter] SqlConnection connection
 			, Guid dmId
+	/// Mailing lists (McMailingList).
+	/// </summary>
+	public partial class Mcsp
+	{
+		/// <summary>True when the domain has a mailing list of that account, in any case.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static bool McMailingListExistAccount(
+			[NonCommandParameter] SqlConnection connection
+			, Guid dmId
+			, [SqlParameter(64)] string account
 		)
 		{
 			SqlCommand command = SqlCommandGenerator.GenerateCommand(
@@ -99,6 +111,9 @@ namespace TORVINIA.MailCarrier.StgBase
 				, mlId
 			);
 			command.ExecuteNonQuery();
+				, account
+			);
+			return Convert.ToInt32(command.ExecuteScalar()) > 0;
 		}
 	}
 }
