@@ -1287,6 +1287,8 @@ CREATE PROCEDURE [dbo].[McDomainSelectByDomain]
 AS
 	SET NOCOUNT ON
 	SELECT dm_id, dm_name, dm_desc, dm_default, dm_maxuser, dm_maxmbox, dm_maxfbox FROM dbo.McDomain WHERE LOWER(dm_name) = LOWER(@dmName)
+GO
+
 -- == W2: domains, users, administrators ==
 CREATE PROCEDURE [dbo].[McDomainSelectAll2]
 AS

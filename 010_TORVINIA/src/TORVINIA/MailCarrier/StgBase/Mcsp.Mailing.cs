@@ -19,17 +19,6 @@ namespace TORVINIA.MailCarrier.StgBase
 		public static DataSet McMailingListSelectAll(
 			[NonCommandParameter] SqlConnection connection
 			, Guid dmId
-	/// Mailing lists (McMailingList).
-	/// </summary>
-	public partial class Mcsp
-	{
-		/// <summary>True when the domain has a mailing list of that account, in any case.</summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static bool McMailingListExistAccount(
-			[NonCommandParameter] SqlConnection connection
-			, Guid dmId
-			, [SqlParameter(64)] string account
 		)
 		{
 			SqlCommand command = SqlCommandGenerator.GenerateCommand(
@@ -111,6 +100,21 @@ namespace TORVINIA.MailCarrier.StgBase
 				, mlId
 			);
 			command.ExecuteNonQuery();
+		}
+
+		/// <summary>True when the domain has a mailing list of that account, in any case.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static bool McMailingListExistAccount(
+			[NonCommandParameter] SqlConnection connection
+			, Guid dmId
+			, [SqlParameter(64)] string account
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+				, dmId
 				, account
 			);
 			return Convert.ToInt32(command.ExecuteScalar()) > 0;
