@@ -17,6 +17,13 @@ public class WebParam
 		return Guid.TryParse(GetStrParamValue(name), out value) ? value : Guid.Empty;
 	}
 
+	/// <summary>The text as a number, or defaultValue when it is not one.</summary>
+	public static int GetIntValue(string text, int defaultValue)
+	{
+		int value;
+		return int.TryParse(text, out value) ? value : defaultValue;
+	}
+
 	/// <summary>The parameter, or defaultValue when the request has none.</summary>
 	public static string GetStrParamValue(string name, string defaultValue)
 	{
