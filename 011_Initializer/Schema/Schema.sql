@@ -634,6 +634,9 @@ CREATE TABLE [dbo].[McDomainSpamNotify] (
 	[dmn_subject] [nvarchar] (256) NOT NULL,
 	[dmn_bodyhtml] [nvarchar] (max) NOT NULL,
 	[dmn_linkvalidhour] [int] NOT NULL
+)
+GO
+
 -- == Logs (written by the services; the console reads them a page at a time) ==
 CREATE TABLE [dbo].[McSmtprLog] (
 	[sl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,

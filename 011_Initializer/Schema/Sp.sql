@@ -1287,6 +1287,8 @@ CREATE PROCEDURE [dbo].[McDomainSelectByDomain]
 AS
 	SET NOCOUNT ON
 	SELECT dm_id, dm_name, dm_desc, dm_default, dm_maxuser, dm_maxmbox, dm_maxfbox FROM dbo.McDomain WHERE LOWER(dm_name) = LOWER(@dmName)
+GO
+
 -- == Logs ==
 -- One page (from 0) of the rows the filter (a WHERE clause the console builds) keeps, newest first,
 -- after their number.

@@ -56,39 +56,19 @@ namespace TORVINIA.MailCarrier.AuxLib
 			throw new NotSupportedException(what + " the LDAP directory at " + host + " is not supported.");
 		}
 
-		public void ModifyUser(string userId, string password, string name)
-		{
-			RefuseWhereConfigured("Writing accounts to");
-		}
-
 		public void DeleteUser(string userId)
 		{
-			RefuseWhereConfigured("Removing accounts from");
+			Write("Removing accounts from");
 		}
 
 		public void CreateShareAddressBook(Guid addrbookId)
 		{
-			RefuseWhereConfigured("Writing address books to");
+			Write("Writing address books to");
 		}
 
 		public void DeleteShareAddressBook(Guid addrbookId)
 		{
-			RefuseWhereConfigured("Removing address books from");
-		}
-
-		/// <summary>Nothing to do without a directory; with one, there is no client to write to it.</summary>
-		private void RefuseWhereConfigured(string what)
-		{
-			string host;
-			using (SqlConnection conn = new SqlConnection(_connString))
-			{
-				conn.Open();
-				Mcsp.McGlobalConfigGetValue(conn, "LdapHost", out host);
-			}
-			if (host.Trim() == "")
-				return;
-
-			throw new NotSupportedException(what + " the LDAP directory at " + host + " is not supported.");
+			Write("Removing address books from");
 		}
 	}
 }
