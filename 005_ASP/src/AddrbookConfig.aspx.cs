@@ -274,7 +274,9 @@ public partial class Domain_Addrbook_AddrbookConfig : System.Web.UI.Page, System
     private void GotoListPage()
     {
         // Carries the domain and page back so the list reopens where it was left.
-        Response.Redirect("AddrbookList.aspx?value=" + _domainId.ToString() + "&page=" + _page);
+        // Not ended here: the callers redirect from inside a try whose catch (Exception) would take
+        // the end of the response for an error and roll back a committed transaction.
+        Response.Redirect("AddrbookList.aspx?value=" + _domainId.ToString() + "&page=" + _page, false);
     }
     
     private void SetErrorLabel(string text)

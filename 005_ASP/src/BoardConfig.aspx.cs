@@ -313,7 +313,9 @@ public class Domain_Board_BoardConfig : System.Web.UI.Page, IRequiresSessionStat
 
 	private void GotoListPage()
 	{
-		Response.Redirect("BoardList.aspx?value=" + _domainId.ToString() + "&page=" + _page);
+		// Not ended here: the callers redirect from inside a try whose catch (Exception) would take
+		// the end of the response for an error and roll back a committed transaction.
+		Response.Redirect("BoardList.aspx?value=" + _domainId.ToString() + "&page=" + _page, false);
 	}
 
 	private void SetErrorLabel(string text)

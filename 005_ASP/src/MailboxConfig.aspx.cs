@@ -206,7 +206,9 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
 
     private void GotoListPage()
     {
-        Response.Redirect("MailboxList.aspx?value=" + _domainId.ToString() + "&page=" + _page);
+        // Not ended here: the callers redirect from inside a try whose catch (Exception) would take
+        // the end of the response for an error and roll back a committed transaction.
+        Response.Redirect("MailboxList.aspx?value=" + _domainId.ToString() + "&page=" + _page, false);
     }
 
     private void SetErrorLabel(string text)

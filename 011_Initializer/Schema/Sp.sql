@@ -1105,13 +1105,14 @@ AS
 	DELETE FROM dbo.McBoardSubscribe WHERE b_id = @bId AND du_id = @duId
 GO
 
+-- The holidays of every year, and those of one year from this year on (past years' are not shown).
 CREATE PROCEDURE [dbo].[McHolidaySelectByCulture]
 	@dmId uniqueidentifier,
 	@culture nvarchar(16)
 AS
 	SET NOCOUNT ON
 	SELECT h_id, dm_id, h_type, h_year, h_month, h_day, h_name, h_lunar, h_dayoff, h_culture FROM dbo.McHoliday
-		WHERE dm_id = @dmId AND h_culture = @culture ORDER BY h_type, h_year, h_month, h_day
+		WHERE dm_id = @dmId AND h_culture = @culture AND (h_type = 1 OR h_year >= YEAR(GETDATE())) ORDER BY h_type, h_year, h_month, h_day
 GO
 
 CREATE PROCEDURE [dbo].[McHolidayInsert]
@@ -1215,13 +1216,17 @@ AS
 	SELECT dm_id, ex_ip, ex_tag FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId ORDER BY ex_ip
 GO
 
+-- The form saves the addresses it lists again where it can't tell them from new ones.
 CREATE PROCEDURE [dbo].[McDomainSpamExceptInsert]
 	@dmId uniqueidentifier,
 	@ip nvarchar(64),
 	@tag nvarchar(128)
 AS
 	SET NOCOUNT ON
-	INSERT INTO dbo.McDomainSpamExcept (dm_id, ex_ip, ex_tag) VALUES (@dmId, @ip, @tag)
+	IF EXISTS (SELECT * FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId AND ex_ip = @ip)
+		UPDATE dbo.McDomainSpamExcept SET ex_tag = @tag WHERE dm_id = @dmId AND ex_ip = @ip
+	ELSE
+		INSERT INTO dbo.McDomainSpamExcept (dm_id, ex_ip, ex_tag) VALUES (@dmId, @ip, @tag)
 GO
 
 CREATE PROCEDURE [dbo].[McDomainSpamExceptDelete]
