@@ -134,7 +134,7 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 		}
 		catch (Exception)
 		{
-			if (trans != null)
+			if (trans != null && trans.Connection != null)
 				trans.Rollback();
 
 			SetErrorLabel(Resources.ErrorMsg.AddrbookCreateFail);
@@ -182,7 +182,7 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 		}
 		catch (Exception)
 		{
-			if (trans != null)
+			if (trans != null && trans.Connection != null)
 				trans.Rollback();
 		}
 		finally
@@ -193,7 +193,9 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 
 	private void GotoListPage()
 	{
-		Response.Redirect("OrganizationList.aspx?value=" + _domainId.ToString() + "&page=" + _page);
+		// Not ended here: the callers redirect from inside a try whose catch (Exception) would take
+		// the end of the response for an error and roll back a committed transaction.
+		Response.Redirect("OrganizationList.aspx?value=" + _domainId.ToString() + "&page=" + _page, false);
 	}
 
 	private void SetErrorLabel(string text)
