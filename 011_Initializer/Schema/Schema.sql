@@ -634,6 +634,9 @@ CREATE TABLE [dbo].[McDomainSpamNotify] (
 	[dmn_subject] [nvarchar] (256) NOT NULL,
 	[dmn_bodyhtml] [nvarchar] (max) NOT NULL,
 	[dmn_linkvalidhour] [int] NOT NULL
+)
+GO
+
 -- == Approval templates ==
 -- A domain's approval document templates. apt_keepdays: days a document is kept, -1 for ever;
 -- apt_referee: <referees><referee label id mid/></referees>; apt_apvline: the approval line's XML.

@@ -1297,6 +1297,8 @@ CREATE PROCEDURE [dbo].[McDomainSelectByDomain]
 AS
 	SET NOCOUNT ON
 	SELECT dm_id, dm_name, dm_desc, dm_default, dm_maxuser, dm_maxmbox, dm_maxfbox FROM dbo.McDomain WHERE LOWER(dm_name) = LOWER(@dmName)
+GO
+
 -- == Approval templates ==
 CREATE PROCEDURE [dbo].[ApvTemplateSelectAll]
 	@dmId uniqueidentifier
