@@ -61,6 +61,12 @@ public class GlobalConfig
         return int.TryParse(GetAppValue(key, ""), out value) ? value : defaultValue;
     }
 
+    /// <summary>Whether mail is parsed with 8-bit MIME support (appSettings Support8BitMime "true").</summary>
+    public static bool Support8BitMime
+    {
+        get { return GetAppValue("Support8BitMime", "false") == "true"; }
+    }
+
     /// <summary>The storage file groups (TORVINIA's, read from the database).</summary>
     public static TORVINIA.MailCarrier.StgBase.FileGroup FileGroup
     {

@@ -27,6 +27,11 @@ public class OptionNotifier
         Notify(@"Global\MC7_SMTPS_OPTION_EVENT");
     }
 
+    public static void NotifyAvhostOptionChange()
+    {
+        Notify(@"Global\MC7_AVHOST_OPTION_EVENT");
+    }
+
     private static void Notify(string eventName)
     {
         EventWaitHandle wh;

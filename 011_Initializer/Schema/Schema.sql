@@ -461,7 +461,11 @@ GO
 
 -- == Global ==
 CREATE TABLE [dbo].[McGlobal] (
-	[UseAv] [int] NOT NULL DEFAULT (0)
+	[UseAv] [int] NOT NULL DEFAULT (0),
+	[SpamLimit] [float] NOT NULL DEFAULT (90),
+	[HamLimit] [float] NOT NULL DEFAULT (15),
+	[KeepSoMailDay] [int] NOT NULL DEFAULT (30),
+	[SpamoutFlag] [bit] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -787,5 +791,42 @@ CREATE TABLE [dbo].[McResourceAccessGroup] (
 	[resourceId] [uniqueidentifier] NOT NULL,
 	[accessFlag] [int] NOT NULL,
 	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
+)
+GO
+
+-- == Spam-out, antivirus and RTDS (W10) ==
+-- The spam-out engine's messages: mm_mode 1 spam, 2 unsure, 3 learned as spam, 4 learned as ham.
+CREATE TABLE [dbo].[McSpamoutMsg] (
+	[mm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[fg_id] [uniqueidentifier] NOT NULL,
+	[mm_mode] [int] NOT NULL,
+	[mm_rsTime] [datetime] NOT NULL,
+	[mm_fromAddr] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[mm_toAddr] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[mm_subject] [nvarchar] (512) NOT NULL DEFAULT (''),
+	[mm_size] [int] NOT NULL DEFAULT (0),
+	[mm_prob] [float] NOT NULL DEFAULT (0),
+	[mm_classifier] [nvarchar] (32) NOT NULL DEFAULT (''),
+	[mm_learned] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McSpamoutCorpus] (
+	[so_userid] [uniqueidentifier] NOT NULL,
+	[so_word] [nvarchar] (256) NOT NULL,
+	[so_ham] [int] NOT NULL DEFAULT (0),
+	[so_spam] [int] NOT NULL DEFAULT (0),
+	CONSTRAINT [PK_McSpamoutCorpus] PRIMARY KEY ([so_userid], [so_word])
+)
+GO
+
+-- IPs the services block (bi_category 1 SMTP, 2 POP3, 3 IMAP).
+CREATE TABLE [dbo].[McBlockedIP] (
+	[bi_ip] [nvarchar] (40) NOT NULL PRIMARY KEY,
+	[bi_blocktime] [datetime] NOT NULL,
+	[bi_lastblocktime] [datetime] NOT NULL,
+	[bi_category] [int] NOT NULL,
+	[bi_blockcount] [int] NOT NULL DEFAULT (1),
+	[bi_desc] [nvarchar] (256) NOT NULL DEFAULT ('')
 )
 GO

@@ -1619,3 +1619,125 @@ AS
 	SET NOCOUNT ON
 	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id, orz_vieworder FROM dbo.McOrganization WHERE or_id = @orId
 GO
+
+-- == Spam-out, antivirus and RTDS (W10) ==
+CREATE PROCEDURE [dbo].[McSpamoutMsgSelectAll]
+	@mode int
+AS
+	SET NOCOUNT ON
+	SELECT mm_id, fg_id, mm_mode, mm_rsTime, mm_fromAddr, mm_toAddr, mm_subject, mm_size, mm_prob, mm_classifier, mm_learned FROM dbo.McSpamoutMsg WHERE mm_mode = @mode
+GO
+
+CREATE PROCEDURE [dbo].[McSpamoutMsgDelete]
+	@mmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McSpamoutMsg WHERE mm_id = @mmId
+GO
+
+CREATE PROCEDURE [dbo].[McSpamoutMsgUpdate]
+	@mmId uniqueidentifier,
+	@mode int,
+	@learned int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSpamoutMsg SET mm_mode = @mode, mm_learned = @learned WHERE mm_id = @mmId
+GO
+
+CREATE PROCEDURE [dbo].[McSpamoutMsgUpdateUnlearn]
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSpamoutMsg SET mm_learned = 0
+GO
+
+CREATE PROCEDURE [dbo].[McSpamoutCorpusDelete]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McSpamoutCorpus WHERE so_userid = @userId
+GO
+
+CREATE PROCEDURE [dbo].[McSpamoutCorpusSelectWord]
+	@userId uniqueidentifier,
+	@word nvarchar(256)
+AS
+	SET NOCOUNT ON
+	SELECT so_word, so_ham, so_spam FROM dbo.McSpamoutCorpus WHERE so_userid = @userId AND so_word = @word
+GO
+
+CREATE PROCEDURE [dbo].[McSpamoutCorpusGetWordCount]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) AS wordcount FROM dbo.McSpamoutCorpus WHERE so_userid = @userId
+GO
+
+CREATE PROCEDURE [dbo].[McGlobalSpamoutUpdate]
+	@keepSoMailDay int,
+	@hamLimit float,
+	@spamLimit float,
+	@spamoutFlag bit
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McGlobal SET KeepSoMailDay = @keepSoMailDay, HamLimit = @hamLimit, SpamLimit = @spamLimit, SpamoutFlag = @spamoutFlag
+GO
+
+CREATE PROCEDURE [dbo].[McGlobalAvUpdate]
+	@useAv int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McGlobal SET UseAv = @useAv
+GO
+
+CREATE PROCEDURE [dbo].[McSmtprSetReqFlag]
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = 'SmtprReqFlag')
+		UPDATE dbo.McGlobalConfig SET gc_attrvalue = 'true' WHERE gc_attrname = 'SmtprReqFlag'
+	ELSE
+		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('SmtprReqFlag', 'true')
+GO
+
+CREATE PROCEDURE [dbo].[McPop3SetReqFlag]
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = 'Pop3ReqFlag')
+		UPDATE dbo.McGlobalConfig SET gc_attrvalue = 'true' WHERE gc_attrname = 'Pop3ReqFlag'
+	ELSE
+		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('Pop3ReqFlag', 'true')
+GO
+
+CREATE PROCEDURE [dbo].[McImapSetReqFlag]
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = 'ImapReqFlag')
+		UPDATE dbo.McGlobalConfig SET gc_attrvalue = 'true' WHERE gc_attrname = 'ImapReqFlag'
+	ELSE
+		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('ImapReqFlag', 'true')
+GO
+
+CREATE PROCEDURE [dbo].[McBlockedIPSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT bi_ip, bi_blocktime, bi_lastblocktime, bi_category, bi_blockcount, bi_desc FROM dbo.McBlockedIP
+GO
+
+CREATE PROCEDURE [dbo].[McBlockedIPDelete]
+	@ip nvarchar(40)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McBlockedIP WHERE bi_ip = @ip
+GO
+
+CREATE PROCEDURE [dbo].[McRsMailboxSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_ownerId = @ownerId ORDER BY mb_order, mb_name
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserSelectAllAddress]
+AS
+	SET NOCOUNT ON
+	SELECT u.du_userId + '@' + d.dm_name AS du_mailaddr, u.du_id FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id ORDER BY d.dm_name, u.du_userId
+GO

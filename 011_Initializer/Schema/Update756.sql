@@ -481,7 +481,11 @@ GO
 IF OBJECT_ID('dbo.McGlobal') IS NULL
 BEGIN
 CREATE TABLE [dbo].[McGlobal] (
-	[UseAv] [int] NOT NULL DEFAULT (0)
+	[UseAv] [int] NOT NULL DEFAULT (0),
+	[SpamLimit] [float] NOT NULL DEFAULT (90),
+	[HamLimit] [float] NOT NULL DEFAULT (15),
+	[KeepSoMailDay] [int] NOT NULL DEFAULT (30),
+	[SpamoutFlag] [bit] NOT NULL DEFAULT (0)
 )
 END
 GO
@@ -560,6 +564,50 @@ CREATE TABLE [dbo].[McBoardThread] (
 	[bt_title] [nvarchar] (256) NOT NULL,
 	[bt_content] [nvarchar] (max) NOT NULL DEFAULT (''),
 	[bt_searchText] [nvarchar] (max) NOT NULL DEFAULT ('')
+)
+END
+GO
+
+-- == Spam-out, antivirus and RTDS (W10) ==
+IF OBJECT_ID('dbo.McSpamoutMsg') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McSpamoutMsg] (
+	[mm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[fg_id] [uniqueidentifier] NOT NULL,
+	[mm_mode] [int] NOT NULL,
+	[mm_rsTime] [datetime] NOT NULL,
+	[mm_fromAddr] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[mm_toAddr] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[mm_subject] [nvarchar] (512) NOT NULL DEFAULT (''),
+	[mm_size] [int] NOT NULL DEFAULT (0),
+	[mm_prob] [float] NOT NULL DEFAULT (0),
+	[mm_classifier] [nvarchar] (32) NOT NULL DEFAULT (''),
+	[mm_learned] [int] NOT NULL DEFAULT (0)
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McSpamoutCorpus') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McSpamoutCorpus] (
+	[so_userid] [uniqueidentifier] NOT NULL,
+	[so_word] [nvarchar] (256) NOT NULL,
+	[so_ham] [int] NOT NULL DEFAULT (0),
+	[so_spam] [int] NOT NULL DEFAULT (0),
+	CONSTRAINT [PK_McSpamoutCorpus] PRIMARY KEY ([so_userid], [so_word])
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McBlockedIP') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McBlockedIP] (
+	[bi_ip] [nvarchar] (40) NOT NULL PRIMARY KEY,
+	[bi_blocktime] [datetime] NOT NULL,
+	[bi_lastblocktime] [datetime] NOT NULL,
+	[bi_category] [int] NOT NULL,
+	[bi_blockcount] [int] NOT NULL DEFAULT (1),
+	[bi_desc] [nvarchar] (256) NOT NULL DEFAULT ('')
 )
 END
 GO

@@ -816,3 +816,157 @@ AS
 	SET NOCOUNT ON
 	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
 GO
+
+-- == Spam-out, antivirus and RTDS (W10) ==
+IF OBJECT_ID('[dbo].[McSpamoutMsgSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[McSpamoutMsgSelectAll]
+GO
+CREATE PROCEDURE [dbo].[McSpamoutMsgSelectAll]
+	@mode int
+AS
+	SET NOCOUNT ON
+	SELECT mm_id, fg_id, mm_mode, mm_rsTime, mm_fromAddr, mm_toAddr, mm_subject, mm_size, mm_prob, mm_classifier, mm_learned FROM dbo.McSpamoutMsg WHERE mm_mode = @mode
+GO
+
+IF OBJECT_ID('[dbo].[McSpamoutMsgDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McSpamoutMsgDelete]
+GO
+CREATE PROCEDURE [dbo].[McSpamoutMsgDelete]
+	@mmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McSpamoutMsg WHERE mm_id = @mmId
+GO
+
+IF OBJECT_ID('[dbo].[McSpamoutMsgUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McSpamoutMsgUpdate]
+GO
+CREATE PROCEDURE [dbo].[McSpamoutMsgUpdate]
+	@mmId uniqueidentifier,
+	@mode int,
+	@learned int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSpamoutMsg SET mm_mode = @mode, mm_learned = @learned WHERE mm_id = @mmId
+GO
+
+IF OBJECT_ID('[dbo].[McSpamoutMsgUpdateUnlearn]') IS NOT NULL DROP PROCEDURE [dbo].[McSpamoutMsgUpdateUnlearn]
+GO
+CREATE PROCEDURE [dbo].[McSpamoutMsgUpdateUnlearn]
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSpamoutMsg SET mm_learned = 0
+GO
+
+IF OBJECT_ID('[dbo].[McSpamoutCorpusDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McSpamoutCorpusDelete]
+GO
+CREATE PROCEDURE [dbo].[McSpamoutCorpusDelete]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McSpamoutCorpus WHERE so_userid = @userId
+GO
+
+IF OBJECT_ID('[dbo].[McSpamoutCorpusSelectWord]') IS NOT NULL DROP PROCEDURE [dbo].[McSpamoutCorpusSelectWord]
+GO
+CREATE PROCEDURE [dbo].[McSpamoutCorpusSelectWord]
+	@userId uniqueidentifier,
+	@word nvarchar(256)
+AS
+	SET NOCOUNT ON
+	SELECT so_word, so_ham, so_spam FROM dbo.McSpamoutCorpus WHERE so_userid = @userId AND so_word = @word
+GO
+
+IF OBJECT_ID('[dbo].[McSpamoutCorpusGetWordCount]') IS NOT NULL DROP PROCEDURE [dbo].[McSpamoutCorpusGetWordCount]
+GO
+CREATE PROCEDURE [dbo].[McSpamoutCorpusGetWordCount]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) AS wordcount FROM dbo.McSpamoutCorpus WHERE so_userid = @userId
+GO
+
+IF OBJECT_ID('[dbo].[McGlobalSpamoutUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McGlobalSpamoutUpdate]
+GO
+CREATE PROCEDURE [dbo].[McGlobalSpamoutUpdate]
+	@keepSoMailDay int,
+	@hamLimit float,
+	@spamLimit float,
+	@spamoutFlag bit
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McGlobal SET KeepSoMailDay = @keepSoMailDay, HamLimit = @hamLimit, SpamLimit = @spamLimit, SpamoutFlag = @spamoutFlag
+GO
+
+IF OBJECT_ID('[dbo].[McGlobalAvUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McGlobalAvUpdate]
+GO
+CREATE PROCEDURE [dbo].[McGlobalAvUpdate]
+	@useAv int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McGlobal SET UseAv = @useAv
+GO
+
+IF OBJECT_ID('[dbo].[McSmtprSetReqFlag]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtprSetReqFlag]
+GO
+CREATE PROCEDURE [dbo].[McSmtprSetReqFlag]
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = 'SmtprReqFlag')
+		UPDATE dbo.McGlobalConfig SET gc_attrvalue = 'true' WHERE gc_attrname = 'SmtprReqFlag'
+	ELSE
+		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('SmtprReqFlag', 'true')
+GO
+
+IF OBJECT_ID('[dbo].[McPop3SetReqFlag]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3SetReqFlag]
+GO
+CREATE PROCEDURE [dbo].[McPop3SetReqFlag]
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = 'Pop3ReqFlag')
+		UPDATE dbo.McGlobalConfig SET gc_attrvalue = 'true' WHERE gc_attrname = 'Pop3ReqFlag'
+	ELSE
+		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('Pop3ReqFlag', 'true')
+GO
+
+IF OBJECT_ID('[dbo].[McImapSetReqFlag]') IS NOT NULL DROP PROCEDURE [dbo].[McImapSetReqFlag]
+GO
+CREATE PROCEDURE [dbo].[McImapSetReqFlag]
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = 'ImapReqFlag')
+		UPDATE dbo.McGlobalConfig SET gc_attrvalue = 'true' WHERE gc_attrname = 'ImapReqFlag'
+	ELSE
+		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('ImapReqFlag', 'true')
+GO
+
+IF OBJECT_ID('[dbo].[McBlockedIPSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[McBlockedIPSelectAll]
+GO
+CREATE PROCEDURE [dbo].[McBlockedIPSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT bi_ip, bi_blocktime, bi_lastblocktime, bi_category, bi_blockcount, bi_desc FROM dbo.McBlockedIP
+GO
+
+IF OBJECT_ID('[dbo].[McBlockedIPDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McBlockedIPDelete]
+GO
+CREATE PROCEDURE [dbo].[McBlockedIPDelete]
+	@ip nvarchar(40)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McBlockedIP WHERE bi_ip = @ip
+GO
+
+IF OBJECT_ID('[dbo].[McRsMailboxSelectByOwner]') IS NOT NULL DROP PROCEDURE [dbo].[McRsMailboxSelectByOwner]
+GO
+CREATE PROCEDURE [dbo].[McRsMailboxSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_ownerId = @ownerId ORDER BY mb_order, mb_name
+GO
+
+IF OBJECT_ID('[dbo].[McDomainUserSelectAllAddress]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserSelectAllAddress]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserSelectAllAddress]
+AS
+	SET NOCOUNT ON
+	SELECT u.du_userId + '@' + d.dm_name AS du_mailaddr, u.du_id FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id ORDER BY d.dm_name, u.du_userId
+GO

@@ -1,18 +1,125 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
+using System.Xml;
 
 namespace TORVINIA.MailCarrier.AuxLib
 {
 	/// <summary>
 	/// A client of the archive server (McGlobalConfig MajServerIP/MajListenPort). A request is one
-	/// line; the answer is "OK length" followed by that many bytes of UTF-8 body, or "ERR code".
+	/// line of words (escaped as URI data); the answer is "OK length" followed by that many bytes
+	/// of body, or "ERR code" (LastErrorCode).
 	/// </summary>
 	public class ArchiveClient
 	{
 		private string _serverIp;
 		private int _port;
+
+		public enum ReturnCode
+		{
+			Success = 0,
+			UnknownRequest = 1,
+			NotFound = 2,
+			LicenseNotExist = 3,
+			ERROR_LICENSE = LicenseNotExist,
+			ClientSocketError = -1,
+			SERVER_NOT_RUNNING = ClientSocketError,
+		}
+
+		/// <summary>How the last request failed (Success when it did not).</summary>
+		public ReturnCode LastErrorCode { get; private set; }
+
+		/// <summary>One condition of a search: a message's field compared with a value.</summary>
+		public class SearchItem
+		{
+			public enum Compare
+			{
+				EQ,
+				GE,
+				LT,
+				Contain,
+			}
+
+			public SearchItem(string field, string value, Compare compare)
+			{
+				Field = field;
+				Value = value;
+				CompareType = compare;
+			}
+
+			public string Field { get; private set; }
+			public string Value { get; private set; }
+			public Compare CompareType { get; private set; }
+		}
+
+		/// <summary>The conditions of a search.</summary>
+		public class SearchQuery : List<SearchItem>
+		{
+		}
+
+		/// <summary>The archive database's size and its disk's space, in bytes.</summary>
+		public class StatInfo
+		{
+			public int DBVersion;
+			public long DBFilesize;
+			public long DBAvailable;
+			public long DBDatasize;
+			public long DBDiskfree;
+			public long DBDisktotal;
+		}
+
+		/// <summary>
+		/// The user's archived messages of mailbox ("inbox" or "sent") that meet the query, newest
+		/// first, at most limit: &lt;messages&gt;&lt;message&gt;&lt;msgid/&gt;&lt;fromname/&gt;&lt;fromaddr/&gt;&lt;sentto/&gt;&lt;subject/&gt;
+		/// &lt;rstime/&gt; (UTC)&lt;msgsize/&gt;&lt;attachcount/&gt;&lt;attachments&gt;&lt;file&gt;&lt;name/&gt;&lt;size/&gt;&lt;/file&gt;…&lt;/attachments&gt;&lt;/message&gt;….
+		/// </summary>
+		public bool Search(Guid duId, string mailbox, int limit, SearchQuery query, out string retXml)
+		{
+			StringBuilder line = new StringBuilder(Words("SEARCH", duId.ToString(), mailbox, limit.ToString()));
+			foreach (SearchItem item in query)
+				line.Append(' ').Append(Words(item.Field, item.CompareType.ToString(), item.Value));
+			byte[] body;
+			bool ok = Request(line.ToString(), out body);
+			retXml = ok ? Encoding.UTF8.GetString(body) : "";
+			return ok;
+		}
+
+		/// <summary>
+		/// The raw message; the server logs who read it (administrator, browser IP) and why
+		/// (command: view, recover, download).
+		/// </summary>
+		public bool GetMessage(Guid duId, string mailbox, Guid msgId, string clientIp, string adminId, string command, out byte[] msgData)
+		{
+			return Request(Words("MESSAGE", duId.ToString(), mailbox, msgId.ToString(), clientIp, adminId, command), out msgData);
+		}
+
+		public bool GetStat(StatInfo info)
+		{
+			byte[] body;
+			if (!Request("STAT", out body))
+				return false;
+			XmlDocument doc = new XmlDocument();
+			doc.XmlResolver = null;
+			doc.LoadXml(Encoding.UTF8.GetString(body));
+			XmlElement stat = doc.DocumentElement;
+			info.DBVersion = int.Parse(stat["dbversion"].InnerText);
+			info.DBFilesize = long.Parse(stat["dbfilesize"].InnerText);
+			info.DBAvailable = long.Parse(stat["dbavailable"].InnerText);
+			info.DBDatasize = long.Parse(stat["dbdatasize"].InnerText);
+			info.DBDiskfree = long.Parse(stat["dbdiskfree"].InnerText);
+			info.DBDisktotal = long.Parse(stat["dbdisktotal"].InnerText);
+			return true;
+		}
+
+		private static string Words(params string[] words)
+		{
+			string[] escaped = new string[words.Length];
+			for (int i = 0; i < words.Length; i++)
+				escaped[i] = Uri.EscapeDataString(words[i] ?? "");
+			return string.Join(" ", escaped);
+		}
 
 		public ArchiveClient(string serverIp, int port)
 		{
@@ -36,6 +143,7 @@ namespace TORVINIA.MailCarrier.AuxLib
 		private bool Request(string line, out byte[] body)
 		{
 			body = null;
+			LastErrorCode = ReturnCode.Success;
 			try
 			{
 				using (TcpClient client = new TcpClient(_serverIp, _port))
@@ -49,7 +157,11 @@ namespace TORVINIA.MailCarrier.AuxLib
 						status.Append((char)b);
 					string[] words = status.ToString().Trim().Split(' ');
 					if (words[0] != "OK")
+					{
+						int code;
+						LastErrorCode = words.Length > 1 && int.TryParse(words[1], out code) ? (ReturnCode)code : ReturnCode.UnknownRequest;
 						return false;
+					}
 
 					body = new byte[int.Parse(words[1])];
 					for (int read = 0, n; read < body.Length; read += n)
@@ -63,10 +175,12 @@ namespace TORVINIA.MailCarrier.AuxLib
 			}
 			catch (SocketException)
 			{
+				LastErrorCode = ReturnCode.ClientSocketError;
 				return false;
 			}
 			catch (IOException)
 			{
+				LastErrorCode = ReturnCode.ClientSocketError;
 				return false;
 			}
 		}

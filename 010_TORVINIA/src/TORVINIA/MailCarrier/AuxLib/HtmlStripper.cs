@@ -32,5 +32,11 @@ namespace TORVINIA.MailCarrier.AuxLib
 		{
 			return RemoteImage.Replace(GetEditableHtml(html), NoImageTag);
 		}
+
+		/// <summary>The HTML with the images it loads from elsewhere (which tell a sender the mail was read) replaced by NoImageTag.</summary>
+		public string StripMailReadImageTag(string html)
+		{
+			return RemoteImage.Replace(html, NoImageTag);
+		}
 	}
 }

@@ -17,6 +17,17 @@ namespace TORVINIA.MailCarrier.AuxLib
 		private string _connString;
 		private FileGroup _fileGroup;
 
+		private Guid _inReplyToGroup;
+
+		/// <summary>
+		/// The user whose messages a stored reply is grouped with (by In-Reply-To). The store keeps
+		/// no conversation groups, so the user is only kept.
+		/// </summary>
+		public void SetInReplyToGroup(Guid duId)
+		{
+			_inReplyToGroup = duId;
+		}
+
 		public MailboxMsg(string connString, FileGroup fileGroup)
 		{
 			_connString = connString;

@@ -1,0 +1,3 @@
+public partial class Rtds_RtdsBlockedIPs {
+    protected global::Telerik.Web.UI.RadGrid RtdsGrid;
+}
