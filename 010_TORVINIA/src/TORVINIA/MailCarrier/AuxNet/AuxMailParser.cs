@@ -32,7 +32,24 @@ namespace TORVINIA.MailCarrier.AuxNet
         static AuxMailParser()
         {
             // Code pages Mono lacks (50225, ISO-2022-KR) come from System.Text.Encoding.CodePages.
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            Encoding.RegisterProvider(new CodePages());
+        }
+
+        /// <summary>
+        /// System.Text.Encoding.CodePages' code pages but the system's own (code page 0), which it
+        /// looks up through a Windows call that Mono lacks: that one stays Mono's.
+        /// </summary>
+        private class CodePages : EncodingProvider
+        {
+            public override Encoding GetEncoding(int codepage)
+            {
+                return codepage == 0 ? null : CodePagesEncodingProvider.Instance.GetEncoding(codepage);
+            }
+
+            public override Encoding GetEncoding(string name)
+            {
+                return CodePagesEncodingProvider.Instance.GetEncoding(name);
+            }
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
