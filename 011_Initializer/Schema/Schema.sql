@@ -865,6 +865,9 @@ CREATE TABLE [dbo].[McBlockedIP] (
 	[bi_category] [int] NOT NULL,
 	[bi_blockcount] [int] NOT NULL DEFAULT (1),
 	[bi_desc] [nvarchar] (256) NOT NULL DEFAULT ('')
+)
+GO
+
 -- == Mobile ==
 -- The sync keys of users' mobile devices (one row per device and folder), kept by the sync service.
 CREATE TABLE [dbo].[AsSyncKeyCache] (

@@ -1877,6 +1877,8 @@ CREATE PROCEDURE [dbo].[McDomainUserSelectAllAddress]
 AS
 	SET NOCOUNT ON
 	SELECT u.du_userId + '@' + d.dm_name AS du_mailaddr, u.du_id FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id ORDER BY d.dm_name, u.du_userId
+GO
+
 -- == Mobile ==
 -- One row per user's device: its type and last sync time (UTC), with the user's address.
 CREATE PROCEDURE [dbo].[AsSyncKeyCacheSelectDevice]
