@@ -133,7 +133,6 @@ namespace Backend.Tests
             Assert.Equal("clamav", Config("AvEngine"));
             Assert.Equal("true", Config("DenyRecvMalware"));
             Assert.Equal("false", Config("DenyRecvDangerousScript"));
-            Assert.Equal("true", Config("SmtprReqFlag"));
             string page = browser.Get("/Antivirus/AvConfig.aspx");
             Assert.Matches("id=\"ClamavButton\"[^>]*checked", page);
             Assert.Contains("value=\"exe;scr\"", page);

@@ -424,7 +424,7 @@ AS
 	SET NOCOUNT ON
 	DECLARE @n nvarchar(10)
 	SET @n = CAST(@cno AS nvarchar(10))
-	EXEC (N'CREATE TABLE dbo.SendLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL PRIMARY KEY, sl_to nvarchar(256) NOT NULL, sl_to_domain nvarchar(128) NOT NULL, sl_time datetime NOT NULL, sl_errtype int NOT NULL DEFAULT (0), sl_errcode int NOT NULL DEFAULT (0), sl_read int NOT NULL DEFAULT (0), sl_read_time datetime NULL)')
+	EXEC (N'CREATE TABLE dbo.SendLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL PRIMARY KEY, sl_to nvarchar(256) NOT NULL, sl_to_domain nvarchar(128) NOT NULL, sl_time datetime NOT NULL, sl_errtype int NOT NULL DEFAULT (0), sl_errcode int NOT NULL DEFAULT (0), sl_read bit NOT NULL DEFAULT (0), sl_read_time datetime NULL, sl_from nvarchar(256) NOT NULL DEFAULT (''''), sl_from_domain nvarchar(128) NOT NULL DEFAULT (''''), sl_bytes int NOT NULL DEFAULT (0), sl_serverip nvarchar(50) NOT NULL DEFAULT (''''), sl_nsend tinyint NOT NULL DEFAULT (1))')
 	EXEC (N'CREATE TABLE dbo.SendLogDetail_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, sld_errtype int NOT NULL, sld_errcode int NOT NULL, sld_errmsg nvarchar(512) NULL)')
 	EXEC (N'CREATE TABLE dbo.LinkClickLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, cl_id uniqueidentifier NOT NULL, cl_clicktime datetime NOT NULL)')
 	EXEC (N'CREATE TABLE dbo.SendQueue_' + @n + N' (sq_msgid uniqueidentifier NOT NULL PRIMARY KEY, sq_flag int NOT NULL DEFAULT (0), sq_size int NOT NULL DEFAULT (0))')
@@ -451,6 +451,193 @@ AS
 	UPDATE dbo.CampaignTarget SET ct_from_addr = @fromAddr, ct_from_name = @fromName, ct_toaddr_field = @toAddrField,
 		ct_toname_field = @toAddrNameField, ct_subject = @subject, ct_htmlbody = @body, ct_charset = @charset
 	WHERE c_id = @cid
+GO
+
+-- Campaign reports. The per-campaign tables are named with the campaign number, so the queries
+-- are built here; @b and @e bound sl_time where given (NULL: no bound).
+-- The sends matching @subQuery (a where clause the page builds): their count, then the rows.
+CREATE PROCEDURE [dbo].[SendLogSelectAll]
+	@cno int,
+	@subQuery nvarchar(500)
+AS
+	SET NOCOUNT ON
+	DECLARE @t nvarchar(30)
+	SET @t = N'dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+	EXEC (N'SELECT COUNT(*) FROM ' + @t + N' WHERE ' + @subQuery)
+	EXEC (N'SELECT * FROM ' + @t + N' WHERE ' + @subQuery + N' ORDER BY sl_time DESC')
+GO
+
+CREATE PROCEDURE [dbo].[SendLogSelectSummary]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_errtype, sl_read, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) GROUP BY sl_errtype, sl_read'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+CREATE PROCEDURE [dbo].[SendLogSelectByDate]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_time, sl_errtype, sl_bytes, sl_read FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_time >= @b AND sl_time < @e ORDER BY sl_time'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+CREATE PROCEDURE [dbo].[SendLogSelectByHour]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT CAST(DATEPART(hh, sl_time) AS tinyint) AS sl_hh, sl_errtype, sl_read, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) GROUP BY DATEPART(hh, sl_time), sl_errtype, sl_read'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+-- Per receiving domain in @rangeQuery (a where clause on sl_to_domain), ordered by domain.
+CREATE PROCEDURE [dbo].[SendLogSelectByToDomain]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime,
+	@rangeQuery nvarchar(100)
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_to_domain, sl_errtype, sl_read, COUNT(*) AS sl_count, CAST(SUM(sl_bytes) AS bigint) AS sl_bytes FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) AND ' + @rangeQuery
+		+ N' GROUP BY sl_to_domain, sl_errtype, sl_read ORDER BY sl_to_domain'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+-- The failed sends per receiving domain in @rangeQuery, ordered by domain.
+CREATE PROCEDURE [dbo].[SendLogSelectByErrDomain]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime,
+	@rangeQuery nvarchar(100)
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_to_domain, sl_errtype, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_errtype <> 0 AND (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) AND ' + @rangeQuery
+		+ N' GROUP BY sl_to_domain, sl_errtype ORDER BY sl_to_domain'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+-- The newest @topCount failed sends.
+CREATE PROCEDURE [dbo].[SendLogSelectErrorAll]
+	@cno int,
+	@topCount int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT TOP (@n) sl_msgid, sl_time, sl_to, sl_errtype, sl_errcode FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_errtype <> 0 AND (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) ORDER BY sl_time DESC'
+	EXEC sp_executesql @sql, N'@n int, @b datetime, @e datetime', @topCount, @beginDate, @endDate
+GO
+
+-- One send's attempts that failed.
+CREATE PROCEDURE [dbo].[SendLogDetailSelectByMsgId]
+	@cno int,
+	@msgId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_msgid, sld_errtype, sld_errcode, sld_errmsg FROM dbo.SendLogDetail_' + CAST(@cno AS nvarchar(10)) + N' WHERE sl_msgid = @m'
+	EXEC sp_executesql @sql, N'@m uniqueidentifier', @msgId
+GO
+
+-- The newest @topCount failed attempts to one receiving domain.
+CREATE PROCEDURE [dbo].[SendLogDetailSelectByDomain]
+	@cno int,
+	@toDomain nvarchar(64),
+	@topCount int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @sql nvarchar(1000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @sql = N'SELECT TOP (@top) s.sl_msgid, s.sl_time, s.sl_to, d.sld_errtype, d.sld_errcode, d.sld_errmsg FROM dbo.SendLog_' + @n
+		+ N' s INNER JOIN dbo.SendLogDetail_' + @n + N' d ON d.sl_msgid = s.sl_msgid'
+		+ N' WHERE s.sl_to_domain = @d AND (@b IS NULL OR s.sl_time >= @b) AND (@e IS NULL OR s.sl_time < @e) ORDER BY s.sl_time DESC'
+	EXEC sp_executesql @sql, N'@d nvarchar(64), @top int, @b datetime, @e datetime', @toDomain, @topCount, @beginDate, @endDate
+GO
+
+-- The campaign's links with their clicks and the sends that clicked them.
+CREATE PROCEDURE [dbo].[LinkClickLogSelectClickCount]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT l.cl_id, l.cl_name, l.cl_desturl, (SELECT COUNT(*) FROM dbo.LinkClickLog_' + CAST(@cno AS nvarchar(10)) + N' k WHERE k.cl_id = l.cl_id) AS clickcount,'
+		+ N' (SELECT COUNT(DISTINCT k.sl_msgid) FROM dbo.LinkClickLog_' + CAST(@cno AS nvarchar(10)) + N' k WHERE k.cl_id = l.cl_id) AS visitcount'
+		+ N' FROM dbo.CampaignLink l INNER JOIN dbo.Campaign c ON c.c_id = l.c_id WHERE c.c_no = @c ORDER BY l.cl_name'
+	EXEC sp_executesql @sql, N'@c int', @cno
+GO
+
+-- One link's clicks per send (a = click, b = send) matching @subQuery: their count, then the rows.
+CREATE PROCEDURE [dbo].[LinkClickLogSelectMsgId]
+	@cno int,
+	@clId uniqueidentifier,
+	@subQuery nvarchar(500)
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @from nvarchar(1000)
+	DECLARE @sql nvarchar(2000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @from = N' FROM dbo.LinkClickLog_' + @n + N' a INNER JOIN dbo.SendLog_' + @n + N' b ON b.sl_msgid = a.sl_msgid WHERE a.cl_id = @c AND ' + @subQuery
+	SET @sql = N'SELECT COUNT(DISTINCT a.sl_msgid)' + @from
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+	SET @sql = N'SELECT b.sl_msgid, b.sl_time, b.sl_from, b.sl_to, b.sl_read_time, MAX(a.cl_clicktime) AS cl_clicktime, COUNT(*) AS cl_clickcount' + @from
+		+ N' GROUP BY b.sl_msgid, b.sl_time, b.sl_from, b.sl_to, b.sl_read_time ORDER BY MAX(a.cl_clicktime) DESC'
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+GO
+
+-- One link's clicks per receiving domain: the domains' count, then the rows.
+CREATE PROCEDURE [dbo].[LinkClickLogSelectByDomain]
+	@cno int,
+	@clId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @from nvarchar(1000)
+	DECLARE @sql nvarchar(2000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @from = N' FROM dbo.LinkClickLog_' + @n + N' a INNER JOIN dbo.SendLog_' + @n + N' b ON b.sl_msgid = a.sl_msgid WHERE a.cl_id = @c'
+	SET @sql = N'SELECT COUNT(DISTINCT b.sl_to_domain)' + @from
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+	SET @sql = N'SELECT b.sl_to_domain, COUNT(DISTINCT a.sl_msgid) AS visit, COUNT(*) AS clicks' + @from
+		+ N' GROUP BY b.sl_to_domain ORDER BY COUNT(*) DESC, b.sl_to_domain'
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+GO
+
+-- The first 1000 messages waiting in the campaign's queue.
+CREATE PROCEDURE [dbo].[SendQueueSelectAllTop]
+	@cno int
+AS
+	SET NOCOUNT ON
+	EXEC (N'SELECT TOP 1000 sq_msgid, sq_flag, sq_size FROM dbo.SendQueue_' + CAST(@cno AS nvarchar(10)))
+GO
+
+CREATE PROCEDURE [dbo].[CampaignLinkSelectById]
+	@clid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT cl_id, c_id, cl_name, cl_desturl FROM dbo.CampaignLink WHERE cl_id = @clid
 GO
 
 -- == DomainAdmin ==
@@ -1826,31 +2013,16 @@ AS
 	UPDATE dbo.McGlobal SET UseAv = @useAv
 GO
 
-CREATE PROCEDURE [dbo].[McSmtprSetReqFlag]
-AS
-	SET NOCOUNT ON
-	IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = 'SmtprReqFlag')
-		UPDATE dbo.McGlobalConfig SET gc_attrvalue = 'true' WHERE gc_attrname = 'SmtprReqFlag'
-	ELSE
-		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('SmtprReqFlag', 'true')
-GO
-
 CREATE PROCEDURE [dbo].[McPop3SetReqFlag]
 AS
 	SET NOCOUNT ON
-	IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = 'Pop3ReqFlag')
-		UPDATE dbo.McGlobalConfig SET gc_attrvalue = 'true' WHERE gc_attrname = 'Pop3ReqFlag'
-	ELSE
-		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('Pop3ReqFlag', 'true')
+	UPDATE dbo.McPop3 SET p3_reqflag = 1
 GO
 
 CREATE PROCEDURE [dbo].[McImapSetReqFlag]
 AS
 	SET NOCOUNT ON
-	IF EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = 'ImapReqFlag')
-		UPDATE dbo.McGlobalConfig SET gc_attrvalue = 'true' WHERE gc_attrname = 'ImapReqFlag'
-	ELSE
-		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('ImapReqFlag', 'true')
+	UPDATE dbo.McImap SET im_reqflag = 1
 GO
 
 CREATE PROCEDURE [dbo].[McBlockedIPSelectAll]
@@ -1877,6 +2049,259 @@ CREATE PROCEDURE [dbo].[McDomainUserSelectAllAddress]
 AS
 	SET NOCOUNT ON
 	SELECT u.du_userId + '@' + d.dm_name AS du_mailaddr, u.du_id FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id ORDER BY d.dm_name, u.du_userId
+GO
+
+-- == Mail-server settings (W7) ==
+-- A service's settings; an update sets its reqflag, which the service reads with them.
+CREATE PROCEDURE [dbo].[McSmtpRSelectById]
+	@srId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McSmtpR WHERE sr_id = @srId
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpRUpdate]
+	@srId uniqueidentifier,
+	@srIp nvarchar(40),
+	@srPort int,
+	@srReqflag int,
+	@srDnsIp1 nvarchar(40),
+	@srDnsIp2 nvarchar(40),
+	@srListenType int,
+	@srListenAllowIps nvarchar(2000),
+	@srListenDenyIps nvarchar(2000),
+	@srRelayType int,
+	@srRelayAllowIps nvarchar(2000),
+	@srRelayDenyIps nvarchar(2000),
+	@srAuthType int,
+	@srEtcflag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_ip = @srIp, sr_port = @srPort, sr_reqflag = @srReqflag, sr_dnsIp1 = @srDnsIp1, sr_dnsIp2 = @srDnsIp2,
+		sr_listenType = @srListenType, sr_listenAllowIps = @srListenAllowIps, sr_listenDenyIps = @srListenDenyIps,
+		sr_relayType = @srRelayType, sr_relayAllowIps = @srRelayAllowIps, sr_relayDenyIps = @srRelayDenyIps,
+		sr_authType = @srAuthType, sr_etcflag = @srEtcflag
+	WHERE sr_id = @srId
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpRUpdate2]
+	@srId uniqueidentifier,
+	@srReqflag int,
+	@srUselock int,
+	@srLocktime int,
+	@srLockfail int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_reqflag = @srReqflag, sr_uselock = @srUselock, sr_locktime = @srLocktime, sr_lockfail = @srLockfail WHERE sr_id = @srId
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpRUpdate3]
+	@srId uniqueidentifier,
+	@srIntranet int,
+	@srIntranetIps nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_intranet = @srIntranet, sr_intranet_ips = @srIntranetIps WHERE sr_id = @srId
+GO
+
+CREATE PROCEDURE [dbo].[McPop3SelectById]
+	@p3Id uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McPop3 WHERE p3_id = @p3Id
+GO
+
+CREATE PROCEDURE [dbo].[McPop3Update]
+	@p3Id uniqueidentifier,
+	@p3Ip nvarchar(40),
+	@p3Port int,
+	@p3Reqflag int,
+	@p3ListenType int,
+	@p3ListenAllowIps nvarchar(2000),
+	@p3ListenDenyIps nvarchar(2000),
+	@p3AuthType int,
+	@p3Etcflag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_ip = @p3Ip, p3_port = @p3Port, p3_reqflag = @p3Reqflag, p3_listenType = @p3ListenType,
+		p3_listenAllowIps = @p3ListenAllowIps, p3_listenDenyIps = @p3ListenDenyIps, p3_authType = @p3AuthType, p3_etcflag = @p3Etcflag
+	WHERE p3_id = @p3Id
+GO
+
+CREATE PROCEDURE [dbo].[McPop3Update2]
+	@p3Id uniqueidentifier,
+	@p3Reqflag int,
+	@p3Uselock int,
+	@p3Locktime int,
+	@p3Lockfail int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_reqflag = @p3Reqflag, p3_uselock = @p3Uselock, p3_locktime = @p3Locktime, p3_lockfail = @p3Lockfail WHERE p3_id = @p3Id
+GO
+
+CREATE PROCEDURE [dbo].[McPop3Update3]
+	@p3Id uniqueidentifier,
+	@p3Intranet int,
+	@p3IntranetIps nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_intranet = @p3Intranet, p3_intranet_ips = @p3IntranetIps WHERE p3_id = @p3Id
+GO
+
+CREATE PROCEDURE [dbo].[McImapSelectById]
+	@imId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McImap WHERE im_id = @imId
+GO
+
+CREATE PROCEDURE [dbo].[McImapUpdate]
+	@imId uniqueidentifier,
+	@imIp nvarchar(40),
+	@imPort int,
+	@imReqflag int,
+	@imListenType int,
+	@imListenAllowIps nvarchar(2000),
+	@imListenDenyIps nvarchar(2000),
+	@imAuthType int,
+	@imEtcflag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_ip = @imIp, im_port = @imPort, im_reqflag = @imReqflag, im_listenType = @imListenType,
+		im_listenAllowIps = @imListenAllowIps, im_listenDenyIps = @imListenDenyIps, im_authType = @imAuthType, im_etcflag = @imEtcflag
+	WHERE im_id = @imId
+GO
+
+CREATE PROCEDURE [dbo].[McImapUpdate2]
+	@imId uniqueidentifier,
+	@imReqflag int,
+	@imUselock int,
+	@imLocktime int,
+	@imLockfail int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_reqflag = @imReqflag, im_uselock = @imUselock, im_locktime = @imLocktime, im_lockfail = @imLockfail WHERE im_id = @imId
+GO
+
+CREATE PROCEDURE [dbo].[McImapUpdate3]
+	@imId uniqueidentifier,
+	@imIntranet int,
+	@imIntranetIps nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_intranet = @imIntranet, im_intranet_ips = @imIntranetIps WHERE im_id = @imId
+GO
+
+-- Asks the receiving services to read their settings again.
+CREATE PROCEDURE [dbo].[McSmtprSetReqFlag]
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_reqflag = 1
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpSSelectById]
+	@ssId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McSmtpS WHERE ss_id = @ssId
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpSUpdate]
+	@ssId uniqueidentifier,
+	@ssIp nvarchar(40),
+	@ssReqflag int,
+	@ssDnsIp1 nvarchar(40),
+	@ssDnsIp2 nvarchar(40),
+	@ssUseOutbound bit,
+	@ssOutboundIp nvarchar(256),
+	@ssOutboundPort int,
+	@ssOutboundAuthId nvarchar(256),
+	@ssOutboundAuthPwd nvarchar(256),
+	@ssEtcflag int,
+	@ssPermitdomain nvarchar(2000),
+	@ssRetfromname1 nvarchar(256),
+	@ssRetsubject1 nvarchar(256),
+	@ssRetmsg1 nvarchar(2000),
+	@ssRetfromname2 nvarchar(256),
+	@ssRetsubject2 nvarchar(256),
+	@ssRetmsg2 nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpS SET ss_ip = @ssIp, ss_reqflag = @ssReqflag, ss_dnsIp1 = @ssDnsIp1, ss_dnsIp2 = @ssDnsIp2,
+		ss_useOutbound = @ssUseOutbound, ss_outboundIp = @ssOutboundIp, ss_outboundPort = @ssOutboundPort,
+		ss_outboundAuthId = @ssOutboundAuthId, ss_outboundAuthPwd = @ssOutboundAuthPwd, ss_etcflag = @ssEtcflag,
+		ss_permitdomain = @ssPermitdomain, ss_retfromname1 = @ssRetfromname1, ss_retsubject1 = @ssRetsubject1, ss_retmsg1 = @ssRetmsg1,
+		ss_retfromname2 = @ssRetfromname2, ss_retsubject2 = @ssRetsubject2, ss_retmsg2 = @ssRetmsg2
+	WHERE ss_id = @ssId
+GO
+
+-- The sending service's queued messages: how many, a batch of them, one removed.
+CREATE PROCEDURE [dbo].[McSmtpsMsgQueueSelectLength]
+	@ssId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) FROM dbo.McSmtpsMsgQueue WHERE ss_id = @ssId
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsMsgQueueSelectTop2]
+	@ssId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT TOP 100 sq_msgid FROM dbo.McSmtpsMsgQueue WHERE ss_id = @ssId
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsMsgQueueDelete]
+	@sqMsgid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McSmtpsMsgQueue WHERE sq_msgid = @sqMsgid
+GO
+
+-- Days the services keep their logs and old mail.
+CREATE PROCEDURE [dbo].[McGlobalKeepDayUpdate]
+	@keepSmtpRLogDay int,
+	@keepSmtpSLogDay int,
+	@keepPop3LogDay int,
+	@keepWebLogDay int,
+	@keepEventLogDay int,
+	@keepSendFailMailDay int,
+	@keepTrashboxDay int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McGlobal SET KeepSmtpRLogDay = @keepSmtpRLogDay, KeepSmtpSLogDay = @keepSmtpSLogDay, KeepPop3LogDay = @keepPop3LogDay,
+		KeepWebLogDay = @keepWebLogDay, KeepEventLogDay = @keepEventLogDay, KeepSendFailMailDay = @keepSendFailMailDay, KeepTrashboxDay = @keepTrashboxDay
+GO
+
+-- The administrator's own domestic IPv4 ranges (numbers and the addresses as typed).
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedSelect]
+AS
+	SET NOCOUNT ON
+	SELECT mi_sno, mi_eno, mi_snoip, mi_enoip FROM dbo.McIp4DomesticUserDefined ORDER BY mi_sno
+GO
+
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedInsert]
+	@miSno bigint,
+	@miEno bigint,
+	@miSnoip nvarchar(40),
+	@miEnoip nvarchar(40)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McIp4DomesticUserDefined (mi_sno, mi_eno, mi_snoip, mi_enoip) VALUES (@miSno, @miEno, @miSnoip, @miEnoip)
+GO
+
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedDelete]
+	@miSnoip nvarchar(40),
+	@miEnoip nvarchar(40)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McIp4DomesticUserDefined WHERE mi_snoip = @miSnoip AND mi_enoip = @miEnoip
+GO
+
+-- Every user's web-push subscription (the server's keys changed).
+CREATE PROCEDURE [dbo].[WpuUserSubscriptionDeleteAll]
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.WpuUserSubscription
 GO
 
 -- == Mobile ==

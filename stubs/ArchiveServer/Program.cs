@@ -21,9 +21,7 @@
 //                           hold when one of them does (the sender's address or name).
 //   MESSAGE owner mailbox msgid clientip admin command
 //                           the message's bytes; the read goes into the access log
-//   STAT                    <stat><dbversion/><dbfilesize/> (bytes of the data folder)
-//                           <dbavailable/> (of them, not messages) <dbdatasize/> (of messages)
-//                           <dbdiskfree/><dbdisktotal/></stat>
+//   STAT                    "version filesize available datasize diskfree disktotal" of its folder
 // answered "OK length" and the body (UTF-8 text, or the message), or "ERR 1" for a request it
 // doesn't know, "ERR 2" for a message it doesn't have.
 //
@@ -83,7 +81,7 @@ namespace ArchiveServer
 				else if (words[0] == "SEARCH" && words.Length >= 4 && (words.Length - 4) % 3 == 0)
 					body = Encoding.UTF8.GetBytes(Search(words));
 				else if (words[0] == "STAT" && words.Length == 1)
-					body = Encoding.UTF8.GetBytes(Stat());
+					body = Encoding.ASCII.GetBytes(Stat());
 				else if (words[0] == "MESSAGE" && words.Length == 7)
 				{
 					body = Message(words);
@@ -220,13 +218,15 @@ namespace ArchiveServer
 			return xml.Append("</messages>").ToString();
 		}
 
+		/// <summary>
+		/// "version filesize available datasize diskfree disktotal": the data folder's files as the
+		/// store (all of it in use) and the disk that holds it.
+		/// </summary>
 		static string Stat()
 		{
-			var files = Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Select(f => new FileInfo(f)).ToList();
-			long all = files.Sum(f => f.Length), messages = files.Where(f => f.Extension == ".eml").Sum(f => f.Length);
+			long size = new DirectoryInfo(dir).GetFiles("*", SearchOption.AllDirectories).Sum(f => f.Length);
 			var drive = new DriveInfo(Path.GetFullPath(dir));
-			return "<stat><dbversion>1</dbversion><dbfilesize>" + all + "</dbfilesize><dbavailable>" + (all - messages) + "</dbavailable><dbdatasize>"
-				+ messages + "</dbdatasize><dbdiskfree>" + drive.AvailableFreeSpace + "</dbdiskfree><dbdisktotal>" + drive.TotalSize + "</dbdisktotal></stat>";
+			return string.Join(" ", 0x100, size, 0, size, drive.AvailableFreeSpace, drive.TotalSize);
 		}
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
-using System.Xml;
 
 namespace TORVINIA.MailCarrier.AuxLib
 {
@@ -59,17 +58,6 @@ namespace TORVINIA.MailCarrier.AuxLib
 		{
 		}
 
-		/// <summary>The archive database's size and its disk's space, in bytes.</summary>
-		public class StatInfo
-		{
-			public int DBVersion;
-			public long DBFilesize;
-			public long DBAvailable;
-			public long DBDatasize;
-			public long DBDiskfree;
-			public long DBDisktotal;
-		}
-
 		/// <summary>
 		/// The user's archived messages of mailbox ("inbox" or "sent") that meet the query, newest
 		/// first, at most limit: &lt;messages&gt;&lt;message&gt;&lt;msgid/&gt;&lt;fromname/&gt;&lt;fromaddr/&gt;&lt;sentto/&gt;&lt;subject/&gt;
@@ -93,24 +81,6 @@ namespace TORVINIA.MailCarrier.AuxLib
 		public bool GetMessage(Guid duId, string mailbox, Guid msgId, string clientIp, string adminId, string command, out byte[] msgData)
 		{
 			return Request(Words("MESSAGE", duId.ToString(), mailbox, msgId.ToString(), clientIp, adminId, command), out msgData);
-		}
-
-		public bool GetStat(StatInfo info)
-		{
-			byte[] body;
-			if (!Request("STAT", out body))
-				return false;
-			XmlDocument doc = new XmlDocument();
-			doc.XmlResolver = null;
-			doc.LoadXml(Encoding.UTF8.GetString(body));
-			XmlElement stat = doc.DocumentElement;
-			info.DBVersion = int.Parse(stat["dbversion"].InnerText);
-			info.DBFilesize = long.Parse(stat["dbfilesize"].InnerText);
-			info.DBAvailable = long.Parse(stat["dbavailable"].InnerText);
-			info.DBDatasize = long.Parse(stat["dbdatasize"].InnerText);
-			info.DBDiskfree = long.Parse(stat["dbdiskfree"].InnerText);
-			info.DBDisktotal = long.Parse(stat["dbdisktotal"].InnerText);
-			return true;
 		}
 
 		private static string Words(params string[] words)
@@ -138,6 +108,33 @@ namespace TORVINIA.MailCarrier.AuxLib
 			bool ok = Request(string.Format("LOGLIST {0} {1}", page, pageSize), out body);
 			retXml = ok ? Encoding.UTF8.GetString(body) : "";
 			return ok;
+		}
+
+		/// <summary>The archive store's version and sizes in bytes.</summary>
+		public class StatInfo
+		{
+			public int DBVersion;
+			public long DBFilesize;
+			public long DBAvailable;
+			public long DBDatasize;
+			public long DBDiskfree;
+			public long DBDisktotal;
+		}
+
+		/// <summary>Fills si from the server's STAT answer; false when it can't be had.</summary>
+		public bool GetStat(StatInfo si)
+		{
+			byte[] body;
+			if (!Request("STAT", out body))
+				return false;
+			string[] v = Encoding.ASCII.GetString(body).Split(' ');
+			si.DBVersion = int.Parse(v[0]);
+			si.DBFilesize = long.Parse(v[1]);
+			si.DBAvailable = long.Parse(v[2]);
+			si.DBDatasize = long.Parse(v[3]);
+			si.DBDiskfree = long.Parse(v[4]);
+			si.DBDisktotal = long.Parse(v[5]);
+			return true;
 		}
 
 		private bool Request(string line, out byte[] body)

@@ -9,17 +9,11 @@ namespace TORVINIA.MailCarrier.StgBase
 	/// <summary>
 	/// The spam-out engine's messages (McSpamoutMsg: mm_mode 1 spam, 2 unsure, 3 learned as spam,
 	/// 4 learned as ham; mm_learned once the engine has learned it) and its word corpus
-	/// (McSpamoutCorpus), the spam-out, antivirus and request-flag settings of McGlobal and
+	/// (McSpamoutCorpus), the spam-out, antivirus and POP3/IMAP request-flag settings of McGlobal and
 	/// McGlobalConfig, and the IPs that RTDS has blocked (McBlockedIP).
 	/// </summary>
 	public partial class Mcsp
 	{
-		/// <summary>The console's menus, as an administrator's log entry (al_operation) records them.</summary>
-		public enum AdminMenu
-		{
-			MailServer = 9,
-		}
-
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SqlCommandMethod(CommandType.StoredProcedure)]
 		public static DataSet McSpamoutMsgSelectAll(
@@ -186,21 +180,7 @@ namespace TORVINIA.MailCarrier.StgBase
 			command.ExecuteNonQuery();
 		}
 
-		/// <summary>Tells the SMTP receive service to read its options again (McGlobalConfig SmtprReqFlag).</summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static void McSmtprSetReqFlag(
-			[NonCommandParameter] SqlConnection connection
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-			);
-			command.ExecuteNonQuery();
-		}
-
-		/// <summary>As McSmtprSetReqFlag, for POP3 (Pop3ReqFlag).</summary>
+		/// <summary>Asks the POP3 services to read their settings again.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SqlCommandMethod(CommandType.StoredProcedure)]
 		public static void McPop3SetReqFlag(
@@ -214,7 +194,7 @@ namespace TORVINIA.MailCarrier.StgBase
 			command.ExecuteNonQuery();
 		}
 
-		/// <summary>As McSmtprSetReqFlag, for IMAP (ImapReqFlag).</summary>
+		/// <summary>Asks the IMAP services to read their settings again.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SqlCommandMethod(CommandType.StoredProcedure)]
 		public static void McImapSetReqFlag(
