@@ -134,7 +134,9 @@ CREATE TABLE [dbo].[McRsAddressBook] (
 	[ab_ownerId] [uniqueidentifier] NOT NULL,
 	[ab_name] [nvarchar] (64) NOT NULL,
 	[ab_desc] [nvarchar] (256) NULL,
-	[ab_type] [int] NOT NULL
+	[ab_type] [int] NOT NULL,
+	[ab_flag] [int] NULL DEFAULT (0),
+	[ab_order] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -353,6 +355,15 @@ CREATE TABLE [dbo].[CampaignTarget] (
 )
 GO
 
+-- A campaign's tracked links; clicks on them are kept in LinkClickLog_<c_no>.
+CREATE TABLE [dbo].[CampaignLink] (
+	[cl_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_id] [uniqueidentifier] NOT NULL,
+	[cl_name] [nvarchar] (500) NOT NULL,
+	[cl_desturl] [nvarchar] (1500) NOT NULL
+)
+GO
+
 -- == Calendar ==
 CREATE TABLE [dbo].[McCalendar] (
 	[ci_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
@@ -549,6 +560,10 @@ GO
 -- == Global ==
 CREATE TABLE [dbo].[McGlobal] (
 	[UseAv] [int] NOT NULL DEFAULT (0),
+	[SpamLimit] [float] NOT NULL DEFAULT (90),
+	[HamLimit] [float] NOT NULL DEFAULT (15),
+	[KeepSoMailDay] [int] NOT NULL DEFAULT (30),
+	[SpamoutFlag] [bit] NOT NULL DEFAULT (0),
 	[KeepSmtpRLogDay] [int] NOT NULL DEFAULT (30),
 	[KeepSmtpSLogDay] [int] NOT NULL DEFAULT (30),
 	[KeepPop3LogDay] [int] NOT NULL DEFAULT (30),
@@ -618,6 +633,114 @@ CREATE TABLE [dbo].[McBoardThread] (
 	[bt_title] [nvarchar] (256) NOT NULL,
 	[bt_content] [nvarchar] (max) NOT NULL DEFAULT (''),
 	[bt_searchText] [nvarchar] (max) NOT NULL DEFAULT ('')
+)
+GO
+
+-- == Domain resources (W5) ==
+-- A duplicate name among one owner's resources of a kind is refused.
+CREATE UNIQUE INDEX [IX_McRsMailbox_name] ON [dbo].[McRsMailbox] ([mb_ownerId], [mb_name])
+GO
+
+CREATE UNIQUE INDEX [IX_McRsAddressBook_name] ON [dbo].[McRsAddressBook] ([ab_ownerId], [ab_name])
+GO
+
+CREATE UNIQUE INDEX [IX_McRsCalendar_name] ON [dbo].[McRsCalendar] ([c_owner_id], [c_name])
+GO
+
+CREATE TABLE [dbo].[McRsBoard] (
+	[b_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[b_ownerId] [uniqueidentifier] NOT NULL,
+	[b_foldername] [nvarchar] (64) NULL,
+	[b_name] [nvarchar] (64) NOT NULL,
+	[b_desc] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[b_rsType] [int] NOT NULL,
+	[b_boardType] [int] NOT NULL,
+	[b_flag] [int] NOT NULL DEFAULT (0),
+	[b_order] [int] NOT NULL DEFAULT (0),
+	[b_usedSize] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McRsBoard_name] ON [dbo].[McRsBoard] ([b_ownerId], [b_name])
+GO
+
+CREATE TABLE [dbo].[McBoardSubscribe] (
+	[b_id] [uniqueidentifier] NOT NULL,
+	[du_id] [uniqueidentifier] NOT NULL,
+	CONSTRAINT [PK_McBoardSubscribe] PRIMARY KEY ([b_id], [du_id])
+)
+GO
+
+-- h_type 1: every year (h_lunar 1: by the lunar calendar); 2: on h_year only.
+CREATE TABLE [dbo].[McHoliday] (
+	[h_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[h_type] [int] NOT NULL,
+	[h_year] [int] NOT NULL DEFAULT (0),
+	[h_month] [int] NOT NULL,
+	[h_day] [int] NOT NULL,
+	[h_name] [nvarchar] (128) NOT NULL,
+	[h_lunar] [int] NOT NULL DEFAULT (0),
+	[h_dayoff] [int] NOT NULL DEFAULT (0),
+	[h_culture] [nvarchar] (16) NOT NULL
+)
+GO
+
+-- ml_list: the members' addresses, each followed by ';'. ml_flag 1: members only may send.
+CREATE TABLE [dbo].[McMailingList] (
+	[ml_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ml_mailId] [nvarchar] (64) NOT NULL,
+	[ml_name] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ml_list] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[ml_flag] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McMailingList_mailId] ON [dbo].[McMailingList] ([dm_id], [ml_mailId])
+GO
+
+-- A domain's spam settings and message filters (dms_flag: Mcsp.SpamFilterFlag and MsgFilterFlag
+-- bits). A domain without a row reads as all off.
+CREATE TABLE [dbo].[McDomainSpam] (
+	[dm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dms_flag] [int] NOT NULL DEFAULT (0),
+	[dms_maxRcpt] [int] NOT NULL DEFAULT (0),
+	[dms_Rbls] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_maxMailSize] [int] NOT NULL DEFAULT (0),
+	[dms_fromFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_subjectFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_bodyFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_attachFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_blockDomains] [nvarchar] (max) NOT NULL DEFAULT ('')
+)
+GO
+
+CREATE TABLE [dbo].[McDomainSpamExcept] (
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ex_ip] [nvarchar] (64) NOT NULL,
+	[ex_tag] [nvarchar] (128) NULL,
+	CONSTRAINT [PK_McDomainSpamExcept] PRIMARY KEY ([dm_id], [ex_ip])
+)
+GO
+
+CREATE TABLE [dbo].[McDomainSpamExcept2] (
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ex_domain] [nvarchar] (128) NOT NULL,
+	CONSTRAINT [PK_McDomainSpamExcept2] PRIMARY KEY ([dm_id], [ex_domain])
+)
+GO
+
+CREATE TABLE [dbo].[McDomainSpamNotify] (
+	[dm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dmn_apply] [int] NOT NULL,
+	[dmn_week] [int] NOT NULL,
+	[dmn_timelist] [nvarchar] (256) NOT NULL,
+	[dmn_fromaddr] [nvarchar] (256) NOT NULL,
+	[dmn_fromname] [nvarchar] (128) NOT NULL,
+	[dmn_subject] [nvarchar] (256) NOT NULL,
+	[dmn_bodyhtml] [nvarchar] (max) NOT NULL,
+	[dmn_linkvalidhour] [int] NOT NULL
 )
 GO
 
@@ -897,6 +1020,43 @@ CREATE TABLE [dbo].[McResourceAccessGroup] (
 	[resourceId] [uniqueidentifier] NOT NULL,
 	[accessFlag] [int] NOT NULL,
 	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
+)
+GO
+
+-- == Spam-out, antivirus and RTDS (W10) ==
+-- The spam-out engine's messages: mm_mode 1 spam, 2 unsure, 3 learned as spam, 4 learned as ham.
+CREATE TABLE [dbo].[McSpamoutMsg] (
+	[mm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[fg_id] [uniqueidentifier] NOT NULL,
+	[mm_mode] [int] NOT NULL,
+	[mm_rsTime] [datetime] NOT NULL,
+	[mm_fromAddr] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[mm_toAddr] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[mm_subject] [nvarchar] (512) NOT NULL DEFAULT (''),
+	[mm_size] [int] NOT NULL DEFAULT (0),
+	[mm_prob] [float] NOT NULL DEFAULT (0),
+	[mm_classifier] [nvarchar] (32) NOT NULL DEFAULT (''),
+	[mm_learned] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[McSpamoutCorpus] (
+	[so_userid] [uniqueidentifier] NOT NULL,
+	[so_word] [nvarchar] (256) NOT NULL,
+	[so_ham] [int] NOT NULL DEFAULT (0),
+	[so_spam] [int] NOT NULL DEFAULT (0),
+	CONSTRAINT [PK_McSpamoutCorpus] PRIMARY KEY ([so_userid], [so_word])
+)
+GO
+
+-- IPs the services block (bi_category 1 SMTP, 2 POP3, 3 IMAP).
+CREATE TABLE [dbo].[McBlockedIP] (
+	[bi_ip] [nvarchar] (40) NOT NULL PRIMARY KEY,
+	[bi_blocktime] [datetime] NOT NULL,
+	[bi_lastblocktime] [datetime] NOT NULL,
+	[bi_category] [int] NOT NULL,
+	[bi_blockcount] [int] NOT NULL DEFAULT (1),
+	[bi_desc] [nvarchar] (256) NOT NULL DEFAULT ('')
 )
 GO
 

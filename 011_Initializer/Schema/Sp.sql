@@ -166,12 +166,14 @@ CREATE PROCEDURE [dbo].[McRsAddressBookInsert]
 	@ownerId uniqueidentifier,
 	@name nvarchar(64),
 	@desc nvarchar(256),
-	@abType int
+	@abType int,
+	@abFlag int = 0,
+	@abOrder int = 0
 AS
 	SET NOCOUNT ON
 	DECLARE @abId uniqueidentifier
 	SET @abId = NEWID()
-	INSERT INTO dbo.McRsAddressBook (ab_id, ab_ownerId, ab_name, ab_desc, ab_type) VALUES (@abId, @ownerId, @name, @desc, @abType)
+	INSERT INTO dbo.McRsAddressBook (ab_id, ab_ownerId, ab_name, ab_desc, ab_type, ab_flag, ab_order) VALUES (@abId, @ownerId, @name, @desc, @abType, @abFlag, @abOrder)
 	SELECT @abId
 GO
 
@@ -197,21 +199,28 @@ CREATE PROCEDURE [dbo].[McRsCalendarInsert]
 	@ownerId uniqueidentifier,
 	@name nvarchar(64),
 	@desc nvarchar(256),
-	@cType int
+	@cType int,
+	@cOrder int = 0
 AS
 	SET NOCOUNT ON
 	DECLARE @cId uniqueidentifier
 	SET @cId = NEWID()
-	INSERT INTO dbo.McRsCalendar (c_id, c_owner_id, c_name, c_desc, c_type) VALUES (@cId, @ownerId, @name, @desc, @cType)
+	INSERT INTO dbo.McRsCalendar (c_id, c_owner_id, c_name, c_desc, c_type, c_order) VALUES (@cId, @ownerId, @name, @desc, @cType, @cOrder)
 	SELECT @cId
 GO
 
+-- The forms that grant access save every listed user again: a user already granted gets the
+-- new flags.
 CREATE PROCEDURE [dbo].[McResourceDomainUserInsert]
 	@duId uniqueidentifier,
 	@resourceId uniqueidentifier,
 	@accessFlag int
 AS
 	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId)
+		UPDATE dbo.McResourceDomainUser SET accessFlag = @accessFlag WHERE du_id = @duId AND resourceId = @resourceId
+	ELSE
+		INSERT INTO dbo.McResourceDomainUser (du_id, resourceId, accessFlag) VALUES (@duId, @resourceId, @accessFlag)
 	-- The forms that grant access save every listed user again: a user granted already gets the new flags.
 	IF EXISTS (SELECT * FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId)
 		UPDATE dbo.McResourceDomainUser SET accessFlag = @accessFlag WHERE du_id = @duId AND resourceId = @resourceId
@@ -424,7 +433,7 @@ AS
 	SET NOCOUNT ON
 	DECLARE @n nvarchar(10)
 	SET @n = CAST(@cno AS nvarchar(10))
-	EXEC (N'CREATE TABLE dbo.SendLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL PRIMARY KEY, sl_to nvarchar(256) NOT NULL, sl_to_domain nvarchar(128) NOT NULL, sl_time datetime NOT NULL, sl_errtype int NOT NULL DEFAULT (0), sl_errcode int NOT NULL DEFAULT (0), sl_read int NOT NULL DEFAULT (0), sl_read_time datetime NULL)')
+	EXEC (N'CREATE TABLE dbo.SendLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL PRIMARY KEY, sl_to nvarchar(256) NOT NULL, sl_to_domain nvarchar(128) NOT NULL, sl_time datetime NOT NULL, sl_errtype int NOT NULL DEFAULT (0), sl_errcode int NOT NULL DEFAULT (0), sl_read bit NOT NULL DEFAULT (0), sl_read_time datetime NULL, sl_from nvarchar(256) NOT NULL DEFAULT (''''), sl_from_domain nvarchar(128) NOT NULL DEFAULT (''''), sl_bytes int NOT NULL DEFAULT (0), sl_serverip nvarchar(50) NOT NULL DEFAULT (''''), sl_nsend tinyint NOT NULL DEFAULT (1))')
 	EXEC (N'CREATE TABLE dbo.SendLogDetail_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, sld_errtype int NOT NULL, sld_errcode int NOT NULL, sld_errmsg nvarchar(512) NULL)')
 	EXEC (N'CREATE TABLE dbo.LinkClickLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, cl_id uniqueidentifier NOT NULL, cl_clicktime datetime NOT NULL)')
 	EXEC (N'CREATE TABLE dbo.SendQueue_' + @n + N' (sq_msgid uniqueidentifier NOT NULL PRIMARY KEY, sq_flag int NOT NULL DEFAULT (0), sq_size int NOT NULL DEFAULT (0))')
@@ -451,6 +460,193 @@ AS
 	UPDATE dbo.CampaignTarget SET ct_from_addr = @fromAddr, ct_from_name = @fromName, ct_toaddr_field = @toAddrField,
 		ct_toname_field = @toAddrNameField, ct_subject = @subject, ct_htmlbody = @body, ct_charset = @charset
 	WHERE c_id = @cid
+GO
+
+-- Campaign reports. The per-campaign tables are named with the campaign number, so the queries
+-- are built here; @b and @e bound sl_time where given (NULL: no bound).
+-- The sends matching @subQuery (a where clause the page builds): their count, then the rows.
+CREATE PROCEDURE [dbo].[SendLogSelectAll]
+	@cno int,
+	@subQuery nvarchar(500)
+AS
+	SET NOCOUNT ON
+	DECLARE @t nvarchar(30)
+	SET @t = N'dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+	EXEC (N'SELECT COUNT(*) FROM ' + @t + N' WHERE ' + @subQuery)
+	EXEC (N'SELECT * FROM ' + @t + N' WHERE ' + @subQuery + N' ORDER BY sl_time DESC')
+GO
+
+CREATE PROCEDURE [dbo].[SendLogSelectSummary]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_errtype, sl_read, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) GROUP BY sl_errtype, sl_read'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+CREATE PROCEDURE [dbo].[SendLogSelectByDate]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_time, sl_errtype, sl_bytes, sl_read FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_time >= @b AND sl_time < @e ORDER BY sl_time'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+CREATE PROCEDURE [dbo].[SendLogSelectByHour]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT CAST(DATEPART(hh, sl_time) AS tinyint) AS sl_hh, sl_errtype, sl_read, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) GROUP BY DATEPART(hh, sl_time), sl_errtype, sl_read'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+-- Per receiving domain in @rangeQuery (a where clause on sl_to_domain), ordered by domain.
+CREATE PROCEDURE [dbo].[SendLogSelectByToDomain]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime,
+	@rangeQuery nvarchar(100)
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_to_domain, sl_errtype, sl_read, COUNT(*) AS sl_count, CAST(SUM(sl_bytes) AS bigint) AS sl_bytes FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) AND ' + @rangeQuery
+		+ N' GROUP BY sl_to_domain, sl_errtype, sl_read ORDER BY sl_to_domain'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+-- The failed sends per receiving domain in @rangeQuery, ordered by domain.
+CREATE PROCEDURE [dbo].[SendLogSelectByErrDomain]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime,
+	@rangeQuery nvarchar(100)
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_to_domain, sl_errtype, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_errtype <> 0 AND (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) AND ' + @rangeQuery
+		+ N' GROUP BY sl_to_domain, sl_errtype ORDER BY sl_to_domain'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+-- The newest @topCount failed sends.
+CREATE PROCEDURE [dbo].[SendLogSelectErrorAll]
+	@cno int,
+	@topCount int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT TOP (@n) sl_msgid, sl_time, sl_to, sl_errtype, sl_errcode FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_errtype <> 0 AND (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) ORDER BY sl_time DESC'
+	EXEC sp_executesql @sql, N'@n int, @b datetime, @e datetime', @topCount, @beginDate, @endDate
+GO
+
+-- One send's attempts that failed.
+CREATE PROCEDURE [dbo].[SendLogDetailSelectByMsgId]
+	@cno int,
+	@msgId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_msgid, sld_errtype, sld_errcode, sld_errmsg FROM dbo.SendLogDetail_' + CAST(@cno AS nvarchar(10)) + N' WHERE sl_msgid = @m'
+	EXEC sp_executesql @sql, N'@m uniqueidentifier', @msgId
+GO
+
+-- The newest @topCount failed attempts to one receiving domain.
+CREATE PROCEDURE [dbo].[SendLogDetailSelectByDomain]
+	@cno int,
+	@toDomain nvarchar(64),
+	@topCount int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @sql nvarchar(1000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @sql = N'SELECT TOP (@top) s.sl_msgid, s.sl_time, s.sl_to, d.sld_errtype, d.sld_errcode, d.sld_errmsg FROM dbo.SendLog_' + @n
+		+ N' s INNER JOIN dbo.SendLogDetail_' + @n + N' d ON d.sl_msgid = s.sl_msgid'
+		+ N' WHERE s.sl_to_domain = @d AND (@b IS NULL OR s.sl_time >= @b) AND (@e IS NULL OR s.sl_time < @e) ORDER BY s.sl_time DESC'
+	EXEC sp_executesql @sql, N'@d nvarchar(64), @top int, @b datetime, @e datetime', @toDomain, @topCount, @beginDate, @endDate
+GO
+
+-- The campaign's links with their clicks and the sends that clicked them.
+CREATE PROCEDURE [dbo].[LinkClickLogSelectClickCount]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT l.cl_id, l.cl_name, l.cl_desturl, (SELECT COUNT(*) FROM dbo.LinkClickLog_' + CAST(@cno AS nvarchar(10)) + N' k WHERE k.cl_id = l.cl_id) AS clickcount,'
+		+ N' (SELECT COUNT(DISTINCT k.sl_msgid) FROM dbo.LinkClickLog_' + CAST(@cno AS nvarchar(10)) + N' k WHERE k.cl_id = l.cl_id) AS visitcount'
+		+ N' FROM dbo.CampaignLink l INNER JOIN dbo.Campaign c ON c.c_id = l.c_id WHERE c.c_no = @c ORDER BY l.cl_name'
+	EXEC sp_executesql @sql, N'@c int', @cno
+GO
+
+-- One link's clicks per send (a = click, b = send) matching @subQuery: their count, then the rows.
+CREATE PROCEDURE [dbo].[LinkClickLogSelectMsgId]
+	@cno int,
+	@clId uniqueidentifier,
+	@subQuery nvarchar(500)
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @from nvarchar(1000)
+	DECLARE @sql nvarchar(2000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @from = N' FROM dbo.LinkClickLog_' + @n + N' a INNER JOIN dbo.SendLog_' + @n + N' b ON b.sl_msgid = a.sl_msgid WHERE a.cl_id = @c AND ' + @subQuery
+	SET @sql = N'SELECT COUNT(DISTINCT a.sl_msgid)' + @from
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+	SET @sql = N'SELECT b.sl_msgid, b.sl_time, b.sl_from, b.sl_to, b.sl_read_time, MAX(a.cl_clicktime) AS cl_clicktime, COUNT(*) AS cl_clickcount' + @from
+		+ N' GROUP BY b.sl_msgid, b.sl_time, b.sl_from, b.sl_to, b.sl_read_time ORDER BY MAX(a.cl_clicktime) DESC'
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+GO
+
+-- One link's clicks per receiving domain: the domains' count, then the rows.
+CREATE PROCEDURE [dbo].[LinkClickLogSelectByDomain]
+	@cno int,
+	@clId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @from nvarchar(1000)
+	DECLARE @sql nvarchar(2000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @from = N' FROM dbo.LinkClickLog_' + @n + N' a INNER JOIN dbo.SendLog_' + @n + N' b ON b.sl_msgid = a.sl_msgid WHERE a.cl_id = @c'
+	SET @sql = N'SELECT COUNT(DISTINCT b.sl_to_domain)' + @from
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+	SET @sql = N'SELECT b.sl_to_domain, COUNT(DISTINCT a.sl_msgid) AS visit, COUNT(*) AS clicks' + @from
+		+ N' GROUP BY b.sl_to_domain ORDER BY COUNT(*) DESC, b.sl_to_domain'
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+GO
+
+-- The first 1000 messages waiting in the campaign's queue.
+CREATE PROCEDURE [dbo].[SendQueueSelectAllTop]
+	@cno int
+AS
+	SET NOCOUNT ON
+	EXEC (N'SELECT TOP 1000 sq_msgid, sq_flag, sq_size FROM dbo.SendQueue_' + CAST(@cno AS nvarchar(10)))
+GO
+
+CREATE PROCEDURE [dbo].[CampaignLinkSelectById]
+	@clid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT cl_id, c_id, cl_name, cl_desturl FROM dbo.CampaignLink WHERE cl_id = @clid
 GO
 
 -- == DomainAdmin ==
@@ -996,6 +1192,434 @@ CREATE PROCEDURE [dbo].[McExtPop3UidlInsert]
 AS
 	SET NOCOUNT ON
 	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
+GO
+
+-- == Domain resources (W5) ==
+CREATE PROCEDURE [dbo].[McRsMailboxSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_ownerId = @ownerId ORDER BY mb_order, mb_name
+GO
+
+CREATE PROCEDURE [dbo].[McRsMailboxSelectById]
+	@mbId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_id = @mbId
+GO
+
+CREATE PROCEDURE [dbo].[McRsMailboxUpdate]
+	@mbId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@mbOrder int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsMailbox SET mb_name = @name, mb_desc = @desc, mb_order = @mbOrder WHERE mb_id = @mbId
+GO
+
+-- The mailbox with its folders, its messages' rows (their files stay) and who may use it.
+CREATE PROCEDURE [dbo].[McRsMailboxDelete]
+	@mbId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McMailboxMsg WHERE mb_id = @mbId
+	DELETE FROM dbo.McMailboxFolder WHERE mb_id = @mbId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @mbId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @mbId
+	DELETE FROM dbo.McRsMailbox WHERE mb_id = @mbId
+GO
+
+-- A user's access to a resource: the user's own flags with those of every group the user is in.
+CREATE PROCEDURE [dbo].[McspGetAccessFlag]
+	@duId uniqueidentifier,
+	@resourceId uniqueidentifier,
+	@accessFlag int OUTPUT
+AS
+	SET NOCOUNT ON
+	DECLARE @flag int
+	SET @accessFlag = 0
+	SELECT @accessFlag = accessFlag FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId
+	DECLARE @agId uniqueidentifier, @lastId uniqueidentifier
+	SELECT TOP 1 @agId = r.ag_id, @flag = r.accessFlag FROM dbo.McResourceAccessGroup r INNER JOIN dbo.McAccessGroupUser u ON u.ag_id = r.ag_id
+		WHERE u.du_id = @duId AND r.resourceId = @resourceId ORDER BY r.ag_id
+	WHILE @agId IS NOT NULL
+	BEGIN
+		SET @accessFlag = @accessFlag | @flag
+		SET @lastId = @agId
+		SET @agId = NULL
+		SELECT TOP 1 @agId = r.ag_id, @flag = r.accessFlag FROM dbo.McResourceAccessGroup r INNER JOIN dbo.McAccessGroupUser u ON u.ag_id = r.ag_id
+			WHERE u.du_id = @duId AND r.resourceId = @resourceId AND r.ag_id > @lastId ORDER BY r.ag_id
+	END
+GO
+
+CREATE PROCEDURE [dbo].[McRsAddressBookSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_ownerId, ab_name, ab_desc, ab_type, ab_flag, ab_order FROM dbo.McRsAddressBook WHERE ab_ownerId = @ownerId ORDER BY ab_order, ab_name
+GO
+
+CREATE PROCEDURE [dbo].[McRsAddressBookSelectById]
+	@abId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_ownerId, ab_name, ab_desc, ab_type, ab_flag, ab_order FROM dbo.McRsAddressBook WHERE ab_id = @abId
+GO
+
+-- A NULL flag or order keeps the book's own.
+CREATE PROCEDURE [dbo].[McRsAddressBookUpdate]
+	@abId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@abFlag int = NULL,
+	@abOrder int = NULL
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsAddressBook SET ab_name = @name, ab_desc = @desc, ab_flag = ISNULL(@abFlag, ab_flag), ab_order = ISNULL(@abOrder, ab_order) WHERE ab_id = @abId
+GO
+
+CREATE PROCEDURE [dbo].[McRsAddressBookDelete]
+	@abId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @abId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @abId
+	DELETE FROM dbo.McRsAddressBook WHERE ab_id = @abId
+GO
+
+CREATE PROCEDURE [dbo].[McRsCalendarSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, c_owner_id, c_name, c_desc, c_type, c_order FROM dbo.McRsCalendar WHERE c_owner_id = @ownerId ORDER BY c_order, c_name
+GO
+
+-- A NULL order keeps the calendar's own.
+CREATE PROCEDURE [dbo].[McRsCalendarUpdate]
+	@cId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@cOrder int = NULL
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsCalendar SET c_name = @name, c_desc = @desc, c_order = ISNULL(@cOrder, c_order) WHERE c_id = @cId
+GO
+
+-- The calendar with its items and who may use it.
+CREATE PROCEDURE [dbo].[McRsCalendarDelete]
+	@cId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McCalendar WHERE c_id = @cId
+	DELETE FROM dbo.McCalendarRecur2 WHERE c_id = @cId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @cId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @cId
+	DELETE FROM dbo.McRsCalendar WHERE c_id = @cId
+GO
+
+CREATE PROCEDURE [dbo].[McRsFileboxSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT fb_id, fb_ownerId, fb_name, fb_desc, fb_type, fb_permitSize, fb_order, fb_permFlag, fb_usedSize FROM dbo.McRsFileBox WHERE fb_ownerId = @ownerId ORDER BY fb_order, fb_name
+GO
+
+-- The filebox with its files' rows (the files stay) and who may use it.
+CREATE PROCEDURE [dbo].[McRsFileboxDelete]
+	@fbId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McFileBoxFile WHERE fb_id = @fbId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @fbId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @fbId
+	DELETE FROM dbo.McRsFileBox WHERE fb_id = @fbId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT b_id, b_ownerId, b_foldername, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order, b_usedSize FROM dbo.McRsBoard WHERE b_ownerId = @ownerId ORDER BY b_order, b_name
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardSelectById]
+	@bId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT b_id, b_ownerId, b_foldername, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order, b_usedSize FROM dbo.McRsBoard WHERE b_id = @bId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardInsert]
+	@ownerId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@rsType int,
+	@boardType int,
+	@flag int,
+	@order int
+AS
+	SET NOCOUNT ON
+	DECLARE @bId uniqueidentifier
+	SET @bId = NEWID()
+	INSERT INTO dbo.McRsBoard (b_id, b_ownerId, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order) VALUES (@bId, @ownerId, @name, @desc, @rsType, @boardType, @flag, @order)
+	SELECT @bId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardInsert2]
+	@ownerId uniqueidentifier,
+	@folderName nvarchar(64),
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@rsType int,
+	@boardType int,
+	@flag int,
+	@order int
+AS
+	SET NOCOUNT ON
+	DECLARE @bId uniqueidentifier
+	SET @bId = NEWID()
+	INSERT INTO dbo.McRsBoard (b_id, b_ownerId, b_foldername, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order) VALUES (@bId, @ownerId, @folderName, @name, @desc, @rsType, @boardType, @flag, @order)
+	SELECT @bId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardUpdate]
+	@bId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@flag int,
+	@order int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsBoard SET b_name = @name, b_desc = @desc, b_flag = @flag, b_order = @order WHERE b_id = @bId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardUpdate2]
+	@bId uniqueidentifier,
+	@folderName nvarchar(64),
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@flag int,
+	@order int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsBoard SET b_foldername = @folderName, b_name = @name, b_desc = @desc, b_flag = @flag, b_order = @order WHERE b_id = @bId
+GO
+
+-- The board with its subscriptions and who may use it.
+CREATE PROCEDURE [dbo].[McRsBoardDelete]
+	@bId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McBoardSubscribe WHERE b_id = @bId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @bId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @bId
+	DELETE FROM dbo.McRsBoard WHERE b_id = @bId
+GO
+
+CREATE PROCEDURE [dbo].[McBoardSubscribeSelectByBoard]
+	@bId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT b_id, du_id FROM dbo.McBoardSubscribe WHERE b_id = @bId
+GO
+
+CREATE PROCEDURE [dbo].[McBoardSubscribeDelete]
+	@bId uniqueidentifier,
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McBoardSubscribe WHERE b_id = @bId AND du_id = @duId
+GO
+
+-- The holidays of every year, and those of one year from this year on (past years' are not shown).
+CREATE PROCEDURE [dbo].[McHolidaySelectByCulture]
+	@dmId uniqueidentifier,
+	@culture nvarchar(16)
+AS
+	SET NOCOUNT ON
+	SELECT h_id, dm_id, h_type, h_year, h_month, h_day, h_name, h_lunar, h_dayoff, h_culture FROM dbo.McHoliday
+		WHERE dm_id = @dmId AND h_culture = @culture AND (h_type = 1 OR h_year >= YEAR(GETDATE())) ORDER BY h_type, h_year, h_month, h_day
+GO
+
+CREATE PROCEDURE [dbo].[McHolidayInsert]
+	@dmId uniqueidentifier,
+	@hType int,
+	@year int,
+	@month int,
+	@day int,
+	@name nvarchar(128),
+	@lunar int,
+	@dayoff int,
+	@culture nvarchar(16)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McHoliday (h_id, dm_id, h_type, h_year, h_month, h_day, h_name, h_lunar, h_dayoff, h_culture)
+		VALUES (NEWID(), @dmId, @hType, @year, @month, @day, @name, @lunar, @dayoff, @culture)
+GO
+
+CREATE PROCEDURE [dbo].[McHolidayDelete]
+	@hId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McHoliday WHERE h_id = @hId
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListSelectAll]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ml_id, dm_id, ml_mailId, ml_name, ml_list, ml_flag FROM dbo.McMailingList WHERE dm_id = @dmId ORDER BY ml_mailId
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListSelectById]
+	@mlId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ml_id, dm_id, ml_mailId, ml_name, ml_list, ml_flag FROM dbo.McMailingList WHERE ml_id = @mlId
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListInsert]
+	@dmId uniqueidentifier,
+	@mailId nvarchar(64),
+	@name nvarchar(128),
+	@list nvarchar(max)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McMailingList (ml_id, dm_id, ml_mailId, ml_name, ml_list) VALUES (NEWID(), @dmId, @mailId, @name, @list)
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListUpdate]
+	@mlId uniqueidentifier,
+	@name nvarchar(128),
+	@list nvarchar(max),
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McMailingList SET ml_name = @name, ml_list = @list, ml_flag = @flag WHERE ml_id = @mlId
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListDelete]
+	@mlId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McMailingList WHERE ml_id = @mlId
+GO
+
+-- A domain without a row of its own reads as all off.
+CREATE PROCEDURE [dbo].[McDomainSpamSelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT d.dm_id, ISNULL(s.dms_flag, 0) AS dms_flag, ISNULL(s.dms_maxRcpt, 0) AS dms_maxRcpt, ISNULL(s.dms_Rbls, '') AS dms_Rbls,
+		ISNULL(s.dms_maxMailSize, 0) AS dms_maxMailSize, ISNULL(s.dms_fromFilter, '') AS dms_fromFilter, ISNULL(s.dms_subjectFilter, '') AS dms_subjectFilter,
+		ISNULL(s.dms_bodyFilter, '') AS dms_bodyFilter, ISNULL(s.dms_attachFilter, '') AS dms_attachFilter, ISNULL(s.dms_blockDomains, '') AS dms_blockDomains
+		FROM dbo.McDomain d LEFT JOIN dbo.McDomainSpam s ON s.dm_id = d.dm_id WHERE d.dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamUpdate]
+	@dmId uniqueidentifier,
+	@flag int,
+	@maxRcpt int,
+	@rbls nvarchar(max),
+	@maxMailSize int,
+	@fromFilter nvarchar(max),
+	@subjectFilter nvarchar(max),
+	@bodyFilter nvarchar(max),
+	@attachFilter nvarchar(max),
+	@blockDomains nvarchar(max)
+AS
+	SET NOCOUNT ON
+	IF NOT EXISTS (SELECT * FROM dbo.McDomainSpam WHERE dm_id = @dmId)
+		INSERT INTO dbo.McDomainSpam (dm_id) VALUES (@dmId)
+	UPDATE dbo.McDomainSpam SET dms_flag = @flag, dms_maxRcpt = @maxRcpt, dms_Rbls = @rbls, dms_maxMailSize = @maxMailSize, dms_fromFilter = @fromFilter,
+		dms_subjectFilter = @subjectFilter, dms_bodyFilter = @bodyFilter, dms_attachFilter = @attachFilter, dms_blockDomains = @blockDomains WHERE dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExceptSelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, ex_ip, ex_tag FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId ORDER BY ex_ip
+GO
+
+-- The form saves the addresses it lists again where it can't tell them from new ones.
+CREATE PROCEDURE [dbo].[McDomainSpamExceptInsert]
+	@dmId uniqueidentifier,
+	@ip nvarchar(64),
+	@tag nvarchar(128)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId AND ex_ip = @ip)
+		UPDATE dbo.McDomainSpamExcept SET ex_tag = @tag WHERE dm_id = @dmId AND ex_ip = @ip
+	ELSE
+		INSERT INTO dbo.McDomainSpamExcept (dm_id, ex_ip, ex_tag) VALUES (@dmId, @ip, @tag)
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExceptDelete]
+	@dmId uniqueidentifier,
+	@ip nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId AND ex_ip = @ip
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExcept2SelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, ex_domain FROM dbo.McDomainSpamExcept2 WHERE dm_id = @dmId ORDER BY ex_domain
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExcept2Insert]
+	@dmId uniqueidentifier,
+	@domain nvarchar(128)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McDomainSpamExcept2 (dm_id, ex_domain) VALUES (@dmId, @domain)
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExcept2Delete]
+	@dmId uniqueidentifier,
+	@domain nvarchar(128)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McDomainSpamExcept2 WHERE dm_id = @dmId AND ex_domain = @domain
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamNotifySelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, dmn_apply, dmn_week, dmn_timelist, dmn_fromaddr, dmn_fromname, dmn_subject, dmn_bodyhtml, dmn_linkvalidhour FROM dbo.McDomainSpamNotify WHERE dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamNotifyUpdate]
+	@dmId uniqueidentifier,
+	@apply int,
+	@week int,
+	@timeList nvarchar(256),
+	@fromAddr nvarchar(256),
+	@fromName nvarchar(128),
+	@subject nvarchar(256),
+	@bodyHtml nvarchar(max),
+	@linkValidHour int
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McDomainSpamNotify WHERE dm_id = @dmId)
+		UPDATE dbo.McDomainSpamNotify SET dmn_apply = @apply, dmn_week = @week, dmn_timelist = @timeList, dmn_fromaddr = @fromAddr, dmn_fromname = @fromName,
+			dmn_subject = @subject, dmn_bodyhtml = @bodyHtml, dmn_linkvalidhour = @linkValidHour WHERE dm_id = @dmId
+	ELSE
+		INSERT INTO dbo.McDomainSpamNotify (dm_id, dmn_apply, dmn_week, dmn_timelist, dmn_fromaddr, dmn_fromname, dmn_subject, dmn_bodyhtml, dmn_linkvalidhour)
+			VALUES (@dmId, @apply, @week, @timeList, @fromAddr, @fromName, @subject, @bodyHtml, @linkValidHour)
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSelectByDomain]
+	@dmName nvarchar(128)
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, dm_name, dm_desc, dm_default, dm_maxuser, dm_maxmbox, dm_maxfbox FROM dbo.McDomain WHERE LOWER(dm_name) = LOWER(@dmName)
 GO
 
 -- == Approval templates ==
@@ -1757,6 +2381,113 @@ AS
 	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id, orz_vieworder FROM dbo.McOrganization WHERE or_id = @orId
 GO
 
+-- == Spam-out, antivirus and RTDS (W10) ==
+CREATE PROCEDURE [dbo].[McSpamoutMsgSelectAll]
+	@mode int
+AS
+	SET NOCOUNT ON
+	SELECT mm_id, fg_id, mm_mode, mm_rsTime, mm_fromAddr, mm_toAddr, mm_subject, mm_size, mm_prob, mm_classifier, mm_learned FROM dbo.McSpamoutMsg WHERE mm_mode = @mode
+GO
+
+CREATE PROCEDURE [dbo].[McSpamoutMsgDelete]
+	@mmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McSpamoutMsg WHERE mm_id = @mmId
+GO
+
+CREATE PROCEDURE [dbo].[McSpamoutMsgUpdate]
+	@mmId uniqueidentifier,
+	@mode int,
+	@learned int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSpamoutMsg SET mm_mode = @mode, mm_learned = @learned WHERE mm_id = @mmId
+GO
+
+CREATE PROCEDURE [dbo].[McSpamoutMsgUpdateUnlearn]
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSpamoutMsg SET mm_learned = 0
+GO
+
+CREATE PROCEDURE [dbo].[McSpamoutCorpusDelete]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McSpamoutCorpus WHERE so_userid = @userId
+GO
+
+CREATE PROCEDURE [dbo].[McSpamoutCorpusSelectWord]
+	@userId uniqueidentifier,
+	@word nvarchar(256)
+AS
+	SET NOCOUNT ON
+	SELECT so_word, so_ham, so_spam FROM dbo.McSpamoutCorpus WHERE so_userid = @userId AND so_word = @word
+GO
+
+CREATE PROCEDURE [dbo].[McSpamoutCorpusGetWordCount]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) AS wordcount FROM dbo.McSpamoutCorpus WHERE so_userid = @userId
+GO
+
+CREATE PROCEDURE [dbo].[McGlobalSpamoutUpdate]
+	@keepSoMailDay int,
+	@hamLimit float,
+	@spamLimit float,
+	@spamoutFlag bit
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McGlobal SET KeepSoMailDay = @keepSoMailDay, HamLimit = @hamLimit, SpamLimit = @spamLimit, SpamoutFlag = @spamoutFlag
+GO
+
+CREATE PROCEDURE [dbo].[McGlobalAvUpdate]
+	@useAv int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McGlobal SET UseAv = @useAv
+GO
+
+CREATE PROCEDURE [dbo].[McPop3SetReqFlag]
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_reqflag = 1
+GO
+
+CREATE PROCEDURE [dbo].[McImapSetReqFlag]
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_reqflag = 1
+GO
+
+CREATE PROCEDURE [dbo].[McBlockedIPSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT bi_ip, bi_blocktime, bi_lastblocktime, bi_category, bi_blockcount, bi_desc FROM dbo.McBlockedIP
+GO
+
+CREATE PROCEDURE [dbo].[McBlockedIPDelete]
+	@ip nvarchar(40)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McBlockedIP WHERE bi_ip = @ip
+GO
+
+CREATE PROCEDURE [dbo].[McRsMailboxSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_ownerId = @ownerId ORDER BY mb_order, mb_name
+GO
+
+CREATE PROCEDURE [dbo].[McDomainUserSelectAllAddress]
+AS
+	SET NOCOUNT ON
+	SELECT u.du_userId + '@' + d.dm_name AS du_mailaddr, u.du_id FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id ORDER BY d.dm_name, u.du_userId
+GO
+
 -- == Mail-server settings (W7) ==
 -- A service's settings; an update sets its reqflag, which the service reads with them.
 CREATE PROCEDURE [dbo].[McSmtpRSelectById]
@@ -2008,6 +2739,8 @@ CREATE PROCEDURE [dbo].[WpuUserSubscriptionDeleteAll]
 AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.WpuUserSubscription
+GO
+
 -- == Mobile ==
 -- One row per user's device: its type and last sync time (UTC), with the user's address.
 CREATE PROCEDURE [dbo].[AsSyncKeyCacheSelectDevice]
