@@ -2475,13 +2475,6 @@ AS
 	DELETE FROM dbo.McBlockedIP WHERE bi_ip = @ip
 GO
 
-CREATE PROCEDURE [dbo].[McRsMailboxSelectByOwner]
-	@ownerId uniqueidentifier
-AS
-	SET NOCOUNT ON
-	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_ownerId = @ownerId ORDER BY mb_order, mb_name
-GO
-
 CREATE PROCEDURE [dbo].[McDomainUserSelectAllAddress]
 AS
 	SET NOCOUNT ON

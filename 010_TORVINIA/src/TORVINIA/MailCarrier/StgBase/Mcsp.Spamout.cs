@@ -240,22 +240,6 @@ namespace TORVINIA.MailCarrier.StgBase
 			command.ExecuteNonQuery();
 		}
 
-		/// <summary>A user's mailboxes (the archive search restores into mcInbox or mcSent).</summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SqlCommandMethod(CommandType.StoredProcedure)]
-		public static DataSet McRsMailboxSelectByOwner(
-			[NonCommandParameter] SqlConnection connection
-			, Guid ownerId
-		)
-		{
-			SqlCommand command = SqlCommandGenerator.GenerateCommand(
-				connection
-				, null
-				, ownerId
-			);
-			return Fill(command, "McRsMailbox");
-		}
-
 		/// <summary>Every domain user's mail address (first column), for the archive search's address list.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SqlCommandMethod(CommandType.StoredProcedure, "McDomainUserSelectAllAddress")]
