@@ -6,4 +6,4 @@
 <asp:Label ID="DescLabel1" runat="server" /> <asp:Label ID="DescLabel2" runat="server" /><br />
 <asp:ListBox ID="IntranetListBox" runat="server" Rows="6" Width="260px" />
 <input type="button" value="Add..." onclick="IpExcept_Open('Intranet', '0', '')" />
-<asp:Button ID="RemoveButton" runat="server" Text="Remove" OnClick="RemoveButton_Click" />
+<asp:Button ID="RemoveButton" runat="server" Text="Remove" OnClick="RemoveButton_Click" CausesValidation="false" />

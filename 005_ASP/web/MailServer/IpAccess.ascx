@@ -7,7 +7,7 @@
 <asp:ListBox ID="AllowExListBox" runat="server" Rows="6" Width="260px" />
 <asp:ListBox ID="DenyExListBox" runat="server" Rows="6" Width="260px" />
 <input type="button" value="Add..." onclick="IpExcept_Open('IpAccess', document.getElementById('<%= AllowButton.ClientID %>').checked ? '0' : '1', '')" />
-<asp:Button ID="RemoveButton" runat="server" Text="Remove" OnClick="RemoveButton_Click" />
+<asp:Button ID="RemoveButton" runat="server" Text="Remove" OnClick="RemoveButton_Click" CausesValidation="false" />
 <script type="text/javascript">
     function AllowButtonClick() {
         document.getElementById('<%= AllowExListBox.ClientID %>').style.display = '';
