@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -54,6 +55,55 @@ namespace Backend.Tests
             string delete = Regex.Match(list, "EditLoginUser\\('" + id + "'\\).*?name=\"([^\"]+)\"", RegexOptions.Singleline).Groups[1].Value;
             browser.Post((delete + ".x", "1"), (delete + ".y", "1"));
             Assert.Equal(0, db.Scalar("SELECT COUNT(*) FROM LoginUser WHERE lu_id = @id", ("@id", id)));
+        }
+
+        string Config(string name) => (string)db.Scalar("SELECT s_attr_value FROM SmtpConfig WHERE s_attr_name = @n", ("@n", name));
+
+        /// <summary>The name of the input in the row of this grid that shows the text.</summary>
+        static string RowInput(string page, string grid, string text) =>
+            Regex.Match(page, "<input[^>]*name=\"(" + grid + "[^\"]*)\"[^>]*>(?:(?!</tr>).)*?>" + Regex.Escape(text) + "<", RegexOptions.Singleline).Groups[1].Value;
+
+        /// <summary>The postback target of the link with this text.</summary>
+        static string Link(string page, string text) =>
+            WebUtility.HtmlDecode(Regex.Match(page, "__doPostBack\\(&#39;([^&]*)&#39;[^>]*>" + Regex.Escape(text) + "<").Groups[1].Value);
+
+        [Fact]
+        public void SmtpSendSettingsAreSaved()
+        {
+            var browser = Mailer();
+            browser.Get("/System/SmtpsConfig.aspx");
+            browser.Post(("GlobalHostNameTextBox", " mx.mailer.example "), ("TlsCheckBox", "on"), ("ApplyButton", "Apply"));
+            Assert.Equal("mx.mailer.example", Config("GlobalHostName"));
+            Assert.Equal("true", Config("UseStartTLS"));
+            Assert.Contains("optionChanged();", browser.Page);
+            browser.Get("/System/SmtpsConfig.aspx");
+            browser.Post(("TlsCheckBox", null), ("ApplyButton", "Apply"));
+            Assert.Equal("false", Config("UseStartTLS"));
+        }
+
+        [Fact]
+        public void DomainLimitsAreSetAddedAndDeleted()
+        {
+            var browser = Mailer();
+            browser.Get("/System/DomainConfig.aspx");
+            browser.Post(("__EVENTTARGET", "DomainConnList"), ("DomainConnList", "10"));
+            browser.Post(("__EVENTTARGET", "DomainTimeoutList"), ("DomainTimeoutList", "300"));
+            Assert.Equal("10", Config("MaxDomainConn"));
+            Assert.Equal("300", Config("MaxTimeoutSec"));
+            Assert.Contains("<option selected=\"selected\" value=\"300\">", browser.Get("/System/DomainConfig.aspx"));
+
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertMaxDomainConn|a.example|3"));
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertMaxDomainConn|b.example|4"));
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertMaxDomainConn|a.example|7"));  // again: the new value
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertMaxDomainTimeout|a.example|120"));
+            Assert.Equal(7, db.Scalar("SELECT m_maxconn FROM MaxDomainConn WHERE m_domain = 'a.example'"));
+            Assert.Equal(2, db.Scalar("SELECT COUNT(*) FROM MaxDomainConn"));
+            Assert.Equal(120, db.Scalar("SELECT m_timeout FROM MaxDomainTimeout WHERE m_domain = 'a.example'"));
+
+            string box = RowInput(browser.Page, "DomainConnGrid", "a.example");
+            browser.Post((box, "on"), ("__EVENTTARGET", Link(browser.Page, "Delete the checked")));
+            Assert.Equal("b.example", db.Scalar("SELECT m_domain FROM MaxDomainConn"));
+            Assert.Equal(1, db.Scalar("SELECT COUNT(*) FROM MaxDomainTimeout"));
         }
     }
 }

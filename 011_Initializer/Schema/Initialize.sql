@@ -29,3 +29,9 @@ GO
 -- Off, 30 days kept, no filter, no reject mail.
 INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendApply', N'false'), (N'PermitSendRetainDays', N'30'), (N'PermitSendFilterFlag', N'0'), (N'PermitSendRejectMailApply', N'false'), (N'PermitSendRejectMailFromAddr', N''), (N'PermitSendRejectMailFromName', N''), (N'PermitSendRejectMailSubject', N''), (N'PermitSendAutoApvWaitMin', N'60')
 GO
+
+-- == Mailer (W14): the SMTP services' settings ==
+-- Listening on every address at port 25, anonymous senders, no address refused, logs kept 30 days;
+-- sending with 5 connections and 60 seconds to a domain.
+INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'ServerIP', N''), (N'ServerPort', N'25'), (N'AuthType', N'1'), (N'AuthLoginId', N''), (N'AuthLoginPwd', N''), (N'Listen', N'0'), (N'ListenDenyIPs', N''), (N'ListenAllowIPs', N''), (N'KeepLogDay', N'30'), (N'GlobalHostName', N''), (N'UseStartTLS', N'false'), (N'MaxDomainConn', N'5'), (N'MaxTimeoutSec', N'60')
+GO

@@ -826,3 +826,25 @@ CREATE TABLE [dbo].[McResourceAccessGroup] (
 	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
 )
 GO
+
+-- == Mailer (W14): the SMTP services' settings ==
+-- The Mailer's SMTP receive and send services read their settings here (name, value).
+CREATE TABLE [dbo].[SmtpConfig] (
+	[s_attr_name] [nvarchar] (80) NOT NULL PRIMARY KEY,
+	[s_attr_value] [nvarchar] (520) NULL
+)
+GO
+
+-- Connections the send service opens to one domain at most, and its time-out there, where
+-- they differ from SmtpConfig's MaxDomainConn and MaxTimeoutSec.
+CREATE TABLE [dbo].[MaxDomainConn] (
+	[m_domain] [nvarchar] (64) NOT NULL PRIMARY KEY,
+	[m_maxconn] [int] NOT NULL
+)
+GO
+
+CREATE TABLE [dbo].[MaxDomainTimeout] (
+	[m_domain] [nvarchar] (64) NOT NULL PRIMARY KEY,
+	[m_timeout] [int] NOT NULL
+)
+GO

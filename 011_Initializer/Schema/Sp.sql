@@ -1952,3 +1952,77 @@ AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.LoginUser WHERE lu_id = @userId
 GO
+
+CREATE PROCEDURE [dbo].[SmtpConfigSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT s_attr_name, s_attr_value FROM dbo.SmtpConfig ORDER BY s_attr_name
+GO
+
+CREATE PROCEDURE [dbo].[SmtpConfigGetValue]
+	@attrName nvarchar(40),
+	@attrValue nvarchar(260) OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @attrValue = s_attr_value FROM dbo.SmtpConfig WHERE s_attr_name = @attrName
+GO
+
+CREATE PROCEDURE [dbo].[SmtpConfigValueUpdate]
+	@name nvarchar(80),
+	@value nvarchar(520)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = @name)
+		UPDATE dbo.SmtpConfig SET s_attr_value = @value WHERE s_attr_name = @name
+	ELSE
+		INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (@name, @value)
+GO
+
+CREATE PROCEDURE [dbo].[MaxDomainConnSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT m_domain, m_maxconn FROM dbo.MaxDomainConn ORDER BY m_domain
+GO
+
+-- A domain given again takes the new value.
+CREATE PROCEDURE [dbo].[MaxDomainConnInsert]
+	@domain nvarchar(64),
+	@maxConn int
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.MaxDomainConn WHERE m_domain = @domain)
+		UPDATE dbo.MaxDomainConn SET m_maxconn = @maxConn WHERE m_domain = @domain
+	ELSE
+		INSERT INTO dbo.MaxDomainConn (m_domain, m_maxconn) VALUES (@domain, @maxConn)
+GO
+
+CREATE PROCEDURE [dbo].[MaxDomainConnDelete]
+	@domain nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.MaxDomainConn WHERE m_domain = @domain
+GO
+
+CREATE PROCEDURE [dbo].[MaxDomainTimeoutSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT m_domain, m_timeout FROM dbo.MaxDomainTimeout ORDER BY m_domain
+GO
+
+CREATE PROCEDURE [dbo].[MaxDomainTimeoutInsert]
+	@domain nvarchar(64),
+	@timeout int
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.MaxDomainTimeout WHERE m_domain = @domain)
+		UPDATE dbo.MaxDomainTimeout SET m_timeout = @timeout WHERE m_domain = @domain
+	ELSE
+		INSERT INTO dbo.MaxDomainTimeout (m_domain, m_timeout) VALUES (@domain, @timeout)
+GO
+
+CREATE PROCEDURE [dbo].[MaxDomainTimeoutDelete]
+	@domain nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.MaxDomainTimeout WHERE m_domain = @domain
+GO
