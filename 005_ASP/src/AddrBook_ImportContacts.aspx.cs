@@ -40,7 +40,7 @@ public partial class AddrBook_ImportContacts : System.Web.UI.Page
     {
         if ( e.Item.Value == "Save" && FileUpload.HasFile )
         {
-            string tempdir = GlobalConfig.WebTemp;
+            string tempdir = GlobalConfig.WebTempPath;
             string fileName = string.Format("{0}\\{1}{2}", tempdir, System.Guid.NewGuid(), System.IO.Path.GetExtension(FileUpload.FileName));
             FileUpload.SaveAs(fileName);
 

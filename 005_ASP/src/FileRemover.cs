@@ -14,7 +14,7 @@ public class FileRemover
     /// </summary>
     public static void RemoveWebTempFiles()
     {
-        string path = GlobalConfig.WebTemp;
+        string path = GlobalConfig.WebTempPath;
         RemoveFiles(path);
     }
 

@@ -50,7 +50,7 @@ public partial class AddrBook_ImportContacts2 : System.Web.UI.Page
         {
             if (FileUpload.HasFile)
             {
-                string tempFolder = GlobalConfig.WebTemp;
+                string tempFolder = GlobalConfig.WebTempPath;
                 string uploadFileName = string.Format("{0}\\{1}{2}", tempFolder, Guid.NewGuid(), Path.GetExtension(FileUpload.FileName));
 
                 FileUpload.SaveAs(uploadFileName);  // Temp 폴더에 uploadFileName 으로 저장됨

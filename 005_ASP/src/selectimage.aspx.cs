@@ -12,7 +12,6 @@ using System.Drawing.Imaging;
 using Telerik.Web.UI;
 using Telerik.Web.UI.ImageEditor;
 
-using TABS;
 using TORVINIA.MailCarrier.WebSDK;
 
 using ImageFormat = System.Drawing.Imaging.ImageFormat;

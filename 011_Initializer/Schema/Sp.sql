@@ -2026,3 +2026,176 @@ AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.MaxDomainTimeout WHERE m_domain = @domain
 GO
+
+CREATE PROCEDURE [dbo].[AddrBookSelectById]
+	@addrBookId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_name, ab_desc, ab_ownerid, ab_count, ab_public FROM dbo.AddrBook WHERE ab_id = @addrBookId
+GO
+
+CREATE PROCEDURE [dbo].[AddrBookInsert]
+	@addrBookId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@ownerId nvarchar(60),
+	@count int,
+	@abPublic int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.AddrBook (ab_id, ab_name, ab_desc, ab_ownerid, ab_count, ab_public) VALUES (@addrBookId, @name, @desc, @ownerId, @count, @abPublic)
+GO
+
+CREATE PROCEDURE [dbo].[AddrBookUpdate]
+	@addrBookId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@abPublic int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.AddrBook SET ab_name = @name, ab_desc = @desc, ab_public = @abPublic WHERE ab_id = @addrBookId
+GO
+
+-- The book with its contacts.
+CREATE PROCEDURE [dbo].[AddrBookDelete]
+	@addrBookId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.Contact WHERE ab_id = @addrBookId
+	DELETE FROM dbo.AddrBook WHERE ab_id = @addrBookId
+GO
+
+-- The number of the book's contacts that the filter keeps ("<condition> AND ", built by the
+-- console), then one page (from 0) of them.
+CREATE PROCEDURE [dbo].[ContactSelectPage]
+	@addrBookId uniqueidentifier,
+	@page int,
+	@pageSize int,
+	@subQuery nvarchar(255)
+AS
+	SET NOCOUNT ON
+	DECLARE @where nvarchar(400)
+	SET @where = @subQuery + ' ab_id = ''' + CAST(@addrBookId AS nvarchar(36)) + ''''
+	EXEC ('SELECT COUNT(*) FROM dbo.Contact WHERE ' + @where)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.Contact WHERE ' + @where + ' AND c_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' c_id FROM dbo.Contact WHERE ' + @where + ' ORDER BY c_id) ORDER BY c_id')
+GO
+
+CREATE PROCEDURE [dbo].[ContactSelectById]
+	@cid int
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.Contact WHERE c_id = @cid
+GO
+
+-- c_email third (the import pages read it by position).
+CREATE PROCEDURE [dbo].[ContactSelectByAbId]
+	@abId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, c_name, c_email, c_subscribe FROM dbo.Contact WHERE ab_id = @abId ORDER BY c_id
+GO
+
+CREATE PROCEDURE [dbo].[ContactInsert]
+	@addrBookId uniqueidentifier,
+	@name nvarchar(128),
+	@email nvarchar(128),
+	@subscribe int,
+	@usrcol01 nvarchar(100),
+	@usrcol02 nvarchar(100),
+	@usrcol03 nvarchar(100),
+	@usrcol04 nvarchar(100),
+	@usrcol05 nvarchar(100)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.Contact (ab_id, c_name, c_email, c_subscribe, c_usrcol01, c_usrcol02, c_usrcol03, c_usrcol04, c_usrcol05)
+		VALUES (@addrBookId, @name, @email, @subscribe, @usrcol01, @usrcol02, @usrcol03, @usrcol04, @usrcol05)
+	UPDATE dbo.AddrBook SET ab_count = (SELECT COUNT(*) FROM dbo.Contact WHERE ab_id = @addrBookId) WHERE ab_id = @addrBookId
+GO
+
+CREATE PROCEDURE [dbo].[ContactUpdate]
+	@cid int,
+	@name nvarchar(128),
+	@email nvarchar(128),
+	@subscribe int,
+	@usrcol01 nvarchar(100),
+	@usrcol02 nvarchar(100),
+	@usrcol03 nvarchar(100),
+	@usrcol04 nvarchar(100),
+	@usrcol05 nvarchar(100)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Contact SET c_name = @name, c_email = @email, c_subscribe = @subscribe, c_usrcol01 = @usrcol01, c_usrcol02 = @usrcol02,
+		c_usrcol03 = @usrcol03, c_usrcol04 = @usrcol04, c_usrcol05 = @usrcol05 WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[ContactUpdateByEmail]
+	@addrBookId uniqueidentifier,
+	@name nvarchar(128),
+	@email nvarchar(128),
+	@subscribe int,
+	@usrcol01 nvarchar(100),
+	@usrcol02 nvarchar(100),
+	@usrcol03 nvarchar(100),
+	@usrcol04 nvarchar(100),
+	@usrcol05 nvarchar(100)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Contact SET c_name = @name, c_subscribe = @subscribe, c_usrcol01 = @usrcol01, c_usrcol02 = @usrcol02,
+		c_usrcol03 = @usrcol03, c_usrcol04 = @usrcol04, c_usrcol05 = @usrcol05 WHERE ab_id = @addrBookId AND c_email = @email
+GO
+
+CREATE PROCEDURE [dbo].[ContactDelete]
+	@abId uniqueidentifier,
+	@cid int
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.Contact WHERE ab_id = @abId AND c_id = @cid
+	UPDATE dbo.AddrBook SET ab_count = (SELECT COUNT(*) FROM dbo.Contact WHERE ab_id = @abId) WHERE ab_id = @abId
+GO
+
+CREATE PROCEDURE [dbo].[TemplateInsert]
+	@templateId uniqueidentifier,
+	@name nvarchar(120),
+	@content ntext,
+	@ownerId nvarchar(60),
+	@tpPublic int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.Template (tp_id, tp_name, tp_content, tp_ownerid, tp_public) VALUES (@templateId, @name, @content, @ownerId, @tpPublic)
+GO
+
+CREATE PROCEDURE [dbo].[TemplateUpdate]
+	@templateId uniqueidentifier,
+	@name nvarchar(120),
+	@content ntext,
+	@tpPublic int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Template SET tp_name = @name, tp_content = @content, tp_public = @tpPublic WHERE tp_id = @templateId
+GO
+
+CREATE PROCEDURE [dbo].[TemplateDelete]
+	@templateId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.Template WHERE tp_id = @templateId
+GO
+
+CREATE PROCEDURE [dbo].[GlobalConfigUpdate]
+	@attrName nvarchar(40),
+	@attrValue nvarchar(260)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.GlobalConfig WHERE gc_attrname = @attrName)
+		UPDATE dbo.GlobalConfig SET gc_attrvalue = @attrValue WHERE gc_attrname = @attrName
+	ELSE
+		INSERT INTO dbo.GlobalConfig (gc_attrname, gc_attrvalue) VALUES (@attrName, @attrValue)
+GO
+
+CREATE PROCEDURE [dbo].[DkimOptionDelete]
+	@dkId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.DkimOption WHERE dk_id = @dkId
+GO

@@ -30,6 +30,12 @@ namespace ASP
             TORVINIA.MailCarrier.WebSDK.GlobalConfig.Initialize(connectionString, tempDirectory, true);
         }
 
+        void Application_BeginRequest(object sender, EventArgs e)
+        {
+            // The Mailer's image lists ask for "<image>.aspx?thumb&<ext>": the thumbnail, made when missing.
+            ThumbnailModule.Start(Context);
+        }
+
         void Application_End(object sender, EventArgs e)
         {
             //  application가 끝날 때 실행되는 코드

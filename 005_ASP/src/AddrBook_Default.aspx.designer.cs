@@ -1,0 +1,4 @@
+public partial class AddrBook_Default {
+    protected global::Telerik.Web.UI.RadAjaxManager RadAjaxManager;
+    protected global::Telerik.Web.UI.RadGrid AddrBookGrid;
+}
