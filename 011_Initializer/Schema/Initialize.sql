@@ -34,4 +34,21 @@ GO
 -- Listening on every address at port 25, anonymous senders, no address refused, logs kept 30 days;
 -- sending with 5 connections and 60 seconds to a domain.
 INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'ServerIP', N''), (N'ServerPort', N'25'), (N'AuthType', N'1'), (N'AuthLoginId', N''), (N'AuthLoginPwd', N''), (N'Listen', N'0'), (N'ListenDenyIPs', N''), (N'ListenAllowIPs', N''), (N'KeepLogDay', N'30'), (N'GlobalHostName', N''), (N'UseStartTLS', N'false'), (N'MaxDomainConn', N'5'), (N'MaxTimeoutSec', N'60')
+-- == Mail-server services (W7) ==
+-- One of each service, as the product's setup registers them; their settings take the columns'
+-- defaults.
+INSERT INTO dbo.McSmtpR (sr_id, sr_name) VALUES (NEWID(), N'SMTPR')
+GO
+INSERT INTO dbo.McSmtpS (ss_id, ss_name) VALUES (NEWID(), N'SMTPS')
+GO
+INSERT INTO dbo.McPop3 (p3_id, p3_name) VALUES (NEWID(), N'POP3')
+GO
+INSERT INTO dbo.McImap (im_id, im_name) VALUES (NEWID(), N'IMAP')
+GO
+-- The settings the configuration pages read as numbers.
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MassMailAttachRetainDays', N'30'), (N'ProtectServer', N'0'), (N'ProtectServerSendQueueThreshold', N'1024'), (N'RemoveAllMsgRetainDays', N'0'), (N'ServiceNoLoginDays', N'90'), (N'MajServerIP', N'127.0.0.1'), (N'MajListenPort', N'7025'), (N'MajIPFilter', N''), (N'MajSendFlag', N'0'), (N'MajRecvFlag', N'0'), (N'MajSaveFolder', N''), (N'MajLogRetainDays', N'90'), (N'MajMsgRetainDays', N'365'), (N'MajEdbCacheMB', N'256'), (N'MajCurrentChange', N'0')
+-- == Licence and updates ==
+-- The maker's licence server (activation) and update server (new versions); on this machine the
+-- stand-in stubs/MakerServers.
+INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ActivationUrl', N'http://127.0.0.1:19980/activate'), (N'NewVersionUrl', N'http://127.0.0.1:19980/version')
 GO
