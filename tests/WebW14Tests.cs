@@ -1,5 +1,7 @@
 using System;
 using System.Net;
+using System.Net.Http;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -104,6 +106,63 @@ namespace Backend.Tests
             browser.Post((box, "on"), ("__EVENTTARGET", Link(browser.Page, "Delete the checked")));
             Assert.Equal("b.example", db.Scalar("SELECT m_domain FROM MaxDomainConn"));
             Assert.Equal(1, db.Scalar("SELECT COUNT(*) FROM MaxDomainTimeout"));
+        }
+
+        static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAICRAEAOw==");
+
+        /// <summary>The browser's own client (its cookies), for what Session does not send.</summary>
+        static HttpClient Client(WebConsole.Session browser) =>
+            (HttpClient)typeof(WebConsole.Session).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(browser);
+
+        /// <summary>Posts the form of page as multipart, with a file in the input named field.</summary>
+        static string PostFile(WebConsole.Session browser, string page, string url, string field, string fileName, byte[] data, params (string Name, string Value)[] set)
+        {
+            var form = new MultipartFormDataContent();
+            foreach (Match m in Regex.Matches(browser.Page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+                if (Array.FindIndex(set, f => f.Name == m.Groups[1].Value) < 0)
+                    form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
+            foreach (var f in set)
+                form.Add(new StringContent(f.Value), f.Name);
+            form.Add(new ByteArrayContent(data), field, fileName);
+            return Client(browser).PostAsync(url, form).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        [Fact]
+        public void ImagesAreUploadedListedThumbnailedCopiedAndDeleted()
+        {
+            var browser = Mailer();
+            browser.Get("/Media/ImageManager/Default.aspx");
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("New"), ("MainTreeView", "0"));
+            Assert.Contains(">NewFolder</a>", browser.Page);
+
+            browser.Get("/Media/ImageManager/UploadImage.aspx?subfolders=");
+            string done = PostFile(browser, browser.Page, console.BaseUrl + "/Media/ImageManager/UploadImage.aspx?subfolders=", "RadUpload1", "dot.gif", Gif,
+                ("__EVENTTARGET", "AddrBookToolBar"), ("__EVENTARGUMENT", "0"));
+            Assert.Contains("UploadComplete();", done);
+            string list = browser.Get("/Media/ImageManager/ResourceList.aspx?subfolders=");
+            Assert.Contains("name=\"ResourceCheckBox\" value=\"dot.gif\"", list);
+            string thumb = Regex.Match(list, "<img src=\"([^\"]*/MediaFile/Image/dot\\.aspx\\?thumb&gif)\"").Groups[1].Value;
+            var response = Client(browser).GetAsync(thumb).Result;
+            Assert.True(response.IsSuccessStatusCode, thumb);
+            Assert.StartsWith("image/", response.Content.Headers.ContentType.MediaType);
+            Assert.Contains("src=\"" + thumb.Replace("dot.aspx?thumb&gif", "dot.gif"), browser.Get("/Media/ImageManager/ResourceView.aspx?subfolders=&name=dot.gif"));
+
+            // Copied into the new folder (the folder dialog hands back its path), then deleted where it was.
+            string folder = Regex.Match(browser.Get("/Media/ImageManager/MoveOrCopyResource.aspx?mode=copy"), "data-value=\"([^\"]*NewFolder)\"").Groups[1].Value;
+            browser.Get("/Media/ImageManager/ResourceList.aspx?subfolders=");
+            browser.Post(("__EVENTTARGET", "RadAjaxManager1"), Ajax("CopyResource|" + WebUtility.HtmlDecode(folder)), ("DeletedFilesHiddenField", "dot.gif"));
+            browser.Post(("__EVENTTARGET", "RadAjaxManager1"), Ajax("DeleteResource"), ("DeletedFilesHiddenField", "dot.gif"));
+            Assert.DoesNotContain("name=\"ResourceCheckBox\" value=\"dot.gif\"", browser.Page);
+            Assert.Contains("name=\"ResourceCheckBox\" value=\"dot.gif\"", browser.Get("/Media/ImageManager/ResourceList.aspx?subfolders=%5CNewFolder"));
+        }
+
+        [Fact]
+        public void AnImageUploadedIsShownInTheEditor()
+        {
+            var browser = Mailer();
+            browser.Get("/User/SelectImage.aspx");
+            string page = PostFile(browser, browser.Page, console.BaseUrl + "/User/SelectImage.aspx", "AsyncUpload", "dot.gif", Gif);
+            Assert.Contains("src=\"data:image/png;base64,", page);
         }
     }
 }

@@ -250,7 +250,7 @@ public partial class Media_ImageManager_Default : System.Web.UI.Page
     private string GetSubFolders(string fullName)
     {
         string rootPath = _resourcePath;
-        return fullName.Replace(rootPath, "");
+        return fullName.Replace('/', '\\').Replace(rootPath.Replace('/', '\\'), "");    // Mono gives full names with '/'
 
     }
 

@@ -55,7 +55,8 @@ public class ImageManager : IResourceManager
 
             System.Drawing.Image thumbnail = img.GetThumbnailImage(realThumbWidth, realThumbHeight, new System.Drawing.Image.GetThumbnailImageAbort(ThumbnailCallBack), new IntPtr());	//섬네일을 생성한다
 
-            thumbnail.Save(filePath);
+            thumbnail.Save(Path.GetFullPath(filePath));    // libgdiplus takes the path as given: GetFullPath turns '\' into Mono's '/'
+
         }
     }
 

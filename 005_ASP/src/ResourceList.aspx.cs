@@ -240,7 +240,7 @@ public partial class Media_ImageManager_ResourceList : System.Web.UI.Page
         string full = Path.GetFullPath(path).TrimEnd('\\');
 
         return full.Equals(root, StringComparison.OrdinalIgnoreCase)
-            || full.StartsWith(root + "\\", StringComparison.OrdinalIgnoreCase);
+            || full.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
     }
     #endregion
 }

@@ -15,6 +15,7 @@ public class ResourceUtils
         // Hashes the path below \MediaFile\Image\ without its extension, then re-adds the
         // extension. Same-named images in different subfolders therefore get different thumbnail
         // names.
+        path = path.Replace('/', '\\');    // Mono gives full names with '/'
         FileInfo fi = new FileInfo(path);
         string ext = fi.Extension;
         string tempPath = "\\MediaFile\\Image\\";
@@ -56,6 +57,7 @@ public class ResourceUtils
     {
         string url = "";
 
+        fullName = fullName.Replace('/', '\\');    // Mono gives full names with '/'
         int start = fullName.IndexOf(@"\MediaFile");
 
         // Returns an empty string when "\MediaFile" is absent or begins the path.

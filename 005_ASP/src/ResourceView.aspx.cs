@@ -132,7 +132,7 @@ public partial class Media_ImageManager_ResourceView : System.Web.UI.Page
         string full = Path.GetFullPath(path).TrimEnd('\\');
 
         return full.Equals(root, StringComparison.OrdinalIgnoreCase)
-            || full.StartsWith(root + "\\", StringComparison.OrdinalIgnoreCase);
+            || full.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
     }
 
     #endregion

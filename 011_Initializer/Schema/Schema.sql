@@ -1038,6 +1038,9 @@ GO
 CREATE TABLE [dbo].[MaxDomainTimeout] (
 	[m_domain] [nvarchar] (64) NOT NULL PRIMARY KEY,
 	[m_timeout] [int] NOT NULL
+)
+GO
+
 -- == Mobile ==
 -- The sync keys of users' mobile devices (one row per device and folder), kept by the sync service.
 CREATE TABLE [dbo].[AsSyncKeyCache] (
