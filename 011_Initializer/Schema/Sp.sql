@@ -1972,3 +1972,10 @@ AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.LoginUser WHERE lu_id = @userId
 GO
+
+-- == About ==
+CREATE PROCEDURE [dbo].[McDomainUserCount]
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) FROM dbo.McDomainUser
+GO

@@ -506,5 +506,19 @@ namespace TORVINIA.MailCarrier.StgBase
 			);
 			command.ExecuteNonQuery();
 		}
+
+		/// <summary>The number of users of all domains; works on an unopened connection.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SqlCommandMethod(CommandType.StoredProcedure)]
+		public static int McDomainUserCount(
+			[NonCommandParameter] SqlConnection connection
+		)
+		{
+			SqlCommand command = SqlCommandGenerator.GenerateCommand(
+				connection
+				, null
+			);
+			return (int)Fill(command, "McDomainUser").Tables[0].Rows[0][0];
+		}
 	}
 }
