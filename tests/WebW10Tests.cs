@@ -122,6 +122,25 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void SelectedArchivedMessagesAreRestoredIntoTheInboxAndDownloadedAsZip()
+        {
+            Guid dm = Domains.NewDomain("w10rest.example"), ann = Domains.NewUser(dm, "ann", "Ann");
+            Guid picked = Archived(ann, Mail("dave@d.example", "Restore me", "body")), other = Archived(ann, Mail("eve@e.example", "Leave me", "body"));
+            var browser = Admin();
+            browser.Get("/MailServer/Archive/Search.aspx");
+            string page = browser.Post(("MailAddrTextBox", "ann@w10rest.example"), ("ApplyButton", "Search"));
+            string row = Regex.Matches(page, "<tr[^>]*>.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(picked.ToString())).Value;
+            string box = Regex.Match(row, "name=\"([^\"]+)\"").Groups[1].Value;
+
+            Assert.Contains("ShowRecoverResult(1)", browser.Post((box, "on"), ("RecoverButton", "Restore")));
+            Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McMailboxMsg m INNER JOIN McRsMailbox b ON b.mb_id = m.mb_id WHERE b.mb_ownerId = @u AND b.mb_name = 'mcInbox' AND m.mm_subject = 'Restore me'", ("@u", ann))));
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McMailboxMsg WHERE mm_subject = 'Leave me'")));
+
+            string url = Regex.Match(browser.Post((box, "on"), ("DownloadButton", "Download")), @"DownloadResult\('\.\./\.\./([^']+)'\)").Groups[1].Value;
+            Assert.Equal("WebTemp/ann@w10rest.example-inbox.zip", url);
+        }
+
+        [Fact]
         public void AntivirusSettingsSavedReadBack()
         {
             var browser = Admin();
