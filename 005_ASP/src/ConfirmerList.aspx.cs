@@ -36,7 +36,7 @@ public partial class Domain_PermitSend_ConfirmerList : System.Web.UI.Page
     {
         SqlConnection con = new SqlConnection( GlobalConfig.ConnString );
         Guid confirmerId = WebParam.GetGuidParamValue( "crid" );
-        PermitSend ps = new PermitSend( _domainId );
+        PermitSendEx ps = new PermitSendEx( _domainId );
         string searchField = "";
         string searchString = "";
         
@@ -86,7 +86,7 @@ public partial class Domain_PermitSend_ConfirmerList : System.Web.UI.Page
     {
         SqlConnection con = new SqlConnection( GlobalConfig.ConnString );
         SqlTransaction trans = null;
-        PermitSend ps = new PermitSend( _domainId );
+        PermitSendEx ps = new PermitSendEx( _domainId );
         
         foreach( GridItem item in MsgGridView.SelectedItems )
         {
@@ -128,7 +128,7 @@ public partial class Domain_PermitSend_ConfirmerList : System.Web.UI.Page
     {
         SqlConnection con = new SqlConnection( GlobalConfig.ConnString );
         SqlTransaction trans = null;
-        PermitSend ps = new PermitSend( _domainId );
+        PermitSendEx ps = new PermitSendEx( _domainId );
         
         foreach( GridItem item in MsgGridView.SelectedItems )
         {

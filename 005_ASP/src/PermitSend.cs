@@ -265,7 +265,7 @@ public class PermitSend
     public DataSet PsConfirmListSelectById(SqlConnection conn, Guid clId)
     {
         // Returns an empty table when no entry has this id.
-        string strSql = "SELECT cl_fl_id, cl_rulerid, cl_subject FROM dbo.PsConfirmList WHERE cl_id=@clid";
+        string strSql = "SELECT cl_fl_id FROM dbo.PsConfirmList WHERE cl_id=@clid";
 
         SqlCommand readCommand = new SqlCommand(strSql, conn);
         readCommand.Parameters.Add("@clId", System.Data.SqlDbType.UniqueIdentifier);

@@ -72,7 +72,7 @@ public partial class Mail_PermitSend_View : System.Web.UI.Page
     {
         string eml = "";
         SqlConnection con = new SqlConnection( GlobalConfig.ConnString );
-        PermitSend ps = new PermitSend( WebParam.GetGuidParamValue( "domain" ) );
+        PermitSendEx ps = new PermitSendEx( WebParam.GetGuidParamValue( "domain" ) );
 
         Guid fileId = ps.GetEmlFileID( con, _clId );
         if( fileId != Guid.Empty )

@@ -49,7 +49,7 @@ public partial class Mail_PermitSend_ViewFrame : Page
     {
         SqlConnection con = new SqlConnection( GlobalConfig.ConnString );
         SqlTransaction trans = null;
-        PermitSend ps = new PermitSend( WebParam.GetGuidParamValue( "domain" ) );
+        PermitSendEx ps = new PermitSendEx( WebParam.GetGuidParamValue( "domain" ) );
         
         try
         {
@@ -93,7 +93,7 @@ public partial class Mail_PermitSend_ViewFrame : Page
     {
         SqlConnection con = new SqlConnection( GlobalConfig.ConnString );
         SqlTransaction trans = null;
-        PermitSend ps = new PermitSend( WebParam.GetGuidParamValue( "domain" ) );
+        PermitSendEx ps = new PermitSendEx( WebParam.GetGuidParamValue( "domain" ) );
         
         try
         {
