@@ -111,6 +111,7 @@ namespace Backend.Tests
             string frame = browser.Get($"/MailServer/Archive/MailFrame.aspx?mid={id}&mbox=inbox");
             Assert.Contains($"src=\"MailView.aspx?mid={id}&amp;mbox=inbox\"", frame);
             Assert.Contains($"HeaderView.aspx?eml=inbox_{id}.eml", frame);
+            Assert.Contains($"src=\"MailView.aspx?mid={id}&amp;mbox=inbox&amp;charset=euc-kr\"", browser.Post(("__EVENTTARGET", "RadToolBar1"), ("__EVENTARGUMENT", "1")));
 
             string view = browser.Get($"/MailServer/Archive/MailView.aspx?mid={id}&mbox=inbox");
             Assert.Contains("Carol(carol@c.example)", view);
