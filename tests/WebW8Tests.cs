@@ -97,7 +97,10 @@ namespace Backend.Tests
             db.Execute("INSERT INTO " + insert, ("@t", DateTime.Now.AddHours(-1)), ("@m", recent));
             db.Execute("INSERT INTO " + insert, ("@t", DateTime.Now.AddDays(-40)), ("@m", old));
 
-            string page = Admin().Get(url);
+            var browser = Admin();
+            browser.Get(url);
+            // One page for all, so that the other tests' rows of the same hour don't push this one off.
+            string page = browser.Post(("PageTextBox", "1000"), ("ApplyButton", "Apply"));
             Assert.Contains(">" + recent + "<", page);
             Assert.Contains(shown, page);
             Assert.DoesNotContain(old, page);
@@ -188,11 +191,12 @@ namespace Backend.Tests
         [Fact]
         public void LoginInfoShowsEachUsersLastLogons()
         {
-            Guid dm = Domains.NewDomain("w8info.example"), du = Domains.NewUser(dm, "ann", "Ann");
+            // Listed by domain name: this one comes before the other tests' domains on the first page.
+            Guid dm = Domains.NewDomain("0w8info.example"), du = Domains.NewUser(dm, "ann", "Ann");
             db.Execute("INSERT INTO McLoginInfo (du_id, li_pop3_ip, li_pop3_lat) VALUES (@d, '10.8.5.1', @t)", ("@d", du), ("@t", new DateTime(2026, 3, 4, 5, 6, 7)));
 
             string page = Admin().Get("/MailServer/LoginInfoView.aspx");
-            Assert.Contains(">ann@w8info.example<", page);
+            Assert.Contains(">ann@0w8info.example<", page);
             Assert.Contains(">10.8.5.1<", page);
             Assert.Contains(">2026-03-04T05:06:07<", page);
         }
