@@ -55,5 +55,20 @@ namespace TORVINIA.MailCarrier.AuxLib
 
 			throw new NotSupportedException(what + " the LDAP directory at " + host + " is not supported.");
 		}
+
+		public void DeleteUser(string userId)
+		{
+			Write("Removing accounts from");
+		}
+
+		public void CreateShareAddressBook(Guid addrbookId)
+		{
+			Write("Writing address books to");
+		}
+
+		public void DeleteShareAddressBook(Guid addrbookId)
+		{
+			Write("Removing address books from");
+		}
 	}
 }
