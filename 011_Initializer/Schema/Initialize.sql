@@ -43,6 +43,8 @@ INSERT INTO dbo.McImap (im_id, im_name) VALUES (NEWID(), N'IMAP')
 GO
 -- The settings the configuration pages read as numbers.
 INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MassMailAttachRetainDays', N'30'), (N'ProtectServer', N'0'), (N'ProtectServerSendQueueThreshold', N'1024'), (N'RemoveAllMsgRetainDays', N'0'), (N'ServiceNoLoginDays', N'90'), (N'MajServerIP', N'127.0.0.1'), (N'MajListenPort', N'7025'), (N'MajIPFilter', N''), (N'MajSendFlag', N'0'), (N'MajRecvFlag', N'0'), (N'MajSaveFolder', N''), (N'MajLogRetainDays', N'90'), (N'MajMsgRetainDays', N'365'), (N'MajEdbCacheMB', N'256'), (N'MajCurrentChange', N'0')
+GO
+
 -- == Licence and updates ==
 -- The maker's licence server (activation) and update server (new versions); on this machine the
 -- stand-in stubs/MakerServers.
