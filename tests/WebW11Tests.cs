@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -21,6 +22,68 @@ namespace Backend.Tests
 			var browser = new WebConsole.Session(console);
 			browser.LogOn("sa", "admin");
 			return browser;
+		}
+
+		/// <summary>Points the console's licence and update server settings at the maker's servers' stand-in, or at nothing.</summary>
+		void MakerServersAt(string url)
+		{
+			db.Execute("UPDATE McGlobalConfig SET gc_attrvalue = @u + 'activate' WHERE gc_attrname = 'ActivationUrl'", ("@u", url));
+			db.Execute("UPDATE McGlobalConfig SET gc_attrvalue = @u + 'version' WHERE gc_attrname = 'NewVersionUrl'", ("@u", url));
+		}
+
+		static System.Diagnostics.Process StartMakerServers(out string url)
+		{
+			string dll = Path.Combine(Database.RepoRoot, "stubs", "MakerServers", "bin", "Debug", "net10.0", "MakerServers.dll");
+			var process = Tool.StartServer("dotnet", $"\"{dll}\" --port 0");
+			url = process.StandardOutput.ReadLine().Substring("Listening on ".Length);
+			return process;
+		}
+
+		[Fact]
+		public void AboutShowsVersionsUsageAndTheLicenceAndChecksForANewVersion()
+		{
+			var browser = Admin();
+			MakerServersAt("http://127.0.0.1:" + Database.FreePort() + "/");
+			string page = browser.Get("/Etc/About.aspx");
+			Assert.Contains("id=\"MainVersionLabel\">7.0<", page);
+			Assert.Contains("id=\"SchemaVersionLabel\">756<", page);
+			// No valid licence key: no users granted, no maintenance.
+			int users = (int)db.Scalar("SELECT COUNT(*) FROM McDomainUser");
+			Assert.Matches("id=\"UserCountLabel\"[^>]*>" + users + " / 0<", page);
+			Assert.Contains("No valid maintenance licence", page);
+			Assert.Matches("id=\"DbUsageLabel\">[0-9.]+ GB<", page);
+
+			Assert.Contains("The update server could not be asked:", browser.Post(("CheckNewButton", "Check for a new version")));
+			using (var maker = StartMakerServers(out string url))
+			{
+				MakerServersAt(url);
+				Assert.Contains("This is the latest version.", browser.Post(("CheckNewButton", "Check for a new version")));
+				maker.StandardInput.Close();
+			}
+		}
+
+		[Fact]
+		public void AnEnteredKeyReadsInvalidAndActivationIsRefused()
+		{
+			var browser = Admin();
+			browser.Get("/Etc/License.aspx");
+			string page = browser.Post(("__EVENTTARGET", "LicenseGrid$CommandTop$AddButton"), ("__EVENTARGUMENT", ""));
+			string box = System.Text.RegularExpressions.Regex.Match(page, "name=\"([^\"]*LicKeyTextBox)\"").Groups[1].Value;
+			page = browser.Post((box, "abcdefg-hijklmn-opqrstu"), (box.Replace("LicKeyTextBox", "ActivateButton"), "Activate"));
+			Assert.Contains("The licence key is not valid.", page);
+			Assert.Equal("", db.Scalar("SELECT ISNULL(MAX(gc_attrvalue), '') FROM McGlobalConfig WHERE gc_attrname IN ('LicenseKey', 'MaintenanceKey')"));
+
+			// A key that did read valid would be activated at the licence server: it refuses, or can't be asked.
+			var license = new TORVINIA.MailCarrier.AuxLib.License(db.ConnString);
+			MakerServersAt("http://127.0.0.1:" + Database.FreePort() + "/");
+			Assert.Equal(2, license.Activation("ABCDEFGHIJKLMNOPQRSTU", "7.0"));
+			using (var maker = StartMakerServers(out string url))
+			{
+				MakerServersAt(url);
+				Assert.Equal(0, license.Activation("ABCDEFGHIJKLMNOPQRSTU", "7.0"));
+				Assert.Equal(0, license.FreeActivation("ABCDEFGHIJKLMNOPQRSTU", "7.0"));
+				maker.StandardInput.Close();
+			}
 		}
 
 		[Fact]
