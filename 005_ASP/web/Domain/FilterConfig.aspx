@@ -10,6 +10,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <telerik:RadScriptManager ID="RadScriptManager1" runat="server" />
         <h3>Message filters: <asp:Label ID="TitleLabel" runat="server" /></h3>
         <mc:Filter ID="FromFilterPage" runat="server" Title="Sender" Description="Mail whose sender holds one of these words is refused." />
         <mc:Filter ID="SubjectFilterPage" runat="server" Title="Subject" Description="Mail whose subject holds one of these words is refused." />

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="Domain_SpamConfig" %>
+<%@ Page Language="C#" Inherits="Domain_SpamConfig" ValidateRequest="false" %>
 <!DOCTYPE html>
 <html>
 <head>
@@ -9,6 +9,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <telerik:RadScriptManager ID="RadScriptManager1" runat="server" />
         <h3>Spam settings: <asp:Label ID="TitleLabel" runat="server" /> <asp:Label ID="DomainLabel" runat="server" Visible="false" /></h3>
         <fieldset>
             <legend>Checks</legend>
