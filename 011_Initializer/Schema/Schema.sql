@@ -1042,6 +1042,10 @@ GO
 CREATE TABLE [dbo].[MaxDomainTimeout] (
 	[m_domain] [nvarchar] (64) NOT NULL PRIMARY KEY,
 	[m_timeout] [int] NOT NULL
+)
+GO
+-- (end of the Mailer's SMTP settings tables, W14)
+
 -- == Spam-out, antivirus and RTDS (W10) ==
 -- The spam-out engine's messages: mm_mode 1 spam, 2 unsure, 3 learned as spam, 4 learned as ham.
 CREATE TABLE [dbo].[McSpamoutMsg] (

@@ -3195,6 +3195,9 @@ CREATE PROCEDURE [dbo].[DkimOptionDelete]
 AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.DkimOption WHERE dk_id = @dkId
+GO
+-- (end of the Mailer's procedures, W14)
+
 -- == About ==
 CREATE PROCEDURE [dbo].[McDomainUserCount]
 AS
