@@ -83,7 +83,7 @@ public partial class Campaign_Send_CampaignList : System.Web.UI.Page
 	protected string GetCampaignStatus(int status)
 	{
 		Tmsp.SendSvcStatus svcStatus = (Tmsp.SendSvcStatus) status;
-		if (svcStatus == Tmsp.SendSvcStatus.Ready)
+		if (svcStatus == Tmsp.SendSvcStatus.Wait)
 			return "대기";
 		else if (svcStatus == Tmsp.SendSvcStatus.Start)
 			return "시작";

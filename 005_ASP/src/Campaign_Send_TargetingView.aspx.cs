@@ -45,14 +45,14 @@ public partial class Campaign_Send_TargetingView : System.Web.UI.Page
 				Tmsp.SendOptionFlag flag;
 				DateTime schedule;
 				GetSendOption(out flag, out schedule);
-				if (((int) flag & (int) Tmsp.SendOptionFlag.Schedule) > 0)
+				if (((int) flag & (int) Tmsp.SendOptionFlag.UseSchedule) > 0)
 				{
 					ScheduleLabel.Text = "예약 발송";
 					ScheduleTimeLabel.Text = schedule.ToString();
 				}
 				else
 					ScheduleLabel.Text = "일반 발송";
-				DkimLabel.Text = ((int) flag & (int) Tmsp.SendOptionFlag.Dkim) > 0 ? "서명함" : "서명 안 함";
+				DkimLabel.Text = ((int) flag & (int) Tmsp.SendOptionFlag.UseDkim) > 0 ? "서명함" : "서명 안 함";
 
 				// 첨부파일
 				string attachText = "없음";

@@ -7,7 +7,7 @@ using TORVINIA.MailCarrier.StgBase;
 /// Settings of the web console, read when the application starts: the MC7DB connection string
 /// and the appSettings of web.config, and the database's schema version (McGlobalConfig).
 /// </summary>
-public class GlobalConfig
+public partial class GlobalConfig
 {
     public static string ConnString { get; private set; }
 

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-using TABS;
 using TORVINIA.Mailer.StgBase;
 
 public partial class Campaign_Relay_ReportingFrame

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using Telerik.Web.UI;
 using System.Threading;
 
-using TABS;
 using TORVINIA.Mailer.StgBase;
 
 public partial class Campaign_Relay_SendOptions : System.Web.UI.Page

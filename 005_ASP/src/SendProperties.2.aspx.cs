@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 
 using Telerik.Web.UI;
 
-using TABS;
 using TORVINIA.Mailer.StgBase;
 
 public partial class Campaign_Relay_SendProperties : Page

@@ -64,7 +64,7 @@ public partial class Campaign_Send_SendProperties : System.Web.UI.Page
             else if (NewStatus == Tmsp.SendSvcStatus.Stop)
                 NewStatus = Tmsp.SendSvcStatus.Start;
             Tmsp.SendSvcStatus status = UpdateSendOptionStatus(NewStatus);
-            if ((status & Tmsp.SendSvcStatus.Send) > 0)
+            if ((status & Tmsp.SendSvcStatus.Stop) > 0)
             {
                 ServiceCommand command = new ServiceCommand();
                 command.StopCampaignSending(_campaign);

@@ -33,6 +33,9 @@ namespace Telerik.Web.UI
 
 		public string Language { get; set; } = "";
 
+		/// <summary>The image manager dialog's settings; the text area has no dialogs.</summary>
+		public FileManagerDialogConfiguration ImageManager { get; } = new FileManagerDialogConfiguration();
+
 		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
 		{
 			string content = postCollection[postDataKey];
@@ -71,5 +74,11 @@ namespace Telerik.Web.UI
 			writer.WriteEncodedText(Content);
 			writer.RenderEndTag();
 		}
+	}
+
+	public class FileManagerDialogConfiguration
+	{
+		/// <summary>The folders the dialog shows (virtual paths).</summary>
+		public string[] ViewPaths { get; set; } = new string[1];
 	}
 }

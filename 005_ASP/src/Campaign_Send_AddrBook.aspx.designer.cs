@@ -1,0 +1,3 @@
+public partial class Campaign_Send_AddrBook {
+    protected global::Telerik.Web.UI.RadGrid AddrBookGrid;
+}

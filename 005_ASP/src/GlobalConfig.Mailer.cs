@@ -1,0 +1,15 @@
+/// <summary>The Mailer's folders (appSettings MediaFolder, MailerAppFolder).</summary>
+public partial class GlobalConfig
+{
+    /// <summary>Where the Mailer's images and users' files are kept.</summary>
+    public static string MediaFolder
+    {
+        get { return GetAppValue("MediaFolder", ""); }
+    }
+
+    /// <summary>The Mailer's install folder; each campaign's queue file is under Campaign\{id}.</summary>
+    public static string MailerAppFolder
+    {
+        get { return GetAppValue("MailerAppFolder", ""); }
+    }
+}
