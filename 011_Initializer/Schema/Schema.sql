@@ -254,6 +254,8 @@ CREATE TABLE [dbo].[Campaign] (
 	[c_no] [int] NOT NULL DEFAULT (0),
 	[c_type] [int] NOT NULL,
 	[c_name] [nvarchar] (50) NOT NULL,
+	[c_createtime] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[c_space_used] [bigint] NOT NULL DEFAULT (0),
 	[c_name_desc] [nvarchar] (250) NULL
 )
 GO
@@ -287,6 +289,123 @@ CREATE TABLE [dbo].[CampaignTarget] (
 	[ct_pwd_fail] [nvarchar] (200) NOT NULL DEFAULT (''),
 	[ct_encrypt_body] [ntext] NOT NULL DEFAULT (''),
 	[ct_final_htmlbody] [ntext] NOT NULL DEFAULT ('')
+)
+GO
+
+-- A campaign's sending: state (0 wait, 1 start, 2 stop, 3 complete), option flags, schedule,
+-- retries, HELO, outbound server and DKIM key.
+CREATE TABLE [dbo].[SendOption] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[so_status] [int] NOT NULL DEFAULT (0),
+	[so_flag] [int] NOT NULL DEFAULT (0),
+	[so_schedule] [datetime] NOT NULL DEFAULT ('1899-12-30'),
+	[so_max_send] [int] NOT NULL DEFAULT (3),
+	[so_retry_intv] [int] NOT NULL DEFAULT (10),
+	[so_helo_domain] [nvarchar] (255) NOT NULL DEFAULT (''),
+	[so_out_server] [nvarchar] (255) NOT NULL DEFAULT (''),
+	[so_out_port] [int] NOT NULL DEFAULT (25),
+	[so_out_authuser] [nvarchar] (255) NOT NULL DEFAULT (''),
+	[so_out_authpwd] [nvarchar] (255) NOT NULL DEFAULT (''),
+	[dk_id] [uniqueidentifier] NULL
+)
+GO
+
+CREATE TABLE [dbo].[CampaignAttach] (
+	[ca_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_id] [uniqueidentifier] NOT NULL,
+	[ca_filename] [nvarchar] (200) NOT NULL,
+	[ca_filesize] [int] NOT NULL,
+	[ca_attach] [image] NULL
+)
+GO
+
+-- The message's links whose clicks are traced.
+CREATE TABLE [dbo].[CampaignLink] (
+	[cl_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_id] [uniqueidentifier] NOT NULL,
+	[cl_name] [nvarchar] (500) NOT NULL,
+	[cl_desturl] [nvarchar] (1500) NOT NULL
+)
+GO
+
+-- What the sending service wrote of a campaign's test send.
+CREATE TABLE [dbo].[CampaignTestLog] (
+	[c_id] [uniqueidentifier] NOT NULL,
+	[tl_time] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[tl_to] [nvarchar] (256) NOT NULL,
+	[tl_errtype] [int] NOT NULL DEFAULT (0),
+	[tl_errcode] [int] NOT NULL DEFAULT (0),
+	[tl_errmsg] [nvarchar] (512) NULL
+)
+GO
+
+-- The sending service's events of a campaign (1 information, 2 caution, 3 error).
+CREATE TABLE [dbo].[EventLog] (
+	[el_id] [uniqueidentifier] NOT NULL PRIMARY KEY DEFAULT (NEWID()),
+	[c_id] [uniqueidentifier] NOT NULL,
+	[el_time] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[el_type] [int] NOT NULL,
+	[el_msg] [nvarchar] (512) NOT NULL
+)
+GO
+
+-- The Mailer's settings (LicenseType, ServiceStarted ...).
+CREATE TABLE [dbo].[GlobalConfig] (
+	[gc_attrname] [nvarchar] (40) NOT NULL PRIMARY KEY,
+	[gc_attrvalue] [nvarchar] (260) NULL
+)
+GO
+
+-- Commands to the Mailer's services, which read and remove them.
+CREATE TABLE [dbo].[CommandQueue] (
+	[cq_id] [uniqueidentifier] NOT NULL PRIMARY KEY DEFAULT (NEWID()),
+	[cq_time] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[cq_command] [nvarchar] (100) NOT NULL,
+	[cq_param1] [nvarchar] (260) NULL,
+	[cq_param2] [nvarchar] (260) NULL
+)
+GO
+
+CREATE TABLE [dbo].[AddrBook] (
+	[ab_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ab_name] [nvarchar] (60) NOT NULL,
+	[ab_desc] [nvarchar] (250) NULL,
+	[ab_ownerid] [nvarchar] (60) NOT NULL,
+	[ab_count] [int] NOT NULL DEFAULT (0),
+	[ab_public] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+-- An address book's contacts; c_subscribe 0 when the address refuses the Mailer's mail.
+CREATE TABLE [dbo].[Contact] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY DEFAULT (NEWID()),
+	[ab_id] [uniqueidentifier] NOT NULL,
+	[c_name] [nvarchar] (128) NOT NULL,
+	[c_email] [nvarchar] (128) NOT NULL,
+	[c_subscribe] [int] NOT NULL DEFAULT (1),
+	[c_usrcol01] [nvarchar] (100) NULL,
+	[c_usrcol02] [nvarchar] (100) NULL,
+	[c_usrcol03] [nvarchar] (100) NULL,
+	[c_usrcol04] [nvarchar] (100) NULL,
+	[c_usrcol05] [nvarchar] (100) NULL
+)
+GO
+
+CREATE TABLE [dbo].[Template] (
+	[tp_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[tp_name] [nvarchar] (120) NOT NULL,
+	[tp_content] [ntext] NOT NULL DEFAULT (''),
+	[tp_ownerid] [nvarchar] (60) NOT NULL,
+	[tp_public] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE TABLE [dbo].[DkimOption] (
+	[dk_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dk_domain] [nvarchar] (100) NOT NULL,
+	[dk_selector] [nvarchar] (100) NOT NULL,
+	[dk_privatekey] [ntext] NULL,
+	[dk_publickey] [ntext] NULL
 )
 GO
 

@@ -350,6 +350,7 @@ CREATE PROCEDURE [dbo].[CampaignTreeDelete]
 AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.CampaignTarget WHERE c_id = @cid
+	DELETE FROM dbo.SendOption WHERE c_id = @cid
 	DELETE FROM dbo.Campaign WHERE c_id = @cid
 	DELETE FROM dbo.CampaignTree WHERE c_id = @cid
 GO
@@ -369,6 +370,7 @@ AS
 	SELECT @campaignNo = ISNULL(MAX(c_no), 0) + 1 FROM dbo.Campaign
 	INSERT INTO dbo.Campaign (c_id, c_no, c_type, c_name, c_name_desc) VALUES (@campaignId, @campaignNo, @type, @name, @desc)
 	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES (@campaignId, @parentId, @name, 2)
+	INSERT INTO dbo.SendOption (c_id) VALUES (@campaignId)
 	IF @copyCampaignId IS NULL
 		INSERT INTO dbo.CampaignTarget (c_id) VALUES (@campaignId)
 	ELSE
@@ -451,6 +453,366 @@ AS
 	UPDATE dbo.CampaignTarget SET ct_from_addr = @fromAddr, ct_from_name = @fromName, ct_toaddr_field = @toAddrField,
 		ct_toname_field = @toAddrNameField, ct_subject = @subject, ct_htmlbody = @body, ct_charset = @charset
 	WHERE c_id = @cid
+GO
+
+-- The campaign screens (W12): lists, properties, send options, recipients, message, links, attachments.
+CREATE PROCEDURE [dbo].[CampaignSelectByType2]
+	@type int
+AS
+	SET NOCOUNT ON
+	SELECT c.c_id, c.c_no, c.c_type, c.c_name, c.c_name_desc, c.c_createtime, c.c_space_used, ISNULL(o.so_status, 0) AS so_status
+	FROM dbo.Campaign c LEFT JOIN dbo.SendOption o ON o.c_id = c.c_id WHERE c.c_type = @type ORDER BY c.c_no
+GO
+
+-- The campaigns (send and secure mail) directly under a folder.
+CREATE PROCEDURE [dbo].[CampaignSelectByFolder]
+	@folderId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c.c_id, c.c_no, c.c_type, c.c_name, c.c_name_desc, c.c_createtime, c.c_space_used, ISNULL(o.so_status, 0) AS so_status
+	FROM dbo.Campaign c INNER JOIN dbo.CampaignTree t ON t.c_id = c.c_id LEFT JOIN dbo.SendOption o ON o.c_id = c.c_id
+	WHERE t.ct_parent = @folderId ORDER BY c.c_no
+GO
+
+CREATE PROCEDURE [dbo].[CampaignUpdate]
+	@cid uniqueidentifier,
+	@name nvarchar(100),
+	@description nvarchar(500)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Campaign SET c_name = @name, c_name_desc = @description WHERE c_id = @cid
+	UPDATE dbo.CampaignTree SET ct_name = @name WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignUpdateSpaceUsed]
+	@cno int,
+	@spaceUsed bigint
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Campaign SET c_space_used = @spaceUsed WHERE c_no = @cno
+GO
+
+CREATE PROCEDURE [dbo].[SendOptionSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.SendOption WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[SendOptionUpdate]
+	@cid uniqueidentifier,
+	@maxSend int,
+	@retryIntv int,
+	@flag int,
+	@helo nvarchar(255),
+	@ip nvarchar(255),
+	@port int,
+	@authId nvarchar(255),
+	@password nvarchar(255),
+	@dkimId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.SendOption SET so_max_send = @maxSend, so_retry_intv = @retryIntv, so_flag = @flag, so_helo_domain = @helo,
+		so_out_server = @ip, so_out_port = @port, so_out_authuser = @authId, so_out_authpwd = @password,
+		dk_id = CASE WHEN @dkimId = '00000000-0000-0000-0000-000000000000' THEN NULL ELSE @dkimId END
+	WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[SendOptionUpdateStatus]
+	@cid uniqueidentifier,
+	@status int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.SendOption SET so_status = @status WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[SendOptionUpdateSchedule]
+	@cid uniqueidentifier,
+	@schedule datetime
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.SendOption SET so_schedule = @schedule WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[SendOptionUpdateSetFlag]
+	@cid uniqueidentifier,
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.SendOption SET so_flag = so_flag | @flag WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[SendOptionUpdateUnSetFlag]
+	@cid uniqueidentifier,
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.SendOption SET so_flag = so_flag & ~@flag WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[SendOptionUpdateDkim]
+	@cid uniqueidentifier,
+	@dkimId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.SendOption SET dk_id = CASE WHEN @dkimId = '00000000-0000-0000-0000-000000000000' THEN NULL ELSE @dkimId END WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTargetDataSourceUpdate]
+	@cid uniqueidentifier,
+	@connStr nvarchar(200),
+	@query ntext
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_connstr = @connStr, ct_query = @query WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTargetSendUpdate]
+	@cid uniqueidentifier,
+	@useTrace int,
+	@traceUrl nvarchar(200),
+	@testToAddr nvarchar(128)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_trace = @useTrace, ct_trace_url = @traceUrl, ct_test_toaddr = @testToAddr WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTargetUpdateTestToAddr]
+	@cid uniqueidentifier,
+	@testToAddr nvarchar(128)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_test_toaddr = @testToAddr WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTargetFinalHtmlBodyUpdate]
+	@cid uniqueidentifier,
+	@finalHtmlBody ntext
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_final_htmlbody = @finalHtmlBody WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTargetSecureMailUpdate]
+	@cid uniqueidentifier,
+	@activexTemplate ntext,
+	@pwdField nvarchar(100),
+	@pwdHint nvarchar(200),
+	@pwdFail nvarchar(200),
+	@encryptBody ntext
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_activex_template = @activexTemplate, ct_pwd_field = @pwdField, ct_pwd_hint = @pwdHint,
+		ct_pwd_fail = @pwdFail, ct_encrypt_body = @encryptBody
+	WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTestLogSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, tl_time, tl_to, tl_errtype, tl_errcode, tl_errmsg FROM dbo.CampaignTestLog WHERE c_id = @cid ORDER BY tl_time
+GO
+
+CREATE PROCEDURE [dbo].[CampaignTestLogDelete]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.CampaignTestLog WHERE c_id = @cid
+GO
+
+CREATE PROCEDURE [dbo].[EventLogSelectById]
+	@campaignId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT el_id, c_id, el_time, el_type, el_msg FROM dbo.EventLog WHERE c_id = @campaignId ORDER BY el_time DESC
+GO
+
+CREATE PROCEDURE [dbo].[CampaignLinkInsert]
+	@cid uniqueidentifier,
+	@clid uniqueidentifier,
+	@name nvarchar(500),
+	@desturl nvarchar(1500)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.CampaignLink (cl_id, c_id, cl_name, cl_desturl) VALUES (@clid, @cid, @name, @desturl)
+GO
+
+CREATE PROCEDURE [dbo].[CampaignLinkUpdate]
+	@clid uniqueidentifier,
+	@name nvarchar(500),
+	@desturl nvarchar(1500)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignLink SET cl_name = @name, cl_desturl = @desturl WHERE cl_id = @clid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignLinkSelectByCid]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT cl_id, c_id, cl_name, cl_desturl FROM dbo.CampaignLink WHERE c_id = @cid ORDER BY cl_name
+GO
+
+CREATE PROCEDURE [dbo].[CampaignLinkSelectById]
+	@clid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT cl_id, c_id, cl_name, cl_desturl FROM dbo.CampaignLink WHERE cl_id = @clid
+GO
+
+-- A new attachment with an empty body; @pointer comes back for UPDATETEXT to write it.
+CREATE PROCEDURE [dbo].[CampaignAttachInsert]
+	@cid uniqueidentifier,
+	@caid uniqueidentifier,
+	@fileName nvarchar(200),
+	@fileSize int,
+	@pointer binary(16) OUTPUT
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.CampaignAttach (ca_id, c_id, ca_filename, ca_filesize, ca_attach) VALUES (@caid, @cid, @fileName, @fileSize, 0x)
+	SELECT @pointer = TEXTPTR(ca_attach) FROM dbo.CampaignAttach WHERE ca_id = @caid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignAttachDelete]
+	@caid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.CampaignAttach WHERE ca_id = @caid
+GO
+
+CREATE PROCEDURE [dbo].[CampaignAttachSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ca_id, c_id, ca_filename, ca_filesize FROM dbo.CampaignAttach WHERE c_id = @cid ORDER BY ca_filename
+GO
+
+-- Sends of a campaign by error type and whether they were read, between two dates (NULL: open).
+CREATE PROCEDURE [dbo].[SendLogSelectSummary]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_errtype, CAST(CASE WHEN sl_read <> 0 THEN 1 ELSE 0 END AS bit) AS sl_read, COUNT(*) AS sl_count FROM dbo.SendLog_'
+		+ CAST(@cno AS nvarchar(10)) + N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e)'
+		+ N' GROUP BY sl_errtype, CASE WHEN sl_read <> 0 THEN 1 ELSE 0 END'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @b = @beginDate, @e = @endDate
+GO
+
+CREATE PROCEDURE [dbo].[SendLogGetTotalCount]
+	@cno int,
+	@count int OUTPUT
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(200)
+	SET @sql = N'SELECT @c = COUNT(*) FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+	EXEC sp_executesql @sql, N'@c int OUTPUT', @c = @count OUTPUT
+GO
+
+-- Sends refused by the recipient's server (SMTP errors), with the server's answer.
+CREATE PROCEDURE [dbo].[SendLogSelectSmtpRcptError]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	SET @n = CAST(@cno AS nvarchar(10))
+	EXEC (N'SELECT l.sl_msgid, l.sl_to, d.sld_errcode, d.sld_errmsg FROM dbo.SendLog_' + @n + N' l INNER JOIN dbo.SendLogDetail_' + @n
+		+ N' d ON d.sl_msgid = l.sl_msgid WHERE d.sld_errtype = 3')
+GO
+
+CREATE PROCEDURE [dbo].[SendQueueLength]
+	@cno int
+AS
+	SET NOCOUNT ON
+	EXEC (N'SELECT COUNT(*) AS sq_size FROM dbo.SendQueue_' + CAST(@cno AS nvarchar(10)))
+GO
+
+CREATE PROCEDURE [dbo].[SendQueueDeleteAll]
+	@cno int
+AS
+	SET NOCOUNT ON
+	EXEC (N'DELETE FROM dbo.SendQueue_' + CAST(@cno AS nvarchar(10)))
+GO
+
+-- The campaign's send log: its sends, their errors and link clicks.
+CREATE PROCEDURE [dbo].[SendLogDeleteAll]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	SET @n = CAST(@cno AS nvarchar(10))
+	EXEC (N'DELETE FROM dbo.SendLogDetail_' + @n)
+	EXEC (N'DELETE FROM dbo.LinkClickLog_' + @n)
+	EXEC (N'DELETE FROM dbo.SendLog_' + @n)
+GO
+
+CREATE PROCEDURE [dbo].[GlobalConfigGetValue]
+	@attrName nvarchar(40),
+	@attrValue nvarchar(260) OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @attrValue = gc_attrvalue FROM dbo.GlobalConfig WHERE gc_attrname = @attrName
+GO
+
+CREATE PROCEDURE [dbo].[CommandQueueInsert]
+	@cmdName nvarchar(40),
+	@cmdParam1 nvarchar(200),
+	@cmdParam2 nvarchar(200)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.CommandQueue (cq_command, cq_param1, cq_param2) VALUES (@cmdName, @cmdParam1, @cmdParam2)
+GO
+
+CREATE PROCEDURE [dbo].[DkimOptionSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT dk_id, dk_domain, dk_selector, dk_privatekey, dk_publickey FROM dbo.DkimOption ORDER BY dk_domain, dk_selector
+GO
+
+CREATE PROCEDURE [dbo].[AddrBookSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_name, ab_desc, ab_ownerid, ab_count, ab_public FROM dbo.AddrBook ORDER BY ab_name
+GO
+
+-- The login user's address books and the public ones.
+CREATE PROCEDURE [dbo].[AddrBookSelectByOwnerId]
+	@ownerId nvarchar(60)
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_name, ab_desc, ab_ownerid, ab_count, ab_public FROM dbo.AddrBook WHERE ab_ownerid = @ownerId OR ab_public <> 0 ORDER BY ab_name
+GO
+
+-- The address refuses the Mailer's mail from now on.
+CREATE PROCEDURE [dbo].[ContactSubscribeUpdateByEmail]
+	@abId uniqueidentifier,
+	@email nvarchar(128)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Contact SET c_subscribe = 0 WHERE ab_id = @abId AND c_email = @email
+GO
+
+CREATE PROCEDURE [dbo].[TemplateSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT tp_id, tp_name, tp_content, tp_ownerid, tp_public FROM dbo.Template ORDER BY tp_name
+GO
+
+CREATE PROCEDURE [dbo].[TemplateSelectByOwnerId]
+	@ownerId nvarchar(60)
+AS
+	SET NOCOUNT ON
+	SELECT tp_id, tp_name, tp_content, tp_ownerid, tp_public FROM dbo.Template WHERE tp_ownerid = @ownerId OR tp_public <> 0 ORDER BY tp_name
+GO
+
+CREATE PROCEDURE [dbo].[TemplateSelectById]
+	@templateId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT tp_id, tp_name, tp_content, tp_ownerid, tp_public FROM dbo.Template WHERE tp_id = @templateId
 GO
 
 -- == DomainAdmin ==
