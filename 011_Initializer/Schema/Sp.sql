@@ -314,7 +314,7 @@ CREATE PROCEDURE [dbo].[CampaignSelectById]
 	@campaignId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	SELECT c_id, c_no, c_type, c_name, c_name_desc FROM dbo.Campaign WHERE c_id = @campaignId
+	SELECT c_id, c_no, c_type, c_name, c_name_desc, c_createtime, c_space_used FROM dbo.Campaign WHERE c_id = @campaignId
 GO
 
 CREATE PROCEDURE [dbo].[CampaignTreeSelectById]

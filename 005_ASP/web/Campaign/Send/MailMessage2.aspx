@@ -26,6 +26,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <telerik:RadAjaxManager ID="RadAjaxManager" runat="server" OnAjaxRequest="RadAjaxManager_AjaxRequest" />
         <telerik:RadTabStrip ID="TargetingTabStrip" runat="server" SelectedIndex="2">
             <Tabs>

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="Campaign_Send_SecureMail" %>
+<%@ Page Language="C#" Inherits="Campaign_Send_SecureMail" ValidateRequest="false" %>
 <!DOCTYPE html>
 <html>
 <head>

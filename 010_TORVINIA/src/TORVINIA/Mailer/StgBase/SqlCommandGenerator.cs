@@ -92,6 +92,7 @@ namespace TORVINIA.Mailer.StgBase
 			if (type == typeof(float)) return SqlDbType.Real;
 			if (type == typeof(decimal)) return SqlDbType.Money;
 			if (type == typeof(byte[])) return SqlDbType.Image;
+			if (type == typeof(System.Data.SqlTypes.SqlBinary)) return SqlDbType.Binary;
 			return SqlDbType.NVarChar;
 		}
 	}
