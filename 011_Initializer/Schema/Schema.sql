@@ -134,7 +134,9 @@ CREATE TABLE [dbo].[McRsAddressBook] (
 	[ab_ownerId] [uniqueidentifier] NOT NULL,
 	[ab_name] [nvarchar] (64) NOT NULL,
 	[ab_desc] [nvarchar] (256) NULL,
-	[ab_type] [int] NOT NULL
+	[ab_type] [int] NOT NULL,
+	[ab_flag] [int] NULL DEFAULT (0),
+	[ab_order] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -213,28 +215,91 @@ GO
 CREATE TABLE [dbo].[McSmtpR] (
 	[sr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[sr_name] [nvarchar] (64) NOT NULL,
-	[sr_status] [int] NOT NULL DEFAULT (0)
+	[sr_status] [int] NOT NULL DEFAULT (0),
+	[sr_ip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[sr_port] [int] NOT NULL DEFAULT (25),
+	[sr_reqflag] [int] NOT NULL DEFAULT (0),
+	[sr_dnsIp1] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[sr_dnsIp2] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[sr_authType] [int] NOT NULL DEFAULT (0),
+	[sr_listenType] [int] NOT NULL DEFAULT (0),
+	[sr_listenAllowIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_listenDenyIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_relayType] [int] NOT NULL DEFAULT (1),
+	[sr_relayAllowIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_relayDenyIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_uselock] [int] NOT NULL DEFAULT (0),
+	[sr_locktime] [int] NOT NULL DEFAULT (1800),
+	[sr_lockfail] [int] NOT NULL DEFAULT (5),
+	[sr_intranet] [int] NOT NULL DEFAULT (0),
+	[sr_intranet_ips] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[sr_etcflag] [int] NOT NULL DEFAULT (3)
 )
 GO
 
 CREATE TABLE [dbo].[McSmtpS] (
 	[ss_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[ss_name] [nvarchar] (64) NOT NULL,
-	[ss_status] [int] NOT NULL DEFAULT (0)
+	[ss_status] [int] NOT NULL DEFAULT (0),
+	[ss_ip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[ss_reqflag] [int] NOT NULL DEFAULT (0),
+	[ss_dnsIp1] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[ss_dnsIp2] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[ss_useOutbound] [bit] NOT NULL DEFAULT (0),
+	[ss_outboundIp] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_outboundPort] [int] NOT NULL DEFAULT (25),
+	[ss_outboundAuthId] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_outboundAuthPwd] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_etcflag] [int] NOT NULL DEFAULT (3),
+	[ss_permitdomain] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[ss_retfromname1] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_retsubject1] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_retmsg1] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[ss_retfromname2] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_retsubject2] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[ss_retmsg2] [nvarchar] (2000) NOT NULL DEFAULT ('')
 )
 GO
 
 CREATE TABLE [dbo].[McPop3] (
 	[p3_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[p3_name] [nvarchar] (64) NOT NULL,
-	[p3_status] [int] NOT NULL DEFAULT (0)
+	[p3_status] [int] NOT NULL DEFAULT (0),
+	[p3_ip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[p3_port] [int] NOT NULL DEFAULT (110),
+	[p3_ssl_port] [int] NOT NULL DEFAULT (995),
+	[p3_reqflag] [int] NOT NULL DEFAULT (0),
+	[p3_authType] [int] NOT NULL DEFAULT (2),
+	[p3_listenType] [int] NOT NULL DEFAULT (0),
+	[p3_listenAllowIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[p3_listenDenyIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[p3_uselock] [int] NOT NULL DEFAULT (0),
+	[p3_locktime] [int] NOT NULL DEFAULT (1800),
+	[p3_lockfail] [int] NOT NULL DEFAULT (5),
+	[p3_intranet] [int] NOT NULL DEFAULT (0),
+	[p3_intranet_ips] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[p3_etcflag] [int] NOT NULL DEFAULT (3)
 )
 GO
 
 CREATE TABLE [dbo].[McImap] (
 	[im_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[im_name] [nvarchar] (64) NOT NULL,
-	[im_status] [int] NOT NULL DEFAULT (0)
+	[im_status] [int] NOT NULL DEFAULT (0),
+	[im_ip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[im_port] [int] NOT NULL DEFAULT (143),
+	[im_ssl_port] [int] NOT NULL DEFAULT (993),
+	[im_reqflag] [int] NOT NULL DEFAULT (0),
+	[im_authType] [int] NOT NULL DEFAULT (2),
+	[im_listenType] [int] NOT NULL DEFAULT (0),
+	[im_listenAllowIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[im_listenDenyIps] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[im_uselock] [int] NOT NULL DEFAULT (0),
+	[im_locktime] [int] NOT NULL DEFAULT (1800),
+	[im_lockfail] [int] NOT NULL DEFAULT (5),
+	[im_intranet] [int] NOT NULL DEFAULT (0),
+	[im_intranet_ips] [nvarchar] (2000) NOT NULL DEFAULT (''),
+	[im_etcflag] [int] NOT NULL DEFAULT (3)
 )
 GO
 
@@ -320,6 +385,7 @@ CREATE TABLE [dbo].[CampaignAttach] (
 GO
 
 -- The message's links whose clicks are traced.
+-- A campaign's tracked links; clicks on them are kept in LinkClickLog_<c_no>.
 CREATE TABLE [dbo].[CampaignLink] (
 	[cl_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[c_id] [uniqueidentifier] NOT NULL,
@@ -604,7 +670,14 @@ GO
 
 -- == Global ==
 CREATE TABLE [dbo].[McGlobal] (
-	[UseAv] [int] NOT NULL DEFAULT (0)
+	[UseAv] [int] NOT NULL DEFAULT (0),
+	[KeepSmtpRLogDay] [int] NOT NULL DEFAULT (30),
+	[KeepSmtpSLogDay] [int] NOT NULL DEFAULT (30),
+	[KeepPop3LogDay] [int] NOT NULL DEFAULT (30),
+	[KeepWebLogDay] [int] NOT NULL DEFAULT (30),
+	[KeepEventLogDay] [int] NOT NULL DEFAULT (30),
+	[KeepSendFailMailDay] [int] NOT NULL DEFAULT (7),
+	[KeepTrashboxDay] [int] NOT NULL DEFAULT (30)
 )
 GO
 
@@ -667,6 +740,114 @@ CREATE TABLE [dbo].[McBoardThread] (
 	[bt_title] [nvarchar] (256) NOT NULL,
 	[bt_content] [nvarchar] (max) NOT NULL DEFAULT (''),
 	[bt_searchText] [nvarchar] (max) NOT NULL DEFAULT ('')
+)
+GO
+
+-- == Domain resources (W5) ==
+-- A duplicate name among one owner's resources of a kind is refused.
+CREATE UNIQUE INDEX [IX_McRsMailbox_name] ON [dbo].[McRsMailbox] ([mb_ownerId], [mb_name])
+GO
+
+CREATE UNIQUE INDEX [IX_McRsAddressBook_name] ON [dbo].[McRsAddressBook] ([ab_ownerId], [ab_name])
+GO
+
+CREATE UNIQUE INDEX [IX_McRsCalendar_name] ON [dbo].[McRsCalendar] ([c_owner_id], [c_name])
+GO
+
+CREATE TABLE [dbo].[McRsBoard] (
+	[b_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[b_ownerId] [uniqueidentifier] NOT NULL,
+	[b_foldername] [nvarchar] (64) NULL,
+	[b_name] [nvarchar] (64) NOT NULL,
+	[b_desc] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[b_rsType] [int] NOT NULL,
+	[b_boardType] [int] NOT NULL,
+	[b_flag] [int] NOT NULL DEFAULT (0),
+	[b_order] [int] NOT NULL DEFAULT (0),
+	[b_usedSize] [bigint] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McRsBoard_name] ON [dbo].[McRsBoard] ([b_ownerId], [b_name])
+GO
+
+CREATE TABLE [dbo].[McBoardSubscribe] (
+	[b_id] [uniqueidentifier] NOT NULL,
+	[du_id] [uniqueidentifier] NOT NULL,
+	CONSTRAINT [PK_McBoardSubscribe] PRIMARY KEY ([b_id], [du_id])
+)
+GO
+
+-- h_type 1: every year (h_lunar 1: by the lunar calendar); 2: on h_year only.
+CREATE TABLE [dbo].[McHoliday] (
+	[h_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[h_type] [int] NOT NULL,
+	[h_year] [int] NOT NULL DEFAULT (0),
+	[h_month] [int] NOT NULL,
+	[h_day] [int] NOT NULL,
+	[h_name] [nvarchar] (128) NOT NULL,
+	[h_lunar] [int] NOT NULL DEFAULT (0),
+	[h_dayoff] [int] NOT NULL DEFAULT (0),
+	[h_culture] [nvarchar] (16) NOT NULL
+)
+GO
+
+-- ml_list: the members' addresses, each followed by ';'. ml_flag 1: members only may send.
+CREATE TABLE [dbo].[McMailingList] (
+	[ml_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ml_mailId] [nvarchar] (64) NOT NULL,
+	[ml_name] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ml_list] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[ml_flag] [int] NOT NULL DEFAULT (0)
+)
+GO
+
+CREATE UNIQUE INDEX [IX_McMailingList_mailId] ON [dbo].[McMailingList] ([dm_id], [ml_mailId])
+GO
+
+-- A domain's spam settings and message filters (dms_flag: Mcsp.SpamFilterFlag and MsgFilterFlag
+-- bits). A domain without a row reads as all off.
+CREATE TABLE [dbo].[McDomainSpam] (
+	[dm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dms_flag] [int] NOT NULL DEFAULT (0),
+	[dms_maxRcpt] [int] NOT NULL DEFAULT (0),
+	[dms_Rbls] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_maxMailSize] [int] NOT NULL DEFAULT (0),
+	[dms_fromFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_subjectFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_bodyFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_attachFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_blockDomains] [nvarchar] (max) NOT NULL DEFAULT ('')
+)
+GO
+
+CREATE TABLE [dbo].[McDomainSpamExcept] (
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ex_ip] [nvarchar] (64) NOT NULL,
+	[ex_tag] [nvarchar] (128) NULL,
+	CONSTRAINT [PK_McDomainSpamExcept] PRIMARY KEY ([dm_id], [ex_ip])
+)
+GO
+
+CREATE TABLE [dbo].[McDomainSpamExcept2] (
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ex_domain] [nvarchar] (128) NOT NULL,
+	CONSTRAINT [PK_McDomainSpamExcept2] PRIMARY KEY ([dm_id], [ex_domain])
+)
+GO
+
+CREATE TABLE [dbo].[McDomainSpamNotify] (
+	[dm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dmn_apply] [int] NOT NULL,
+	[dmn_week] [int] NOT NULL,
+	[dmn_timelist] [nvarchar] (256) NOT NULL,
+	[dmn_fromaddr] [nvarchar] (256) NOT NULL,
+	[dmn_fromname] [nvarchar] (128) NOT NULL,
+	[dmn_subject] [nvarchar] (256) NOT NULL,
+	[dmn_bodyhtml] [nvarchar] (max) NOT NULL,
+	[dmn_linkvalidhour] [int] NOT NULL
 )
 GO
 
@@ -778,7 +959,8 @@ GO
 CREATE TABLE [dbo].[McSmtpsMsgQueue] (
 	[sq_msgid] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[sq_to] [nvarchar] (256) NOT NULL DEFAULT (''),
-	[sq_flag] [int] NOT NULL DEFAULT (0)
+	[sq_flag] [int] NOT NULL DEFAULT (0),
+	[ss_id] [uniqueidentifier] NULL
 )
 GO
 
@@ -799,7 +981,12 @@ CREATE TABLE [dbo].[McSmtprLog] (
 	[sl_fromaddr] [nvarchar] (256) NOT NULL DEFAULT (''),
 	[sl_toaddr] [nvarchar] (1024) NOT NULL DEFAULT (''),
 	[sl_spamtype] [int] NOT NULL DEFAULT (0),
-	[sl_msgsize] [bigint] NOT NULL DEFAULT (0)
+	[sl_msgsize] [bigint] NOT NULL DEFAULT (0),
+	[sl_toaddrcount] [int] NOT NULL DEFAULT (0),
+	[sl_relaycount] [int] NOT NULL DEFAULT (0),
+	[sl_recvbytes] [int] NOT NULL DEFAULT (0),
+	[sl_relaybytes] [int] NOT NULL DEFAULT (0),
+	[sl_auth] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -810,7 +997,11 @@ CREATE TABLE [dbo].[McSmtpsLog] (
 	[sl_from] [nvarchar] (256) NOT NULL DEFAULT (''),
 	[sl_to] [nvarchar] (256) NOT NULL DEFAULT (''),
 	[sl_errtype] [int] NOT NULL DEFAULT (0),
-	[sl_errmsg] [nvarchar] (512) NULL
+	[sl_errmsg] [nvarchar] (512) NULL,
+	[sl_from_domain] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_to_domain] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_bytes] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -821,7 +1012,9 @@ CREATE TABLE [dbo].[McPop3Log] (
 	[sl_etime] [datetime] NOT NULL,
 	[sl_clientip] [nvarchar] (40) NOT NULL,
 	[sl_user] [nvarchar] (128) NOT NULL DEFAULT (''),
-	[sl_errcode] [int] NOT NULL DEFAULT (0)
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_sendcount] [int] NOT NULL DEFAULT (0),
+	[sl_sendbytes] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -832,7 +1025,9 @@ CREATE TABLE [dbo].[McImapLog] (
 	[sl_etime] [datetime] NOT NULL,
 	[sl_clientip] [nvarchar] (40) NOT NULL,
 	[sl_user] [nvarchar] (128) NOT NULL DEFAULT (''),
-	[sl_errcode] [int] NOT NULL DEFAULT (0)
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_sendcount] [int] NOT NULL DEFAULT (0),
+	[sl_sendbytes] [int] NOT NULL DEFAULT (0)
 )
 GO
 
@@ -918,7 +1113,9 @@ GO
 
 CREATE TABLE [dbo].[McIp4DomesticUserDefined] (
 	[mi_sno] [bigint] NOT NULL,
-	[mi_eno] [bigint] NOT NULL
+	[mi_eno] [bigint] NOT NULL,
+	[mi_snoip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[mi_enoip] [nvarchar] (40) NOT NULL DEFAULT ('')
 )
 GO
 
@@ -930,5 +1127,17 @@ CREATE TABLE [dbo].[McResourceAccessGroup] (
 	[resourceId] [uniqueidentifier] NOT NULL,
 	[accessFlag] [int] NOT NULL,
 	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
+)
+GO
+
+-- == Mobile ==
+-- The sync keys of users' mobile devices (one row per device and folder), kept by the sync service.
+CREATE TABLE [dbo].[AsSyncKeyCache] (
+	[du_id] [uniqueidentifier] NOT NULL,
+	[sc_deviceid] [nvarchar] (64) NOT NULL,
+	[sc_devicetype] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_collectionid] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_synckey] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_synctime] [datetime] NOT NULL
 )
 GO

@@ -166,12 +166,14 @@ CREATE PROCEDURE [dbo].[McRsAddressBookInsert]
 	@ownerId uniqueidentifier,
 	@name nvarchar(64),
 	@desc nvarchar(256),
-	@abType int
+	@abType int,
+	@abFlag int = 0,
+	@abOrder int = 0
 AS
 	SET NOCOUNT ON
 	DECLARE @abId uniqueidentifier
 	SET @abId = NEWID()
-	INSERT INTO dbo.McRsAddressBook (ab_id, ab_ownerId, ab_name, ab_desc, ab_type) VALUES (@abId, @ownerId, @name, @desc, @abType)
+	INSERT INTO dbo.McRsAddressBook (ab_id, ab_ownerId, ab_name, ab_desc, ab_type, ab_flag, ab_order) VALUES (@abId, @ownerId, @name, @desc, @abType, @abFlag, @abOrder)
 	SELECT @abId
 GO
 
@@ -197,21 +199,28 @@ CREATE PROCEDURE [dbo].[McRsCalendarInsert]
 	@ownerId uniqueidentifier,
 	@name nvarchar(64),
 	@desc nvarchar(256),
-	@cType int
+	@cType int,
+	@cOrder int = 0
 AS
 	SET NOCOUNT ON
 	DECLARE @cId uniqueidentifier
 	SET @cId = NEWID()
-	INSERT INTO dbo.McRsCalendar (c_id, c_owner_id, c_name, c_desc, c_type) VALUES (@cId, @ownerId, @name, @desc, @cType)
+	INSERT INTO dbo.McRsCalendar (c_id, c_owner_id, c_name, c_desc, c_type, c_order) VALUES (@cId, @ownerId, @name, @desc, @cType, @cOrder)
 	SELECT @cId
 GO
 
+-- The forms that grant access save every listed user again: a user already granted gets the
+-- new flags.
 CREATE PROCEDURE [dbo].[McResourceDomainUserInsert]
 	@duId uniqueidentifier,
 	@resourceId uniqueidentifier,
 	@accessFlag int
 AS
 	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId)
+		UPDATE dbo.McResourceDomainUser SET accessFlag = @accessFlag WHERE du_id = @duId AND resourceId = @resourceId
+	ELSE
+		INSERT INTO dbo.McResourceDomainUser (du_id, resourceId, accessFlag) VALUES (@duId, @resourceId, @accessFlag)
 	-- The forms that grant access save every listed user again: a user granted already gets the new flags.
 	IF EXISTS (SELECT * FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId)
 		UPDATE dbo.McResourceDomainUser SET accessFlag = @accessFlag WHERE du_id = @duId AND resourceId = @resourceId
@@ -426,7 +435,7 @@ AS
 	SET NOCOUNT ON
 	DECLARE @n nvarchar(10)
 	SET @n = CAST(@cno AS nvarchar(10))
-	EXEC (N'CREATE TABLE dbo.SendLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL PRIMARY KEY, sl_to nvarchar(256) NOT NULL, sl_to_domain nvarchar(128) NOT NULL, sl_time datetime NOT NULL, sl_errtype int NOT NULL DEFAULT (0), sl_errcode int NOT NULL DEFAULT (0), sl_read int NOT NULL DEFAULT (0), sl_read_time datetime NULL)')
+	EXEC (N'CREATE TABLE dbo.SendLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL PRIMARY KEY, sl_to nvarchar(256) NOT NULL, sl_to_domain nvarchar(128) NOT NULL, sl_time datetime NOT NULL, sl_errtype int NOT NULL DEFAULT (0), sl_errcode int NOT NULL DEFAULT (0), sl_read bit NOT NULL DEFAULT (0), sl_read_time datetime NULL, sl_from nvarchar(256) NOT NULL DEFAULT (''''), sl_from_domain nvarchar(128) NOT NULL DEFAULT (''''), sl_bytes int NOT NULL DEFAULT (0), sl_serverip nvarchar(50) NOT NULL DEFAULT (''''), sl_nsend tinyint NOT NULL DEFAULT (1))')
 	EXEC (N'CREATE TABLE dbo.SendLogDetail_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, sld_errtype int NOT NULL, sld_errcode int NOT NULL, sld_errmsg nvarchar(512) NULL)')
 	EXEC (N'CREATE TABLE dbo.LinkClickLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, cl_id uniqueidentifier NOT NULL, cl_clicktime datetime NOT NULL)')
 	EXEC (N'CREATE TABLE dbo.SendQueue_' + @n + N' (sq_msgid uniqueidentifier NOT NULL PRIMARY KEY, sq_flag int NOT NULL DEFAULT (0), sq_size int NOT NULL DEFAULT (0))')
@@ -652,6 +661,184 @@ CREATE PROCEDURE [dbo].[CampaignLinkSelectByCid]
 AS
 	SET NOCOUNT ON
 	SELECT cl_id, c_id, cl_name, cl_desturl FROM dbo.CampaignLink WHERE c_id = @cid ORDER BY cl_name
+-- Campaign reports. The per-campaign tables are named with the campaign number, so the queries
+-- are built here; @b and @e bound sl_time where given (NULL: no bound).
+-- The sends matching @subQuery (a where clause the page builds): their count, then the rows.
+CREATE PROCEDURE [dbo].[SendLogSelectAll]
+	@cno int,
+	@subQuery nvarchar(500)
+AS
+	SET NOCOUNT ON
+	DECLARE @t nvarchar(30)
+	SET @t = N'dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+	EXEC (N'SELECT COUNT(*) FROM ' + @t + N' WHERE ' + @subQuery)
+	EXEC (N'SELECT * FROM ' + @t + N' WHERE ' + @subQuery + N' ORDER BY sl_time DESC')
+GO
+
+CREATE PROCEDURE [dbo].[SendLogSelectSummary]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_errtype, sl_read, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) GROUP BY sl_errtype, sl_read'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+CREATE PROCEDURE [dbo].[SendLogSelectByDate]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_time, sl_errtype, sl_bytes, sl_read FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_time >= @b AND sl_time < @e ORDER BY sl_time'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+CREATE PROCEDURE [dbo].[SendLogSelectByHour]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT CAST(DATEPART(hh, sl_time) AS tinyint) AS sl_hh, sl_errtype, sl_read, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) GROUP BY DATEPART(hh, sl_time), sl_errtype, sl_read'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+-- Per receiving domain in @rangeQuery (a where clause on sl_to_domain), ordered by domain.
+CREATE PROCEDURE [dbo].[SendLogSelectByToDomain]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime,
+	@rangeQuery nvarchar(100)
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_to_domain, sl_errtype, sl_read, COUNT(*) AS sl_count, CAST(SUM(sl_bytes) AS bigint) AS sl_bytes FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) AND ' + @rangeQuery
+		+ N' GROUP BY sl_to_domain, sl_errtype, sl_read ORDER BY sl_to_domain'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+-- The failed sends per receiving domain in @rangeQuery, ordered by domain.
+CREATE PROCEDURE [dbo].[SendLogSelectByErrDomain]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime,
+	@rangeQuery nvarchar(100)
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_to_domain, sl_errtype, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_errtype <> 0 AND (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) AND ' + @rangeQuery
+		+ N' GROUP BY sl_to_domain, sl_errtype ORDER BY sl_to_domain'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+-- The newest @topCount failed sends.
+CREATE PROCEDURE [dbo].[SendLogSelectErrorAll]
+	@cno int,
+	@topCount int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT TOP (@n) sl_msgid, sl_time, sl_to, sl_errtype, sl_errcode FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_errtype <> 0 AND (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) ORDER BY sl_time DESC'
+	EXEC sp_executesql @sql, N'@n int, @b datetime, @e datetime', @topCount, @beginDate, @endDate
+GO
+
+-- One send's attempts that failed.
+CREATE PROCEDURE [dbo].[SendLogDetailSelectByMsgId]
+	@cno int,
+	@msgId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_msgid, sld_errtype, sld_errcode, sld_errmsg FROM dbo.SendLogDetail_' + CAST(@cno AS nvarchar(10)) + N' WHERE sl_msgid = @m'
+	EXEC sp_executesql @sql, N'@m uniqueidentifier', @msgId
+GO
+
+-- The newest @topCount failed attempts to one receiving domain.
+CREATE PROCEDURE [dbo].[SendLogDetailSelectByDomain]
+	@cno int,
+	@toDomain nvarchar(64),
+	@topCount int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @sql nvarchar(1000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @sql = N'SELECT TOP (@top) s.sl_msgid, s.sl_time, s.sl_to, d.sld_errtype, d.sld_errcode, d.sld_errmsg FROM dbo.SendLog_' + @n
+		+ N' s INNER JOIN dbo.SendLogDetail_' + @n + N' d ON d.sl_msgid = s.sl_msgid'
+		+ N' WHERE s.sl_to_domain = @d AND (@b IS NULL OR s.sl_time >= @b) AND (@e IS NULL OR s.sl_time < @e) ORDER BY s.sl_time DESC'
+	EXEC sp_executesql @sql, N'@d nvarchar(64), @top int, @b datetime, @e datetime', @toDomain, @topCount, @beginDate, @endDate
+GO
+
+-- The campaign's links with their clicks and the sends that clicked them.
+CREATE PROCEDURE [dbo].[LinkClickLogSelectClickCount]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT l.cl_id, l.cl_name, l.cl_desturl, (SELECT COUNT(*) FROM dbo.LinkClickLog_' + CAST(@cno AS nvarchar(10)) + N' k WHERE k.cl_id = l.cl_id) AS clickcount,'
+		+ N' (SELECT COUNT(DISTINCT k.sl_msgid) FROM dbo.LinkClickLog_' + CAST(@cno AS nvarchar(10)) + N' k WHERE k.cl_id = l.cl_id) AS visitcount'
+		+ N' FROM dbo.CampaignLink l INNER JOIN dbo.Campaign c ON c.c_id = l.c_id WHERE c.c_no = @c ORDER BY l.cl_name'
+	EXEC sp_executesql @sql, N'@c int', @cno
+GO
+
+-- One link's clicks per send (a = click, b = send) matching @subQuery: their count, then the rows.
+CREATE PROCEDURE [dbo].[LinkClickLogSelectMsgId]
+	@cno int,
+	@clId uniqueidentifier,
+	@subQuery nvarchar(500)
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @from nvarchar(1000)
+	DECLARE @sql nvarchar(2000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @from = N' FROM dbo.LinkClickLog_' + @n + N' a INNER JOIN dbo.SendLog_' + @n + N' b ON b.sl_msgid = a.sl_msgid WHERE a.cl_id = @c AND ' + @subQuery
+	SET @sql = N'SELECT COUNT(DISTINCT a.sl_msgid)' + @from
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+	SET @sql = N'SELECT b.sl_msgid, b.sl_time, b.sl_from, b.sl_to, b.sl_read_time, MAX(a.cl_clicktime) AS cl_clicktime, COUNT(*) AS cl_clickcount' + @from
+		+ N' GROUP BY b.sl_msgid, b.sl_time, b.sl_from, b.sl_to, b.sl_read_time ORDER BY MAX(a.cl_clicktime) DESC'
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+GO
+
+-- One link's clicks per receiving domain: the domains' count, then the rows.
+CREATE PROCEDURE [dbo].[LinkClickLogSelectByDomain]
+	@cno int,
+	@clId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @from nvarchar(1000)
+	DECLARE @sql nvarchar(2000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @from = N' FROM dbo.LinkClickLog_' + @n + N' a INNER JOIN dbo.SendLog_' + @n + N' b ON b.sl_msgid = a.sl_msgid WHERE a.cl_id = @c'
+	SET @sql = N'SELECT COUNT(DISTINCT b.sl_to_domain)' + @from
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+	SET @sql = N'SELECT b.sl_to_domain, COUNT(DISTINCT a.sl_msgid) AS visit, COUNT(*) AS clicks' + @from
+		+ N' GROUP BY b.sl_to_domain ORDER BY COUNT(*) DESC, b.sl_to_domain'
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+GO
+
+-- The first 1000 messages waiting in the campaign's queue.
+CREATE PROCEDURE [dbo].[SendQueueSelectAllTop]
+	@cno int
+AS
+	SET NOCOUNT ON
+	EXEC (N'SELECT TOP 1000 sq_msgid, sq_flag, sq_size FROM dbo.SendQueue_' + CAST(@cno AS nvarchar(10)))
 GO
 
 CREATE PROCEDURE [dbo].[CampaignLinkSelectById]
@@ -1360,6 +1547,434 @@ AS
 	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
 GO
 
+-- == Domain resources (W5) ==
+CREATE PROCEDURE [dbo].[McRsMailboxSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_ownerId = @ownerId ORDER BY mb_order, mb_name
+GO
+
+CREATE PROCEDURE [dbo].[McRsMailboxSelectById]
+	@mbId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_id = @mbId
+GO
+
+CREATE PROCEDURE [dbo].[McRsMailboxUpdate]
+	@mbId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@mbOrder int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsMailbox SET mb_name = @name, mb_desc = @desc, mb_order = @mbOrder WHERE mb_id = @mbId
+GO
+
+-- The mailbox with its folders, its messages' rows (their files stay) and who may use it.
+CREATE PROCEDURE [dbo].[McRsMailboxDelete]
+	@mbId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McMailboxMsg WHERE mb_id = @mbId
+	DELETE FROM dbo.McMailboxFolder WHERE mb_id = @mbId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @mbId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @mbId
+	DELETE FROM dbo.McRsMailbox WHERE mb_id = @mbId
+GO
+
+-- A user's access to a resource: the user's own flags with those of every group the user is in.
+CREATE PROCEDURE [dbo].[McspGetAccessFlag]
+	@duId uniqueidentifier,
+	@resourceId uniqueidentifier,
+	@accessFlag int OUTPUT
+AS
+	SET NOCOUNT ON
+	DECLARE @flag int
+	SET @accessFlag = 0
+	SELECT @accessFlag = accessFlag FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId
+	DECLARE @agId uniqueidentifier, @lastId uniqueidentifier
+	SELECT TOP 1 @agId = r.ag_id, @flag = r.accessFlag FROM dbo.McResourceAccessGroup r INNER JOIN dbo.McAccessGroupUser u ON u.ag_id = r.ag_id
+		WHERE u.du_id = @duId AND r.resourceId = @resourceId ORDER BY r.ag_id
+	WHILE @agId IS NOT NULL
+	BEGIN
+		SET @accessFlag = @accessFlag | @flag
+		SET @lastId = @agId
+		SET @agId = NULL
+		SELECT TOP 1 @agId = r.ag_id, @flag = r.accessFlag FROM dbo.McResourceAccessGroup r INNER JOIN dbo.McAccessGroupUser u ON u.ag_id = r.ag_id
+			WHERE u.du_id = @duId AND r.resourceId = @resourceId AND r.ag_id > @lastId ORDER BY r.ag_id
+	END
+GO
+
+CREATE PROCEDURE [dbo].[McRsAddressBookSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_ownerId, ab_name, ab_desc, ab_type, ab_flag, ab_order FROM dbo.McRsAddressBook WHERE ab_ownerId = @ownerId ORDER BY ab_order, ab_name
+GO
+
+CREATE PROCEDURE [dbo].[McRsAddressBookSelectById]
+	@abId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_ownerId, ab_name, ab_desc, ab_type, ab_flag, ab_order FROM dbo.McRsAddressBook WHERE ab_id = @abId
+GO
+
+-- A NULL flag or order keeps the book's own.
+CREATE PROCEDURE [dbo].[McRsAddressBookUpdate]
+	@abId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@abFlag int = NULL,
+	@abOrder int = NULL
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsAddressBook SET ab_name = @name, ab_desc = @desc, ab_flag = ISNULL(@abFlag, ab_flag), ab_order = ISNULL(@abOrder, ab_order) WHERE ab_id = @abId
+GO
+
+CREATE PROCEDURE [dbo].[McRsAddressBookDelete]
+	@abId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @abId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @abId
+	DELETE FROM dbo.McRsAddressBook WHERE ab_id = @abId
+GO
+
+CREATE PROCEDURE [dbo].[McRsCalendarSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, c_owner_id, c_name, c_desc, c_type, c_order FROM dbo.McRsCalendar WHERE c_owner_id = @ownerId ORDER BY c_order, c_name
+GO
+
+-- A NULL order keeps the calendar's own.
+CREATE PROCEDURE [dbo].[McRsCalendarUpdate]
+	@cId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@cOrder int = NULL
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsCalendar SET c_name = @name, c_desc = @desc, c_order = ISNULL(@cOrder, c_order) WHERE c_id = @cId
+GO
+
+-- The calendar with its items and who may use it.
+CREATE PROCEDURE [dbo].[McRsCalendarDelete]
+	@cId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McCalendar WHERE c_id = @cId
+	DELETE FROM dbo.McCalendarRecur2 WHERE c_id = @cId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @cId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @cId
+	DELETE FROM dbo.McRsCalendar WHERE c_id = @cId
+GO
+
+CREATE PROCEDURE [dbo].[McRsFileboxSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT fb_id, fb_ownerId, fb_name, fb_desc, fb_type, fb_permitSize, fb_order, fb_permFlag, fb_usedSize FROM dbo.McRsFileBox WHERE fb_ownerId = @ownerId ORDER BY fb_order, fb_name
+GO
+
+-- The filebox with its files' rows (the files stay) and who may use it.
+CREATE PROCEDURE [dbo].[McRsFileboxDelete]
+	@fbId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McFileBoxFile WHERE fb_id = @fbId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @fbId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @fbId
+	DELETE FROM dbo.McRsFileBox WHERE fb_id = @fbId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardSelectByOwner]
+	@ownerId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT b_id, b_ownerId, b_foldername, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order, b_usedSize FROM dbo.McRsBoard WHERE b_ownerId = @ownerId ORDER BY b_order, b_name
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardSelectById]
+	@bId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT b_id, b_ownerId, b_foldername, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order, b_usedSize FROM dbo.McRsBoard WHERE b_id = @bId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardInsert]
+	@ownerId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@rsType int,
+	@boardType int,
+	@flag int,
+	@order int
+AS
+	SET NOCOUNT ON
+	DECLARE @bId uniqueidentifier
+	SET @bId = NEWID()
+	INSERT INTO dbo.McRsBoard (b_id, b_ownerId, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order) VALUES (@bId, @ownerId, @name, @desc, @rsType, @boardType, @flag, @order)
+	SELECT @bId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardInsert2]
+	@ownerId uniqueidentifier,
+	@folderName nvarchar(64),
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@rsType int,
+	@boardType int,
+	@flag int,
+	@order int
+AS
+	SET NOCOUNT ON
+	DECLARE @bId uniqueidentifier
+	SET @bId = NEWID()
+	INSERT INTO dbo.McRsBoard (b_id, b_ownerId, b_foldername, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order) VALUES (@bId, @ownerId, @folderName, @name, @desc, @rsType, @boardType, @flag, @order)
+	SELECT @bId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardUpdate]
+	@bId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@flag int,
+	@order int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsBoard SET b_name = @name, b_desc = @desc, b_flag = @flag, b_order = @order WHERE b_id = @bId
+GO
+
+CREATE PROCEDURE [dbo].[McRsBoardUpdate2]
+	@bId uniqueidentifier,
+	@folderName nvarchar(64),
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@flag int,
+	@order int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsBoard SET b_foldername = @folderName, b_name = @name, b_desc = @desc, b_flag = @flag, b_order = @order WHERE b_id = @bId
+GO
+
+-- The board with its subscriptions and who may use it.
+CREATE PROCEDURE [dbo].[McRsBoardDelete]
+	@bId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McBoardSubscribe WHERE b_id = @bId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @bId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @bId
+	DELETE FROM dbo.McRsBoard WHERE b_id = @bId
+GO
+
+CREATE PROCEDURE [dbo].[McBoardSubscribeSelectByBoard]
+	@bId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT b_id, du_id FROM dbo.McBoardSubscribe WHERE b_id = @bId
+GO
+
+CREATE PROCEDURE [dbo].[McBoardSubscribeDelete]
+	@bId uniqueidentifier,
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McBoardSubscribe WHERE b_id = @bId AND du_id = @duId
+GO
+
+-- The holidays of every year, and those of one year from this year on (past years' are not shown).
+CREATE PROCEDURE [dbo].[McHolidaySelectByCulture]
+	@dmId uniqueidentifier,
+	@culture nvarchar(16)
+AS
+	SET NOCOUNT ON
+	SELECT h_id, dm_id, h_type, h_year, h_month, h_day, h_name, h_lunar, h_dayoff, h_culture FROM dbo.McHoliday
+		WHERE dm_id = @dmId AND h_culture = @culture AND (h_type = 1 OR h_year >= YEAR(GETDATE())) ORDER BY h_type, h_year, h_month, h_day
+GO
+
+CREATE PROCEDURE [dbo].[McHolidayInsert]
+	@dmId uniqueidentifier,
+	@hType int,
+	@year int,
+	@month int,
+	@day int,
+	@name nvarchar(128),
+	@lunar int,
+	@dayoff int,
+	@culture nvarchar(16)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McHoliday (h_id, dm_id, h_type, h_year, h_month, h_day, h_name, h_lunar, h_dayoff, h_culture)
+		VALUES (NEWID(), @dmId, @hType, @year, @month, @day, @name, @lunar, @dayoff, @culture)
+GO
+
+CREATE PROCEDURE [dbo].[McHolidayDelete]
+	@hId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McHoliday WHERE h_id = @hId
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListSelectAll]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ml_id, dm_id, ml_mailId, ml_name, ml_list, ml_flag FROM dbo.McMailingList WHERE dm_id = @dmId ORDER BY ml_mailId
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListSelectById]
+	@mlId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ml_id, dm_id, ml_mailId, ml_name, ml_list, ml_flag FROM dbo.McMailingList WHERE ml_id = @mlId
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListInsert]
+	@dmId uniqueidentifier,
+	@mailId nvarchar(64),
+	@name nvarchar(128),
+	@list nvarchar(max)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McMailingList (ml_id, dm_id, ml_mailId, ml_name, ml_list) VALUES (NEWID(), @dmId, @mailId, @name, @list)
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListUpdate]
+	@mlId uniqueidentifier,
+	@name nvarchar(128),
+	@list nvarchar(max),
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McMailingList SET ml_name = @name, ml_list = @list, ml_flag = @flag WHERE ml_id = @mlId
+GO
+
+CREATE PROCEDURE [dbo].[McMailingListDelete]
+	@mlId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McMailingList WHERE ml_id = @mlId
+GO
+
+-- A domain without a row of its own reads as all off.
+CREATE PROCEDURE [dbo].[McDomainSpamSelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT d.dm_id, ISNULL(s.dms_flag, 0) AS dms_flag, ISNULL(s.dms_maxRcpt, 0) AS dms_maxRcpt, ISNULL(s.dms_Rbls, '') AS dms_Rbls,
+		ISNULL(s.dms_maxMailSize, 0) AS dms_maxMailSize, ISNULL(s.dms_fromFilter, '') AS dms_fromFilter, ISNULL(s.dms_subjectFilter, '') AS dms_subjectFilter,
+		ISNULL(s.dms_bodyFilter, '') AS dms_bodyFilter, ISNULL(s.dms_attachFilter, '') AS dms_attachFilter, ISNULL(s.dms_blockDomains, '') AS dms_blockDomains
+		FROM dbo.McDomain d LEFT JOIN dbo.McDomainSpam s ON s.dm_id = d.dm_id WHERE d.dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamUpdate]
+	@dmId uniqueidentifier,
+	@flag int,
+	@maxRcpt int,
+	@rbls nvarchar(max),
+	@maxMailSize int,
+	@fromFilter nvarchar(max),
+	@subjectFilter nvarchar(max),
+	@bodyFilter nvarchar(max),
+	@attachFilter nvarchar(max),
+	@blockDomains nvarchar(max)
+AS
+	SET NOCOUNT ON
+	IF NOT EXISTS (SELECT * FROM dbo.McDomainSpam WHERE dm_id = @dmId)
+		INSERT INTO dbo.McDomainSpam (dm_id) VALUES (@dmId)
+	UPDATE dbo.McDomainSpam SET dms_flag = @flag, dms_maxRcpt = @maxRcpt, dms_Rbls = @rbls, dms_maxMailSize = @maxMailSize, dms_fromFilter = @fromFilter,
+		dms_subjectFilter = @subjectFilter, dms_bodyFilter = @bodyFilter, dms_attachFilter = @attachFilter, dms_blockDomains = @blockDomains WHERE dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExceptSelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, ex_ip, ex_tag FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId ORDER BY ex_ip
+GO
+
+-- The form saves the addresses it lists again where it can't tell them from new ones.
+CREATE PROCEDURE [dbo].[McDomainSpamExceptInsert]
+	@dmId uniqueidentifier,
+	@ip nvarchar(64),
+	@tag nvarchar(128)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId AND ex_ip = @ip)
+		UPDATE dbo.McDomainSpamExcept SET ex_tag = @tag WHERE dm_id = @dmId AND ex_ip = @ip
+	ELSE
+		INSERT INTO dbo.McDomainSpamExcept (dm_id, ex_ip, ex_tag) VALUES (@dmId, @ip, @tag)
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExceptDelete]
+	@dmId uniqueidentifier,
+	@ip nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId AND ex_ip = @ip
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExcept2SelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, ex_domain FROM dbo.McDomainSpamExcept2 WHERE dm_id = @dmId ORDER BY ex_domain
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExcept2Insert]
+	@dmId uniqueidentifier,
+	@domain nvarchar(128)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McDomainSpamExcept2 (dm_id, ex_domain) VALUES (@dmId, @domain)
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamExcept2Delete]
+	@dmId uniqueidentifier,
+	@domain nvarchar(128)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McDomainSpamExcept2 WHERE dm_id = @dmId AND ex_domain = @domain
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamNotifySelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, dmn_apply, dmn_week, dmn_timelist, dmn_fromaddr, dmn_fromname, dmn_subject, dmn_bodyhtml, dmn_linkvalidhour FROM dbo.McDomainSpamNotify WHERE dm_id = @dmId
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSpamNotifyUpdate]
+	@dmId uniqueidentifier,
+	@apply int,
+	@week int,
+	@timeList nvarchar(256),
+	@fromAddr nvarchar(256),
+	@fromName nvarchar(128),
+	@subject nvarchar(256),
+	@bodyHtml nvarchar(max),
+	@linkValidHour int
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McDomainSpamNotify WHERE dm_id = @dmId)
+		UPDATE dbo.McDomainSpamNotify SET dmn_apply = @apply, dmn_week = @week, dmn_timelist = @timeList, dmn_fromaddr = @fromAddr, dmn_fromname = @fromName,
+			dmn_subject = @subject, dmn_bodyhtml = @bodyHtml, dmn_linkvalidhour = @linkValidHour WHERE dm_id = @dmId
+	ELSE
+		INSERT INTO dbo.McDomainSpamNotify (dm_id, dmn_apply, dmn_week, dmn_timelist, dmn_fromaddr, dmn_fromname, dmn_subject, dmn_bodyhtml, dmn_linkvalidhour)
+			VALUES (@dmId, @apply, @week, @timeList, @fromAddr, @fromName, @subject, @bodyHtml, @linkValidHour)
+GO
+
+CREATE PROCEDURE [dbo].[McDomainSelectByDomain]
+	@dmName nvarchar(128)
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, dm_name, dm_desc, dm_default, dm_maxuser, dm_maxmbox, dm_maxfbox FROM dbo.McDomain WHERE LOWER(dm_name) = LOWER(@dmName)
+GO
+
 -- == Approval templates ==
 CREATE PROCEDURE [dbo].[ApvTemplateSelectAll]
 	@dmId uniqueidentifier
@@ -1816,7 +2431,8 @@ AS
 GO
 
 -- Middle name, nick name, e-mail, home fax and page, pager and office have no column: the
--- console passes them empty. @pointer gives the picture's text pointer for UPDATETEXT.
+-- console passes them empty. @pointer gives the text pointer of the picture (empty when there
+-- is none yet), for UPDATETEXT.
 CREATE PROCEDURE [dbo].[McDomainUserInfoUpdate]
 	@duId uniqueidentifier,
 	@firstName nvarchar(256), @lastName nvarchar(256), @middleName nvarchar(256), @displayName nvarchar(256), @nickName nvarchar(256), @email nvarchar(256),
@@ -1836,7 +2452,7 @@ AS
 		du_home_phone = @homePhone, du_home_mobile = @homeMobile,
 		du_job_street = @jobStreet, du_job_city = @jobCity, du_job_zipcode = @jobZipcode, du_job_state = @jobState, du_job_country = @jobCountry,
 		du_job_webpage = @jobWebpage, du_job_phone = @jobPhone, du_job_fax = @jobFax,
-		du_job_company = @jobCompany, du_job_title = @jobTitle, du_job_department = @jobDepartment, du_memo = @memo, du_picture = 0x
+		du_job_company = @jobCompany, du_job_title = @jobTitle, du_job_department = @jobDepartment, du_memo = @memo, du_picture = ISNULL(du_picture, 0x)
 		WHERE du_id = @duId
 	SELECT @pointer = TEXTPTR(du_picture) FROM dbo.McDomainUserInfo WHERE du_id = @duId
 GO
@@ -2116,4 +2732,473 @@ CREATE PROCEDURE [dbo].[McOrganizationSelectByOrId]
 AS
 	SET NOCOUNT ON
 	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id, orz_vieworder FROM dbo.McOrganization WHERE or_id = @orId
+GO
+
+-- == Mail-server settings (W7) ==
+-- A service's settings; an update sets its reqflag, which the service reads with them.
+CREATE PROCEDURE [dbo].[McSmtpRSelectById]
+	@srId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McSmtpR WHERE sr_id = @srId
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpRUpdate]
+	@srId uniqueidentifier,
+	@srIp nvarchar(40),
+	@srPort int,
+	@srReqflag int,
+	@srDnsIp1 nvarchar(40),
+	@srDnsIp2 nvarchar(40),
+	@srListenType int,
+	@srListenAllowIps nvarchar(2000),
+	@srListenDenyIps nvarchar(2000),
+	@srRelayType int,
+	@srRelayAllowIps nvarchar(2000),
+	@srRelayDenyIps nvarchar(2000),
+	@srAuthType int,
+	@srEtcflag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_ip = @srIp, sr_port = @srPort, sr_reqflag = @srReqflag, sr_dnsIp1 = @srDnsIp1, sr_dnsIp2 = @srDnsIp2,
+		sr_listenType = @srListenType, sr_listenAllowIps = @srListenAllowIps, sr_listenDenyIps = @srListenDenyIps,
+		sr_relayType = @srRelayType, sr_relayAllowIps = @srRelayAllowIps, sr_relayDenyIps = @srRelayDenyIps,
+		sr_authType = @srAuthType, sr_etcflag = @srEtcflag
+	WHERE sr_id = @srId
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpRUpdate2]
+	@srId uniqueidentifier,
+	@srReqflag int,
+	@srUselock int,
+	@srLocktime int,
+	@srLockfail int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_reqflag = @srReqflag, sr_uselock = @srUselock, sr_locktime = @srLocktime, sr_lockfail = @srLockfail WHERE sr_id = @srId
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpRUpdate3]
+	@srId uniqueidentifier,
+	@srIntranet int,
+	@srIntranetIps nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_intranet = @srIntranet, sr_intranet_ips = @srIntranetIps WHERE sr_id = @srId
+GO
+
+CREATE PROCEDURE [dbo].[McPop3SelectById]
+	@p3Id uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McPop3 WHERE p3_id = @p3Id
+GO
+
+CREATE PROCEDURE [dbo].[McPop3Update]
+	@p3Id uniqueidentifier,
+	@p3Ip nvarchar(40),
+	@p3Port int,
+	@p3Reqflag int,
+	@p3ListenType int,
+	@p3ListenAllowIps nvarchar(2000),
+	@p3ListenDenyIps nvarchar(2000),
+	@p3AuthType int,
+	@p3Etcflag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_ip = @p3Ip, p3_port = @p3Port, p3_reqflag = @p3Reqflag, p3_listenType = @p3ListenType,
+		p3_listenAllowIps = @p3ListenAllowIps, p3_listenDenyIps = @p3ListenDenyIps, p3_authType = @p3AuthType, p3_etcflag = @p3Etcflag
+	WHERE p3_id = @p3Id
+GO
+
+CREATE PROCEDURE [dbo].[McPop3Update2]
+	@p3Id uniqueidentifier,
+	@p3Reqflag int,
+	@p3Uselock int,
+	@p3Locktime int,
+	@p3Lockfail int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_reqflag = @p3Reqflag, p3_uselock = @p3Uselock, p3_locktime = @p3Locktime, p3_lockfail = @p3Lockfail WHERE p3_id = @p3Id
+GO
+
+CREATE PROCEDURE [dbo].[McPop3Update3]
+	@p3Id uniqueidentifier,
+	@p3Intranet int,
+	@p3IntranetIps nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_intranet = @p3Intranet, p3_intranet_ips = @p3IntranetIps WHERE p3_id = @p3Id
+GO
+
+CREATE PROCEDURE [dbo].[McImapSelectById]
+	@imId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McImap WHERE im_id = @imId
+GO
+
+CREATE PROCEDURE [dbo].[McImapUpdate]
+	@imId uniqueidentifier,
+	@imIp nvarchar(40),
+	@imPort int,
+	@imReqflag int,
+	@imListenType int,
+	@imListenAllowIps nvarchar(2000),
+	@imListenDenyIps nvarchar(2000),
+	@imAuthType int,
+	@imEtcflag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_ip = @imIp, im_port = @imPort, im_reqflag = @imReqflag, im_listenType = @imListenType,
+		im_listenAllowIps = @imListenAllowIps, im_listenDenyIps = @imListenDenyIps, im_authType = @imAuthType, im_etcflag = @imEtcflag
+	WHERE im_id = @imId
+GO
+
+CREATE PROCEDURE [dbo].[McImapUpdate2]
+	@imId uniqueidentifier,
+	@imReqflag int,
+	@imUselock int,
+	@imLocktime int,
+	@imLockfail int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_reqflag = @imReqflag, im_uselock = @imUselock, im_locktime = @imLocktime, im_lockfail = @imLockfail WHERE im_id = @imId
+GO
+
+CREATE PROCEDURE [dbo].[McImapUpdate3]
+	@imId uniqueidentifier,
+	@imIntranet int,
+	@imIntranetIps nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_intranet = @imIntranet, im_intranet_ips = @imIntranetIps WHERE im_id = @imId
+GO
+
+-- Asks the receiving services to read their settings again.
+CREATE PROCEDURE [dbo].[McSmtprSetReqFlag]
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_reqflag = 1
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpSSelectById]
+	@ssId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McSmtpS WHERE ss_id = @ssId
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpSUpdate]
+	@ssId uniqueidentifier,
+	@ssIp nvarchar(40),
+	@ssReqflag int,
+	@ssDnsIp1 nvarchar(40),
+	@ssDnsIp2 nvarchar(40),
+	@ssUseOutbound bit,
+	@ssOutboundIp nvarchar(256),
+	@ssOutboundPort int,
+	@ssOutboundAuthId nvarchar(256),
+	@ssOutboundAuthPwd nvarchar(256),
+	@ssEtcflag int,
+	@ssPermitdomain nvarchar(2000),
+	@ssRetfromname1 nvarchar(256),
+	@ssRetsubject1 nvarchar(256),
+	@ssRetmsg1 nvarchar(2000),
+	@ssRetfromname2 nvarchar(256),
+	@ssRetsubject2 nvarchar(256),
+	@ssRetmsg2 nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpS SET ss_ip = @ssIp, ss_reqflag = @ssReqflag, ss_dnsIp1 = @ssDnsIp1, ss_dnsIp2 = @ssDnsIp2,
+		ss_useOutbound = @ssUseOutbound, ss_outboundIp = @ssOutboundIp, ss_outboundPort = @ssOutboundPort,
+		ss_outboundAuthId = @ssOutboundAuthId, ss_outboundAuthPwd = @ssOutboundAuthPwd, ss_etcflag = @ssEtcflag,
+		ss_permitdomain = @ssPermitdomain, ss_retfromname1 = @ssRetfromname1, ss_retsubject1 = @ssRetsubject1, ss_retmsg1 = @ssRetmsg1,
+		ss_retfromname2 = @ssRetfromname2, ss_retsubject2 = @ssRetsubject2, ss_retmsg2 = @ssRetmsg2
+	WHERE ss_id = @ssId
+GO
+
+-- The sending service's queued messages: how many, a batch of them, one removed.
+CREATE PROCEDURE [dbo].[McSmtpsMsgQueueSelectLength]
+	@ssId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) FROM dbo.McSmtpsMsgQueue WHERE ss_id = @ssId
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsMsgQueueSelectTop2]
+	@ssId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT TOP 100 sq_msgid FROM dbo.McSmtpsMsgQueue WHERE ss_id = @ssId
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsMsgQueueDelete]
+	@sqMsgid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McSmtpsMsgQueue WHERE sq_msgid = @sqMsgid
+GO
+
+-- Days the services keep their logs and old mail.
+CREATE PROCEDURE [dbo].[McGlobalKeepDayUpdate]
+	@keepSmtpRLogDay int,
+	@keepSmtpSLogDay int,
+	@keepPop3LogDay int,
+	@keepWebLogDay int,
+	@keepEventLogDay int,
+	@keepSendFailMailDay int,
+	@keepTrashboxDay int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McGlobal SET KeepSmtpRLogDay = @keepSmtpRLogDay, KeepSmtpSLogDay = @keepSmtpSLogDay, KeepPop3LogDay = @keepPop3LogDay,
+		KeepWebLogDay = @keepWebLogDay, KeepEventLogDay = @keepEventLogDay, KeepSendFailMailDay = @keepSendFailMailDay, KeepTrashboxDay = @keepTrashboxDay
+GO
+
+-- The administrator's own domestic IPv4 ranges (numbers and the addresses as typed).
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedSelect]
+AS
+	SET NOCOUNT ON
+	SELECT mi_sno, mi_eno, mi_snoip, mi_enoip FROM dbo.McIp4DomesticUserDefined ORDER BY mi_sno
+GO
+
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedInsert]
+	@miSno bigint,
+	@miEno bigint,
+	@miSnoip nvarchar(40),
+	@miEnoip nvarchar(40)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McIp4DomesticUserDefined (mi_sno, mi_eno, mi_snoip, mi_enoip) VALUES (@miSno, @miEno, @miSnoip, @miEnoip)
+GO
+
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedDelete]
+	@miSnoip nvarchar(40),
+	@miEnoip nvarchar(40)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McIp4DomesticUserDefined WHERE mi_snoip = @miSnoip AND mi_enoip = @miEnoip
+GO
+
+-- Every user's web-push subscription (the server's keys changed).
+CREATE PROCEDURE [dbo].[WpuUserSubscriptionDeleteAll]
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.WpuUserSubscription
+GO
+
+-- == Mobile ==
+-- One row per user's device: its type and last sync time (UTC), with the user's address.
+CREATE PROCEDURE [dbo].[AsSyncKeyCacheSelectDevice]
+AS
+	SET NOCOUNT ON
+	SELECT s.du_id, s.sc_deviceid, MAX(s.sc_devicetype) AS sc_devicetype, MAX(s.sc_synctime) AS sc_synctime,
+		u.du_userId + N'@' + d.dm_name AS du_email, u.du_name
+	FROM dbo.AsSyncKeyCache s INNER JOIN dbo.McDomainUser u ON u.du_id = s.du_id INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id
+	GROUP BY s.du_id, s.sc_deviceid, u.du_userId, d.dm_name, u.du_name
+	ORDER BY du_email, s.sc_deviceid
+GO
+
+CREATE PROCEDURE [dbo].[AsSyncKeyCacheDelete]
+	@duId uniqueidentifier,
+	@deviceId nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.AsSyncKeyCache WHERE du_id = @duId AND sc_deviceid = @deviceId
+GO
+
+-- == Reports (W9): the log rows of [@beginTime, @endTime), or their sums ==
+CREATE PROCEDURE [dbo].[McSmtprLogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_btime, sl_spamtype, sl_toaddrcount, sl_relaycount, sl_recvbytes, sl_relaybytes FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+GO
+
+-- By the sender's domain.
+CREATE PROCEDURE [dbo].[McSmtprLogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT SUBSTRING(sl_fromaddr, CHARINDEX('@', sl_fromaddr) + 1, 256) AS sl_domain, COUNT(*) AS sl_count,
+		SUM(CASE WHEN sl_spamtype = 0 THEN 0 ELSE 1 END) AS sl_spamcount, SUM(sl_toaddrcount) AS sl_toaddrcount, SUM(sl_recvbytes) AS sl_recvbytes
+	FROM dbo.McSmtprLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+	GROUP BY SUBSTRING(sl_fromaddr, CHARINDEX('@', sl_fromaddr) + 1, 256) ORDER BY COUNT(*) DESC, sl_domain
+GO
+
+-- The spam each client address sent, by spam type.
+CREATE PROCEDURE [dbo].[McSmtprLogSelectIpSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_clientip, sl_spamtype, COUNT(*) AS sl_count FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime AND sl_spamtype <> 0
+	GROUP BY sl_clientip, sl_spamtype ORDER BY COUNT(*) DESC, sl_clientip, sl_spamtype
+GO
+
+-- The sessions by their authentication result (0 none, 1 passed, 2 failed, 3 locked out).
+CREATE PROCEDURE [dbo].[McSmtprLogSelectAuthSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_auth, COUNT(*) AS authcount FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime GROUP BY sl_auth
+GO
+
+-- The authenticating sessions by client address and result.
+CREATE PROCEDURE [dbo].[McSmtprLogSelectAuthSum2]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_clientip, sl_auth, COUNT(*) AS authcount FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime AND sl_auth <> 0
+	GROUP BY sl_clientip, sl_auth ORDER BY sl_clientip, sl_auth
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_time, sl_errtype, sl_bytes FROM dbo.McSmtpsLog WHERE sl_time >= @beginTime AND sl_time < @endTime
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_to_domain, sl_errtype, COUNT(*) AS sl_count, SUM(sl_bytes) AS sl_bytes FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime GROUP BY sl_to_domain, sl_errtype ORDER BY sl_to_domain, sl_errtype
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectFromDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_from_domain, sl_errtype, COUNT(*) AS sl_count, SUM(sl_bytes) AS sl_bytes FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime GROUP BY sl_from_domain, sl_errtype ORDER BY sl_from_domain, sl_errtype
+GO
+
+-- The failed sends by sender and recipient domain and error code; Ex: the sends of one of them.
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectErrorDomain]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_from_domain, sl_to_domain, sl_errtype, sl_errcode, COUNT(*) AS sl_count FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime AND sl_errtype <> 0
+	GROUP BY sl_from_domain, sl_to_domain, sl_errtype, sl_errcode ORDER BY COUNT(*) DESC, sl_from_domain, sl_to_domain
+GO
+
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectErrorDomainEx]
+	@beginTime datetime,
+	@endTime datetime,
+	@domainFrom nvarchar(128),
+	@domainTo nvarchar(128),
+	@errCode int
+AS
+	SET NOCOUNT ON
+	SELECT sl_time, sl_from, sl_to, sl_errtype, sl_errcode, sl_errmsg FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime AND sl_errtype <> 0
+		AND sl_from_domain = @domainFrom AND sl_to_domain = @domainTo AND sl_errcode = @errCode
+	ORDER BY sl_time
+GO
+
+CREATE PROCEDURE [dbo].[McPop3LogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_btime, sl_errcode, sl_sendbytes, sl_sendcount FROM dbo.McPop3Log WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+GO
+
+-- By the user's domain and result.
+CREATE PROCEDURE [dbo].[McPop3LogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128) AS sl_domain, sl_errcode, COUNT(*) AS sl_count,
+		SUM(sl_sendcount) AS sl_sendcount, SUM(sl_sendbytes) AS sl_sendbytes
+	FROM dbo.McPop3Log WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+	GROUP BY SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128), sl_errcode ORDER BY sl_domain, sl_errcode
+GO
+
+CREATE PROCEDURE [dbo].[McImapLogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_btime, sl_errcode, sl_sendbytes, sl_sendcount FROM dbo.McImapLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+GO
+
+CREATE PROCEDURE [dbo].[McImapLogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128) AS sl_domain, sl_errcode, COUNT(*) AS sl_count,
+		SUM(sl_sendcount) AS sl_sendcount, SUM(sl_sendbytes) AS sl_sendbytes
+	FROM dbo.McImapLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+	GROUP BY SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128), sl_errcode ORDER BY sl_domain, sl_errcode
+GO
+
+-- == Mailer (W14): login users, address books, templates, system settings ==
+CREATE PROCEDURE [dbo].[LoginUserSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc FROM dbo.LoginUser ORDER BY lu_name
+GO
+
+CREATE PROCEDURE [dbo].[LoginUserSelectById]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc, LEN(ISNULL(lu_desc, N'')) AS lu_desc_len FROM dbo.LoginUser WHERE lu_id = @userId
+GO
+
+-- One row: 1 when the user was added, 0 when the name is taken.
+CREATE PROCEDURE [dbo].[LoginUserInsert]
+	@userId uniqueidentifier,
+	@name nvarchar(60),
+	@pwd nvarchar(60),
+	@type int,
+	@status int,
+	@desc nvarchar(250)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.LoginUser WHERE lu_name = @name)
+	BEGIN
+		SELECT 0 AS result
+		RETURN
+	END
+	INSERT INTO dbo.LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (@userId, @name, @pwd, @type, @status, @desc)
+	SELECT 1 AS result
+GO
+
+CREATE PROCEDURE [dbo].[LoginUserUpdate]
+	@userId uniqueidentifier,
+	@name nvarchar(60),
+	@pwd nvarchar(60),
+	@type int,
+	@status int,
+	@desc nvarchar(250)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.LoginUser SET lu_name = @name, lu_pwd = @pwd, lu_type = @type, lu_status = @status, lu_desc = @desc WHERE lu_id = @userId
+GO
+
+CREATE PROCEDURE [dbo].[LoginUserDelete]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.LoginUser WHERE lu_id = @userId
 GO

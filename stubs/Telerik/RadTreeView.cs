@@ -1,7 +1,8 @@
 // Stand-in for the commercial Telerik UI for ASP.NET AJAX library (Telerik.Web.UI): RadTreeView and
 // its nodes. The tree renders as nested lists; a click selects the node (posted back in a hidden
 // field) and calls the OnClientNodeClicked function with Telerik's (sender, args) shape. The
-// nodes are kept in view state unless EnableViewState is off.
+// nodes are kept in view state unless EnableViewState is off; with CheckBoxes each node's check box
+// posts back into its Checked.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -35,6 +36,8 @@ namespace Telerik.Web.UI
 		public string ImageUrl { get; set; } = "";
 		public bool Expanded { get; set; }
 		public bool Selected { get; set; }
+		/// <summary>The node's check box, shown when the tree's CheckBoxes is on.</summary>
+		public bool Checked { get; set; }
 		public RadTreeNodeCollection Nodes { get; }
 		/// <summary>The context menu of the node; kept for the page's client code.</summary>
 		public string ContextMenuID { get; set; } = "";
@@ -70,7 +73,7 @@ namespace Telerik.Web.UI
 			var children = new object[Nodes.Count];
 			for (int i = 0; i < Nodes.Count; i++)
 				children[i] = Nodes[i].Save();
-			return new object[] { Text, Value, Category, ImageUrl, Expanded, Selected, children };
+			return new object[] { Text, Value, Category, ImageUrl, Expanded, Selected, children, Checked };
 		}
 
 		internal static RadTreeNode Load(object state)
@@ -78,7 +81,7 @@ namespace Telerik.Web.UI
 			var s = (object[])state;
 			var node = new RadTreeNode((string)s[0], (string)s[1])
 			{
-				Category = (string)s[2], ImageUrl = (string)s[3], Expanded = (bool)s[4], Selected = (bool)s[5]
+				Category = (string)s[2], ImageUrl = (string)s[3], Expanded = (bool)s[4], Selected = (bool)s[5], Checked = (bool)s[7]
 			};
 			foreach (object child in (object[])s[6])
 				node.Nodes.Add(Load(child));
@@ -155,7 +158,7 @@ namespace Telerik.Web.UI
 
 		public bool AllowNodeEditing { get; set; }
 
-		/// <summary>Each node gets a check box; the client's get_checkedNodes() gives the checked ones.</summary>
+		/// <summary>Each node gets a check box, posted back into its Checked; the client's get_checkedNodes() gives the checked ones.</summary>
 		public bool CheckBoxes { get; set; }
 
 		public event RadTreeViewEditEventHandler NodeEdit;
@@ -240,7 +243,19 @@ namespace Telerik.Web.UI
 			string path = postCollection[postDataKey];
 			if (!string.IsNullOrEmpty(path))
 				postedPath = path;
+			if (CheckBoxes)
+				CheckPosted(Nodes, "", postCollection);
 			return false;
+		}
+
+		void CheckPosted(RadTreeNodeCollection nodes, string path, NameValueCollection postCollection)
+		{
+			for (int i = 0; i < nodes.Count; i++)
+			{
+				string nodePath = path.Length == 0 ? i.ToString() : path + "_" + i;
+				nodes[i].Checked = postCollection[UniqueID + "$c" + nodePath] != null;
+				CheckPosted(nodes[i].Nodes, nodePath, postCollection);
+			}
 		}
 
 		public void RaisePostDataChangedEvent()
@@ -306,7 +321,7 @@ function Telerik_TreeDrop(e, a) {
 				writer.Write("<span class=\"rtToggle\" onclick=\"Telerik_TreeToggle(this)\">"
 					+ (node.Nodes.Count == 0 ? "" : node.Expanded ? "-" : "+") + "</span>");
 				if (CheckBoxes)
-					writer.Write("<input type=\"checkbox\" class=\"rtChk\" />");
+					writer.Write("<input type=\"checkbox\" class=\"rtChk\" name=\"" + UniqueID + "$c" + nodePath + "\"" + (node.Checked ? " checked=\"checked\"" : "") + " />");
 				if (node.ImageUrl.Length > 0)
 					writer.Write("<img src=\"" + HttpUtility.HtmlAttributeEncode(ResolveClientUrl(node.ImageUrl)) + "\" alt=\"\" />");
 				writer.Write("<a href=\"#\"" + (node.Selected ? " class=\"rtSelected\"" : "")
