@@ -29,16 +29,28 @@ namespace Backend.Tests
             return browser;
         }
 
-        /// <summary>A campaign of a type (1 send, 2 relay, 3 secure mail) under a root or folder, as the tree makes it.</summary>
-        Guid NewCampaign(string name, int type = 1, string parent = SendRoot)
+        /// <summary>This class's folder under a root (the tree's own test counts what stands right under the roots).</summary>
+        Guid Folder(string root)
         {
-            Guid id = Guid.NewGuid();
+            string name = "W12 " + root.Substring(0, 4);
+            object id = db.Scalar("SELECT c_id FROM CampaignTree WHERE ct_name = @n", ("@n", name));
+            if (id != null)
+                return (Guid)id;
+            using (SqlConnection conn = db.Open())
+                Tmsp.CampaignTreeInsert(conn, null, (Guid)(id = Guid.NewGuid()), name, new Guid(root), 1);
+            return (Guid)id;
+        }
+
+        /// <summary>A campaign of a type (1 send, 2 relay, 3 secure mail) in this class's folder of a root, as the tree makes it.</summary>
+        Guid NewCampaign(string name, int type = 1, string root = SendRoot)
+        {
+            Guid id = Guid.NewGuid(), parent = Folder(root);
             using (SqlConnection conn = db.Open())
             {
                 SqlInt32 no;
-                if (type == 2) Tmsp.CreateRelayCampaign(conn, null, id, new Guid(parent), name, "", SqlGuid.Null, out no);
-                else if (type == 3) Tmsp.CreateSecureCampaign(conn, null, id, new Guid(parent), name, "", SqlGuid.Null, out no);
-                else Tmsp.CreateSendCampaign(conn, null, id, new Guid(parent), name, "", SqlGuid.Null, out no);
+                if (type == 2) Tmsp.CreateRelayCampaign(conn, null, id, parent, name, "", SqlGuid.Null, out no);
+                else if (type == 3) Tmsp.CreateSecureCampaign(conn, null, id, parent, name, "", SqlGuid.Null, out no);
+                else Tmsp.CreateSendCampaign(conn, null, id, parent, name, "", SqlGuid.Null, out no);
                 Tmsp.CreateSendLogTable(conn, null, no.Value);
             }
             return id;
@@ -66,12 +78,13 @@ namespace Backend.Tests
         public void CampaignIsMadeInTheTreeEditedInItsOptionsAndListed()
         {
             var browser = Admin();
+            Guid mine = Folder(SendRoot);
             browser.Get("/Navigator/Navigator.aspx");
             string Path(object id) => Regex.Match(browser.Page, "data-path=\"([0-9_]+)\" data-value=\"" + id + "\"").Groups[1].Value;
             void Command(object node, string command) => browser.Post(("__EVENTTARGET", "Navigator$MainTreeView$RadAjaxManager1"),
                 ("__EVENTARGUMENT", command), ("Navigator$MainTreeView$MainTreeView", Path(node)));
-            Command(SendRoot, "NewFolder");
-            Guid folder = (Guid)db.Scalar("SELECT TOP 1 c_id FROM CampaignTree WHERE ct_parent = @p AND ct_type = 1 AND c_id NOT IN (SELECT ct_parent FROM CampaignTree)", ("@p", new Guid(SendRoot)));
+            Command(mine, "NewFolder");
+            Guid folder = (Guid)db.Scalar("SELECT c_id FROM CampaignTree WHERE ct_parent = @p AND ct_type = 1", ("@p", mine));
             Command(folder, "NewCampaign");
             Guid c = (Guid)db.Scalar("SELECT c_id FROM CampaignTree WHERE ct_parent = @p", ("@p", folder));
             Assert.Equal(0, Option(c, "so_status"));

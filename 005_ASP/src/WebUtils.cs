@@ -2,15 +2,13 @@ using System;
 using System.Text.RegularExpressions;
 
 /// <summary>
-/// The Mailer's pages' helpers: WebUtil's, and the ones only the Mailer calls.
+/// The Mailer's pages' helpers (campaign screens): WebUtil's file size, and the ones only the Mailer calls.
 /// </summary>
-public class WebUtils : WebUtil
+public static partial class WebUtils
 {
-    /// <summary>part as a share of total: "12.5% (1,234)".</summary>
-    public static string GetPercentString(int total, int part)
+    public static string GetFormattedFileSize(long fileSize)
     {
-        double percent = total == 0 ? 0 : part * 100.0 / total;
-        return string.Format("{0:N1}% ({1:N0})", percent, part);
+        return WebUtil.GetFormattedFileSize(fileSize);
     }
 
     /// <summary>The text made fit for a script's string: no quotes, back slashes or line breaks.</summary>

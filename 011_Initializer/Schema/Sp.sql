@@ -661,6 +661,8 @@ CREATE PROCEDURE [dbo].[CampaignLinkSelectByCid]
 AS
 	SET NOCOUNT ON
 	SELECT cl_id, c_id, cl_name, cl_desturl FROM dbo.CampaignLink WHERE c_id = @cid ORDER BY cl_name
+GO
+
 -- Campaign reports. The per-campaign tables are named with the campaign number, so the queries
 -- are built here; @b and @e bound sl_time where given (NULL: no bound).
 -- The sends matching @subQuery (a where clause the page builds): their count, then the rows.
@@ -873,20 +875,6 @@ CREATE PROCEDURE [dbo].[CampaignAttachSelectById]
 AS
 	SET NOCOUNT ON
 	SELECT ca_id, c_id, ca_filename, ca_filesize FROM dbo.CampaignAttach WHERE c_id = @cid ORDER BY ca_filename
-GO
-
--- Sends of a campaign by error type and whether they were read, between two dates (NULL: open).
-CREATE PROCEDURE [dbo].[SendLogSelectSummary]
-	@cno int,
-	@beginDate datetime,
-	@endDate datetime
-AS
-	SET NOCOUNT ON
-	DECLARE @sql nvarchar(1000)
-	SET @sql = N'SELECT sl_errtype, CAST(CASE WHEN sl_read <> 0 THEN 1 ELSE 0 END AS bit) AS sl_read, COUNT(*) AS sl_count FROM dbo.SendLog_'
-		+ CAST(@cno AS nvarchar(10)) + N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e)'
-		+ N' GROUP BY sl_errtype, CASE WHEN sl_read <> 0 THEN 1 ELSE 0 END'
-	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @b = @beginDate, @e = @endDate
 GO
 
 CREATE PROCEDURE [dbo].[SendLogGetTotalCount]
