@@ -15,6 +15,7 @@
             <legend>Checks</legend>
             <asp:CheckBox ID="RcptToCheckBox" runat="server" Text="Refuse mail to more recipients than" />
             <asp:TextBox ID="RcptToTextBox" runat="server" Width="60px" Text="0" />
+            <asp:RequiredFieldValidator ID="RcptToRequiredValidator" runat="server" ControlToValidate="RcptToTextBox" Text="*" />
             <asp:RangeValidator ID="RcptToValidator" runat="server" ControlToValidate="RcptToTextBox" Type="Integer" MinimumValue="0" MaximumValue="2147483647" Text="a number" /><br />
             <asp:CheckBox ID="SPFCheckBox" runat="server" Text="Check the sender's IP address by reverse lookup" /><br />
             <asp:CheckBox ID="spf2CheckBox" runat="server" Text="Check the sender's domain by SPF" /><br />
