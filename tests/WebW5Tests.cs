@@ -175,6 +175,8 @@ namespace Backend.Tests
         public void MailingListsTakeMembersAndRefuseAnAccountInUse()
         {
             Guid dm = NewDomain("w5ml.example");
+            // No LDAP directory (another test may have set one on the shared database).
+            db.Execute("UPDATE McGlobalConfig SET gc_attrvalue = '' WHERE gc_attrname = 'LdapHost'");
             var browser = Admin();
             browser.Get("/Domain/Mailing/MailingList.aspx?value=" + dm);
             browser.Get("/Domain/Mailing/MailingConfig.aspx?new=true&domain=" + dm);
