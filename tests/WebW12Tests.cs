@@ -107,7 +107,8 @@ namespace Backend.Tests
 
             Assert.Contains($"MoveToCampaign('{c}')\">Autumn sale</a>", browser.Get("/Campaign/Send/CampaignList.aspx?folder=" + folder));
             Assert.Equal(1, Rows(browser.Page));
-            Assert.Contains("Autumn sale", browser.Get("/Campaign/Send/CampaignList.aspx"));
+            browser.Get("/Campaign/Send/CampaignList.aspx");
+            Assert.Contains("Autumn sale", browser.Post(("UpdateSpaceButton", "Update space used")));
             Assert.Contains("<span id=\"CampaignNameLabel\">Autumn sale</span>", browser.Get("/Campaign/Send/SendProperties.aspx?campaign=" + c));
             Assert.Contains("src=\"Reporting.aspx?campaign=" + c, browser.Get("/Campaign/Send/ReportingFrame.aspx?campaign=" + c));
             Assert.Contains("Autumn sale", browser.Page);
@@ -224,6 +225,28 @@ namespace Backend.Tests
             Assert.DoesNotContain("name=\"ChangeStatusButton\"", page);
             browser.Post(("__EVENTTARGET", "RadAjaxManager"), ("__EVENTARGUMENT", ""));
             Assert.Equal(0, Option(c, "so_status"));
+        }
+
+        [Fact]
+        public void FinishedCampaignUnsubscribesTheAddressesTheirServersDoNotKnow()
+        {
+            var browser = Admin();
+            Guid c = NewCampaign("Done");
+            Guid ab = NewAddrBook("Old list", "gone@old.example", "full@old.example");
+            int no = (int)db.Scalar("SELECT c_no FROM Campaign WHERE c_id = @c", ("@c", c));
+            db.Execute("UPDATE CampaignTarget SET ct_query = @q WHERE c_id = @c", ("@q", $"SELECT * FROM Contact WHERE ab_id='{ab}'"), ("@c", c));
+            db.Execute("UPDATE SendOption SET so_status = 3 WHERE c_id = @c", ("@c", c));
+            foreach (var (to, answer) in new[] { ("gone@old.example", "RCPT: 550 5.1.1 User unknown"), ("full@old.example", "RCPT: 552 Mailbox full") })
+            {
+                Guid msg = Guid.NewGuid();
+                db.Execute($"INSERT INTO SendLog_{no} (sl_msgid, sl_to, sl_to_domain, sl_time, sl_errtype) VALUES (@m, @t, 'old.example', GETDATE(), 3)", ("@m", msg), ("@t", to));
+                db.Execute($"INSERT INTO SendLogDetail_{no} (sl_msgid, sld_errtype, sld_errcode, sld_errmsg) VALUES (@m, 3, @code, @a)", ("@m", msg), ("@code", int.Parse(answer.Substring(6, 3))), ("@a", answer));
+            }
+            Assert.Contains("<span id=\"StatusLabel\">발송 완료</span>", browser.Get("/Campaign/Send/SendProperties.aspx?campaign=" + c));
+            Assert.Contains("SMTP 오류</td><td>2(100.00 %)", browser.Page);
+            browser.Post(("PostProcContactButton", "Unsubscribe unknown recipients"));
+            Assert.Contains("alert('1개의 메일이 수신 거부로 처리되었습니다.');", browser.Page);
+            Assert.Equal("gone@old.example", db.Scalar("SELECT c_email FROM Contact WHERE ab_id = @a AND c_subscribe = 0", ("@a", ab)));
         }
 
         [Fact]

@@ -887,22 +887,13 @@ AS
 	EXEC sp_executesql @sql, N'@c int OUTPUT', @c = @count OUTPUT
 GO
 
--- Sends refused by the recipient's server (SMTP errors), with the server's answer.
-CREATE PROCEDURE [dbo].[SendLogSelectSmtpRcptError]
-	@cno int
-AS
-	SET NOCOUNT ON
-	DECLARE @n nvarchar(10)
-	SET @n = CAST(@cno AS nvarchar(10))
-	EXEC (N'SELECT l.sl_msgid, l.sl_to, d.sld_errcode, d.sld_errmsg FROM dbo.SendLog_' + @n + N' l INNER JOIN dbo.SendLogDetail_' + @n
-		+ N' d ON d.sl_msgid = l.sl_msgid WHERE d.sld_errtype = 3')
-GO
-
 CREATE PROCEDURE [dbo].[SendQueueLength]
 	@cno int
 AS
 	SET NOCOUNT ON
-	EXEC (N'SELECT COUNT(*) AS sq_size FROM dbo.SendQueue_' + CAST(@cno AS nvarchar(10)))
+	DECLARE @sql nvarchar(200)
+	SET @sql = N'SELECT COUNT(*) AS sq_size FROM dbo.SendQueue_' + CAST(@cno AS nvarchar(10))
+	EXEC sp_executesql @sql
 GO
 
 CREATE PROCEDURE [dbo].[SendQueueDeleteAll]
