@@ -41,6 +41,9 @@ namespace System.Data.OleDb
 		/// </summary>
 		internal static string ToSqlClient( string oleDb )
 		{
+			// None given: as with OLE DB, the connection fails when it is opened.
+			if( string.IsNullOrEmpty( oleDb ) )
+				return "";
 			var source = new DbConnectionStringBuilder { ConnectionString = oleDb };
 			string provider = source.TryGetValue( "Provider", out object p ) ? Convert.ToString( p ) : "";
 			string name = provider.Split( '.' )[0].ToUpperInvariant();
