@@ -49,6 +49,18 @@ namespace Backend.Tests
         static int Rows(string page) => Regex.Matches(page, "class=\"rg(Alt)?Row\"").Count;
 
         [Fact]
+        public void TheCampaignsReportingPageOpensItsReports()
+        {
+            var c = Campaign(1);
+            Send(c, "ann@a.test", 0);
+            string entry = browser.Get($"/Campaign/Send/Reporting.aspx?campaign={c.Id}");
+            var links = Regex.Matches(entry, "href=\"\\.\\./Report/(\\w+\\.aspx\\?campaign=[^\"]+)\"");
+            Assert.Equal(9, links.Count);
+            foreach (Match link in links)
+                Assert.Contains("report " + c.No, browser.Get("/Campaign/Report/" + link.Groups[1].Value));
+        }
+
+        [Fact]
         public void SendLogListsTheSendsAndFiltersThemByResult()
         {
             var c = Campaign(1);
@@ -108,9 +120,28 @@ namespace Backend.Tests
             string page = Open("ErrorEmail", c);
             Assert.Equal(1, Rows(page));
             Assert.Contains($"ShowErrDetail('{failed}')\">SMTP</a>", page);
-            // Unknown recipients are unsubscribed only from the address books the campaign reads.
+            // Unknown recipients are unsubscribed only from the address books the campaign reads: none here.
             browser.Post(("__EVENTTARGET", "DelFailedMailLink"));
-            Assert.Contains("alert(", browser.Page);
+            Assert.Contains("alert('탭스 메일러 내부 주소록을", browser.Page);
+        }
+
+        [Fact]
+        public void UnknownRecipientsAreUnsubscribedFromTheCampaignsAddressBook()
+        {
+            var c = Campaign(1);
+            Guid book = Guid.NewGuid();
+            db.Execute("INSERT INTO CampaignTarget (c_id, ct_query) VALUES (@c, @q)", ("@c", c.Id), ("@q", $"SELECT * FROM Contact WHERE ab_id='{book}'"));
+            foreach (string to in new[] { "ann@a.test", "bob@b.test", "dan@b.test" })
+                db.Execute("INSERT INTO Contact (ab_id, c_name, c_email) VALUES (@b, @to, @to)", ("@b", book), ("@to", to));
+            Send(c, "ann@a.test", 0);
+            Send(c, "bob@b.test", 3, 550);
+            Send(c, "dan@b.test", 3, 451);
+
+            Open("ErrorEmail", c);
+            browser.Post(("__EVENTTARGET", "DelFailedMailLink"));
+            Assert.Contains("alert('1개의 메일이 수신 거부로 처리되었습니다.')", browser.Page);
+            Assert.Equal(0, db.Scalar("SELECT c_subscribe FROM Contact WHERE ab_id = @b AND c_email = 'bob@b.test'", ("@b", book)));
+            Assert.Equal(2, db.Scalar("SELECT SUM(c_subscribe) FROM Contact WHERE ab_id = @b", ("@b", book)));
         }
 
         [Fact]
