@@ -120,6 +120,7 @@ namespace Backend.Tests
             Assert.Contains("Gregorian 4 - 20", browser.Page);
 
             browser.Post(("HolidayGrid$CommandTop$AddKoButton", "Add the Korean holidays"));
+            browser.Post(("HolidayGrid$CommandTop$AddKoButton", "Add the Korean holidays"));
             Assert.Equal(16, Count("SELECT COUNT(*) FROM McHoliday WHERE dm_id = @id AND h_type = 1", dm));
             Assert.Contains("Lunar 8 - 15", browser.Page);
             DeleteRow(browser, ">Founding day<");

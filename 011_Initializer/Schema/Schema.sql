@@ -797,6 +797,10 @@ CREATE TABLE [dbo].[McHoliday] (
 )
 GO
 
+-- A day a domain has already is refused (the holiday screen passes over it).
+CREATE UNIQUE INDEX [IX_McHoliday_day] ON [dbo].[McHoliday] ([dm_id], [h_culture], [h_type], [h_year], [h_month], [h_day], [h_lunar])
+GO
+
 -- ml_list: the members' addresses, each followed by ';'. ml_flag 1: members only may send.
 CREATE TABLE [dbo].[McMailingList] (
 	[ml_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
