@@ -360,6 +360,8 @@ AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.CampaignTarget WHERE c_id = @cid
 	DELETE FROM dbo.SendOption WHERE c_id = @cid
+	DELETE FROM dbo.CampaignAttach WHERE c_id = @cid
+	DELETE FROM dbo.CampaignLink WHERE c_id = @cid
 	DELETE FROM dbo.Campaign WHERE c_id = @cid
 	DELETE FROM dbo.CampaignTree WHERE c_id = @cid
 GO

@@ -4,8 +4,10 @@
 <head>
     <title>Campaigns</title>
     <script type="text/javascript">
+        // A campaign opens the page the tree opens for its type (2 relay, 3 secure mail).
         function MoveToCampaign(id) {
-            location.href = 'SendProperties.aspx?campaign=' + id;
+            var type = document.querySelector('[data-id="' + id + '"]').getAttribute('data-type');
+            location.href = (type == '2' ? '../Relay/SendProperties.aspx' : type == '3' ? 'SecureMail.aspx' : 'SendProperties.aspx') + '?campaign=' + id;
         }
     </script>
 </head>
@@ -18,7 +20,7 @@
             <MasterTableView DataKeyNames="c_id" NoMasterRecordsText="No campaigns">
                 <Columns>
                     <telerik:GridBoundColumn DataField="c_no" HeaderText="No." />
-                    <telerik:GridTemplateColumn HeaderText="Name"><ItemTemplate><%# GetCampaignLink(Eval("c_id").ToString(), (string)Eval("c_name")) %></ItemTemplate></telerik:GridTemplateColumn>
+                    <telerik:GridTemplateColumn HeaderText="Name"><ItemTemplate><span data-id='<%# Eval("c_id") %>' data-type='<%# Eval("c_type") %>'><%# GetCampaignLink(Eval("c_id").ToString(), (string)Eval("c_name")) %></span></ItemTemplate></telerik:GridTemplateColumn>
                     <telerik:GridBoundColumn DataField="c_name_desc" HeaderText="Description" />
                     <telerik:GridTemplateColumn HeaderText="Status"><ItemTemplate><%# GetCampaignStatus((int)Eval("so_status")) %></ItemTemplate></telerik:GridTemplateColumn>
                     <telerik:GridTemplateColumn HeaderText="Space used"><ItemTemplate><%# GetCampaignSpaceUsed((long)Eval("c_space_used")) %></ItemTemplate></telerik:GridTemplateColumn>

@@ -11,9 +11,10 @@
         <telerik:RadGrid ID="PreviewGrid" runat="server" />
 <% if (!IsPostBack) { %>
         <script type="text/javascript">
-            // The recipients page's connection string and query, run here.
+            // The recipients page's connection string and query, run here (when that page opened this one).
             window.onload = function () {
-                $find('<%= RadAjaxManager.ClientID %>').ajaxRequest(window.opener.GetConnectionString() + '|' + window.opener.GetQuery());
+                if (window.opener && window.opener.GetConnectionString)
+                    $find('<%= RadAjaxManager.ClientID %>').ajaxRequest(window.opener.GetConnectionString() + '|' + window.opener.GetQuery());
             };
         </script>
 <% } %>
