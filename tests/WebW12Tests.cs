@@ -250,6 +250,28 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void MailerUserSeesOnlyTheirOwnAndPublicAddressBooks()
+        {
+            Guid dm = Domains.NewDomain("w12.example"), boss = Domains.NewUser(dm, "boss", "Boss");
+            using (var conn = db.Open())
+                foreach (System.Data.DataRow group in TORVINIA.MailCarrier.StgBase.Mcsp.McAccessGroupSelectByDomain(conn, dm).Tables[0].Rows)
+                    if ((int)group["ag_type"] == (int)TORVINIA.MailCarrier.StgBase.Mcsp.AccessGroupType.DomainAdmin)
+                        TORVINIA.MailCarrier.StgBase.Mcsp.McAccessGroupUserInsert(conn, null, (Guid)group["ag_id"], boss);
+            db.Execute("INSERT INTO LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (NEWID(), @n, '', 2, 1, '')", ("@n", "du|" + boss));
+            NewAddrBook("Everyone's book");
+            db.Execute("UPDATE AddrBook SET ab_public = 1 WHERE ab_name = 'Everyone''s book'");
+            Guid own = NewAddrBook("Boss's book");
+            db.Execute("UPDATE AddrBook SET ab_ownerid = @o WHERE ab_id = @a", ("@o", "du|" + boss), ("@a", own));
+            NewAddrBook("Admin's own book");
+            var browser = new WebConsole.Session(console);
+            browser.LogOn("boss@w12.example", "pw");
+            string page = browser.Get("/Campaign/Send/AddrBook.aspx");
+            Assert.Contains("Boss's book", page);
+            Assert.Contains("Everyone's book", page);
+            Assert.DoesNotContain("Admin's own book", page);
+        }
+
+        [Fact]
         public void TestSendWantsAnAddressAndAttachmentsComeAndGo()
         {
             var browser = Admin();
