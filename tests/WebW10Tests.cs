@@ -111,6 +111,7 @@ namespace Backend.Tests
             string frame = browser.Get($"/MailServer/Archive/MailFrame.aspx?mid={id}&mbox=inbox");
             Assert.Contains($"src=\"MailView.aspx?mid={id}&amp;mbox=inbox\"", frame);
             Assert.Contains($"HeaderView.aspx?eml=inbox_{id}.eml", frame);
+            Assert.Contains($"src=\"MailView.aspx?mid={id}&amp;mbox=inbox&amp;charset=euc-kr\"", browser.Post(("__EVENTTARGET", "RadToolBar1"), ("__EVENTARGUMENT", "1")));
 
             string view = browser.Get($"/MailServer/Archive/MailView.aspx?mid={id}&mbox=inbox");
             Assert.Contains("Carol(carol@c.example)", view);
@@ -119,6 +120,25 @@ namespace Backend.Tests
             Assert.Contains("budget.xls", view);
             Assert.Contains("Subject: Budget 2027", browser.Get($"/MailServer/Archive/HeaderView.aspx?eml=inbox_{id}.eml"));
             Assert.Contains("\tsa|sa\t", File.ReadAllLines(Path.Combine(archive.Folder, "access.log")).Single(l => l.EndsWith("\tview\t" + ann + "\t" + id)));
+        }
+
+        [Fact]
+        public void SelectedArchivedMessagesAreRestoredIntoTheInboxAndDownloadedAsZip()
+        {
+            Guid dm = Domains.NewDomain("w10rest.example"), ann = Domains.NewUser(dm, "ann", "Ann");
+            Guid picked = Archived(ann, Mail("dave@d.example", "Restore me", "body")), other = Archived(ann, Mail("eve@e.example", "Leave me", "body"));
+            var browser = Admin();
+            browser.Get("/MailServer/Archive/Search.aspx");
+            string page = browser.Post(("MailAddrTextBox", "ann@w10rest.example"), ("ApplyButton", "Search"));
+            string row = Regex.Matches(page, "<tr[^>]*>.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(picked.ToString())).Value;
+            string box = Regex.Match(row, "name=\"([^\"]+)\"").Groups[1].Value;
+
+            Assert.Contains("ShowRecoverResult(1)", browser.Post((box, "on"), ("RecoverButton", "Restore")));
+            Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McMailboxMsg m INNER JOIN McRsMailbox b ON b.mb_id = m.mb_id WHERE b.mb_ownerId = @u AND b.mb_name = 'mcInbox' AND m.mm_subject = 'Restore me'", ("@u", ann))));
+            Assert.Equal(0, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McMailboxMsg WHERE mm_subject = 'Leave me'")));
+
+            string url = Regex.Match(browser.Post((box, "on"), ("DownloadButton", "Download")), @"DownloadResult\('\.\./\.\./([^']+)'\)").Groups[1].Value;
+            Assert.Equal("WebTemp/ann@w10rest.example-inbox.zip", url);
         }
 
         [Fact]

@@ -1,4 +1,7 @@
 using System;
+using System.Net;
+using System.Net.Http;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -54,6 +57,112 @@ namespace Backend.Tests
             string delete = Regex.Match(list, "EditLoginUser\\('" + id + "'\\).*?name=\"([^\"]+)\"", RegexOptions.Singleline).Groups[1].Value;
             browser.Post((delete + ".x", "1"), (delete + ".y", "1"));
             Assert.Equal(0, db.Scalar("SELECT COUNT(*) FROM LoginUser WHERE lu_id = @id", ("@id", id)));
+        }
+
+        string Config(string name) => (string)db.Scalar("SELECT s_attr_value FROM SmtpConfig WHERE s_attr_name = @n", ("@n", name));
+
+        /// <summary>The name of the input in the row of this grid that shows the text.</summary>
+        static string RowInput(string page, string grid, string text) =>
+            Regex.Match(page, "<input[^>]*name=\"(" + grid + "[^\"]*)\"[^>]*>(?:(?!</tr>).)*?>" + Regex.Escape(text) + "<", RegexOptions.Singleline).Groups[1].Value;
+
+        /// <summary>The postback target of the link with this text.</summary>
+        static string Link(string page, string text) =>
+            WebUtility.HtmlDecode(Regex.Match(page, "__doPostBack\\(&#39;([^&]*)&#39;[^>]*>" + Regex.Escape(text) + "<").Groups[1].Value);
+
+        [Fact]
+        public void SmtpSendSettingsAreSaved()
+        {
+            var browser = Mailer();
+            browser.Get("/System/SmtpsConfig.aspx");
+            browser.Post(("GlobalHostNameTextBox", " mx.mailer.example "), ("TlsCheckBox", "on"), ("ApplyButton", "Apply"));
+            Assert.Equal("mx.mailer.example", Config("GlobalHostName"));
+            Assert.Equal("true", Config("UseStartTLS"));
+            Assert.Contains("optionChanged();", browser.Page);
+            browser.Get("/System/SmtpsConfig.aspx");
+            browser.Post(("TlsCheckBox", null), ("ApplyButton", "Apply"));
+            Assert.Equal("false", Config("UseStartTLS"));
+        }
+
+        [Fact]
+        public void DomainLimitsAreSetAddedAndDeleted()
+        {
+            var browser = Mailer();
+            browser.Get("/System/DomainConfig.aspx");
+            browser.Post(("__EVENTTARGET", "DomainConnList"), ("DomainConnList", "10"));
+            browser.Post(("__EVENTTARGET", "DomainTimeoutList"), ("DomainTimeoutList", "300"));
+            Assert.Equal("10", Config("MaxDomainConn"));
+            Assert.Equal("300", Config("MaxTimeoutSec"));
+            Assert.Contains("<option selected=\"selected\" value=\"300\">", browser.Get("/System/DomainConfig.aspx"));
+
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertMaxDomainConn|a.example|3"));
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertMaxDomainConn|b.example|4"));
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertMaxDomainConn|a.example|7"));  // again: the new value
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertMaxDomainTimeout|a.example|120"));
+            Assert.Equal(7, db.Scalar("SELECT m_maxconn FROM MaxDomainConn WHERE m_domain = 'a.example'"));
+            Assert.Equal(2, db.Scalar("SELECT COUNT(*) FROM MaxDomainConn"));
+            Assert.Equal(120, db.Scalar("SELECT m_timeout FROM MaxDomainTimeout WHERE m_domain = 'a.example'"));
+
+            string box = RowInput(browser.Page, "DomainConnGrid", "a.example");
+            browser.Post((box, "on"), ("__EVENTTARGET", Link(browser.Page, "Delete the checked")));
+            Assert.Equal("b.example", db.Scalar("SELECT m_domain FROM MaxDomainConn"));
+            Assert.Equal(1, db.Scalar("SELECT COUNT(*) FROM MaxDomainTimeout"));
+        }
+
+        static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAICRAEAOw==");
+
+        /// <summary>The browser's own client (its cookies), for what Session does not send.</summary>
+        static HttpClient Client(WebConsole.Session browser) =>
+            (HttpClient)typeof(WebConsole.Session).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(browser);
+
+        /// <summary>Posts the form of page as multipart, with a file in the input named field.</summary>
+        static string PostFile(WebConsole.Session browser, string page, string url, string field, string fileName, byte[] data, params (string Name, string Value)[] set)
+        {
+            var form = new MultipartFormDataContent();
+            foreach (Match m in Regex.Matches(browser.Page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+                if (Array.FindIndex(set, f => f.Name == m.Groups[1].Value) < 0)
+                    form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
+            foreach (var f in set)
+                form.Add(new StringContent(f.Value), f.Name);
+            form.Add(new ByteArrayContent(data), field, fileName);
+            return Client(browser).PostAsync(url, form).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        [Fact]
+        public void ImagesAreUploadedListedThumbnailedCopiedAndDeleted()
+        {
+            var browser = Mailer();
+            browser.Get("/Media/ImageManager/Default.aspx");
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("New"), ("MainTreeView", "0"));
+            Assert.Contains(">NewFolder</a>", browser.Page);
+
+            browser.Get("/Media/ImageManager/UploadImage.aspx?subfolders=");
+            string done = PostFile(browser, browser.Page, console.BaseUrl + "/Media/ImageManager/UploadImage.aspx?subfolders=", "RadUpload1", "dot.gif", Gif,
+                ("__EVENTTARGET", "AddrBookToolBar"), ("__EVENTARGUMENT", "0"));
+            Assert.Contains("UploadComplete();", done);
+            string list = browser.Get("/Media/ImageManager/ResourceList.aspx?subfolders=");
+            Assert.Contains("name=\"ResourceCheckBox\" value=\"dot.gif\"", list);
+            string thumb = Regex.Match(list, "<img src=\"([^\"]*/MediaFile/Image/dot\\.aspx\\?thumb&gif)\"").Groups[1].Value;
+            var response = Client(browser).GetAsync(thumb).Result;
+            Assert.True(response.IsSuccessStatusCode, thumb);
+            Assert.StartsWith("image/", response.Content.Headers.ContentType.MediaType);
+            Assert.Contains("src=\"" + thumb.Replace("dot.aspx?thumb&gif", "dot.gif"), browser.Get("/Media/ImageManager/ResourceView.aspx?subfolders=&name=dot.gif"));
+
+            // Copied into the new folder (the folder dialog hands back its path), then deleted where it was.
+            string folder = Regex.Match(browser.Get("/Media/ImageManager/MoveOrCopyResource.aspx?mode=copy"), "data-value=\"([^\"]*NewFolder)\"").Groups[1].Value;
+            browser.Get("/Media/ImageManager/ResourceList.aspx?subfolders=");
+            browser.Post(("__EVENTTARGET", "RadAjaxManager1"), Ajax("CopyResource|" + WebUtility.HtmlDecode(folder)), ("DeletedFilesHiddenField", "dot.gif"));
+            browser.Post(("__EVENTTARGET", "RadAjaxManager1"), Ajax("DeleteResource"), ("DeletedFilesHiddenField", "dot.gif"));
+            Assert.DoesNotContain("name=\"ResourceCheckBox\" value=\"dot.gif\"", browser.Page);
+            Assert.Contains("name=\"ResourceCheckBox\" value=\"dot.gif\"", browser.Get("/Media/ImageManager/ResourceList.aspx?subfolders=%5CNewFolder"));
+        }
+
+        [Fact]
+        public void AnImageUploadedIsShownInTheEditor()
+        {
+            var browser = Mailer();
+            browser.Get("/User/SelectImage.aspx");
+            string page = PostFile(browser, browser.Page, console.BaseUrl + "/User/SelectImage.aspx", "AsyncUpload", "dot.gif", Gif);
+            Assert.Contains("src=\"data:image/png;base64,", page);
         }
     }
 }

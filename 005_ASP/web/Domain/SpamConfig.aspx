@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="Domain_SpamConfig" %>
+<%@ Page Language="C#" Inherits="Domain_SpamConfig" ValidateRequest="false" %>
 <!DOCTYPE html>
 <html>
 <head>
@@ -9,11 +9,13 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <telerik:RadScriptManager ID="RadScriptManager1" runat="server" />
         <h3>Spam settings: <asp:Label ID="TitleLabel" runat="server" /> <asp:Label ID="DomainLabel" runat="server" Visible="false" /></h3>
         <fieldset>
             <legend>Checks</legend>
             <asp:CheckBox ID="RcptToCheckBox" runat="server" Text="Refuse mail to more recipients than" />
             <asp:TextBox ID="RcptToTextBox" runat="server" Width="60px" Text="0" />
+            <asp:RequiredFieldValidator ID="RcptToRequiredValidator" runat="server" ControlToValidate="RcptToTextBox" Text="*" />
             <asp:RangeValidator ID="RcptToValidator" runat="server" ControlToValidate="RcptToTextBox" Type="Integer" MinimumValue="0" MaximumValue="2147483647" Text="a number" /><br />
             <asp:CheckBox ID="SPFCheckBox" runat="server" Text="Check the sender's IP address by reverse lookup" /><br />
             <asp:CheckBox ID="spf2CheckBox" runat="server" Text="Check the sender's domain by SPF" /><br />
