@@ -41,7 +41,6 @@ namespace Backend.Tests
 
         string Config(string name) => (string)db.Scalar("SELECT gc_attrvalue FROM McGlobalConfig WHERE gc_attrname = @n", ("@n", name));
 
-        /// <summary>The seeded service's screen, opened as its tree node does: "key|id" gives Page.aspx?value=id.</summary>
         /// <summary>Logs on as the system administrator and opens the screen of the tree's node "key|value" as its click does.</summary>
         WebConsole.Session Open(string key, string value = "")
         {
@@ -172,13 +171,22 @@ namespace Backend.Tests
         [InlineData(null, "/MailServer/LoginInfoConfig.aspx", "NoLoginDaysTextBox", "ServiceNoLoginDays", "45")]
         public void GlobalSettingPagesSaveWhatIsTyped(string key, string url, string field, string name, string value)
         {
+            string before = Config(name);
             var browser = key == null ? Admin() : Open(key);
             if (key == null)
                 browser.Get(url);
             Assert.Equal(url, browser.Url);
             browser.Post((field, value), ("ApplyButton", "Apply"));
-            Assert.Equal(value, Config(name));
-            Assert.Contains("value=\"" + System.Net.WebUtility.HtmlEncode(value) + "\"", browser.Get(url));
+            try
+            {
+                Assert.Equal(value, Config(name));
+                Assert.Contains("value=\"" + System.Net.WebUtility.HtmlEncode(value) + "\"", browser.Get(url));
+            }
+            finally
+            {
+                // The other tests share the database: an LDAP host left set would send their users to a directory.
+                db.Execute("UPDATE McGlobalConfig SET gc_attrvalue = @v WHERE gc_attrname = @n", ("@v", before ?? ""), ("@n", name));
+            }
         }
 
         [Fact]
