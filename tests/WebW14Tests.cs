@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Http;
 using System.Reflection;
+using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -163,6 +164,125 @@ namespace Backend.Tests
             browser.Get("/User/SelectImage.aspx");
             string page = PostFile(browser, browser.Page, console.BaseUrl + "/User/SelectImage.aspx", "AsyncUpload", "dot.gif", Gif);
             Assert.Contains("src=\"data:image/png;base64,", page);
+        }
+
+        [Fact]
+        public void SmtpReceiveSettingsAreSaved()
+        {
+            var browser = Mailer();
+            Assert.Contains("SMTP receive, SMTP send", browser.Get("/System/Default.aspx"));
+            Assert.Contains("IpExcept_OK", browser.Get("/System/IpExcept.aspx?type=0"));
+            Assert.Contains("DomainTimeout_OK", browser.Get("/System/DomainTimeoutEdit.aspx"));
+            browser.Get("/System/SmtprConfig.aspx");
+            Assert.Contains("value=\"25\"", browser.Page);
+            // An exception address, as IpExcept.aspx hands it back, then Apply.
+            browser.Post(("__EVENTTARGET", "RadAjaxManager1"), Ajax("0|10.1.2.3|a10.1.2.3"));
+            browser.Post(("NetBindPage$PortTextBox", "2525"), ("NetBindPage$NetBind", "AllowIPRadio"), ("NetBindPage$IPTextBox", "127.0.0.2"),
+                ("AuthPage$BasicCheckBox", "on"), ("AuthPage$AuthIdTextBox", "relay"), ("EtcPgae$KeepRelayLogDayNumeric", "45"), ("ApplyButton", "Apply"));
+            Assert.Contains("optionChanged();", browser.Page);
+            Assert.Equal("2525", Config("ServerPort"));
+            Assert.Equal("127.0.0.2", Config("ServerIP"));
+            Assert.Equal("3", Config("AuthType"));
+            Assert.Equal("relay", Config("AuthLoginId"));
+            Assert.Equal("0", Config("Listen"));
+            Assert.Equal("a10.1.2.3;", Config("ListenDenyIPs"));
+            Assert.Equal("45", db.Scalar("SELECT gc_attrvalue FROM GlobalConfig WHERE gc_attrname = 'RelayCampaignKeepLogDay'"));
+            Assert.Contains(">10.1.2.3</option>", browser.Get("/System/SmtprConfig.aspx"));
+        }
+
+        [Fact]
+        public void DkimKeysAreListedAndDeleted()
+        {
+            var id = Guid.NewGuid();
+            db.Execute("INSERT INTO DkimOption (dk_id, dk_domain, dk_selector) VALUES (@id, 'dkim.example', 'mail')", ("@id", id));
+            var browser = Mailer();
+            string page = browser.Get("/System/DkimConfig.aspx");
+            Assert.Contains("EditDkim('" + id + "');\">dkim.example</a>", page);
+            string delete = Regex.Match(page, "EditDkim\\('" + id + "'\\).*?__doPostBack\\(&#39;([^&]*)&#39;", RegexOptions.Singleline).Groups[1].Value;
+            browser.Post(("__EVENTTARGET", delete));
+            Assert.Equal(0, db.Scalar("SELECT COUNT(*) FROM DkimOption WHERE dk_id = @id", ("@id", id)));
+        }
+
+        [Fact]
+        public void TemplatesAreSavedReadBackAndDeleted()
+        {
+            db.Execute("INSERT INTO Template (tp_id, tp_name, tp_content, tp_ownerid, tp_public) VALUES (NEWID(), 'Theirs', '<p>x</p>', 'other', 1)");
+            var browser = Mailer();
+            browser.Get("/Template/TemplateEdit.aspx?action=new");
+            browser.Post(("TemplateNameTextBox", "Welcome"), ("TemplateContentTextBox", "<p>Hello &amp; welcome</p>"), ("PublicDropDownList", "1"), ("ApplyButton", "Save"));
+            Assert.Equal("/Template/Default.aspx", browser.Url);
+            Guid id = (Guid)db.Scalar("SELECT tp_id FROM Template WHERE tp_name = 'Welcome' AND tp_public = 1");
+            Assert.Equal("<p>Hello &amp; welcome</p>", db.Scalar("SELECT tp_content FROM Template WHERE tp_id = @id", ("@id", id)));
+
+            // Its owner edits it; another's opens to be read only.
+            Assert.Contains("TemplateEdit.aspx?action=edit&template=" + id, browser.Page);
+            browser.Get("/Template/TemplateEdit.aspx?action=edit&template=" + id);
+            Assert.Contains("&lt;p&gt;Hello &amp;amp; welcome&lt;/p&gt;</textarea>", browser.Page);
+            // (A browser drops the line break that opens the text area; Post keeps it.)
+            browser.Post(("TemplateNameTextBox", "Welcome 2"), ("TemplateContentTextBox", "<p>Hello &amp; welcome</p>"), ("ApplyButton", "Save"));
+            Assert.Equal("<p>Hello &amp; welcome</p>", db.Scalar("SELECT tp_content FROM Template WHERE tp_id = @id AND tp_name = 'Welcome 2'", ("@id", id)));
+            string theirs = Regex.Match(browser.Page, "href='(TemplateEdit.aspx\\?action=view&template=[^']*)'>Theirs<").Groups[1].Value;
+            Assert.Contains("disabled=\"disabled\"", browser.Get("/Template/" + theirs));
+
+            string list = browser.Get("/Template/Default.aspx");
+            string delete = Regex.Match(list, "template=" + id + "'>Welcome 2<.*?__doPostBack\\(&#39;([^&]*)&#39;", RegexOptions.Singleline).Groups[1].Value;
+            browser.Post(("__EVENTTARGET", delete));
+            Assert.Equal(0, db.Scalar("SELECT COUNT(*) FROM Template WHERE tp_id = @id", ("@id", id)));
+        }
+
+        /// <summary>Imports the CSV text into the book through the import page (Skip for addresses already there).</summary>
+        string Import(WebConsole.Session browser, string page, Guid book, string csv)
+        {
+            string url = "/AddrBook/" + page + "?addrBook=" + book;
+            browser.Get(url);
+            return PostFile(browser, browser.Page, console.BaseUrl + url, "FileUpload", "contacts.csv", Encoding.UTF8.GetBytes(csv),
+                ("__EVENTTARGET", "DomainConnToolBar"), ("__EVENTARGUMENT", "0"), ("Dup", "DupProc1"));
+        }
+
+        [Fact]
+        public void AddressBooksAndContactsAreMadeEditedImportedAndDeleted()
+        {
+            var browser = Mailer();
+            browser.Get("/AddrBook/AddrBookEdit.aspx");
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertAddrBook"), ("AddrBookNameTextBox", "Customers"), ("AddrBookDescTextBox", "all"));
+            Guid book = (Guid)db.Scalar("SELECT ab_id FROM AddrBook WHERE ab_name = 'Customers' AND ab_public = 0");
+            browser.Get("/AddrBook/AddrBookEdit.aspx?mode=edit&addrBook=" + book);
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertAddrBook"), ("AddrBookDescTextBox", "everyone"), ("PublicDropDownList", "1"));
+            Assert.Equal("everyone", db.Scalar("SELECT ab_desc FROM AddrBook WHERE ab_id = @b AND ab_public = 1", ("@b", book)));
+            Assert.Contains("Contact.aspx?addrBook=" + book, browser.Get("/AddrBook/Default.aspx"));
+
+            foreach (var (name, email) in new[] { ("Ann", "ann@mail.example"), ("Bob", "bob@mail.example") })
+            {
+                browser.Get("/AddrBook/ContactEdit.aspx?addrBook=" + book);
+                browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertContact"), ("ContactNameTextBox", name), ("ContactEmailTextBox", email), ("TextBox1", "vip"));
+            }
+            int ann = (int)db.Scalar("SELECT c_id FROM Contact WHERE ab_id = @b AND c_email = 'ann@mail.example' AND c_usrcol01 = 'vip'", ("@b", book));
+            browser.Get("/AddrBook/ContactEdit.aspx?mode=edit&addrBook=" + book + "&contact=" + ann);
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertContact"), ("ContactNameTextBox", "Anna"), ("UseContactCheckBox", null));
+            Assert.Equal(0, db.Scalar("SELECT c_subscribe FROM Contact WHERE c_id = @c AND c_name = 'Anna'", ("@c", ann)));
+            browser.Get("/AddrBook/Contact.aspx?addrBook=" + book);
+            Assert.Contains(">bob@mail.example<", browser.Page);
+            browser.Post(("FilterNameTextBox", "Ann"), ("ApplyButton", "Apply"));
+            Assert.Contains(">ann@mail.example<", browser.Page);
+            Assert.DoesNotContain(">bob@mail.example<", browser.Page);
+
+            // One by one: an address already in the book is skipped; a line whose subscribe is no number
+            // stops the import with the line reported, the rows before it kept.
+            string result = Import(browser, "ImportContacts.aspx", book, "name,email,subscribe,usrcol02\r\nCarl,carl@mail.example,1,x\r\nBob,bob@mail.example,1,\r\n\"Dee, D.\",dee@mail.example,,y\r\nEve,eve@mail.example,maybe,\r\n");
+            Assert.Contains("line 3 - Eve,eve@mail.example,maybe,", result);
+            Assert.Equal(4, db.Scalar("SELECT COUNT(*) FROM Contact WHERE ab_id = @b", ("@b", book)));
+            Assert.Equal("y", db.Scalar("SELECT c_usrcol02 FROM Contact WHERE ab_id = @b AND c_name = 'Dee, D.'", ("@b", book)));
+            // In bulk.
+            result = Import(browser, "ImportContacts2.aspx", book, "email,name\r\nfay@mail.example,Fay\r\ngus@mail.example,Gus\r\nann@mail.example,Ann\r\n");
+            Assert.Contains(": 2</span>", result);
+            Assert.Equal(6, db.Scalar("SELECT ab_count FROM AddrBook WHERE ab_id = @b", ("@b", book)));
+
+            browser.Get("/AddrBook/Contact.aspx?addrBook=" + book);
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("RemoveAllContacts"));
+            Assert.Equal(0, db.Scalar("SELECT COUNT(*) FROM Contact WHERE ab_id = @b", ("@b", book)));
+            string list = browser.Get("/AddrBook/Default.aspx");
+            browser.Post(("__EVENTTARGET", Regex.Match(list, "addrBook=" + book + ".*?__doPostBack\\(&#39;([^&]*)&#39;", RegexOptions.Singleline).Groups[1].Value));
+            Assert.Equal(0, db.Scalar("SELECT COUNT(*) FROM AddrBook WHERE ab_id = @b", ("@b", book)));
         }
     }
 }

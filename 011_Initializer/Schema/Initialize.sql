@@ -35,6 +35,9 @@ GO
 -- sending with 5 connections and 60 seconds to a domain.
 INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'ServerIP', N''), (N'ServerPort', N'25'), (N'AuthType', N'1'), (N'AuthLoginId', N''), (N'AuthLoginPwd', N''), (N'Listen', N'0'), (N'ListenDenyIPs', N''), (N'ListenAllowIPs', N''), (N'KeepLogDay', N'30'), (N'GlobalHostName', N''), (N'UseStartTLS', N'false'), (N'MaxDomainConn', N'5'), (N'MaxTimeoutSec', N'60')
 GO
+-- The relay campaigns' logs are kept 30 days.
+INSERT INTO dbo.GlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'RelayCampaignKeepLogDay', N'30')
+GO
 -- (end of the Mailer's SMTP settings, W14)
 
 -- == Mail-server services (W7) ==

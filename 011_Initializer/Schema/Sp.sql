@@ -3196,6 +3196,53 @@ AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.DkimOption WHERE dk_id = @dkId
 GO
+
+CREATE PROCEDURE [dbo].[GlobalConfigGetValue]
+	@attrName nvarchar(40),
+	@attrValue nvarchar(260) OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @attrValue = gc_attrvalue FROM dbo.GlobalConfig WHERE gc_attrname = @attrName
+GO
+
+CREATE PROCEDURE [dbo].[DkimOptionSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT dk_id, dk_domain, dk_selector, dk_privatekey, dk_publickey FROM dbo.DkimOption ORDER BY dk_domain, dk_selector
+GO
+
+CREATE PROCEDURE [dbo].[AddrBookSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_name, ab_desc, ab_ownerid, ab_count, ab_public FROM dbo.AddrBook ORDER BY ab_name
+GO
+
+CREATE PROCEDURE [dbo].[AddrBookSelectByOwnerId]
+	@ownerId nvarchar(60)
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_name, ab_desc, ab_ownerid, ab_count, ab_public FROM dbo.AddrBook WHERE ab_ownerid = @ownerId OR ab_public <> 0 ORDER BY ab_name
+GO
+
+CREATE PROCEDURE [dbo].[TemplateSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT tp_id, tp_name, tp_content, tp_ownerid, tp_public FROM dbo.Template ORDER BY tp_name
+GO
+
+CREATE PROCEDURE [dbo].[TemplateSelectByOwnerId]
+	@ownerId nvarchar(60)
+AS
+	SET NOCOUNT ON
+	SELECT tp_id, tp_name, tp_content, tp_ownerid, tp_public FROM dbo.Template WHERE tp_ownerid = @ownerId OR tp_public <> 0 ORDER BY tp_name
+GO
+
+CREATE PROCEDURE [dbo].[TemplateSelectById]
+	@templateId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT tp_id, tp_name, tp_content, tp_ownerid, tp_public FROM dbo.Template WHERE tp_id = @templateId
+GO
 -- (end of the Mailer's procedures, W14)
 
 -- == About ==
