@@ -120,6 +120,7 @@ namespace Backend.Tests
             Assert.Contains("Gregorian 4 - 20", browser.Page);
 
             browser.Post(("HolidayGrid$CommandTop$AddKoButton", "Add the Korean holidays"));
+            browser.Post(("HolidayGrid$CommandTop$AddKoButton", "Add the Korean holidays"));
             Assert.Equal(16, Count("SELECT COUNT(*) FROM McHoliday WHERE dm_id = @id AND h_type = 1", dm));
             Assert.Contains("Lunar 8 - 15", browser.Page);
             DeleteRow(browser, ">Founding day<");
@@ -175,6 +176,8 @@ namespace Backend.Tests
         public void MailingListsTakeMembersAndRefuseAnAccountInUse()
         {
             Guid dm = NewDomain("w5ml.example");
+            // No LDAP directory (another test may have set one on the shared database).
+            db.Execute("UPDATE McGlobalConfig SET gc_attrvalue = '' WHERE gc_attrname = 'LdapHost'");
             var browser = Admin();
             browser.Get("/Domain/Mailing/MailingList.aspx?value=" + dm);
             browser.Get("/Domain/Mailing/MailingConfig.aspx?new=true&domain=" + dm);
