@@ -244,8 +244,8 @@ namespace Backend.Tests
         {
             var browser = Mailer();
             browser.Get("/AddrBook/AddrBookEdit.aspx");
-            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertAddrBook"), ("AddrBookNameTextBox", "Customers"), ("AddrBookDescTextBox", "all"));
-            Guid book = (Guid)db.Scalar("SELECT ab_id FROM AddrBook WHERE ab_name = 'Customers' AND ab_public = 0");
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertAddrBook"), ("AddrBookNameTextBox", "Buyers"), ("AddrBookDescTextBox", "all"));
+            Guid book = (Guid)db.Scalar("SELECT ab_id FROM AddrBook WHERE ab_name = 'Buyers' AND ab_public = 0");
             browser.Get("/AddrBook/AddrBookEdit.aspx?mode=edit&addrBook=" + book);
             browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("InsertAddrBook"), ("AddrBookDescTextBox", "everyone"), ("PublicDropDownList", "1"));
             Assert.Equal("everyone", db.Scalar("SELECT ab_desc FROM AddrBook WHERE ab_id = @b AND ab_public = 1", ("@b", book)));

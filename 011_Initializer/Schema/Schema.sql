@@ -442,9 +442,10 @@ CREATE TABLE [dbo].[AddrBook] (
 )
 GO
 
--- An address book's contacts; c_subscribe 0 when the address refuses the Mailer's mail.
+-- An address book's contacts, numbered (the contact pages key them by c_id); c_subscribe 0 when
+-- the address refuses the Mailer's mail.
 CREATE TABLE [dbo].[Contact] (
-	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY DEFAULT (NEWID()),
+	[c_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
 	[ab_id] [uniqueidentifier] NOT NULL,
 	[c_name] [nvarchar] (128) NOT NULL,
 	[c_email] [nvarchar] (128) NOT NULL,
@@ -1157,57 +1158,6 @@ GO
 CREATE TABLE [dbo].[MaxDomainTimeout] (
 	[m_domain] [nvarchar] (64) NOT NULL PRIMARY KEY,
 	[m_timeout] [int] NOT NULL
-)
-GO
--- == Mailer (W14): address books, templates, DKIM keys, settings ==
--- The Mailer's own settings (name, value).
-CREATE TABLE [dbo].[GlobalConfig] (
-	[gc_attrname] [nvarchar] (40) NOT NULL PRIMARY KEY,
-	[gc_attrvalue] [nvarchar] (260) NULL
-)
-GO
-
-CREATE TABLE [dbo].[AddrBook] (
-	[ab_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[ab_name] [nvarchar] (60) NOT NULL,
-	[ab_desc] [nvarchar] (250) NULL,
-	[ab_ownerid] [nvarchar] (60) NOT NULL,
-	[ab_count] [int] NOT NULL DEFAULT (0),
-	[ab_public] [int] NOT NULL DEFAULT (0)
-)
-GO
-
--- An address book's contacts, numbered (the contact pages key them by c_id); c_subscribe 0 when
--- the address refuses the Mailer's mail.
-CREATE TABLE [dbo].[Contact] (
-	[c_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
-	[ab_id] [uniqueidentifier] NOT NULL,
-	[c_name] [nvarchar] (128) NOT NULL,
-	[c_email] [nvarchar] (128) NOT NULL,
-	[c_subscribe] [int] NOT NULL DEFAULT (1),
-	[c_usrcol01] [nvarchar] (100) NULL,
-	[c_usrcol02] [nvarchar] (100) NULL,
-	[c_usrcol03] [nvarchar] (100) NULL,
-	[c_usrcol04] [nvarchar] (100) NULL,
-	[c_usrcol05] [nvarchar] (100) NULL
-)
-GO
-
-CREATE TABLE [dbo].[Template] (
-	[tp_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[tp_name] [nvarchar] (120) NOT NULL,
-	[tp_content] [ntext] NOT NULL DEFAULT (''),
-	[tp_ownerid] [nvarchar] (60) NOT NULL,
-	[tp_public] [int] NOT NULL DEFAULT (0)
-)
-GO
-
-CREATE TABLE [dbo].[DkimOption] (
-	[dk_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
-	[dk_domain] [nvarchar] (100) NOT NULL,
-	[dk_selector] [nvarchar] (100) NOT NULL,
-	[dk_privatekey] [ntext] NULL,
-	[dk_publickey] [ntext] NULL
 )
 GO
 -- (end of the Mailer's tables, W14)
