@@ -442,9 +442,10 @@ CREATE TABLE [dbo].[AddrBook] (
 )
 GO
 
--- An address book's contacts; c_subscribe 0 when the address refuses the Mailer's mail.
+-- An address book's contacts, numbered (the contact pages key them by c_id); c_subscribe 0 when
+-- the address refuses the Mailer's mail.
 CREATE TABLE [dbo].[Contact] (
-	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY DEFAULT (NEWID()),
+	[c_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
 	[ab_id] [uniqueidentifier] NOT NULL,
 	[c_name] [nvarchar] (128) NOT NULL,
 	[c_email] [nvarchar] (128) NOT NULL,
@@ -1159,7 +1160,7 @@ CREATE TABLE [dbo].[MaxDomainTimeout] (
 	[m_timeout] [int] NOT NULL
 )
 GO
--- (end of the Mailer's SMTP settings tables, W14)
+-- (end of the Mailer's tables, W14)
 
 -- == Spam-out, antivirus and RTDS (W10) ==
 -- The spam-out engine's messages: mm_mode 1 spam, 2 unsure, 3 learned as spam, 4 learned as ham.
