@@ -148,14 +148,21 @@ namespace Backend.Tests
             Assert.Contains("Quarantine", browser.Get("/Antivirus/Quarantine.aspx"));
             browser.Get("/Antivirus/AvConfig.aspx");
             browser.Post(("SophosCheckBox", "on"), ("Engine", "ClamavButton"), ("PreVirusCheckBox", "on"), ("UnsafeAttach2", "exe;scr"), ("ApplyButton", "Apply"));
-
-            Assert.Equal(1, (int)db.Scalar("SELECT UseAv FROM McGlobal"));
-            Assert.Equal("clamav", Config("AvEngine"));
-            Assert.Equal("true", Config("DenyRecvMalware"));
-            Assert.Equal("false", Config("DenyRecvDangerousScript"));
-            string page = browser.Get("/Antivirus/AvConfig.aspx");
-            Assert.Matches("id=\"ClamavButton\"[^>]*checked", page);
-            Assert.Contains("value=\"exe;scr\"", page);
+            try
+            {
+                Assert.Equal(1, (int)db.Scalar("SELECT UseAv FROM McGlobal"));
+                Assert.Equal("clamav", Config("AvEngine"));
+                Assert.Equal("true", Config("DenyRecvMalware"));
+                Assert.Equal("false", Config("DenyRecvDangerousScript"));
+                string page = browser.Get("/Antivirus/AvConfig.aspx");
+                Assert.Matches("id=\"ClamavButton\"[^>]*checked", page);
+                Assert.Contains("value=\"exe;scr\"", page);
+            }
+            finally
+            {
+                // The other tests share the database: with the antivirus on, pop3retr would scan what it fetches.
+                db.Execute("UPDATE McGlobal SET UseAv = 0");
+            }
         }
 
         [Fact]

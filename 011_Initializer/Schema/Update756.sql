@@ -43,7 +43,8 @@ CREATE TABLE [dbo].[McDomain] (
 	[dm_default] [int] NOT NULL DEFAULT (0),
 	[dm_maxuser] [int] NOT NULL DEFAULT (-1),
 	[dm_maxmbox] [bigint] NOT NULL DEFAULT (-1),
-	[dm_maxfbox] [bigint] NOT NULL DEFAULT (-1)
+	[dm_maxfbox] [bigint] NOT NULL DEFAULT (-1),
+	[dm_flag] [int] NOT NULL DEFAULT (0)
 )
 CREATE UNIQUE INDEX [IX_McDomain_name] ON [dbo].[McDomain] ([dm_name])
 END
@@ -73,9 +74,64 @@ CREATE TABLE [dbo].[McDomainUser] (
 	[du_2ndUserId] [nvarchar] (64) NULL,
 	[du_pwdLen] [int] NULL,
 	[du_pwdCategory] [int] NULL,
-	[du_pwdAccountDup] [int] NULL
+	[du_pwdAccountDup] [int] NULL,
+	[du_otpSecret] [nvarchar] (128) NULL,
+	[du_imapclient] [int] NULL,
+	[du_permitSentDaily] [int] NULL,
+	[du_useSignature] [bit] NOT NULL DEFAULT (0),
+	[du_textSignature] [nvarchar] (max) NULL,
+	[du_htmlSignature] [nvarchar] (max) NULL
 )
 CREATE UNIQUE INDEX [IX_McDomainUser_account] ON [dbo].[McDomainUser] ([dm_id], [du_userId])
+END
+GO
+
+IF OBJECT_ID('dbo.McDomainUserInfo') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McDomainUserInfo] (
+	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[du_firstname] [nvarchar] (256) NULL,
+	[du_lastname] [nvarchar] (256) NULL,
+	[du_home_street] [nvarchar] (256) NULL,
+	[du_home_city] [nvarchar] (256) NULL,
+	[du_home_zipcode] [nvarchar] (256) NULL,
+	[du_home_state] [nvarchar] (256) NULL,
+	[du_home_country] [nvarchar] (256) NULL,
+	[du_home_phone] [nvarchar] (256) NULL,
+	[du_home_mobile] [nvarchar] (256) NULL,
+	[du_job_street] [nvarchar] (256) NULL,
+	[du_job_city] [nvarchar] (256) NULL,
+	[du_job_zipcode] [nvarchar] (256) NULL,
+	[du_job_state] [nvarchar] (256) NULL,
+	[du_job_country] [nvarchar] (256) NULL,
+	[du_job_webpage] [nvarchar] (256) NULL,
+	[du_job_phone] [nvarchar] (256) NULL,
+	[du_job_fax] [nvarchar] (256) NULL,
+	[du_job_company] [nvarchar] (256) NULL,
+	[du_job_title] [nvarchar] (256) NULL,
+	[du_job_department] [nvarchar] (256) NULL,
+	[du_memo] [nvarchar] (max) NULL,
+	[du_picture] [image] NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McReferee') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McReferee] (
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[rf_owner] [nvarchar] (64) NOT NULL,
+	[rf_referee] [nvarchar] (256) NOT NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McRetiree') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McRetiree] (
+	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[rt_time] [datetime] NOT NULL
+)
 END
 GO
 
@@ -91,6 +147,7 @@ CREATE TABLE [dbo].[McRsMailbox] (
 	[mb_order] [int] NOT NULL DEFAULT (0),
 	[mb_usedSize] [bigint] NOT NULL DEFAULT (0)
 )
+CREATE UNIQUE INDEX [IX_McRsMailbox_name] ON [dbo].[McRsMailbox] ([mb_ownerId], [mb_name])
 END
 GO
 
@@ -101,8 +158,11 @@ CREATE TABLE [dbo].[McRsAddressBook] (
 	[ab_ownerId] [uniqueidentifier] NOT NULL,
 	[ab_name] [nvarchar] (64) NOT NULL,
 	[ab_desc] [nvarchar] (256) NULL,
-	[ab_type] [int] NOT NULL
+	[ab_type] [int] NOT NULL,
+	[ab_flag] [int] NULL DEFAULT (0),
+	[ab_order] [int] NOT NULL DEFAULT (0)
 )
+CREATE UNIQUE INDEX [IX_McRsAddressBook_name] ON [dbo].[McRsAddressBook] ([ab_ownerId], [ab_name])
 END
 GO
 
@@ -134,6 +194,7 @@ CREATE TABLE [dbo].[McRsCalendar] (
 	[c_order] [int] NOT NULL DEFAULT (0)
 )
 CREATE INDEX [IX_McRsCalendar_Owner] ON [dbo].[McRsCalendar] ([c_owner_id])
+CREATE UNIQUE INDEX [IX_McRsCalendar_name] ON [dbo].[McRsCalendar] ([c_owner_id], [c_name])
 END
 GO
 
@@ -321,6 +382,8 @@ CREATE TABLE [dbo].[Campaign] (
 	[c_no] [int] NOT NULL DEFAULT (0),
 	[c_type] [int] NOT NULL,
 	[c_name] [nvarchar] (50) NOT NULL,
+	[c_createtime] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[c_space_used] [bigint] NOT NULL DEFAULT (0),
 	[c_name_desc] [nvarchar] (250) NULL
 )
 END
@@ -333,6 +396,174 @@ CREATE TABLE [dbo].[CampaignTree] (
 	[ct_parent] [uniqueidentifier] NOT NULL,
 	[ct_name] [nvarchar] (50) NOT NULL,
 	[ct_type] [int] NOT NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.CampaignTarget') IS NULL
+BEGIN
+CREATE TABLE [dbo].[CampaignTarget] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ct_connstr] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_query] [ntext] NOT NULL DEFAULT (''),
+	[ct_from_addr] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ct_from_name] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ct_toaddr_field] [nvarchar] (100) NOT NULL DEFAULT (''),
+	[ct_toname_field] [nvarchar] (100) NOT NULL DEFAULT (''),
+	[ct_subject] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_htmlbody] [ntext] NOT NULL DEFAULT (''),
+	[ct_charset] [nvarchar] (50) NOT NULL DEFAULT (''),
+	[ct_trace] [int] NOT NULL DEFAULT (0),
+	[ct_trace_url] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_test_toaddr] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ct_activex_template] [ntext] NOT NULL DEFAULT (''),
+	[ct_pwd_field] [nvarchar] (100) NOT NULL DEFAULT (''),
+	[ct_pwd_hint] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_pwd_fail] [nvarchar] (200) NOT NULL DEFAULT (''),
+	[ct_encrypt_body] [ntext] NOT NULL DEFAULT (''),
+	[ct_final_htmlbody] [ntext] NOT NULL DEFAULT ('')
+)
+END
+GO
+
+IF OBJECT_ID('dbo.SendOption') IS NULL
+BEGIN
+CREATE TABLE [dbo].[SendOption] (
+	[c_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[so_status] [int] NOT NULL DEFAULT (0),
+	[so_flag] [int] NOT NULL DEFAULT (0),
+	[so_schedule] [datetime] NOT NULL DEFAULT ('1899-12-30'),
+	[so_max_send] [int] NOT NULL DEFAULT (3),
+	[so_retry_intv] [int] NOT NULL DEFAULT (10),
+	[so_helo_domain] [nvarchar] (255) NOT NULL DEFAULT (''),
+	[so_out_server] [nvarchar] (255) NOT NULL DEFAULT (''),
+	[so_out_port] [int] NOT NULL DEFAULT (25),
+	[so_out_authuser] [nvarchar] (255) NOT NULL DEFAULT (''),
+	[so_out_authpwd] [nvarchar] (255) NOT NULL DEFAULT (''),
+	[dk_id] [uniqueidentifier] NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.CampaignAttach') IS NULL
+BEGIN
+CREATE TABLE [dbo].[CampaignAttach] (
+	[ca_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_id] [uniqueidentifier] NOT NULL,
+	[ca_filename] [nvarchar] (200) NOT NULL,
+	[ca_filesize] [int] NOT NULL,
+	[ca_attach] [image] NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.CampaignLink') IS NULL
+BEGIN
+CREATE TABLE [dbo].[CampaignLink] (
+	[cl_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[c_id] [uniqueidentifier] NOT NULL,
+	[cl_name] [nvarchar] (500) NOT NULL,
+	[cl_desturl] [nvarchar] (1500) NOT NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.CampaignTestLog') IS NULL
+BEGIN
+CREATE TABLE [dbo].[CampaignTestLog] (
+	[c_id] [uniqueidentifier] NOT NULL,
+	[tl_time] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[tl_to] [nvarchar] (256) NOT NULL,
+	[tl_errtype] [int] NOT NULL DEFAULT (0),
+	[tl_errcode] [int] NOT NULL DEFAULT (0),
+	[tl_errmsg] [nvarchar] (512) NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.EventLog') IS NULL
+BEGIN
+CREATE TABLE [dbo].[EventLog] (
+	[el_id] [uniqueidentifier] NOT NULL PRIMARY KEY DEFAULT (NEWID()),
+	[c_id] [uniqueidentifier] NOT NULL,
+	[el_time] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[el_type] [int] NOT NULL,
+	[el_msg] [nvarchar] (512) NOT NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.GlobalConfig') IS NULL
+BEGIN
+CREATE TABLE [dbo].[GlobalConfig] (
+	[gc_attrname] [nvarchar] (40) NOT NULL PRIMARY KEY,
+	[gc_attrvalue] [nvarchar] (260) NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.CommandQueue') IS NULL
+BEGIN
+CREATE TABLE [dbo].[CommandQueue] (
+	[cq_id] [uniqueidentifier] NOT NULL PRIMARY KEY DEFAULT (NEWID()),
+	[cq_time] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[cq_command] [nvarchar] (100) NOT NULL,
+	[cq_param1] [nvarchar] (260) NULL,
+	[cq_param2] [nvarchar] (260) NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.AddrBook') IS NULL
+BEGIN
+CREATE TABLE [dbo].[AddrBook] (
+	[ab_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[ab_name] [nvarchar] (60) NOT NULL,
+	[ab_desc] [nvarchar] (250) NULL,
+	[ab_ownerid] [nvarchar] (60) NOT NULL,
+	[ab_count] [int] NOT NULL DEFAULT (0),
+	[ab_public] [int] NOT NULL DEFAULT (0)
+)
+END
+GO
+
+IF OBJECT_ID('dbo.Contact') IS NULL
+BEGIN
+CREATE TABLE [dbo].[Contact] (
+	[c_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[ab_id] [uniqueidentifier] NOT NULL,
+	[c_name] [nvarchar] (128) NOT NULL,
+	[c_email] [nvarchar] (128) NOT NULL,
+	[c_subscribe] [int] NOT NULL DEFAULT (1),
+	[c_usrcol01] [nvarchar] (100) NULL,
+	[c_usrcol02] [nvarchar] (100) NULL,
+	[c_usrcol03] [nvarchar] (100) NULL,
+	[c_usrcol04] [nvarchar] (100) NULL,
+	[c_usrcol05] [nvarchar] (100) NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.Template') IS NULL
+BEGIN
+CREATE TABLE [dbo].[Template] (
+	[tp_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[tp_name] [nvarchar] (120) NOT NULL,
+	[tp_content] [ntext] NOT NULL DEFAULT (''),
+	[tp_ownerid] [nvarchar] (60) NOT NULL,
+	[tp_public] [int] NOT NULL DEFAULT (0)
+)
+END
+GO
+
+IF OBJECT_ID('dbo.DkimOption') IS NULL
+BEGIN
+CREATE TABLE [dbo].[DkimOption] (
+	[dk_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dk_domain] [nvarchar] (100) NOT NULL,
+	[dk_selector] [nvarchar] (100) NOT NULL,
+	[dk_privatekey] [ntext] NULL,
+	[dk_publickey] [ntext] NULL
 )
 END
 GO
@@ -489,7 +720,9 @@ CREATE TABLE [dbo].[McOrganization] (
 	[orz_name] [nvarchar] (128) NOT NULL,
 	[orz_member_id] [uniqueidentifier] NOT NULL,
 	[ort_id] [uniqueidentifier] NULL,
-	[orz_vieworder] [int] NULL
+	[orz_vieworder] [int] NULL,
+	[orz_extmailaddr] [nvarchar] (256) NULL,
+	[orz_referer] [nvarchar] (512) NULL
 )
 END
 GO
@@ -501,6 +734,26 @@ CREATE TABLE [dbo].[McOrgzTitle] (
 	[or_id] [uniqueidentifier] NOT NULL,
 	[ort_name] [nvarchar] (64) NOT NULL,
 	[ort_vieworder] [int] NOT NULL DEFAULT (1)
+)
+CREATE UNIQUE INDEX [IX_McOrgzTitle_name] ON [dbo].[McOrgzTitle] ([or_id], [ort_name])
+END
+GO
+
+-- == User filters (mail rules) ==
+IF OBJECT_ID('dbo.McUserFilter') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McUserFilter] (
+	[uf_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[du_id] [uniqueidentifier] NOT NULL,
+	[uf_sequence] [int] NOT NULL,
+	[uf_name] [nvarchar] (64) NOT NULL,
+	[uf_apply] [bit] NOT NULL,
+	[uf_type] [int] NOT NULL,
+	[uf_field] [int] NOT NULL,
+	[uf_keyword] [nvarchar] (256) NOT NULL,
+	[uf_operator] [int] NOT NULL,
+	[uf_action] [int] NOT NULL,
+	[uf_actionparam] [nvarchar] (256) NOT NULL
 )
 END
 GO
@@ -638,9 +891,121 @@ CREATE TABLE [dbo].[McBoardThread] (
 END
 GO
 
+IF OBJECT_ID('dbo.McRsBoard') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McRsBoard] (
+	[b_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[b_ownerId] [uniqueidentifier] NOT NULL,
+	[b_foldername] [nvarchar] (64) NULL,
+	[b_name] [nvarchar] (64) NOT NULL,
+	[b_desc] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[b_rsType] [int] NOT NULL,
+	[b_boardType] [int] NOT NULL,
+	[b_flag] [int] NOT NULL DEFAULT (0),
+	[b_order] [int] NOT NULL DEFAULT (0),
+	[b_usedSize] [bigint] NOT NULL DEFAULT (0)
+)
+CREATE UNIQUE INDEX [IX_McRsBoard_name] ON [dbo].[McRsBoard] ([b_ownerId], [b_name])
+END
+GO
+
+IF OBJECT_ID('dbo.McBoardSubscribe') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McBoardSubscribe] (
+	[b_id] [uniqueidentifier] NOT NULL,
+	[du_id] [uniqueidentifier] NOT NULL,
+	CONSTRAINT [PK_McBoardSubscribe] PRIMARY KEY ([b_id], [du_id])
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McHoliday') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McHoliday] (
+	[h_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[h_type] [int] NOT NULL,
+	[h_year] [int] NOT NULL DEFAULT (0),
+	[h_month] [int] NOT NULL,
+	[h_day] [int] NOT NULL,
+	[h_name] [nvarchar] (128) NOT NULL,
+	[h_lunar] [int] NOT NULL DEFAULT (0),
+	[h_dayoff] [int] NOT NULL DEFAULT (0),
+	[h_culture] [nvarchar] (16) NOT NULL
+)
+CREATE UNIQUE INDEX [IX_McHoliday_day] ON [dbo].[McHoliday] ([dm_id], [h_culture], [h_type], [h_year], [h_month], [h_day], [h_lunar])
+END
+GO
+
+IF OBJECT_ID('dbo.McMailingList') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McMailingList] (
+	[ml_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ml_mailId] [nvarchar] (64) NOT NULL,
+	[ml_name] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[ml_list] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[ml_flag] [int] NOT NULL DEFAULT (0)
+)
+CREATE UNIQUE INDEX [IX_McMailingList_mailId] ON [dbo].[McMailingList] ([dm_id], [ml_mailId])
+END
+GO
+
+IF OBJECT_ID('dbo.McDomainSpam') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McDomainSpam] (
+	[dm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dms_flag] [int] NOT NULL DEFAULT (0),
+	[dms_maxRcpt] [int] NOT NULL DEFAULT (0),
+	[dms_Rbls] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_maxMailSize] [int] NOT NULL DEFAULT (0),
+	[dms_fromFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_subjectFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_bodyFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_attachFilter] [nvarchar] (max) NOT NULL DEFAULT (''),
+	[dms_blockDomains] [nvarchar] (max) NOT NULL DEFAULT ('')
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McDomainSpamExcept') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McDomainSpamExcept] (
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ex_ip] [nvarchar] (64) NOT NULL,
+	[ex_tag] [nvarchar] (128) NULL,
+	CONSTRAINT [PK_McDomainSpamExcept] PRIMARY KEY ([dm_id], [ex_ip])
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McDomainSpamExcept2') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McDomainSpamExcept2] (
+	[dm_id] [uniqueidentifier] NOT NULL,
+	[ex_domain] [nvarchar] (128) NOT NULL,
+	CONSTRAINT [PK_McDomainSpamExcept2] PRIMARY KEY ([dm_id], [ex_domain])
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McDomainSpamNotify') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McDomainSpamNotify] (
+	[dm_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[dmn_apply] [int] NOT NULL,
+	[dmn_week] [int] NOT NULL,
+	[dmn_timelist] [nvarchar] (256) NOT NULL,
+	[dmn_fromaddr] [nvarchar] (256) NOT NULL,
+	[dmn_fromname] [nvarchar] (128) NOT NULL,
+	[dmn_subject] [nvarchar] (256) NOT NULL,
+	[dmn_bodyhtml] [nvarchar] (max) NOT NULL,
+	[dmn_linkvalidhour] [int] NOT NULL
+)
+END
+GO
+
 -- == Approval templates ==
--- A domain's approval document templates. apt_keepdays: days a document is kept, -1 for ever;
--- apt_referee: <referees><referee label id mid/></referees>; apt_apvline: the approval line's XML.
 IF OBJECT_ID('dbo.ApvTemplate') IS NULL
 BEGIN
 CREATE TABLE [dbo].[ApvTemplate] (
@@ -660,8 +1025,6 @@ CREATE TABLE [dbo].[ApvTemplate] (
 END
 GO
 
--- Approval documents and the persons of their lines (app_rights 1 writer, 2 approver,
--- 3 agreement), as the export reads them.
 IF OBJECT_ID('dbo.ApvDoc') IS NULL
 BEGIN
 CREATE TABLE [dbo].[ApvDoc] (
@@ -690,16 +1053,14 @@ CREATE TABLE [dbo].[ApvDocPerson] (
 END
 GO
 
-IF OBJECT_ID('dbo.ApvDocPerson4Report') IS NOT NULL DROP VIEW [dbo].[ApvDocPerson4Report]
+IF OBJECT_ID('dbo.ApvDocPerson4Report') IS NOT NULL DROP VIEW dbo.ApvDocPerson4Report
 GO
-
 CREATE VIEW [dbo].[ApvDocPerson4Report] AS
 	SELECT d.apd_code, d.apd_status, d.apd_subject, d.apd_createdate, p.app_step, p.app_name, p.app_department, p.app_status, p.app_decisiondate, p.app_reject, p.app_rights
 		FROM dbo.ApvDoc d INNER JOIN dbo.ApvDocPerson p ON d.apd_id = p.apd_id
 GO
 
 -- == Send permission ==
--- Long settings (McGlobalConfig holds 260 characters).
 IF OBJECT_ID('dbo.McGlobalConfig2') IS NULL
 BEGIN
 CREATE TABLE [dbo].[McGlobalConfig2] (
@@ -709,7 +1070,6 @@ CREATE TABLE [dbo].[McGlobalConfig2] (
 END
 GO
 
--- A confirmer (cr_id: the confirmer's du_id) and the senders whose mail he confirms.
 IF OBJECT_ID('dbo.PsConfirmRule') IS NULL
 BEGIN
 CREATE TABLE [dbo].[PsConfirmRule] (
@@ -733,8 +1093,6 @@ CREATE UNIQUE INDEX [IX_PsConfirmRuleSender] ON [dbo].[PsConfirmRuleSender] ([cr
 END
 GO
 
--- A held message (cl_flag 0 waiting, 1 confirmed, 2 rejected, 3 confirmed automatically), its
--- .eml in the filebox (cl_fl_id), and its queued copies, one per recipient (PsConfirmListMsg).
 IF OBJECT_ID('dbo.PsConfirmList') IS NULL
 BEGIN
 CREATE TABLE [dbo].[PsConfirmList] (
@@ -765,7 +1123,6 @@ CREATE TABLE [dbo].[PsConfirmListMsg] (
 END
 GO
 
--- The sending service's queue: sq_flag 32 held for confirmation, 64 confirmed.
 IF OBJECT_ID('dbo.McSmtpsMsgQueue') IS NULL
 BEGIN
 CREATE TABLE [dbo].[McSmtpsMsgQueue] (
@@ -777,12 +1134,236 @@ CREATE TABLE [dbo].[McSmtpsMsgQueue] (
 END
 GO
 
--- Read receipts of sent mail: mrr_sendstatus 8 when sending was refused.
 IF OBJECT_ID('dbo.McMailboxRr') IS NULL
 BEGIN
 CREATE TABLE [dbo].[McMailboxRr] (
 	[mrr_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
 	[mrr_sendstatus] [int] NOT NULL DEFAULT (0)
+)
+END
+GO
+
+-- == Logs (written by the services; the console reads them a page at a time) ==
+IF OBJECT_ID('dbo.McSmtprLog') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McSmtprLog] (
+	[sl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[sl_sessionid] [uniqueidentifier] NOT NULL,
+	[sl_btime] [datetime] NOT NULL,
+	[sl_etime] [datetime] NOT NULL,
+	[sl_clientip] [nvarchar] (40) NOT NULL,
+	[sl_fromaddr] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[sl_toaddr] [nvarchar] (1024) NOT NULL DEFAULT (''),
+	[sl_spamtype] [int] NOT NULL DEFAULT (0),
+	[sl_msgsize] [bigint] NOT NULL DEFAULT (0),
+	[sl_toaddrcount] [int] NOT NULL DEFAULT (0),
+	[sl_relaycount] [int] NOT NULL DEFAULT (0),
+	[sl_recvbytes] [int] NOT NULL DEFAULT (0),
+	[sl_relaybytes] [int] NOT NULL DEFAULT (0),
+	[sl_auth] [int] NOT NULL DEFAULT (0)
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McSmtpsLog') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McSmtpsLog] (
+	[sl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[sl_sessionid] [uniqueidentifier] NOT NULL,
+	[sl_time] [datetime] NOT NULL,
+	[sl_from] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[sl_to] [nvarchar] (256) NOT NULL DEFAULT (''),
+	[sl_errtype] [int] NOT NULL DEFAULT (0),
+	[sl_errmsg] [nvarchar] (512) NULL,
+	[sl_from_domain] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_to_domain] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_bytes] [int] NOT NULL DEFAULT (0)
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McPop3Log') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McPop3Log] (
+	[sl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[sl_sessionid] [uniqueidentifier] NOT NULL,
+	[sl_btime] [datetime] NOT NULL,
+	[sl_etime] [datetime] NOT NULL,
+	[sl_clientip] [nvarchar] (40) NOT NULL,
+	[sl_user] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_sendcount] [int] NOT NULL DEFAULT (0),
+	[sl_sendbytes] [int] NOT NULL DEFAULT (0)
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McImapLog') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McImapLog] (
+	[sl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[sl_sessionid] [uniqueidentifier] NOT NULL,
+	[sl_btime] [datetime] NOT NULL,
+	[sl_etime] [datetime] NOT NULL,
+	[sl_clientip] [nvarchar] (40) NOT NULL,
+	[sl_user] [nvarchar] (128) NOT NULL DEFAULT (''),
+	[sl_errcode] [int] NOT NULL DEFAULT (0),
+	[sl_sendcount] [int] NOT NULL DEFAULT (0),
+	[sl_sendbytes] [int] NOT NULL DEFAULT (0)
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McWebAccessLog') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McWebAccessLog] (
+	[wl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[wl_time] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[wl_domain] [uniqueidentifier] NULL,
+	[wl_ip] [nvarchar] (40) NOT NULL,
+	[wl_loginaddr] [nvarchar] (128) NOT NULL,
+	[wl_operation] [int] NOT NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McFileboxLog') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McFileboxLog] (
+	[fl_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[fl_time] [datetime] NOT NULL DEFAULT (GETDATE()),
+	[fl_domain] [uniqueidentifier] NULL,
+	[fl_ip] [nvarchar] (40) NOT NULL,
+	[fl_owner] [nvarchar] (128) NOT NULL,
+	[fl_desc] [nvarchar] (512) NULL
+)
+END
+GO
+
+-- == Locked users, web access logons, last logons ==
+IF OBJECT_ID('dbo.McServerUserLock') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McServerUserLock] (
+	[svr_id] [uniqueidentifier] NOT NULL,
+	[uc_type] [int] NOT NULL,
+	[uc_email] [nvarchar] (128) NOT NULL,
+	[uc_ip] [nvarchar] (40) NOT NULL,
+	[uc_failcount] [int] NOT NULL DEFAULT (0),
+	[uc_locktime] [datetime] NOT NULL DEFAULT (GETDATE())
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McServerCmdQueue') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McServerCmdQueue] (
+	[cq_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[svr_id] [uniqueidentifier] NOT NULL,
+	[cq_command] [nvarchar] (64) NOT NULL,
+	[cq_param] [nvarchar] (1024) NULL,
+	[cq_time] [datetime] NOT NULL DEFAULT (GETDATE())
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McWebAccessLock') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McWebAccessLock] (
+	[wlk_id] [int] IDENTITY (1, 1) NOT NULL PRIMARY KEY,
+	[wlk_email] [nvarchar] (128) NOT NULL,
+	[wlk_ip] [nvarchar] (40) NOT NULL,
+	[wlk_failcount] [int] NOT NULL DEFAULT (0),
+	[wlk_locked] [int] NOT NULL DEFAULT (0),
+	[wlk_time] [datetime] NOT NULL DEFAULT (GETDATE())
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McWebLoginUser') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McWebLoginUser] (
+	[au_email] [nvarchar] (128) NOT NULL,
+	[au_appname] [nvarchar] (64) NOT NULL,
+	[au_ip] [nvarchar] (40) NULL,
+	[au_logintime] [datetime] NOT NULL DEFAULT (GETDATE()),
+	PRIMARY KEY ([au_email], [au_appname])
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McLoginInfo') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McLoginInfo] (
+	[du_id] [uniqueidentifier] NOT NULL PRIMARY KEY,
+	[li_smtp_ip] [nvarchar] (40) NULL,
+	[li_smtp_lat] [datetime] NULL,
+	[li_pop3_ip] [nvarchar] (40) NULL,
+	[li_pop3_lat] [datetime] NULL,
+	[li_imap_ip] [nvarchar] (40) NULL,
+	[li_imap_lat] [datetime] NULL,
+	[li_web_ip] [nvarchar] (40) NULL,
+	[li_web_lat] [datetime] NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McIp4Domestic') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McIp4Domestic] (
+	[mi_sno] [bigint] NOT NULL,
+	[mi_eno] [bigint] NOT NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.McIp4DomesticUserDefined') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McIp4DomesticUserDefined] (
+	[mi_sno] [bigint] NOT NULL,
+	[mi_eno] [bigint] NOT NULL,
+	[mi_snoip] [nvarchar] (40) NOT NULL DEFAULT (''),
+	[mi_enoip] [nvarchar] (40) NOT NULL DEFAULT ('')
+)
+END
+GO
+
+-- == Resource access (W3) ==
+IF OBJECT_ID('dbo.McResourceAccessGroup') IS NULL
+BEGIN
+CREATE TABLE [dbo].[McResourceAccessGroup] (
+	[ag_id] [uniqueidentifier] NOT NULL,
+	[resourceId] [uniqueidentifier] NOT NULL,
+	[accessFlag] [int] NOT NULL,
+	CONSTRAINT [PK_McResourceAccessGroup] PRIMARY KEY ([ag_id], [resourceId])
+)
+END
+GO
+
+-- == Mailer (W14): the SMTP services' settings ==
+IF OBJECT_ID('dbo.SmtpConfig') IS NULL
+BEGIN
+CREATE TABLE [dbo].[SmtpConfig] (
+	[s_attr_name] [nvarchar] (80) NOT NULL PRIMARY KEY,
+	[s_attr_value] [nvarchar] (520) NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.MaxDomainConn') IS NULL
+BEGIN
+CREATE TABLE [dbo].[MaxDomainConn] (
+	[m_domain] [nvarchar] (64) NOT NULL PRIMARY KEY,
+	[m_maxconn] [int] NOT NULL
+)
+END
+GO
+
+IF OBJECT_ID('dbo.MaxDomainTimeout') IS NULL
+BEGIN
+CREATE TABLE [dbo].[MaxDomainTimeout] (
+	[m_domain] [nvarchar] (64) NOT NULL PRIMARY KEY,
+	[m_timeout] [int] NOT NULL
 )
 END
 GO
@@ -831,14 +1412,149 @@ CREATE TABLE [dbo].[McBlockedIP] (
 END
 GO
 
+-- == Mobile ==
+IF OBJECT_ID('dbo.AsSyncKeyCache') IS NULL
+BEGIN
+CREATE TABLE [dbo].[AsSyncKeyCache] (
+	[du_id] [uniqueidentifier] NOT NULL,
+	[sc_deviceid] [nvarchar] (64) NOT NULL,
+	[sc_devicetype] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_collectionid] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_synckey] [nvarchar] (64) NOT NULL DEFAULT (''),
+	[sc_synctime] [datetime] NOT NULL
+)
+END
+GO
+
 -- == SysAdmin ==
 IF NOT EXISTS (SELECT * FROM dbo.McSystemAdmin WHERE sa_id = N'sa')
-INSERT INTO dbo.McSystemAdmin (sa_id, sa_pwd, sa_name) VALUES (N'sa', N'admin', N'System administrator')
+	INSERT INTO dbo.McSystemAdmin (sa_id, sa_pwd, sa_name) VALUES (N'sa', N'admin', N'System administrator')
 GO
 
 -- == Global ==
 IF NOT EXISTS (SELECT * FROM dbo.McGlobal)
 INSERT INTO dbo.McGlobal (UseAv) VALUES (0)
+GO
+
+-- == Mailer ==
+IF NOT EXISTS (SELECT * FROM dbo.CampaignTree WHERE c_id = '9AA77C74-AC8B-4028-9D7E-54AF0E5D8D13')
+	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES ('9AA77C74-AC8B-4028-9D7E-54AF0E5D8D13', '00000000-0000-0000-0000-000000000000', N'Send campaigns', 1)
+GO
+
+IF NOT EXISTS (SELECT * FROM dbo.CampaignTree WHERE c_id = '860D135E-4BB9-4FCB-97A4-53FDC420ED47')
+	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES ('860D135E-4BB9-4FCB-97A4-53FDC420ED47', '00000000-0000-0000-0000-000000000000', N'Relay campaigns', 1)
+GO
+
+IF NOT EXISTS (SELECT * FROM dbo.CampaignTree WHERE c_id = '421C2F8E-8B77-402E-9063-9906A190FEF9')
+	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES ('421C2F8E-8B77-402E-9063-9906A190FEF9', '9AA77C74-AC8B-4028-9D7E-54AF0E5D8D13', N'User folders', 1)
+GO
+
+-- == Send permission ==
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'PermitSendApply')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendApply', N'false')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'PermitSendRetainDays')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendRetainDays', N'30')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'PermitSendFilterFlag')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendFilterFlag', N'0')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'PermitSendRejectMailApply')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendRejectMailApply', N'false')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'PermitSendRejectMailFromAddr')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendRejectMailFromAddr', N'')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'PermitSendRejectMailFromName')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendRejectMailFromName', N'')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'PermitSendRejectMailSubject')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendRejectMailSubject', N'')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'PermitSendAutoApvWaitMin')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendAutoApvWaitMin', N'60')
+GO
+
+-- == Mailer (W14): the SMTP services' settings ==
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'ServerIP')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'ServerIP', N'')
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'ServerPort')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'ServerPort', N'25')
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'AuthType')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'AuthType', N'1')
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'AuthLoginId')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'AuthLoginId', N'')
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'AuthLoginPwd')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'AuthLoginPwd', N'')
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'Listen')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'Listen', N'0')
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'ListenDenyIPs')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'ListenDenyIPs', N'')
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'ListenAllowIPs')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'ListenAllowIPs', N'')
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'KeepLogDay')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'KeepLogDay', N'30')
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'GlobalHostName')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'GlobalHostName', N'')
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'UseStartTLS')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'UseStartTLS', N'false')
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'MaxDomainConn')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'MaxDomainConn', N'5')
+IF NOT EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = N'MaxTimeoutSec')
+	INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (N'MaxTimeoutSec', N'60')
+GO
+
+IF NOT EXISTS (SELECT * FROM dbo.GlobalConfig WHERE gc_attrname = N'RelayCampaignKeepLogDay')
+	INSERT INTO dbo.GlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'RelayCampaignKeepLogDay', N'30')
+GO
+
+-- == Mail-server services (W7) ==
+IF NOT EXISTS (SELECT * FROM dbo.McSmtpR WHERE sr_name = N'SMTPR')
+	INSERT INTO dbo.McSmtpR (sr_id, sr_name) VALUES (NEWID(), N'SMTPR')
+GO
+
+IF NOT EXISTS (SELECT * FROM dbo.McSmtpS WHERE ss_name = N'SMTPS')
+	INSERT INTO dbo.McSmtpS (ss_id, ss_name) VALUES (NEWID(), N'SMTPS')
+GO
+
+IF NOT EXISTS (SELECT * FROM dbo.McPop3 WHERE p3_name = N'POP3')
+	INSERT INTO dbo.McPop3 (p3_id, p3_name) VALUES (NEWID(), N'POP3')
+GO
+
+IF NOT EXISTS (SELECT * FROM dbo.McImap WHERE im_name = N'IMAP')
+	INSERT INTO dbo.McImap (im_id, im_name) VALUES (NEWID(), N'IMAP')
+GO
+
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MassMailAttachRetainDays')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MassMailAttachRetainDays', N'30')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ProtectServer')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ProtectServer', N'0')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ProtectServerSendQueueThreshold')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ProtectServerSendQueueThreshold', N'1024')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'RemoveAllMsgRetainDays')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'RemoveAllMsgRetainDays', N'0')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ServiceNoLoginDays')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ServiceNoLoginDays', N'90')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajServerIP')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajServerIP', N'127.0.0.1')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajListenPort')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajListenPort', N'7025')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajIPFilter')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajIPFilter', N'')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajSendFlag')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajSendFlag', N'0')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajRecvFlag')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajRecvFlag', N'0')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajSaveFolder')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajSaveFolder', N'')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajLogRetainDays')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajLogRetainDays', N'90')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajMsgRetainDays')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajMsgRetainDays', N'365')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajEdbCacheMB')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajEdbCacheMB', N'256')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajCurrentChange')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajCurrentChange', N'0')
+GO
+
+-- == Licence and updates ==
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ActivationUrl')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ActivationUrl', N'http://127.0.0.1:19980/activate')
+IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'NewVersionUrl')
+	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'NewVersionUrl', N'http://127.0.0.1:19980/version')
 GO
 
 IF NOT EXISTS (SELECT * FROM dbo.McMimeMap)
@@ -851,70 +1567,6 @@ INSERT INTO dbo.McMimeMap (mm_ext, mm_type) VALUES
 	(N'docx', N'application/vnd.openxmlformats-officedocument.wordprocessingml.document'),
 	(N'xlsx', N'application/vnd.openxmlformats-officedocument.spreadsheetml.sheet'),
 	(N'hwp', N'application/x-hwp'), (N'exe', N'application/octet-stream')
-GO
-
--- == Mail-server services (W7) ==
-IF NOT EXISTS (SELECT * FROM dbo.McSmtpR)
-INSERT INTO dbo.McSmtpR (sr_id, sr_name) VALUES (NEWID(), N'SMTPR')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McSmtpS)
-INSERT INTO dbo.McSmtpS (ss_id, ss_name) VALUES (NEWID(), N'SMTPS')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McPop3)
-INSERT INTO dbo.McPop3 (p3_id, p3_name) VALUES (NEWID(), N'POP3')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McImap)
-INSERT INTO dbo.McImap (im_id, im_name) VALUES (NEWID(), N'IMAP')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MassMailAttachRetainDays')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MassMailAttachRetainDays', N'30')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ProtectServer')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ProtectServer', N'0')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ProtectServerSendQueueThreshold')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ProtectServerSendQueueThreshold', N'1024')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'RemoveAllMsgRetainDays')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'RemoveAllMsgRetainDays', N'0')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'ServiceNoLoginDays')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'ServiceNoLoginDays', N'90')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajServerIP')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajServerIP', N'127.0.0.1')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajListenPort')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajListenPort', N'7025')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajIPFilter')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajIPFilter', N'')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajSendFlag')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajSendFlag', N'0')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajRecvFlag')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajRecvFlag', N'0')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajSaveFolder')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajSaveFolder', N'')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajLogRetainDays')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajLogRetainDays', N'90')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajMsgRetainDays')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajMsgRetainDays', N'365')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajEdbCacheMB')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajEdbCacheMB', N'256')
-GO
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'MajCurrentChange')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'MajCurrentChange', N'0')
-GO
-
--- == Send permission ==
-IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'PermitSendApply')
-INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendApply', N'false'), (N'PermitSendRetainDays', N'30'), (N'PermitSendFilterFlag', N'0'), (N'PermitSendRejectMailApply', N'false'), (N'PermitSendRejectMailFromAddr', N''), (N'PermitSendRejectMailFromName', N''), (N'PermitSendRejectMailSubject', N''), (N'PermitSendAutoApvWaitMin', N'60')
 GO
 
 -- == System ==

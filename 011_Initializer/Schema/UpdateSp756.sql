@@ -195,12 +195,14 @@ CREATE PROCEDURE [dbo].[McRsAddressBookInsert]
 	@ownerId uniqueidentifier,
 	@name nvarchar(64),
 	@desc nvarchar(256),
-	@abType int
+	@abType int,
+	@abFlag int = 0,
+	@abOrder int = 0
 AS
 	SET NOCOUNT ON
 	DECLARE @abId uniqueidentifier
 	SET @abId = NEWID()
-	INSERT INTO dbo.McRsAddressBook (ab_id, ab_ownerId, ab_name, ab_desc, ab_type) VALUES (@abId, @ownerId, @name, @desc, @abType)
+	INSERT INTO dbo.McRsAddressBook (ab_id, ab_ownerId, ab_name, ab_desc, ab_type, ab_flag, ab_order) VALUES (@abId, @ownerId, @name, @desc, @abType, @abFlag, @abOrder)
 	SELECT @abId
 GO
 
@@ -230,12 +232,13 @@ CREATE PROCEDURE [dbo].[McRsCalendarInsert]
 	@ownerId uniqueidentifier,
 	@name nvarchar(64),
 	@desc nvarchar(256),
-	@cType int
+	@cType int,
+	@cOrder int = 0
 AS
 	SET NOCOUNT ON
 	DECLARE @cId uniqueidentifier
 	SET @cId = NEWID()
-	INSERT INTO dbo.McRsCalendar (c_id, c_owner_id, c_name, c_desc, c_type) VALUES (@cId, @ownerId, @name, @desc, @cType)
+	INSERT INTO dbo.McRsCalendar (c_id, c_owner_id, c_name, c_desc, c_type, c_order) VALUES (@cId, @ownerId, @name, @desc, @cType, @cOrder)
 	SELECT @cId
 GO
 
@@ -247,6 +250,14 @@ CREATE PROCEDURE [dbo].[McResourceDomainUserInsert]
 	@accessFlag int
 AS
 	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId)
+		UPDATE dbo.McResourceDomainUser SET accessFlag = @accessFlag WHERE du_id = @duId AND resourceId = @resourceId
+	ELSE
+		INSERT INTO dbo.McResourceDomainUser (du_id, resourceId, accessFlag) VALUES (@duId, @resourceId, @accessFlag)
+	-- The forms that grant access save every listed user again: a user granted already gets the new flags.
+	IF EXISTS (SELECT * FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId)
+		UPDATE dbo.McResourceDomainUser SET accessFlag = @accessFlag WHERE du_id = @duId AND resourceId = @resourceId
+	ELSE
 	INSERT INTO dbo.McResourceDomainUser (du_id, resourceId, accessFlag) VALUES (@duId, @resourceId, @accessFlag)
 GO
 
@@ -371,7 +382,767 @@ CREATE PROCEDURE [dbo].[CampaignSelectById]
 	@campaignId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	SELECT c_id, c_no, c_type, c_name, c_name_desc FROM dbo.Campaign WHERE c_id = @campaignId
+	SELECT c_id, c_no, c_type, c_name, c_name_desc, c_createtime, c_space_used FROM dbo.Campaign WHERE c_id = @campaignId
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTreeSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTreeSelectById]
+GO
+CREATE PROCEDURE [dbo].[CampaignTreeSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, ct_parent, ct_name, ct_type FROM dbo.CampaignTree WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTreeInsert]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTreeInsert]
+GO
+CREATE PROCEDURE [dbo].[CampaignTreeInsert]
+	@cid uniqueidentifier,
+	@name nvarchar(120),
+	@parent uniqueidentifier,
+	@type int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES (@cid, @parent, @name, @type)
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTreeNameUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTreeNameUpdate]
+GO
+CREATE PROCEDURE [dbo].[CampaignTreeNameUpdate]
+	@cid uniqueidentifier,
+	@name nvarchar(100)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTree SET ct_name = @name WHERE c_id = @cid
+	UPDATE dbo.Campaign SET c_name = @name WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTreeDelete]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTreeDelete]
+GO
+CREATE PROCEDURE [dbo].[CampaignTreeDelete]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.CampaignTarget WHERE c_id = @cid
+	DELETE FROM dbo.SendOption WHERE c_id = @cid
+	DELETE FROM dbo.CampaignAttach WHERE c_id = @cid
+	DELETE FROM dbo.CampaignLink WHERE c_id = @cid
+	DELETE FROM dbo.Campaign WHERE c_id = @cid
+	DELETE FROM dbo.CampaignTree WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignCreate]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignCreate]
+GO
+CREATE PROCEDURE [dbo].[CampaignCreate]
+	@type int,
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @campaignNo = ISNULL(MAX(c_no), 0) + 1 FROM dbo.Campaign
+	INSERT INTO dbo.Campaign (c_id, c_no, c_type, c_name, c_name_desc) VALUES (@campaignId, @campaignNo, @type, @name, @desc)
+	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES (@campaignId, @parentId, @name, 2)
+	INSERT INTO dbo.SendOption (c_id) VALUES (@campaignId)
+	IF @copyCampaignId IS NULL
+		INSERT INTO dbo.CampaignTarget (c_id) VALUES (@campaignId)
+	ELSE
+		INSERT INTO dbo.CampaignTarget (c_id, ct_connstr, ct_query, ct_from_addr, ct_from_name, ct_toaddr_field, ct_toname_field,
+			ct_subject, ct_htmlbody, ct_charset, ct_trace, ct_trace_url, ct_test_toaddr, ct_activex_template, ct_pwd_field,
+			ct_pwd_hint, ct_pwd_fail, ct_encrypt_body, ct_final_htmlbody)
+		SELECT @campaignId, ct_connstr, ct_query, ct_from_addr, ct_from_name, ct_toaddr_field, ct_toname_field,
+			ct_subject, ct_htmlbody, ct_charset, ct_trace, ct_trace_url, ct_test_toaddr, ct_activex_template, ct_pwd_field,
+			ct_pwd_hint, ct_pwd_fail, ct_encrypt_body, ct_final_htmlbody
+		FROM dbo.CampaignTarget WHERE c_id = @copyCampaignId
+GO
+
+IF OBJECT_ID('[dbo].[CreateSendCampaign]') IS NOT NULL DROP PROCEDURE [dbo].[CreateSendCampaign]
+GO
+CREATE PROCEDURE [dbo].[CreateSendCampaign]
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	EXEC dbo.CampaignCreate 1, @campaignId, @parentId, @name, @desc, @copyCampaignId, @campaignNo OUTPUT
+GO
+
+IF OBJECT_ID('[dbo].[CreateRelayCampaign]') IS NOT NULL DROP PROCEDURE [dbo].[CreateRelayCampaign]
+GO
+CREATE PROCEDURE [dbo].[CreateRelayCampaign]
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	EXEC dbo.CampaignCreate 2, @campaignId, @parentId, @name, @desc, @copyCampaignId, @campaignNo OUTPUT
+GO
+
+IF OBJECT_ID('[dbo].[CreateSecureCampaign]') IS NOT NULL DROP PROCEDURE [dbo].[CreateSecureCampaign]
+GO
+CREATE PROCEDURE [dbo].[CreateSecureCampaign]
+	@campaignId uniqueidentifier,
+	@parentId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@copyCampaignId uniqueidentifier,
+	@campaignNo int OUTPUT
+AS
+	SET NOCOUNT ON
+	EXEC dbo.CampaignCreate 3, @campaignId, @parentId, @name, @desc, @copyCampaignId, @campaignNo OUTPUT
+GO
+
+IF OBJECT_ID('[dbo].[CreateSendLogTable]') IS NOT NULL DROP PROCEDURE [dbo].[CreateSendLogTable]
+GO
+CREATE PROCEDURE [dbo].[CreateSendLogTable]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	SET @n = CAST(@cno AS nvarchar(10))
+	EXEC (N'CREATE TABLE dbo.SendLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL PRIMARY KEY, sl_to nvarchar(256) NOT NULL, sl_to_domain nvarchar(128) NOT NULL, sl_time datetime NOT NULL, sl_errtype int NOT NULL DEFAULT (0), sl_errcode int NOT NULL DEFAULT (0), sl_read bit NOT NULL DEFAULT (0), sl_read_time datetime NULL, sl_from nvarchar(256) NOT NULL DEFAULT (''''), sl_from_domain nvarchar(128) NOT NULL DEFAULT (''''), sl_bytes int NOT NULL DEFAULT (0), sl_serverip nvarchar(50) NOT NULL DEFAULT (''''), sl_nsend tinyint NOT NULL DEFAULT (1))')
+	EXEC (N'CREATE TABLE dbo.SendLogDetail_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, sld_errtype int NOT NULL, sld_errcode int NOT NULL, sld_errmsg nvarchar(512) NULL)')
+	EXEC (N'CREATE TABLE dbo.LinkClickLog_' + @n + N' (sl_msgid uniqueidentifier NOT NULL, cl_id uniqueidentifier NOT NULL, cl_clicktime datetime NOT NULL)')
+	EXEC (N'CREATE TABLE dbo.SendQueue_' + @n + N' (sq_msgid uniqueidentifier NOT NULL PRIMARY KEY, sq_flag int NOT NULL DEFAULT (0), sq_size int NOT NULL DEFAULT (0))')
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTargetSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTargetSelectById]
+GO
+CREATE PROCEDURE [dbo].[CampaignTargetSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.CampaignTarget WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTargetMessageUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTargetMessageUpdate]
+GO
+CREATE PROCEDURE [dbo].[CampaignTargetMessageUpdate]
+	@cid uniqueidentifier,
+	@fromAddr nvarchar(128),
+	@fromName nvarchar(128),
+	@toAddrField nvarchar(100),
+	@toAddrNameField nvarchar(100),
+	@subject nvarchar(200),
+	@body ntext,
+	@charset nvarchar(50)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_from_addr = @fromAddr, ct_from_name = @fromName, ct_toaddr_field = @toAddrField,
+		ct_toname_field = @toAddrNameField, ct_subject = @subject, ct_htmlbody = @body, ct_charset = @charset
+	WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignSelectByType2]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignSelectByType2]
+GO
+CREATE PROCEDURE [dbo].[CampaignSelectByType2]
+	@type int
+AS
+	SET NOCOUNT ON
+	SELECT c.c_id, c.c_no, c.c_type, c.c_name, c.c_name_desc, c.c_createtime, c.c_space_used, ISNULL(o.so_status, 0) AS so_status
+	FROM dbo.Campaign c LEFT JOIN dbo.SendOption o ON o.c_id = c.c_id WHERE c.c_type = @type ORDER BY c.c_no
+GO
+
+IF OBJECT_ID('[dbo].[CampaignSelectByFolder]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignSelectByFolder]
+GO
+CREATE PROCEDURE [dbo].[CampaignSelectByFolder]
+	@folderId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c.c_id, c.c_no, c.c_type, c.c_name, c.c_name_desc, c.c_createtime, c.c_space_used, ISNULL(o.so_status, 0) AS so_status
+	FROM dbo.Campaign c INNER JOIN dbo.CampaignTree t ON t.c_id = c.c_id LEFT JOIN dbo.SendOption o ON o.c_id = c.c_id
+	WHERE t.ct_parent = @folderId ORDER BY c.c_no
+GO
+
+IF OBJECT_ID('[dbo].[CampaignUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignUpdate]
+GO
+CREATE PROCEDURE [dbo].[CampaignUpdate]
+	@cid uniqueidentifier,
+	@name nvarchar(100),
+	@description nvarchar(500)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Campaign SET c_name = @name, c_name_desc = @description WHERE c_id = @cid
+	UPDATE dbo.CampaignTree SET ct_name = @name WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignUpdateSpaceUsed]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignUpdateSpaceUsed]
+GO
+CREATE PROCEDURE [dbo].[CampaignUpdateSpaceUsed]
+	@cno int,
+	@spaceUsed bigint
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Campaign SET c_space_used = @spaceUsed WHERE c_no = @cno
+GO
+
+IF OBJECT_ID('[dbo].[SendOptionSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[SendOptionSelectById]
+GO
+CREATE PROCEDURE [dbo].[SendOptionSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.SendOption WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[SendOptionUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[SendOptionUpdate]
+GO
+CREATE PROCEDURE [dbo].[SendOptionUpdate]
+	@cid uniqueidentifier,
+	@maxSend int,
+	@retryIntv int,
+	@flag int,
+	@helo nvarchar(255),
+	@ip nvarchar(255),
+	@port int,
+	@authId nvarchar(255),
+	@password nvarchar(255),
+	@dkimId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.SendOption SET so_max_send = @maxSend, so_retry_intv = @retryIntv, so_flag = @flag, so_helo_domain = @helo,
+		so_out_server = @ip, so_out_port = @port, so_out_authuser = @authId, so_out_authpwd = @password,
+		dk_id = CASE WHEN @dkimId = '00000000-0000-0000-0000-000000000000' THEN NULL ELSE @dkimId END
+	WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[SendOptionUpdateStatus]') IS NOT NULL DROP PROCEDURE [dbo].[SendOptionUpdateStatus]
+GO
+CREATE PROCEDURE [dbo].[SendOptionUpdateStatus]
+	@cid uniqueidentifier,
+	@status int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.SendOption SET so_status = @status WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[SendOptionUpdateSchedule]') IS NOT NULL DROP PROCEDURE [dbo].[SendOptionUpdateSchedule]
+GO
+CREATE PROCEDURE [dbo].[SendOptionUpdateSchedule]
+	@cid uniqueidentifier,
+	@schedule datetime
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.SendOption SET so_schedule = @schedule WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[SendOptionUpdateSetFlag]') IS NOT NULL DROP PROCEDURE [dbo].[SendOptionUpdateSetFlag]
+GO
+CREATE PROCEDURE [dbo].[SendOptionUpdateSetFlag]
+	@cid uniqueidentifier,
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.SendOption SET so_flag = so_flag | @flag WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[SendOptionUpdateUnSetFlag]') IS NOT NULL DROP PROCEDURE [dbo].[SendOptionUpdateUnSetFlag]
+GO
+CREATE PROCEDURE [dbo].[SendOptionUpdateUnSetFlag]
+	@cid uniqueidentifier,
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.SendOption SET so_flag = so_flag & ~@flag WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[SendOptionUpdateDkim]') IS NOT NULL DROP PROCEDURE [dbo].[SendOptionUpdateDkim]
+GO
+CREATE PROCEDURE [dbo].[SendOptionUpdateDkim]
+	@cid uniqueidentifier,
+	@dkimId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.SendOption SET dk_id = CASE WHEN @dkimId = '00000000-0000-0000-0000-000000000000' THEN NULL ELSE @dkimId END WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTargetDataSourceUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTargetDataSourceUpdate]
+GO
+CREATE PROCEDURE [dbo].[CampaignTargetDataSourceUpdate]
+	@cid uniqueidentifier,
+	@connStr nvarchar(200),
+	@query ntext
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_connstr = @connStr, ct_query = @query WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTargetSendUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTargetSendUpdate]
+GO
+CREATE PROCEDURE [dbo].[CampaignTargetSendUpdate]
+	@cid uniqueidentifier,
+	@useTrace int,
+	@traceUrl nvarchar(200),
+	@testToAddr nvarchar(128)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_trace = @useTrace, ct_trace_url = @traceUrl, ct_test_toaddr = @testToAddr WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTargetUpdateTestToAddr]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTargetUpdateTestToAddr]
+GO
+CREATE PROCEDURE [dbo].[CampaignTargetUpdateTestToAddr]
+	@cid uniqueidentifier,
+	@testToAddr nvarchar(128)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_test_toaddr = @testToAddr WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTargetFinalHtmlBodyUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTargetFinalHtmlBodyUpdate]
+GO
+CREATE PROCEDURE [dbo].[CampaignTargetFinalHtmlBodyUpdate]
+	@cid uniqueidentifier,
+	@finalHtmlBody ntext
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_final_htmlbody = @finalHtmlBody WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTargetSecureMailUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTargetSecureMailUpdate]
+GO
+CREATE PROCEDURE [dbo].[CampaignTargetSecureMailUpdate]
+	@cid uniqueidentifier,
+	@activexTemplate ntext,
+	@pwdField nvarchar(100),
+	@pwdHint nvarchar(200),
+	@pwdFail nvarchar(200),
+	@encryptBody ntext
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignTarget SET ct_activex_template = @activexTemplate, ct_pwd_field = @pwdField, ct_pwd_hint = @pwdHint,
+		ct_pwd_fail = @pwdFail, ct_encrypt_body = @encryptBody
+	WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTestLogSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTestLogSelectById]
+GO
+CREATE PROCEDURE [dbo].[CampaignTestLogSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, tl_time, tl_to, tl_errtype, tl_errcode, tl_errmsg FROM dbo.CampaignTestLog WHERE c_id = @cid ORDER BY tl_time
+GO
+
+IF OBJECT_ID('[dbo].[CampaignTestLogDelete]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignTestLogDelete]
+GO
+CREATE PROCEDURE [dbo].[CampaignTestLogDelete]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.CampaignTestLog WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[EventLogSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[EventLogSelectById]
+GO
+CREATE PROCEDURE [dbo].[EventLogSelectById]
+	@campaignId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT el_id, c_id, el_time, el_type, el_msg FROM dbo.EventLog WHERE c_id = @campaignId ORDER BY el_time DESC
+GO
+
+IF OBJECT_ID('[dbo].[CampaignLinkInsert]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignLinkInsert]
+GO
+CREATE PROCEDURE [dbo].[CampaignLinkInsert]
+	@cid uniqueidentifier,
+	@clid uniqueidentifier,
+	@name nvarchar(500),
+	@desturl nvarchar(1500)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.CampaignLink (cl_id, c_id, cl_name, cl_desturl) VALUES (@clid, @cid, @name, @desturl)
+GO
+
+IF OBJECT_ID('[dbo].[CampaignLinkUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignLinkUpdate]
+GO
+CREATE PROCEDURE [dbo].[CampaignLinkUpdate]
+	@clid uniqueidentifier,
+	@name nvarchar(500),
+	@desturl nvarchar(1500)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.CampaignLink SET cl_name = @name, cl_desturl = @desturl WHERE cl_id = @clid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignLinkSelectByCid]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignLinkSelectByCid]
+GO
+CREATE PROCEDURE [dbo].[CampaignLinkSelectByCid]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT cl_id, c_id, cl_name, cl_desturl FROM dbo.CampaignLink WHERE c_id = @cid ORDER BY cl_name
+GO
+
+IF OBJECT_ID('[dbo].[SendLogSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[SendLogSelectAll]
+GO
+CREATE PROCEDURE [dbo].[SendLogSelectAll]
+	@cno int,
+	@subQuery nvarchar(500)
+AS
+	SET NOCOUNT ON
+	DECLARE @t nvarchar(30)
+	SET @t = N'dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+	EXEC (N'SELECT COUNT(*) FROM ' + @t + N' WHERE ' + @subQuery)
+	EXEC (N'SELECT * FROM ' + @t + N' WHERE ' + @subQuery + N' ORDER BY sl_time DESC')
+GO
+
+IF OBJECT_ID('[dbo].[SendLogSelectSummary]') IS NOT NULL DROP PROCEDURE [dbo].[SendLogSelectSummary]
+GO
+CREATE PROCEDURE [dbo].[SendLogSelectSummary]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_errtype, sl_read, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) GROUP BY sl_errtype, sl_read'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+IF OBJECT_ID('[dbo].[SendLogSelectByDate]') IS NOT NULL DROP PROCEDURE [dbo].[SendLogSelectByDate]
+GO
+CREATE PROCEDURE [dbo].[SendLogSelectByDate]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_time, sl_errtype, sl_bytes, sl_read FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_time >= @b AND sl_time < @e ORDER BY sl_time'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+IF OBJECT_ID('[dbo].[SendLogSelectByHour]') IS NOT NULL DROP PROCEDURE [dbo].[SendLogSelectByHour]
+GO
+CREATE PROCEDURE [dbo].[SendLogSelectByHour]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT CAST(DATEPART(hh, sl_time) AS tinyint) AS sl_hh, sl_errtype, sl_read, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) GROUP BY DATEPART(hh, sl_time), sl_errtype, sl_read'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+IF OBJECT_ID('[dbo].[SendLogSelectByToDomain]') IS NOT NULL DROP PROCEDURE [dbo].[SendLogSelectByToDomain]
+GO
+CREATE PROCEDURE [dbo].[SendLogSelectByToDomain]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime,
+	@rangeQuery nvarchar(100)
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_to_domain, sl_errtype, sl_read, COUNT(*) AS sl_count, CAST(SUM(sl_bytes) AS bigint) AS sl_bytes FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) AND ' + @rangeQuery
+		+ N' GROUP BY sl_to_domain, sl_errtype, sl_read ORDER BY sl_to_domain'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+IF OBJECT_ID('[dbo].[SendLogSelectByErrDomain]') IS NOT NULL DROP PROCEDURE [dbo].[SendLogSelectByErrDomain]
+GO
+CREATE PROCEDURE [dbo].[SendLogSelectByErrDomain]
+	@cno int,
+	@beginDate datetime,
+	@endDate datetime,
+	@rangeQuery nvarchar(100)
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_to_domain, sl_errtype, COUNT(*) AS sl_count FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_errtype <> 0 AND (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) AND ' + @rangeQuery
+		+ N' GROUP BY sl_to_domain, sl_errtype ORDER BY sl_to_domain'
+	EXEC sp_executesql @sql, N'@b datetime, @e datetime', @beginDate, @endDate
+GO
+
+IF OBJECT_ID('[dbo].[SendLogSelectErrorAll]') IS NOT NULL DROP PROCEDURE [dbo].[SendLogSelectErrorAll]
+GO
+CREATE PROCEDURE [dbo].[SendLogSelectErrorAll]
+	@cno int,
+	@topCount int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT TOP (@n) sl_msgid, sl_time, sl_to, sl_errtype, sl_errcode FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+		+ N' WHERE sl_errtype <> 0 AND (@b IS NULL OR sl_time >= @b) AND (@e IS NULL OR sl_time < @e) ORDER BY sl_time DESC'
+	EXEC sp_executesql @sql, N'@n int, @b datetime, @e datetime', @topCount, @beginDate, @endDate
+GO
+
+IF OBJECT_ID('[dbo].[SendLogDetailSelectByMsgId]') IS NOT NULL DROP PROCEDURE [dbo].[SendLogDetailSelectByMsgId]
+GO
+CREATE PROCEDURE [dbo].[SendLogDetailSelectByMsgId]
+	@cno int,
+	@msgId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT sl_msgid, sld_errtype, sld_errcode, sld_errmsg FROM dbo.SendLogDetail_' + CAST(@cno AS nvarchar(10)) + N' WHERE sl_msgid = @m'
+	EXEC sp_executesql @sql, N'@m uniqueidentifier', @msgId
+GO
+
+IF OBJECT_ID('[dbo].[SendLogDetailSelectByDomain]') IS NOT NULL DROP PROCEDURE [dbo].[SendLogDetailSelectByDomain]
+GO
+CREATE PROCEDURE [dbo].[SendLogDetailSelectByDomain]
+	@cno int,
+	@toDomain nvarchar(64),
+	@topCount int,
+	@beginDate datetime,
+	@endDate datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @sql nvarchar(1000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @sql = N'SELECT TOP (@top) s.sl_msgid, s.sl_time, s.sl_to, d.sld_errtype, d.sld_errcode, d.sld_errmsg FROM dbo.SendLog_' + @n
+		+ N' s INNER JOIN dbo.SendLogDetail_' + @n + N' d ON d.sl_msgid = s.sl_msgid'
+		+ N' WHERE s.sl_to_domain = @d AND (@b IS NULL OR s.sl_time >= @b) AND (@e IS NULL OR s.sl_time < @e) ORDER BY s.sl_time DESC'
+	EXEC sp_executesql @sql, N'@d nvarchar(64), @top int, @b datetime, @e datetime', @toDomain, @topCount, @beginDate, @endDate
+GO
+
+IF OBJECT_ID('[dbo].[LinkClickLogSelectClickCount]') IS NOT NULL DROP PROCEDURE [dbo].[LinkClickLogSelectClickCount]
+GO
+CREATE PROCEDURE [dbo].[LinkClickLogSelectClickCount]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'SELECT l.cl_id, l.cl_name, l.cl_desturl, (SELECT COUNT(*) FROM dbo.LinkClickLog_' + CAST(@cno AS nvarchar(10)) + N' k WHERE k.cl_id = l.cl_id) AS clickcount,'
+		+ N' (SELECT COUNT(DISTINCT k.sl_msgid) FROM dbo.LinkClickLog_' + CAST(@cno AS nvarchar(10)) + N' k WHERE k.cl_id = l.cl_id) AS visitcount'
+		+ N' FROM dbo.CampaignLink l INNER JOIN dbo.Campaign c ON c.c_id = l.c_id WHERE c.c_no = @c ORDER BY l.cl_name'
+	EXEC sp_executesql @sql, N'@c int', @cno
+GO
+
+IF OBJECT_ID('[dbo].[LinkClickLogSelectMsgId]') IS NOT NULL DROP PROCEDURE [dbo].[LinkClickLogSelectMsgId]
+GO
+CREATE PROCEDURE [dbo].[LinkClickLogSelectMsgId]
+	@cno int,
+	@clId uniqueidentifier,
+	@subQuery nvarchar(500)
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @from nvarchar(1000)
+	DECLARE @sql nvarchar(2000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @from = N' FROM dbo.LinkClickLog_' + @n + N' a INNER JOIN dbo.SendLog_' + @n + N' b ON b.sl_msgid = a.sl_msgid WHERE a.cl_id = @c AND ' + @subQuery
+	SET @sql = N'SELECT COUNT(DISTINCT a.sl_msgid)' + @from
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+	SET @sql = N'SELECT b.sl_msgid, b.sl_time, b.sl_from, b.sl_to, b.sl_read_time, MAX(a.cl_clicktime) AS cl_clicktime, COUNT(*) AS cl_clickcount' + @from
+		+ N' GROUP BY b.sl_msgid, b.sl_time, b.sl_from, b.sl_to, b.sl_read_time ORDER BY MAX(a.cl_clicktime) DESC'
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+GO
+
+IF OBJECT_ID('[dbo].[LinkClickLogSelectByDomain]') IS NOT NULL DROP PROCEDURE [dbo].[LinkClickLogSelectByDomain]
+GO
+CREATE PROCEDURE [dbo].[LinkClickLogSelectByDomain]
+	@cno int,
+	@clId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	DECLARE @from nvarchar(1000)
+	DECLARE @sql nvarchar(2000)
+	SET @n = CAST(@cno AS nvarchar(10))
+	SET @from = N' FROM dbo.LinkClickLog_' + @n + N' a INNER JOIN dbo.SendLog_' + @n + N' b ON b.sl_msgid = a.sl_msgid WHERE a.cl_id = @c'
+	SET @sql = N'SELECT COUNT(DISTINCT b.sl_to_domain)' + @from
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+	SET @sql = N'SELECT b.sl_to_domain, COUNT(DISTINCT a.sl_msgid) AS visit, COUNT(*) AS clicks' + @from
+		+ N' GROUP BY b.sl_to_domain ORDER BY COUNT(*) DESC, b.sl_to_domain'
+	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
+GO
+
+IF OBJECT_ID('[dbo].[SendQueueSelectAllTop]') IS NOT NULL DROP PROCEDURE [dbo].[SendQueueSelectAllTop]
+GO
+CREATE PROCEDURE [dbo].[SendQueueSelectAllTop]
+	@cno int
+AS
+	SET NOCOUNT ON
+	EXEC (N'SELECT TOP 1000 sq_msgid, sq_flag, sq_size FROM dbo.SendQueue_' + CAST(@cno AS nvarchar(10)))
+GO
+
+IF OBJECT_ID('[dbo].[CampaignLinkSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignLinkSelectById]
+GO
+CREATE PROCEDURE [dbo].[CampaignLinkSelectById]
+	@clid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT cl_id, c_id, cl_name, cl_desturl FROM dbo.CampaignLink WHERE cl_id = @clid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignAttachInsert]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignAttachInsert]
+GO
+CREATE PROCEDURE [dbo].[CampaignAttachInsert]
+	@cid uniqueidentifier,
+	@caid uniqueidentifier,
+	@fileName nvarchar(200),
+	@fileSize int,
+	@pointer binary(16) OUTPUT
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.CampaignAttach (ca_id, c_id, ca_filename, ca_filesize, ca_attach) VALUES (@caid, @cid, @fileName, @fileSize, 0x)
+	SELECT @pointer = TEXTPTR(ca_attach) FROM dbo.CampaignAttach WHERE ca_id = @caid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignAttachDelete]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignAttachDelete]
+GO
+CREATE PROCEDURE [dbo].[CampaignAttachDelete]
+	@caid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.CampaignAttach WHERE ca_id = @caid
+GO
+
+IF OBJECT_ID('[dbo].[CampaignAttachSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[CampaignAttachSelectById]
+GO
+CREATE PROCEDURE [dbo].[CampaignAttachSelectById]
+	@cid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ca_id, c_id, ca_filename, ca_filesize FROM dbo.CampaignAttach WHERE c_id = @cid ORDER BY ca_filename
+GO
+
+IF OBJECT_ID('[dbo].[SendLogGetTotalCount]') IS NOT NULL DROP PROCEDURE [dbo].[SendLogGetTotalCount]
+GO
+CREATE PROCEDURE [dbo].[SendLogGetTotalCount]
+	@cno int,
+	@count int OUTPUT
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(200)
+	SET @sql = N'SELECT @c = COUNT(*) FROM dbo.SendLog_' + CAST(@cno AS nvarchar(10))
+	EXEC sp_executesql @sql, N'@c int OUTPUT', @c = @count OUTPUT
+GO
+
+IF OBJECT_ID('[dbo].[SendQueueLength]') IS NOT NULL DROP PROCEDURE [dbo].[SendQueueLength]
+GO
+CREATE PROCEDURE [dbo].[SendQueueLength]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(200)
+	SET @sql = N'SELECT COUNT(*) AS sq_size FROM dbo.SendQueue_' + CAST(@cno AS nvarchar(10))
+	EXEC sp_executesql @sql
+GO
+
+IF OBJECT_ID('[dbo].[SendQueueDeleteAll]') IS NOT NULL DROP PROCEDURE [dbo].[SendQueueDeleteAll]
+GO
+CREATE PROCEDURE [dbo].[SendQueueDeleteAll]
+	@cno int
+AS
+	SET NOCOUNT ON
+	EXEC (N'DELETE FROM dbo.SendQueue_' + CAST(@cno AS nvarchar(10)))
+GO
+
+IF OBJECT_ID('[dbo].[SendLogDeleteAll]') IS NOT NULL DROP PROCEDURE [dbo].[SendLogDeleteAll]
+GO
+CREATE PROCEDURE [dbo].[SendLogDeleteAll]
+	@cno int
+AS
+	SET NOCOUNT ON
+	DECLARE @n nvarchar(10)
+	SET @n = CAST(@cno AS nvarchar(10))
+	EXEC (N'DELETE FROM dbo.SendLogDetail_' + @n)
+	EXEC (N'DELETE FROM dbo.LinkClickLog_' + @n)
+	EXEC (N'DELETE FROM dbo.SendLog_' + @n)
+GO
+
+IF OBJECT_ID('[dbo].[GlobalConfigGetValue]') IS NOT NULL DROP PROCEDURE [dbo].[GlobalConfigGetValue]
+GO
+CREATE PROCEDURE [dbo].[GlobalConfigGetValue]
+	@attrName nvarchar(40),
+	@attrValue nvarchar(260) OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @attrValue = gc_attrvalue FROM dbo.GlobalConfig WHERE gc_attrname = @attrName
+GO
+
+IF OBJECT_ID('[dbo].[CommandQueueInsert]') IS NOT NULL DROP PROCEDURE [dbo].[CommandQueueInsert]
+GO
+CREATE PROCEDURE [dbo].[CommandQueueInsert]
+	@cmdName nvarchar(40),
+	@cmdParam1 nvarchar(200),
+	@cmdParam2 nvarchar(200)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.CommandQueue (cq_command, cq_param1, cq_param2) VALUES (@cmdName, @cmdParam1, @cmdParam2)
+GO
+
+IF OBJECT_ID('[dbo].[DkimOptionSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[DkimOptionSelectAll]
+GO
+CREATE PROCEDURE [dbo].[DkimOptionSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT dk_id, dk_domain, dk_selector, dk_privatekey, dk_publickey FROM dbo.DkimOption ORDER BY dk_domain, dk_selector
+GO
+
+IF OBJECT_ID('[dbo].[AddrBookSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[AddrBookSelectAll]
+GO
+CREATE PROCEDURE [dbo].[AddrBookSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_name, ab_desc, ab_ownerid, ab_count, ab_public FROM dbo.AddrBook ORDER BY ab_name
+GO
+
+IF OBJECT_ID('[dbo].[AddrBookSelectByOwnerId]') IS NOT NULL DROP PROCEDURE [dbo].[AddrBookSelectByOwnerId]
+GO
+CREATE PROCEDURE [dbo].[AddrBookSelectByOwnerId]
+	@ownerId nvarchar(60)
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_name, ab_desc, ab_ownerid, ab_count, ab_public FROM dbo.AddrBook WHERE ab_ownerid = @ownerId OR ab_public <> 0 ORDER BY ab_name
+GO
+
+IF OBJECT_ID('[dbo].[ContactSubscribeUpdateByEmail]') IS NOT NULL DROP PROCEDURE [dbo].[ContactSubscribeUpdateByEmail]
+GO
+CREATE PROCEDURE [dbo].[ContactSubscribeUpdateByEmail]
+	@abId uniqueidentifier,
+	@email nvarchar(128)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Contact SET c_subscribe = 0 WHERE ab_id = @abId AND c_email = @email
+GO
+
+IF OBJECT_ID('[dbo].[TemplateSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[TemplateSelectAll]
+GO
+CREATE PROCEDURE [dbo].[TemplateSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT tp_id, tp_name, tp_content, tp_ownerid, tp_public FROM dbo.Template ORDER BY tp_name
+GO
+
+IF OBJECT_ID('[dbo].[TemplateSelectByOwnerId]') IS NOT NULL DROP PROCEDURE [dbo].[TemplateSelectByOwnerId]
+GO
+CREATE PROCEDURE [dbo].[TemplateSelectByOwnerId]
+	@ownerId nvarchar(60)
+AS
+	SET NOCOUNT ON
+	SELECT tp_id, tp_name, tp_content, tp_ownerid, tp_public FROM dbo.Template WHERE tp_ownerid = @ownerId OR tp_public <> 0 ORDER BY tp_name
+GO
+
+IF OBJECT_ID('[dbo].[TemplateSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[TemplateSelectById]
+GO
+CREATE PROCEDURE [dbo].[TemplateSelectById]
+	@templateId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT tp_id, tp_name, tp_content, tp_ownerid, tp_public FROM dbo.Template WHERE tp_id = @templateId
 GO
 
 -- == DomainAdmin ==
@@ -400,7 +1171,7 @@ CREATE PROCEDURE [dbo].[McDomainUserSelectById]
 	@duId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	SELECT du_id, dm_id, du_userId, du_name, du_pwd, du_status, du_forward, du_forwardList, du_permitMboxSize, du_usedMboxSize, du_SpamOption, du_permitProtocol, du_permitFboxSize, du_maxMsgSize, du_desc, du_pwdSetDate, du_etcflag, du_2ndUserId, du_pwdLen, du_pwdCategory, du_pwdAccountDup FROM dbo.McDomainUser
+	SELECT du_id, dm_id, du_userId, du_name, du_pwd, du_status, du_forward, du_forwardList, du_permitMboxSize, du_usedMboxSize, du_SpamOption, du_permitProtocol, du_permitFboxSize, du_maxMsgSize, du_desc, du_pwdSetDate, du_etcflag, du_2ndUserId, du_pwdLen, du_pwdCategory, du_pwdAccountDup, du_otpSecret, du_imapclient, du_permitSentDaily, du_useSignature, du_textSignature, du_htmlSignature FROM dbo.McDomainUser
 		WHERE du_id = @duId
 GO
 
@@ -578,6 +1349,209 @@ AS
 		SELECT TOP 1 @childId = orz_id FROM dbo.McOrganization WHERE orz_parent = @OrzId
 	END
 	DELETE FROM dbo.McOrganization WHERE orz_id = @OrzId
+GO
+
+-- == Organization: the console's chart screens ==
+IF OBJECT_ID('[dbo].[McRsOrganizationUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McRsOrganizationUpdate]
+GO
+CREATE PROCEDURE [dbo].[McRsOrganizationUpdate]
+	@orId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McRsOrganization SET or_name = @name, or_desc = @desc WHERE or_id = @orId
+GO
+
+IF OBJECT_ID('[dbo].[McRsOrganizationDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McRsOrganizationDelete]
+GO
+CREATE PROCEDURE [dbo].[McRsOrganizationDelete]
+	@orId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McAccessGroupUser WHERE ag_id IN (SELECT orz_id FROM dbo.McOrganization WHERE or_id = @orId AND orz_type = 1)
+	DELETE FROM dbo.McAccessGroup WHERE ag_id IN (SELECT orz_id FROM dbo.McOrganization WHERE or_id = @orId AND orz_type = 1)
+	DELETE FROM dbo.McOrganization WHERE or_id = @orId
+	DELETE FROM dbo.McOrgzTitle WHERE or_id = @orId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @orId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @orId
+	DELETE FROM dbo.McRsOrganization WHERE or_id = @orId
+GO
+
+IF OBJECT_ID('[dbo].[McOrganizationSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McOrganizationSelectById]
+GO
+CREATE PROCEDURE [dbo].[McOrganizationSelectById]
+	@orzId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id, orz_vieworder, orz_extmailaddr, orz_referer
+		FROM dbo.McOrganization WHERE orz_id = @orzId
+GO
+
+IF OBJECT_ID('[dbo].[McOrganizationSelectById2]') IS NOT NULL DROP PROCEDURE [dbo].[McOrganizationSelectById2]
+GO
+CREATE PROCEDURE [dbo].[McOrganizationSelectById2]
+	@orzId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT o.orz_id, o.or_id, o.orz_parent, o.orz_type, o.orz_name, o.orz_member_id, o.ort_id, o.orz_vieworder, o.orz_extmailaddr, t.ort_name
+		FROM dbo.McOrganization o LEFT JOIN dbo.McOrgzTitle t ON o.ort_id = t.ort_id WHERE o.orz_id = @orzId
+GO
+
+IF OBJECT_ID('[dbo].[McOrganizationInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McOrganizationInsert]
+GO
+CREATE PROCEDURE [dbo].[McOrganizationInsert]
+	@orId uniqueidentifier,
+	@name nvarchar(128),
+	@type int,
+	@memberId uniqueidentifier,
+	@parentId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @orzId uniqueidentifier
+	SET @orzId = NEWID()
+	INSERT INTO dbo.McOrganization (orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id)
+		VALUES (@orzId, @orId, @parentId, @type, @name, @memberId)
+	SELECT @orzId
+GO
+
+IF OBJECT_ID('[dbo].[McOrganizationInsert4External]') IS NOT NULL DROP PROCEDURE [dbo].[McOrganizationInsert4External]
+GO
+CREATE PROCEDURE [dbo].[McOrganizationInsert4External]
+	@orId uniqueidentifier,
+	@name nvarchar(128),
+	@extMailAddr nvarchar(256),
+	@parentId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DECLARE @orzId uniqueidentifier
+	SET @orzId = NEWID()
+	INSERT INTO dbo.McOrganization (orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, orz_extmailaddr)
+		VALUES (@orzId, @orId, @parentId, 3, @name, '00000000-0000-0000-0000-000000000000', @extMailAddr)
+	SELECT @orzId
+GO
+
+IF OBJECT_ID('[dbo].[McOrganizationUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McOrganizationUpdate]
+GO
+CREATE PROCEDURE [dbo].[McOrganizationUpdate]
+	@orzId uniqueidentifier,
+	@name nvarchar(128),
+	@parentId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrganization SET orz_name = ISNULL(@name, orz_name), orz_parent = ISNULL(@parentId, orz_parent) WHERE orz_id = @orzId
+GO
+
+IF OBJECT_ID('[dbo].[McOrganizationUpdate2]') IS NOT NULL DROP PROCEDURE [dbo].[McOrganizationUpdate2]
+GO
+CREATE PROCEDURE [dbo].[McOrganizationUpdate2]
+	@orzId uniqueidentifier,
+	@name nvarchar(128),
+	@ortId uniqueidentifier,
+	@viewOrder int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrganization SET orz_name = @name, ort_id = @ortId, orz_vieworder = @viewOrder WHERE orz_id = @orzId
+GO
+
+IF OBJECT_ID('[dbo].[McOrganizationUpdate3]') IS NOT NULL DROP PROCEDURE [dbo].[McOrganizationUpdate3]
+GO
+CREATE PROCEDURE [dbo].[McOrganizationUpdate3]
+	@orzId uniqueidentifier,
+	@name nvarchar(128),
+	@viewOrder int = NULL,
+	@extMailAddr nvarchar(256) = NULL,
+	@ortId uniqueidentifier = NULL
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrganization SET orz_name = @name, orz_vieworder = ISNULL(@viewOrder, orz_vieworder),
+		orz_extmailaddr = ISNULL(@extMailAddr, orz_extmailaddr), ort_id = ISNULL(@ortId, ort_id)
+		WHERE orz_id = @orzId
+GO
+
+IF OBJECT_ID('[dbo].[McOrganizationUpdateReferer]') IS NOT NULL DROP PROCEDURE [dbo].[McOrganizationUpdateReferer]
+GO
+CREATE PROCEDURE [dbo].[McOrganizationUpdateReferer]
+	@orzId uniqueidentifier,
+	@referer nvarchar(512)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrganization SET orz_referer = @referer WHERE orz_id = @orzId
+GO
+
+IF OBJECT_ID('[dbo].[McOrganizationDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McOrganizationDelete]
+GO
+CREATE PROCEDURE [dbo].[McOrganizationDelete]
+	@orzId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	EXEC dbo.UsOrgzDeleteItem @orzId
+GO
+
+IF OBJECT_ID('[dbo].[McOrgzTitleUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McOrgzTitleUpdate]
+GO
+CREATE PROCEDURE [dbo].[McOrgzTitleUpdate]
+	@ortId uniqueidentifier,
+	@name nvarchar(64),
+	@viewOrder int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrgzTitle SET ort_name = @name, ort_vieworder = @viewOrder WHERE ort_id = @ortId
+GO
+
+IF OBJECT_ID('[dbo].[McOrgzTitleDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McOrgzTitleDelete]
+GO
+CREATE PROCEDURE [dbo].[McOrgzTitleDelete]
+	@ortId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McOrganization SET ort_id = NULL WHERE ort_id = @ortId
+	DELETE FROM dbo.McOrgzTitle WHERE ort_id = @ortId
+GO
+
+IF OBJECT_ID('[dbo].[McAccessGroupInsertByOrgz]') IS NOT NULL DROP PROCEDURE [dbo].[McAccessGroupInsertByOrgz]
+GO
+CREATE PROCEDURE [dbo].[McAccessGroupInsertByOrgz]
+	@dmId uniqueidentifier,
+	@orzId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McAccessGroup (ag_id, dm_id, ag_name, ag_desc, ag_type) VALUES (@orzId, @dmId, @name, @desc, 7)
+GO
+
+IF OBJECT_ID('[dbo].[McUserFilterSelectByUser]') IS NOT NULL DROP PROCEDURE [dbo].[McUserFilterSelectByUser]
+GO
+CREATE PROCEDURE [dbo].[McUserFilterSelectByUser]
+	@duId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT uf_id, du_id, uf_sequence, uf_name, uf_apply, uf_type, uf_field, uf_keyword, uf_operator, uf_action, uf_actionparam
+		FROM dbo.McUserFilter WHERE du_id = @duId ORDER BY uf_sequence
+GO
+
+IF OBJECT_ID('[dbo].[McUserFilterInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McUserFilterInsert]
+GO
+CREATE PROCEDURE [dbo].[McUserFilterInsert]
+	@duId uniqueidentifier,
+	@name nvarchar(64),
+	@apply bit,
+	@type int,
+	@field int,
+	@keyword nvarchar(256),
+	@op int,
+	@action int,
+	@actionParam nvarchar(256)
+AS
+	SET NOCOUNT ON
+	DECLARE @ufId uniqueidentifier
+	DECLARE @seq int
+	SET @ufId = NEWID()
+	SELECT @seq = ISNULL(MAX(uf_sequence), 0) + 1 FROM dbo.McUserFilter WHERE du_id = @duId
+	INSERT INTO dbo.McUserFilter (uf_id, du_id, uf_sequence, uf_name, uf_apply, uf_type, uf_field, uf_keyword, uf_operator, uf_action, uf_actionparam)
+		VALUES (@ufId, @duId, @seq, @name, @apply, @type, @field, @keyword, @op, @action, @actionParam)
+	SELECT @ufId
 GO
 
 -- == Mailbox ==
@@ -817,303 +1791,506 @@ AS
 	INSERT INTO dbo.McExtPop3Uidl (ep_id, eu_uidl) VALUES (@epId, @uidl)
 GO
 
--- == Mail-server settings (W7) ==
--- A service's settings; an update sets its reqflag, which the service reads with them.
-IF OBJECT_ID('[dbo].[McSmtpRSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpRSelectById]
+-- == Domain resources (W5) ==
+IF OBJECT_ID('[dbo].[McRsMailboxSelectByOwner]') IS NOT NULL DROP PROCEDURE [dbo].[McRsMailboxSelectByOwner]
 GO
-CREATE PROCEDURE [dbo].[McSmtpRSelectById]
-	@srId uniqueidentifier
+CREATE PROCEDURE [dbo].[McRsMailboxSelectByOwner]
+	@ownerId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	SELECT * FROM dbo.McSmtpR WHERE sr_id = @srId
+	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_ownerId = @ownerId ORDER BY mb_order, mb_name
 GO
 
-IF OBJECT_ID('[dbo].[McSmtpRUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpRUpdate]
+IF OBJECT_ID('[dbo].[McRsMailboxSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McRsMailboxSelectById]
 GO
-CREATE PROCEDURE [dbo].[McSmtpRUpdate]
-	@srId uniqueidentifier,
-	@srIp nvarchar(40),
-	@srPort int,
-	@srReqflag int,
-	@srDnsIp1 nvarchar(40),
-	@srDnsIp2 nvarchar(40),
-	@srListenType int,
-	@srListenAllowIps nvarchar(2000),
-	@srListenDenyIps nvarchar(2000),
-	@srRelayType int,
-	@srRelayAllowIps nvarchar(2000),
-	@srRelayDenyIps nvarchar(2000),
-	@srAuthType int,
-	@srEtcflag int
+CREATE PROCEDURE [dbo].[McRsMailboxSelectById]
+	@mbId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McSmtpR SET sr_ip = @srIp, sr_port = @srPort, sr_reqflag = @srReqflag, sr_dnsIp1 = @srDnsIp1, sr_dnsIp2 = @srDnsIp2,
-		sr_listenType = @srListenType, sr_listenAllowIps = @srListenAllowIps, sr_listenDenyIps = @srListenDenyIps,
-		sr_relayType = @srRelayType, sr_relayAllowIps = @srRelayAllowIps, sr_relayDenyIps = @srRelayDenyIps,
-		sr_authType = @srAuthType, sr_etcflag = @srEtcflag
-	WHERE sr_id = @srId
+	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_id = @mbId
 GO
 
-IF OBJECT_ID('[dbo].[McSmtpRUpdate2]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpRUpdate2]
+IF OBJECT_ID('[dbo].[McRsMailboxUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McRsMailboxUpdate]
 GO
-CREATE PROCEDURE [dbo].[McSmtpRUpdate2]
-	@srId uniqueidentifier,
-	@srReqflag int,
-	@srUselock int,
-	@srLocktime int,
-	@srLockfail int
+CREATE PROCEDURE [dbo].[McRsMailboxUpdate]
+	@mbId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@mbOrder int
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McSmtpR SET sr_reqflag = @srReqflag, sr_uselock = @srUselock, sr_locktime = @srLocktime, sr_lockfail = @srLockfail WHERE sr_id = @srId
+	UPDATE dbo.McRsMailbox SET mb_name = @name, mb_desc = @desc, mb_order = @mbOrder WHERE mb_id = @mbId
 GO
 
-IF OBJECT_ID('[dbo].[McSmtpRUpdate3]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpRUpdate3]
+IF OBJECT_ID('[dbo].[McRsMailboxDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McRsMailboxDelete]
 GO
-CREATE PROCEDURE [dbo].[McSmtpRUpdate3]
-	@srId uniqueidentifier,
-	@srIntranet int,
-	@srIntranetIps nvarchar(2000)
+CREATE PROCEDURE [dbo].[McRsMailboxDelete]
+	@mbId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McSmtpR SET sr_intranet = @srIntranet, sr_intranet_ips = @srIntranetIps WHERE sr_id = @srId
+	DELETE FROM dbo.McMailboxMsg WHERE mb_id = @mbId
+	DELETE FROM dbo.McMailboxFolder WHERE mb_id = @mbId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @mbId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @mbId
+	DELETE FROM dbo.McRsMailbox WHERE mb_id = @mbId
 GO
 
-IF OBJECT_ID('[dbo].[McPop3SelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3SelectById]
+IF OBJECT_ID('[dbo].[McspGetAccessFlag]') IS NOT NULL DROP PROCEDURE [dbo].[McspGetAccessFlag]
 GO
-CREATE PROCEDURE [dbo].[McPop3SelectById]
-	@p3Id uniqueidentifier
+CREATE PROCEDURE [dbo].[McspGetAccessFlag]
+	@duId uniqueidentifier,
+	@resourceId uniqueidentifier,
+	@accessFlag int OUTPUT
 AS
 	SET NOCOUNT ON
-	SELECT * FROM dbo.McPop3 WHERE p3_id = @p3Id
+	DECLARE @flag int
+	SET @accessFlag = 0
+	SELECT @accessFlag = accessFlag FROM dbo.McResourceDomainUser WHERE du_id = @duId AND resourceId = @resourceId
+	DECLARE @agId uniqueidentifier, @lastId uniqueidentifier
+	SELECT TOP 1 @agId = r.ag_id, @flag = r.accessFlag FROM dbo.McResourceAccessGroup r INNER JOIN dbo.McAccessGroupUser u ON u.ag_id = r.ag_id
+		WHERE u.du_id = @duId AND r.resourceId = @resourceId ORDER BY r.ag_id
+	WHILE @agId IS NOT NULL
+	BEGIN
+		SET @accessFlag = @accessFlag | @flag
+		SET @lastId = @agId
+		SET @agId = NULL
+		SELECT TOP 1 @agId = r.ag_id, @flag = r.accessFlag FROM dbo.McResourceAccessGroup r INNER JOIN dbo.McAccessGroupUser u ON u.ag_id = r.ag_id
+			WHERE u.du_id = @duId AND r.resourceId = @resourceId AND r.ag_id > @lastId ORDER BY r.ag_id
+	END
 GO
 
-IF OBJECT_ID('[dbo].[McPop3Update]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3Update]
+IF OBJECT_ID('[dbo].[McRsAddressBookSelectByOwner]') IS NOT NULL DROP PROCEDURE [dbo].[McRsAddressBookSelectByOwner]
 GO
-CREATE PROCEDURE [dbo].[McPop3Update]
-	@p3Id uniqueidentifier,
-	@p3Ip nvarchar(40),
-	@p3Port int,
-	@p3Reqflag int,
-	@p3ListenType int,
-	@p3ListenAllowIps nvarchar(2000),
-	@p3ListenDenyIps nvarchar(2000),
-	@p3AuthType int,
-	@p3Etcflag int
+CREATE PROCEDURE [dbo].[McRsAddressBookSelectByOwner]
+	@ownerId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McPop3 SET p3_ip = @p3Ip, p3_port = @p3Port, p3_reqflag = @p3Reqflag, p3_listenType = @p3ListenType,
-		p3_listenAllowIps = @p3ListenAllowIps, p3_listenDenyIps = @p3ListenDenyIps, p3_authType = @p3AuthType, p3_etcflag = @p3Etcflag
-	WHERE p3_id = @p3Id
+	SELECT ab_id, ab_ownerId, ab_name, ab_desc, ab_type, ab_flag, ab_order FROM dbo.McRsAddressBook WHERE ab_ownerId = @ownerId ORDER BY ab_order, ab_name
 GO
 
-IF OBJECT_ID('[dbo].[McPop3Update2]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3Update2]
+IF OBJECT_ID('[dbo].[McRsAddressBookSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McRsAddressBookSelectById]
 GO
-CREATE PROCEDURE [dbo].[McPop3Update2]
-	@p3Id uniqueidentifier,
-	@p3Reqflag int,
-	@p3Uselock int,
-	@p3Locktime int,
-	@p3Lockfail int
+CREATE PROCEDURE [dbo].[McRsAddressBookSelectById]
+	@abId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McPop3 SET p3_reqflag = @p3Reqflag, p3_uselock = @p3Uselock, p3_locktime = @p3Locktime, p3_lockfail = @p3Lockfail WHERE p3_id = @p3Id
+	SELECT ab_id, ab_ownerId, ab_name, ab_desc, ab_type, ab_flag, ab_order FROM dbo.McRsAddressBook WHERE ab_id = @abId
 GO
 
-IF OBJECT_ID('[dbo].[McPop3Update3]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3Update3]
+IF OBJECT_ID('[dbo].[McRsAddressBookUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McRsAddressBookUpdate]
 GO
-CREATE PROCEDURE [dbo].[McPop3Update3]
-	@p3Id uniqueidentifier,
-	@p3Intranet int,
-	@p3IntranetIps nvarchar(2000)
+CREATE PROCEDURE [dbo].[McRsAddressBookUpdate]
+	@abId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@abFlag int = NULL,
+	@abOrder int = NULL
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McPop3 SET p3_intranet = @p3Intranet, p3_intranet_ips = @p3IntranetIps WHERE p3_id = @p3Id
+	UPDATE dbo.McRsAddressBook SET ab_name = @name, ab_desc = @desc, ab_flag = ISNULL(@abFlag, ab_flag), ab_order = ISNULL(@abOrder, ab_order) WHERE ab_id = @abId
 GO
 
-IF OBJECT_ID('[dbo].[McImapSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McImapSelectById]
+IF OBJECT_ID('[dbo].[McRsAddressBookDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McRsAddressBookDelete]
 GO
-CREATE PROCEDURE [dbo].[McImapSelectById]
-	@imId uniqueidentifier
+CREATE PROCEDURE [dbo].[McRsAddressBookDelete]
+	@abId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	SELECT * FROM dbo.McImap WHERE im_id = @imId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @abId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @abId
+	DELETE FROM dbo.McRsAddressBook WHERE ab_id = @abId
 GO
 
-IF OBJECT_ID('[dbo].[McImapUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McImapUpdate]
+IF OBJECT_ID('[dbo].[McRsCalendarSelectByOwner]') IS NOT NULL DROP PROCEDURE [dbo].[McRsCalendarSelectByOwner]
 GO
-CREATE PROCEDURE [dbo].[McImapUpdate]
-	@imId uniqueidentifier,
-	@imIp nvarchar(40),
-	@imPort int,
-	@imReqflag int,
-	@imListenType int,
-	@imListenAllowIps nvarchar(2000),
-	@imListenDenyIps nvarchar(2000),
-	@imAuthType int,
-	@imEtcflag int
+CREATE PROCEDURE [dbo].[McRsCalendarSelectByOwner]
+	@ownerId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McImap SET im_ip = @imIp, im_port = @imPort, im_reqflag = @imReqflag, im_listenType = @imListenType,
-		im_listenAllowIps = @imListenAllowIps, im_listenDenyIps = @imListenDenyIps, im_authType = @imAuthType, im_etcflag = @imEtcflag
-	WHERE im_id = @imId
+	SELECT c_id, c_owner_id, c_name, c_desc, c_type, c_order FROM dbo.McRsCalendar WHERE c_owner_id = @ownerId ORDER BY c_order, c_name
 GO
 
-IF OBJECT_ID('[dbo].[McImapUpdate2]') IS NOT NULL DROP PROCEDURE [dbo].[McImapUpdate2]
+IF OBJECT_ID('[dbo].[McRsCalendarUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McRsCalendarUpdate]
 GO
-CREATE PROCEDURE [dbo].[McImapUpdate2]
-	@imId uniqueidentifier,
-	@imReqflag int,
-	@imUselock int,
-	@imLocktime int,
-	@imLockfail int
+CREATE PROCEDURE [dbo].[McRsCalendarUpdate]
+	@cId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@cOrder int = NULL
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McImap SET im_reqflag = @imReqflag, im_uselock = @imUselock, im_locktime = @imLocktime, im_lockfail = @imLockfail WHERE im_id = @imId
+	UPDATE dbo.McRsCalendar SET c_name = @name, c_desc = @desc, c_order = ISNULL(@cOrder, c_order) WHERE c_id = @cId
 GO
 
-IF OBJECT_ID('[dbo].[McImapUpdate3]') IS NOT NULL DROP PROCEDURE [dbo].[McImapUpdate3]
+IF OBJECT_ID('[dbo].[McRsCalendarDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McRsCalendarDelete]
 GO
-CREATE PROCEDURE [dbo].[McImapUpdate3]
-	@imId uniqueidentifier,
-	@imIntranet int,
-	@imIntranetIps nvarchar(2000)
+CREATE PROCEDURE [dbo].[McRsCalendarDelete]
+	@cId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McImap SET im_intranet = @imIntranet, im_intranet_ips = @imIntranetIps WHERE im_id = @imId
+	DELETE FROM dbo.McCalendar WHERE c_id = @cId
+	DELETE FROM dbo.McCalendarRecur2 WHERE c_id = @cId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @cId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @cId
+	DELETE FROM dbo.McRsCalendar WHERE c_id = @cId
 GO
 
--- Asks the receiving services to read their settings again.
-IF OBJECT_ID('[dbo].[McSmtprSetReqFlag]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtprSetReqFlag]
+IF OBJECT_ID('[dbo].[McRsFileboxSelectByOwner]') IS NOT NULL DROP PROCEDURE [dbo].[McRsFileboxSelectByOwner]
 GO
-CREATE PROCEDURE [dbo].[McSmtprSetReqFlag]
+CREATE PROCEDURE [dbo].[McRsFileboxSelectByOwner]
+	@ownerId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McSmtpR SET sr_reqflag = 1
+	SELECT fb_id, fb_ownerId, fb_name, fb_desc, fb_type, fb_permitSize, fb_order, fb_permFlag, fb_usedSize FROM dbo.McRsFileBox WHERE fb_ownerId = @ownerId ORDER BY fb_order, fb_name
 GO
 
-IF OBJECT_ID('[dbo].[McSmtpSSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpSSelectById]
+IF OBJECT_ID('[dbo].[McRsFileboxDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McRsFileboxDelete]
 GO
-CREATE PROCEDURE [dbo].[McSmtpSSelectById]
-	@ssId uniqueidentifier
+CREATE PROCEDURE [dbo].[McRsFileboxDelete]
+	@fbId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	SELECT * FROM dbo.McSmtpS WHERE ss_id = @ssId
+	DELETE FROM dbo.McFileBoxFile WHERE fb_id = @fbId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @fbId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @fbId
+	DELETE FROM dbo.McRsFileBox WHERE fb_id = @fbId
 GO
 
-IF OBJECT_ID('[dbo].[McSmtpSUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpSUpdate]
+IF OBJECT_ID('[dbo].[McRsBoardSelectByOwner]') IS NOT NULL DROP PROCEDURE [dbo].[McRsBoardSelectByOwner]
 GO
-CREATE PROCEDURE [dbo].[McSmtpSUpdate]
-	@ssId uniqueidentifier,
-	@ssIp nvarchar(40),
-	@ssReqflag int,
-	@ssDnsIp1 nvarchar(40),
-	@ssDnsIp2 nvarchar(40),
-	@ssUseOutbound bit,
-	@ssOutboundIp nvarchar(256),
-	@ssOutboundPort int,
-	@ssOutboundAuthId nvarchar(256),
-	@ssOutboundAuthPwd nvarchar(256),
-	@ssEtcflag int,
-	@ssPermitdomain nvarchar(2000),
-	@ssRetfromname1 nvarchar(256),
-	@ssRetsubject1 nvarchar(256),
-	@ssRetmsg1 nvarchar(2000),
-	@ssRetfromname2 nvarchar(256),
-	@ssRetsubject2 nvarchar(256),
-	@ssRetmsg2 nvarchar(2000)
+CREATE PROCEDURE [dbo].[McRsBoardSelectByOwner]
+	@ownerId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McSmtpS SET ss_ip = @ssIp, ss_reqflag = @ssReqflag, ss_dnsIp1 = @ssDnsIp1, ss_dnsIp2 = @ssDnsIp2,
-		ss_useOutbound = @ssUseOutbound, ss_outboundIp = @ssOutboundIp, ss_outboundPort = @ssOutboundPort,
-		ss_outboundAuthId = @ssOutboundAuthId, ss_outboundAuthPwd = @ssOutboundAuthPwd, ss_etcflag = @ssEtcflag,
-		ss_permitdomain = @ssPermitdomain, ss_retfromname1 = @ssRetfromname1, ss_retsubject1 = @ssRetsubject1, ss_retmsg1 = @ssRetmsg1,
-		ss_retfromname2 = @ssRetfromname2, ss_retsubject2 = @ssRetsubject2, ss_retmsg2 = @ssRetmsg2
-	WHERE ss_id = @ssId
+	SELECT b_id, b_ownerId, b_foldername, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order, b_usedSize FROM dbo.McRsBoard WHERE b_ownerId = @ownerId ORDER BY b_order, b_name
 GO
 
--- The sending service's queued messages: how many, a batch of them, one removed.
-IF OBJECT_ID('[dbo].[McSmtpsMsgQueueSelectLength]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsMsgQueueSelectLength]
+IF OBJECT_ID('[dbo].[McRsBoardSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McRsBoardSelectById]
 GO
-CREATE PROCEDURE [dbo].[McSmtpsMsgQueueSelectLength]
-	@ssId uniqueidentifier
+CREATE PROCEDURE [dbo].[McRsBoardSelectById]
+	@bId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	SELECT COUNT(*) FROM dbo.McSmtpsMsgQueue WHERE ss_id = @ssId
+	SELECT b_id, b_ownerId, b_foldername, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order, b_usedSize FROM dbo.McRsBoard WHERE b_id = @bId
 GO
 
-IF OBJECT_ID('[dbo].[McSmtpsMsgQueueSelectTop2]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsMsgQueueSelectTop2]
+IF OBJECT_ID('[dbo].[McRsBoardInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McRsBoardInsert]
 GO
-CREATE PROCEDURE [dbo].[McSmtpsMsgQueueSelectTop2]
-	@ssId uniqueidentifier
+CREATE PROCEDURE [dbo].[McRsBoardInsert]
+	@ownerId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@rsType int,
+	@boardType int,
+	@flag int,
+	@order int
 AS
 	SET NOCOUNT ON
-	SELECT TOP 100 sq_msgid FROM dbo.McSmtpsMsgQueue WHERE ss_id = @ssId
+	DECLARE @bId uniqueidentifier
+	SET @bId = NEWID()
+	INSERT INTO dbo.McRsBoard (b_id, b_ownerId, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order) VALUES (@bId, @ownerId, @name, @desc, @rsType, @boardType, @flag, @order)
+	SELECT @bId
 GO
 
-IF OBJECT_ID('[dbo].[McSmtpsMsgQueueDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsMsgQueueDelete]
+IF OBJECT_ID('[dbo].[McRsBoardInsert2]') IS NOT NULL DROP PROCEDURE [dbo].[McRsBoardInsert2]
 GO
-CREATE PROCEDURE [dbo].[McSmtpsMsgQueueDelete]
-	@sqMsgid uniqueidentifier
+CREATE PROCEDURE [dbo].[McRsBoardInsert2]
+	@ownerId uniqueidentifier,
+	@folderName nvarchar(64),
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@rsType int,
+	@boardType int,
+	@flag int,
+	@order int
 AS
 	SET NOCOUNT ON
-	DELETE FROM dbo.McSmtpsMsgQueue WHERE sq_msgid = @sqMsgid
+	DECLARE @bId uniqueidentifier
+	SET @bId = NEWID()
+	INSERT INTO dbo.McRsBoard (b_id, b_ownerId, b_foldername, b_name, b_desc, b_rsType, b_boardType, b_flag, b_order) VALUES (@bId, @ownerId, @folderName, @name, @desc, @rsType, @boardType, @flag, @order)
+	SELECT @bId
 GO
 
--- Days the services keep their logs and old mail.
-IF OBJECT_ID('[dbo].[McGlobalKeepDayUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McGlobalKeepDayUpdate]
+IF OBJECT_ID('[dbo].[McRsBoardUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McRsBoardUpdate]
 GO
-CREATE PROCEDURE [dbo].[McGlobalKeepDayUpdate]
-	@keepSmtpRLogDay int,
-	@keepSmtpSLogDay int,
-	@keepPop3LogDay int,
-	@keepWebLogDay int,
-	@keepEventLogDay int,
-	@keepSendFailMailDay int,
-	@keepTrashboxDay int
+CREATE PROCEDURE [dbo].[McRsBoardUpdate]
+	@bId uniqueidentifier,
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@flag int,
+	@order int
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McGlobal SET KeepSmtpRLogDay = @keepSmtpRLogDay, KeepSmtpSLogDay = @keepSmtpSLogDay, KeepPop3LogDay = @keepPop3LogDay,
-		KeepWebLogDay = @keepWebLogDay, KeepEventLogDay = @keepEventLogDay, KeepSendFailMailDay = @keepSendFailMailDay, KeepTrashboxDay = @keepTrashboxDay
+	UPDATE dbo.McRsBoard SET b_name = @name, b_desc = @desc, b_flag = @flag, b_order = @order WHERE b_id = @bId
 GO
 
--- The administrator's own domestic IPv4 ranges (numbers and the addresses as typed).
-IF OBJECT_ID('[dbo].[McIp4DomesticUserDefinedSelect]') IS NOT NULL DROP PROCEDURE [dbo].[McIp4DomesticUserDefinedSelect]
+IF OBJECT_ID('[dbo].[McRsBoardUpdate2]') IS NOT NULL DROP PROCEDURE [dbo].[McRsBoardUpdate2]
 GO
-CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedSelect]
+CREATE PROCEDURE [dbo].[McRsBoardUpdate2]
+	@bId uniqueidentifier,
+	@folderName nvarchar(64),
+	@name nvarchar(64),
+	@desc nvarchar(256),
+	@flag int,
+	@order int
 AS
 	SET NOCOUNT ON
-	SELECT mi_sno, mi_eno, mi_snoip, mi_enoip FROM dbo.McIp4DomesticUserDefined ORDER BY mi_sno
+	UPDATE dbo.McRsBoard SET b_foldername = @folderName, b_name = @name, b_desc = @desc, b_flag = @flag, b_order = @order WHERE b_id = @bId
 GO
 
-IF OBJECT_ID('[dbo].[McIp4DomesticUserDefinedInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McIp4DomesticUserDefinedInsert]
+IF OBJECT_ID('[dbo].[McRsBoardDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McRsBoardDelete]
 GO
-CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedInsert]
-	@miSno bigint,
-	@miEno bigint,
-	@miSnoip nvarchar(40),
-	@miEnoip nvarchar(40)
+CREATE PROCEDURE [dbo].[McRsBoardDelete]
+	@bId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	INSERT INTO dbo.McIp4DomesticUserDefined (mi_sno, mi_eno, mi_snoip, mi_enoip) VALUES (@miSno, @miEno, @miSnoip, @miEnoip)
+	DELETE FROM dbo.McBoardSubscribe WHERE b_id = @bId
+	DELETE FROM dbo.McResourceDomainUser WHERE resourceId = @bId
+	DELETE FROM dbo.McResourceAccessGroup WHERE resourceId = @bId
+	DELETE FROM dbo.McRsBoard WHERE b_id = @bId
 GO
 
-IF OBJECT_ID('[dbo].[McIp4DomesticUserDefinedDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McIp4DomesticUserDefinedDelete]
+IF OBJECT_ID('[dbo].[McBoardSubscribeSelectByBoard]') IS NOT NULL DROP PROCEDURE [dbo].[McBoardSubscribeSelectByBoard]
 GO
-CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedDelete]
-	@miSnoip nvarchar(40),
-	@miEnoip nvarchar(40)
+CREATE PROCEDURE [dbo].[McBoardSubscribeSelectByBoard]
+	@bId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	DELETE FROM dbo.McIp4DomesticUserDefined WHERE mi_snoip = @miSnoip AND mi_enoip = @miEnoip
+	SELECT b_id, du_id FROM dbo.McBoardSubscribe WHERE b_id = @bId
 GO
 
--- Every user's web-push subscription (the server's keys changed).
-IF OBJECT_ID('[dbo].[WpuUserSubscriptionDeleteAll]') IS NOT NULL DROP PROCEDURE [dbo].[WpuUserSubscriptionDeleteAll]
+IF OBJECT_ID('[dbo].[McBoardSubscribeDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McBoardSubscribeDelete]
 GO
-CREATE PROCEDURE [dbo].[WpuUserSubscriptionDeleteAll]
+CREATE PROCEDURE [dbo].[McBoardSubscribeDelete]
+	@bId uniqueidentifier,
+	@duId uniqueidentifier
 AS
 	SET NOCOUNT ON
-	DELETE FROM dbo.WpuUserSubscription
+	DELETE FROM dbo.McBoardSubscribe WHERE b_id = @bId AND du_id = @duId
+GO
+
+IF OBJECT_ID('[dbo].[McHolidaySelectByCulture]') IS NOT NULL DROP PROCEDURE [dbo].[McHolidaySelectByCulture]
+GO
+CREATE PROCEDURE [dbo].[McHolidaySelectByCulture]
+	@dmId uniqueidentifier,
+	@culture nvarchar(16)
+AS
+	SET NOCOUNT ON
+	SELECT h_id, dm_id, h_type, h_year, h_month, h_day, h_name, h_lunar, h_dayoff, h_culture FROM dbo.McHoliday
+		WHERE dm_id = @dmId AND h_culture = @culture AND (h_type = 1 OR h_year >= YEAR(GETDATE())) ORDER BY h_type, h_year, h_month, h_day
+GO
+
+IF OBJECT_ID('[dbo].[McHolidayInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McHolidayInsert]
+GO
+CREATE PROCEDURE [dbo].[McHolidayInsert]
+	@dmId uniqueidentifier,
+	@hType int,
+	@year int,
+	@month int,
+	@day int,
+	@name nvarchar(128),
+	@lunar int,
+	@dayoff int,
+	@culture nvarchar(16)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McHoliday (h_id, dm_id, h_type, h_year, h_month, h_day, h_name, h_lunar, h_dayoff, h_culture)
+		VALUES (NEWID(), @dmId, @hType, @year, @month, @day, @name, @lunar, @dayoff, @culture)
+GO
+
+IF OBJECT_ID('[dbo].[McHolidayDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McHolidayDelete]
+GO
+CREATE PROCEDURE [dbo].[McHolidayDelete]
+	@hId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McHoliday WHERE h_id = @hId
+GO
+
+IF OBJECT_ID('[dbo].[McMailingListSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[McMailingListSelectAll]
+GO
+CREATE PROCEDURE [dbo].[McMailingListSelectAll]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ml_id, dm_id, ml_mailId, ml_name, ml_list, ml_flag FROM dbo.McMailingList WHERE dm_id = @dmId ORDER BY ml_mailId
+GO
+
+IF OBJECT_ID('[dbo].[McMailingListSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McMailingListSelectById]
+GO
+CREATE PROCEDURE [dbo].[McMailingListSelectById]
+	@mlId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ml_id, dm_id, ml_mailId, ml_name, ml_list, ml_flag FROM dbo.McMailingList WHERE ml_id = @mlId
+GO
+
+IF OBJECT_ID('[dbo].[McMailingListInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McMailingListInsert]
+GO
+CREATE PROCEDURE [dbo].[McMailingListInsert]
+	@dmId uniqueidentifier,
+	@mailId nvarchar(64),
+	@name nvarchar(128),
+	@list nvarchar(max)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McMailingList (ml_id, dm_id, ml_mailId, ml_name, ml_list) VALUES (NEWID(), @dmId, @mailId, @name, @list)
+GO
+
+IF OBJECT_ID('[dbo].[McMailingListUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McMailingListUpdate]
+GO
+CREATE PROCEDURE [dbo].[McMailingListUpdate]
+	@mlId uniqueidentifier,
+	@name nvarchar(128),
+	@list nvarchar(max),
+	@flag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McMailingList SET ml_name = @name, ml_list = @list, ml_flag = @flag WHERE ml_id = @mlId
+GO
+
+IF OBJECT_ID('[dbo].[McMailingListDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McMailingListDelete]
+GO
+CREATE PROCEDURE [dbo].[McMailingListDelete]
+	@mlId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McMailingList WHERE ml_id = @mlId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainSpamSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainSpamSelectById]
+GO
+CREATE PROCEDURE [dbo].[McDomainSpamSelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT d.dm_id, ISNULL(s.dms_flag, 0) AS dms_flag, ISNULL(s.dms_maxRcpt, 0) AS dms_maxRcpt, ISNULL(s.dms_Rbls, '') AS dms_Rbls,
+		ISNULL(s.dms_maxMailSize, 0) AS dms_maxMailSize, ISNULL(s.dms_fromFilter, '') AS dms_fromFilter, ISNULL(s.dms_subjectFilter, '') AS dms_subjectFilter,
+		ISNULL(s.dms_bodyFilter, '') AS dms_bodyFilter, ISNULL(s.dms_attachFilter, '') AS dms_attachFilter, ISNULL(s.dms_blockDomains, '') AS dms_blockDomains
+		FROM dbo.McDomain d LEFT JOIN dbo.McDomainSpam s ON s.dm_id = d.dm_id WHERE d.dm_id = @dmId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainSpamUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainSpamUpdate]
+GO
+CREATE PROCEDURE [dbo].[McDomainSpamUpdate]
+	@dmId uniqueidentifier,
+	@flag int,
+	@maxRcpt int,
+	@rbls nvarchar(max),
+	@maxMailSize int,
+	@fromFilter nvarchar(max),
+	@subjectFilter nvarchar(max),
+	@bodyFilter nvarchar(max),
+	@attachFilter nvarchar(max),
+	@blockDomains nvarchar(max)
+AS
+	SET NOCOUNT ON
+	IF NOT EXISTS (SELECT * FROM dbo.McDomainSpam WHERE dm_id = @dmId)
+		INSERT INTO dbo.McDomainSpam (dm_id) VALUES (@dmId)
+	UPDATE dbo.McDomainSpam SET dms_flag = @flag, dms_maxRcpt = @maxRcpt, dms_Rbls = @rbls, dms_maxMailSize = @maxMailSize, dms_fromFilter = @fromFilter,
+		dms_subjectFilter = @subjectFilter, dms_bodyFilter = @bodyFilter, dms_attachFilter = @attachFilter, dms_blockDomains = @blockDomains WHERE dm_id = @dmId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainSpamExceptSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainSpamExceptSelectById]
+GO
+CREATE PROCEDURE [dbo].[McDomainSpamExceptSelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, ex_ip, ex_tag FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId ORDER BY ex_ip
+GO
+
+IF OBJECT_ID('[dbo].[McDomainSpamExceptInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainSpamExceptInsert]
+GO
+CREATE PROCEDURE [dbo].[McDomainSpamExceptInsert]
+	@dmId uniqueidentifier,
+	@ip nvarchar(64),
+	@tag nvarchar(128)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId AND ex_ip = @ip)
+		UPDATE dbo.McDomainSpamExcept SET ex_tag = @tag WHERE dm_id = @dmId AND ex_ip = @ip
+	ELSE
+		INSERT INTO dbo.McDomainSpamExcept (dm_id, ex_ip, ex_tag) VALUES (@dmId, @ip, @tag)
+GO
+
+IF OBJECT_ID('[dbo].[McDomainSpamExceptDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainSpamExceptDelete]
+GO
+CREATE PROCEDURE [dbo].[McDomainSpamExceptDelete]
+	@dmId uniqueidentifier,
+	@ip nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McDomainSpamExcept WHERE dm_id = @dmId AND ex_ip = @ip
+GO
+
+IF OBJECT_ID('[dbo].[McDomainSpamExcept2SelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainSpamExcept2SelectById]
+GO
+CREATE PROCEDURE [dbo].[McDomainSpamExcept2SelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, ex_domain FROM dbo.McDomainSpamExcept2 WHERE dm_id = @dmId ORDER BY ex_domain
+GO
+
+IF OBJECT_ID('[dbo].[McDomainSpamExcept2Insert]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainSpamExcept2Insert]
+GO
+CREATE PROCEDURE [dbo].[McDomainSpamExcept2Insert]
+	@dmId uniqueidentifier,
+	@domain nvarchar(128)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McDomainSpamExcept2 (dm_id, ex_domain) VALUES (@dmId, @domain)
+GO
+
+IF OBJECT_ID('[dbo].[McDomainSpamExcept2Delete]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainSpamExcept2Delete]
+GO
+CREATE PROCEDURE [dbo].[McDomainSpamExcept2Delete]
+	@dmId uniqueidentifier,
+	@domain nvarchar(128)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McDomainSpamExcept2 WHERE dm_id = @dmId AND ex_domain = @domain
+GO
+
+IF OBJECT_ID('[dbo].[McDomainSpamNotifySelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainSpamNotifySelectById]
+GO
+CREATE PROCEDURE [dbo].[McDomainSpamNotifySelectById]
+	@dmId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, dmn_apply, dmn_week, dmn_timelist, dmn_fromaddr, dmn_fromname, dmn_subject, dmn_bodyhtml, dmn_linkvalidhour FROM dbo.McDomainSpamNotify WHERE dm_id = @dmId
+GO
+
+IF OBJECT_ID('[dbo].[McDomainSpamNotifyUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainSpamNotifyUpdate]
+GO
+CREATE PROCEDURE [dbo].[McDomainSpamNotifyUpdate]
+	@dmId uniqueidentifier,
+	@apply int,
+	@week int,
+	@timeList nvarchar(256),
+	@fromAddr nvarchar(256),
+	@fromName nvarchar(128),
+	@subject nvarchar(256),
+	@bodyHtml nvarchar(max),
+	@linkValidHour int
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.McDomainSpamNotify WHERE dm_id = @dmId)
+		UPDATE dbo.McDomainSpamNotify SET dmn_apply = @apply, dmn_week = @week, dmn_timelist = @timeList, dmn_fromaddr = @fromAddr, dmn_fromname = @fromName,
+			dmn_subject = @subject, dmn_bodyhtml = @bodyHtml, dmn_linkvalidhour = @linkValidHour WHERE dm_id = @dmId
+	ELSE
+		INSERT INTO dbo.McDomainSpamNotify (dm_id, dmn_apply, dmn_week, dmn_timelist, dmn_fromaddr, dmn_fromname, dmn_subject, dmn_bodyhtml, dmn_linkvalidhour)
+			VALUES (@dmId, @apply, @week, @timeList, @fromAddr, @fromName, @subject, @bodyHtml, @linkValidHour)
+GO
+
+IF OBJECT_ID('[dbo].[McDomainSelectByDomain]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainSelectByDomain]
+GO
+CREATE PROCEDURE [dbo].[McDomainSelectByDomain]
+	@dmName nvarchar(128)
+AS
+	SET NOCOUNT ON
+	SELECT dm_id, dm_name, dm_desc, dm_default, dm_maxuser, dm_maxmbox, dm_maxfbox FROM dbo.McDomain WHERE LOWER(dm_name) = LOWER(@dmName)
 GO
 
 -- == Approval templates ==
@@ -1184,7 +2361,6 @@ AS
 	DELETE FROM dbo.ApvTemplate WHERE apt_id = @aptId
 GO
 
--- The number of the domain's other templates (not @aptId) with this code.
 IF OBJECT_ID('[dbo].[ApvTemplateExistSameCode]') IS NOT NULL DROP PROCEDURE [dbo].[ApvTemplateExistSameCode]
 GO
 CREATE PROCEDURE [dbo].[ApvTemplateExistSameCode]
@@ -1220,7 +2396,6 @@ AS
 		INSERT INTO dbo.McGlobalConfig2 (gc_attrname, gc_attrvalue) VALUES (@AttrName, @AttrValue)
 GO
 
--- Asks the sending service to read its settings again: it clears SmtpsReqFlag when it has.
 IF OBJECT_ID('[dbo].[McSmtpsSetReqFlag]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsSetReqFlag]
 GO
 CREATE PROCEDURE [dbo].[McSmtpsSetReqFlag]
@@ -1232,7 +2407,6 @@ AS
 		INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES ('SmtpsReqFlag', 'true')
 GO
 
--- A domain's users, with their account and name.
 IF OBJECT_ID('[dbo].[McDomainUserSelectAll2]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserSelectAll2]
 GO
 CREATE PROCEDURE [dbo].[McDomainUserSelectAll2]
@@ -1243,8 +2417,6 @@ AS
 GO
 
 -- == Logs ==
--- One page (from 0) of the rows the filter (a WHERE clause the console builds) keeps, newest first,
--- after their number.
 IF OBJECT_ID('[dbo].[McSmtprLogSelectPage]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtprLogSelectPage]
 GO
 CREATE PROCEDURE [dbo].[McSmtprLogSelectPage]
@@ -1448,8 +2620,6 @@ AS
 		FROM dbo.McDomain d ORDER BY d.dm_name
 GO
 
--- The domain's users, their resources, group memberships and information, its access groups
--- and the domain itself.
 IF OBJECT_ID('[dbo].[McDomainDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainDelete]
 GO
 CREATE PROCEDURE [dbo].[McDomainDelete]
@@ -1663,9 +2833,6 @@ AS
 		du_memo, DATALENGTH(du_picture) AS picturelen FROM dbo.McDomainUserInfo WHERE du_id = @duId
 GO
 
--- Middle name, nick name, e-mail, home fax and page, pager and office have no column: the
--- console passes them empty. @pointer gives the text pointer of the picture (empty when there
--- is none yet), for UPDATETEXT.
 IF OBJECT_ID('[dbo].[McDomainUserInfoUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserInfoUpdate]
 GO
 CREATE PROCEDURE [dbo].[McDomainUserInfoUpdate]
@@ -1730,7 +2897,6 @@ AS
 		WHERE gu.ag_id = @agId AND u.dm_id = @dmId ORDER BY u.du_userId
 GO
 
--- A custom group (ag_type 4); a name the domain already has is refused.
 IF OBJECT_ID('[dbo].[McAccessGroupInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McAccessGroupInsert]
 GO
 CREATE PROCEDURE [dbo].[McAccessGroupInsert]
@@ -1808,7 +2974,6 @@ AS
 	DELETE FROM dbo.McReferee WHERE dm_id = @dmId AND rf_owner = @owner
 GO
 
--- McMailingList is the mailing lists' table (ml_mailId: the list's account).
 IF OBJECT_ID('[dbo].[McMailingListExistAccount]') IS NOT NULL DROP PROCEDURE [dbo].[McMailingListExistAccount]
 GO
 CREATE PROCEDURE [dbo].[McMailingListExistAccount]
@@ -1850,7 +3015,6 @@ AS
 	DELETE FROM dbo.McRetiree WHERE du_id = @duId
 GO
 
--- The group goes with its members and its access to resources.
 IF OBJECT_ID('[dbo].[McAccessGroupDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McAccessGroupDelete]
 GO
 CREATE PROCEDURE [dbo].[McAccessGroupDelete]
@@ -1882,8 +3046,6 @@ AS
 		WHERE r.resourceId = @resourceId ORDER BY u.du_userId
 GO
 
--- The forms that grant access save every listed group again: a group already granted gets the
--- new flags.
 IF OBJECT_ID('[dbo].[McResourceAccessGroupInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McResourceAccessGroupInsert]
 GO
 CREATE PROCEDURE [dbo].[McResourceAccessGroupInsert]
@@ -1927,7 +3089,6 @@ AS
 	SELECT or_id, or_owner_id, or_name, or_desc FROM dbo.McRsOrganization WHERE or_owner_id = @ownerId ORDER BY or_name
 GO
 
--- The root folder of a user's mailbox of that name (mcInbox …).
 IF OBJECT_ID('[dbo].[McMailboxFolderSelectRoot]') IS NOT NULL DROP PROCEDURE [dbo].[McMailboxFolderSelectRoot]
 GO
 CREATE PROCEDURE [dbo].[McMailboxFolderSelectRoot]
@@ -2020,6 +3181,15 @@ CREATE PROCEDURE [dbo].[PsConfirmRuleSenderDelete]
 AS
 	SET NOCOUNT ON
 	DELETE FROM dbo.PsConfirmRuleSender WHERE cr_id = @crId
+GO
+
+IF OBJECT_ID('[dbo].[McOrganizationSelectByOrId]') IS NOT NULL DROP PROCEDURE [dbo].[McOrganizationSelectByOrId]
+GO
+CREATE PROCEDURE [dbo].[McOrganizationSelectByOrId]
+	@orId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT orz_id, or_id, orz_parent, orz_type, orz_name, orz_member_id, ort_id, orz_vieworder FROM dbo.McOrganization WHERE or_id = @orId
 GO
 
 -- == Spam-out, antivirus and RTDS (W10) ==
@@ -2142,19 +3312,854 @@ AS
 	DELETE FROM dbo.McBlockedIP WHERE bi_ip = @ip
 GO
 
-IF OBJECT_ID('[dbo].[McRsMailboxSelectByOwner]') IS NOT NULL DROP PROCEDURE [dbo].[McRsMailboxSelectByOwner]
-GO
-CREATE PROCEDURE [dbo].[McRsMailboxSelectByOwner]
-	@ownerId uniqueidentifier
-AS
-	SET NOCOUNT ON
-	SELECT mb_id, mb_ownerId, mb_name, mb_desc, mb_type, mb_order, mb_usedSize FROM dbo.McRsMailbox WHERE mb_ownerId = @ownerId ORDER BY mb_order, mb_name
-GO
-
 IF OBJECT_ID('[dbo].[McDomainUserSelectAllAddress]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserSelectAllAddress]
 GO
 CREATE PROCEDURE [dbo].[McDomainUserSelectAllAddress]
 AS
 	SET NOCOUNT ON
 	SELECT u.du_userId + '@' + d.dm_name AS du_mailaddr, u.du_id FROM dbo.McDomainUser u INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id ORDER BY d.dm_name, u.du_userId
+GO
+
+-- == Mail-server settings (W7) ==
+IF OBJECT_ID('[dbo].[McSmtpRSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpRSelectById]
+GO
+CREATE PROCEDURE [dbo].[McSmtpRSelectById]
+	@srId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McSmtpR WHERE sr_id = @srId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpRUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpRUpdate]
+GO
+CREATE PROCEDURE [dbo].[McSmtpRUpdate]
+	@srId uniqueidentifier,
+	@srIp nvarchar(40),
+	@srPort int,
+	@srReqflag int,
+	@srDnsIp1 nvarchar(40),
+	@srDnsIp2 nvarchar(40),
+	@srListenType int,
+	@srListenAllowIps nvarchar(2000),
+	@srListenDenyIps nvarchar(2000),
+	@srRelayType int,
+	@srRelayAllowIps nvarchar(2000),
+	@srRelayDenyIps nvarchar(2000),
+	@srAuthType int,
+	@srEtcflag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_ip = @srIp, sr_port = @srPort, sr_reqflag = @srReqflag, sr_dnsIp1 = @srDnsIp1, sr_dnsIp2 = @srDnsIp2,
+		sr_listenType = @srListenType, sr_listenAllowIps = @srListenAllowIps, sr_listenDenyIps = @srListenDenyIps,
+		sr_relayType = @srRelayType, sr_relayAllowIps = @srRelayAllowIps, sr_relayDenyIps = @srRelayDenyIps,
+		sr_authType = @srAuthType, sr_etcflag = @srEtcflag
+	WHERE sr_id = @srId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpRUpdate2]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpRUpdate2]
+GO
+CREATE PROCEDURE [dbo].[McSmtpRUpdate2]
+	@srId uniqueidentifier,
+	@srReqflag int,
+	@srUselock int,
+	@srLocktime int,
+	@srLockfail int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_reqflag = @srReqflag, sr_uselock = @srUselock, sr_locktime = @srLocktime, sr_lockfail = @srLockfail WHERE sr_id = @srId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpRUpdate3]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpRUpdate3]
+GO
+CREATE PROCEDURE [dbo].[McSmtpRUpdate3]
+	@srId uniqueidentifier,
+	@srIntranet int,
+	@srIntranetIps nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_intranet = @srIntranet, sr_intranet_ips = @srIntranetIps WHERE sr_id = @srId
+GO
+
+IF OBJECT_ID('[dbo].[McPop3SelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3SelectById]
+GO
+CREATE PROCEDURE [dbo].[McPop3SelectById]
+	@p3Id uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McPop3 WHERE p3_id = @p3Id
+GO
+
+IF OBJECT_ID('[dbo].[McPop3Update]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3Update]
+GO
+CREATE PROCEDURE [dbo].[McPop3Update]
+	@p3Id uniqueidentifier,
+	@p3Ip nvarchar(40),
+	@p3Port int,
+	@p3Reqflag int,
+	@p3ListenType int,
+	@p3ListenAllowIps nvarchar(2000),
+	@p3ListenDenyIps nvarchar(2000),
+	@p3AuthType int,
+	@p3Etcflag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_ip = @p3Ip, p3_port = @p3Port, p3_reqflag = @p3Reqflag, p3_listenType = @p3ListenType,
+		p3_listenAllowIps = @p3ListenAllowIps, p3_listenDenyIps = @p3ListenDenyIps, p3_authType = @p3AuthType, p3_etcflag = @p3Etcflag
+	WHERE p3_id = @p3Id
+GO
+
+IF OBJECT_ID('[dbo].[McPop3Update2]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3Update2]
+GO
+CREATE PROCEDURE [dbo].[McPop3Update2]
+	@p3Id uniqueidentifier,
+	@p3Reqflag int,
+	@p3Uselock int,
+	@p3Locktime int,
+	@p3Lockfail int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_reqflag = @p3Reqflag, p3_uselock = @p3Uselock, p3_locktime = @p3Locktime, p3_lockfail = @p3Lockfail WHERE p3_id = @p3Id
+GO
+
+IF OBJECT_ID('[dbo].[McPop3Update3]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3Update3]
+GO
+CREATE PROCEDURE [dbo].[McPop3Update3]
+	@p3Id uniqueidentifier,
+	@p3Intranet int,
+	@p3IntranetIps nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McPop3 SET p3_intranet = @p3Intranet, p3_intranet_ips = @p3IntranetIps WHERE p3_id = @p3Id
+GO
+
+IF OBJECT_ID('[dbo].[McImapSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McImapSelectById]
+GO
+CREATE PROCEDURE [dbo].[McImapSelectById]
+	@imId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McImap WHERE im_id = @imId
+GO
+
+IF OBJECT_ID('[dbo].[McImapUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McImapUpdate]
+GO
+CREATE PROCEDURE [dbo].[McImapUpdate]
+	@imId uniqueidentifier,
+	@imIp nvarchar(40),
+	@imPort int,
+	@imReqflag int,
+	@imListenType int,
+	@imListenAllowIps nvarchar(2000),
+	@imListenDenyIps nvarchar(2000),
+	@imAuthType int,
+	@imEtcflag int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_ip = @imIp, im_port = @imPort, im_reqflag = @imReqflag, im_listenType = @imListenType,
+		im_listenAllowIps = @imListenAllowIps, im_listenDenyIps = @imListenDenyIps, im_authType = @imAuthType, im_etcflag = @imEtcflag
+	WHERE im_id = @imId
+GO
+
+IF OBJECT_ID('[dbo].[McImapUpdate2]') IS NOT NULL DROP PROCEDURE [dbo].[McImapUpdate2]
+GO
+CREATE PROCEDURE [dbo].[McImapUpdate2]
+	@imId uniqueidentifier,
+	@imReqflag int,
+	@imUselock int,
+	@imLocktime int,
+	@imLockfail int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_reqflag = @imReqflag, im_uselock = @imUselock, im_locktime = @imLocktime, im_lockfail = @imLockfail WHERE im_id = @imId
+GO
+
+IF OBJECT_ID('[dbo].[McImapUpdate3]') IS NOT NULL DROP PROCEDURE [dbo].[McImapUpdate3]
+GO
+CREATE PROCEDURE [dbo].[McImapUpdate3]
+	@imId uniqueidentifier,
+	@imIntranet int,
+	@imIntranetIps nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McImap SET im_intranet = @imIntranet, im_intranet_ips = @imIntranetIps WHERE im_id = @imId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtprSetReqFlag]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtprSetReqFlag]
+GO
+CREATE PROCEDURE [dbo].[McSmtprSetReqFlag]
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpR SET sr_reqflag = 1
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpSSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpSSelectById]
+GO
+CREATE PROCEDURE [dbo].[McSmtpSSelectById]
+	@ssId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.McSmtpS WHERE ss_id = @ssId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpSUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpSUpdate]
+GO
+CREATE PROCEDURE [dbo].[McSmtpSUpdate]
+	@ssId uniqueidentifier,
+	@ssIp nvarchar(40),
+	@ssReqflag int,
+	@ssDnsIp1 nvarchar(40),
+	@ssDnsIp2 nvarchar(40),
+	@ssUseOutbound bit,
+	@ssOutboundIp nvarchar(256),
+	@ssOutboundPort int,
+	@ssOutboundAuthId nvarchar(256),
+	@ssOutboundAuthPwd nvarchar(256),
+	@ssEtcflag int,
+	@ssPermitdomain nvarchar(2000),
+	@ssRetfromname1 nvarchar(256),
+	@ssRetsubject1 nvarchar(256),
+	@ssRetmsg1 nvarchar(2000),
+	@ssRetfromname2 nvarchar(256),
+	@ssRetsubject2 nvarchar(256),
+	@ssRetmsg2 nvarchar(2000)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McSmtpS SET ss_ip = @ssIp, ss_reqflag = @ssReqflag, ss_dnsIp1 = @ssDnsIp1, ss_dnsIp2 = @ssDnsIp2,
+		ss_useOutbound = @ssUseOutbound, ss_outboundIp = @ssOutboundIp, ss_outboundPort = @ssOutboundPort,
+		ss_outboundAuthId = @ssOutboundAuthId, ss_outboundAuthPwd = @ssOutboundAuthPwd, ss_etcflag = @ssEtcflag,
+		ss_permitdomain = @ssPermitdomain, ss_retfromname1 = @ssRetfromname1, ss_retsubject1 = @ssRetsubject1, ss_retmsg1 = @ssRetmsg1,
+		ss_retfromname2 = @ssRetfromname2, ss_retsubject2 = @ssRetsubject2, ss_retmsg2 = @ssRetmsg2
+	WHERE ss_id = @ssId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpsMsgQueueSelectLength]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsMsgQueueSelectLength]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsMsgQueueSelectLength]
+	@ssId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) FROM dbo.McSmtpsMsgQueue WHERE ss_id = @ssId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpsMsgQueueSelectTop2]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsMsgQueueSelectTop2]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsMsgQueueSelectTop2]
+	@ssId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT TOP 100 sq_msgid FROM dbo.McSmtpsMsgQueue WHERE ss_id = @ssId
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpsMsgQueueDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsMsgQueueDelete]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsMsgQueueDelete]
+	@sqMsgid uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McSmtpsMsgQueue WHERE sq_msgid = @sqMsgid
+GO
+
+IF OBJECT_ID('[dbo].[McGlobalKeepDayUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[McGlobalKeepDayUpdate]
+GO
+CREATE PROCEDURE [dbo].[McGlobalKeepDayUpdate]
+	@keepSmtpRLogDay int,
+	@keepSmtpSLogDay int,
+	@keepPop3LogDay int,
+	@keepWebLogDay int,
+	@keepEventLogDay int,
+	@keepSendFailMailDay int,
+	@keepTrashboxDay int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.McGlobal SET KeepSmtpRLogDay = @keepSmtpRLogDay, KeepSmtpSLogDay = @keepSmtpSLogDay, KeepPop3LogDay = @keepPop3LogDay,
+		KeepWebLogDay = @keepWebLogDay, KeepEventLogDay = @keepEventLogDay, KeepSendFailMailDay = @keepSendFailMailDay, KeepTrashboxDay = @keepTrashboxDay
+GO
+
+IF OBJECT_ID('[dbo].[McIp4DomesticUserDefinedSelect]') IS NOT NULL DROP PROCEDURE [dbo].[McIp4DomesticUserDefinedSelect]
+GO
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedSelect]
+AS
+	SET NOCOUNT ON
+	SELECT mi_sno, mi_eno, mi_snoip, mi_enoip FROM dbo.McIp4DomesticUserDefined ORDER BY mi_sno
+GO
+
+IF OBJECT_ID('[dbo].[McIp4DomesticUserDefinedInsert]') IS NOT NULL DROP PROCEDURE [dbo].[McIp4DomesticUserDefinedInsert]
+GO
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedInsert]
+	@miSno bigint,
+	@miEno bigint,
+	@miSnoip nvarchar(40),
+	@miEnoip nvarchar(40)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.McIp4DomesticUserDefined (mi_sno, mi_eno, mi_snoip, mi_enoip) VALUES (@miSno, @miEno, @miSnoip, @miEnoip)
+GO
+
+IF OBJECT_ID('[dbo].[McIp4DomesticUserDefinedDelete]') IS NOT NULL DROP PROCEDURE [dbo].[McIp4DomesticUserDefinedDelete]
+GO
+CREATE PROCEDURE [dbo].[McIp4DomesticUserDefinedDelete]
+	@miSnoip nvarchar(40),
+	@miEnoip nvarchar(40)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.McIp4DomesticUserDefined WHERE mi_snoip = @miSnoip AND mi_enoip = @miEnoip
+GO
+
+IF OBJECT_ID('[dbo].[WpuUserSubscriptionDeleteAll]') IS NOT NULL DROP PROCEDURE [dbo].[WpuUserSubscriptionDeleteAll]
+GO
+CREATE PROCEDURE [dbo].[WpuUserSubscriptionDeleteAll]
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.WpuUserSubscription
+GO
+
+-- == Mobile ==
+IF OBJECT_ID('[dbo].[AsSyncKeyCacheSelectDevice]') IS NOT NULL DROP PROCEDURE [dbo].[AsSyncKeyCacheSelectDevice]
+GO
+CREATE PROCEDURE [dbo].[AsSyncKeyCacheSelectDevice]
+AS
+	SET NOCOUNT ON
+	SELECT s.du_id, s.sc_deviceid, MAX(s.sc_devicetype) AS sc_devicetype, MAX(s.sc_synctime) AS sc_synctime,
+		u.du_userId + N'@' + d.dm_name AS du_email, u.du_name
+	FROM dbo.AsSyncKeyCache s INNER JOIN dbo.McDomainUser u ON u.du_id = s.du_id INNER JOIN dbo.McDomain d ON d.dm_id = u.dm_id
+	GROUP BY s.du_id, s.sc_deviceid, u.du_userId, d.dm_name, u.du_name
+	ORDER BY du_email, s.sc_deviceid
+GO
+
+IF OBJECT_ID('[dbo].[AsSyncKeyCacheDelete]') IS NOT NULL DROP PROCEDURE [dbo].[AsSyncKeyCacheDelete]
+GO
+CREATE PROCEDURE [dbo].[AsSyncKeyCacheDelete]
+	@duId uniqueidentifier,
+	@deviceId nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.AsSyncKeyCache WHERE du_id = @duId AND sc_deviceid = @deviceId
+GO
+
+-- == Reports (W9): the log rows of [@beginTime, @endTime), or their sums ==
+IF OBJECT_ID('[dbo].[McSmtprLogSelectDailySum]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtprLogSelectDailySum]
+GO
+CREATE PROCEDURE [dbo].[McSmtprLogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_btime, sl_spamtype, sl_toaddrcount, sl_relaycount, sl_recvbytes, sl_relaybytes FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+GO
+
+IF OBJECT_ID('[dbo].[McSmtprLogSelectDomainSum]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtprLogSelectDomainSum]
+GO
+CREATE PROCEDURE [dbo].[McSmtprLogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT SUBSTRING(sl_fromaddr, CHARINDEX('@', sl_fromaddr) + 1, 256) AS sl_domain, COUNT(*) AS sl_count,
+		SUM(CASE WHEN sl_spamtype = 0 THEN 0 ELSE 1 END) AS sl_spamcount, SUM(sl_toaddrcount) AS sl_toaddrcount, SUM(sl_recvbytes) AS sl_recvbytes
+	FROM dbo.McSmtprLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+	GROUP BY SUBSTRING(sl_fromaddr, CHARINDEX('@', sl_fromaddr) + 1, 256) ORDER BY COUNT(*) DESC, sl_domain
+GO
+
+IF OBJECT_ID('[dbo].[McSmtprLogSelectIpSum]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtprLogSelectIpSum]
+GO
+CREATE PROCEDURE [dbo].[McSmtprLogSelectIpSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_clientip, sl_spamtype, COUNT(*) AS sl_count FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime AND sl_spamtype <> 0
+	GROUP BY sl_clientip, sl_spamtype ORDER BY COUNT(*) DESC, sl_clientip, sl_spamtype
+GO
+
+IF OBJECT_ID('[dbo].[McSmtprLogSelectAuthSum]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtprLogSelectAuthSum]
+GO
+CREATE PROCEDURE [dbo].[McSmtprLogSelectAuthSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_auth, COUNT(*) AS authcount FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime GROUP BY sl_auth
+GO
+
+IF OBJECT_ID('[dbo].[McSmtprLogSelectAuthSum2]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtprLogSelectAuthSum2]
+GO
+CREATE PROCEDURE [dbo].[McSmtprLogSelectAuthSum2]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_clientip, sl_auth, COUNT(*) AS authcount FROM dbo.McSmtprLog
+	WHERE sl_btime >= @beginTime AND sl_btime < @endTime AND sl_auth <> 0
+	GROUP BY sl_clientip, sl_auth ORDER BY sl_clientip, sl_auth
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpsLogSelectDailySum]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsLogSelectDailySum]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_time, sl_errtype, sl_bytes FROM dbo.McSmtpsLog WHERE sl_time >= @beginTime AND sl_time < @endTime
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpsLogSelectDomainSum]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsLogSelectDomainSum]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_to_domain, sl_errtype, COUNT(*) AS sl_count, SUM(sl_bytes) AS sl_bytes FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime GROUP BY sl_to_domain, sl_errtype ORDER BY sl_to_domain, sl_errtype
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpsLogSelectFromDomainSum]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsLogSelectFromDomainSum]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectFromDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_from_domain, sl_errtype, COUNT(*) AS sl_count, SUM(sl_bytes) AS sl_bytes FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime GROUP BY sl_from_domain, sl_errtype ORDER BY sl_from_domain, sl_errtype
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpsLogSelectErrorDomain]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsLogSelectErrorDomain]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectErrorDomain]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_from_domain, sl_to_domain, sl_errtype, sl_errcode, COUNT(*) AS sl_count FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime AND sl_errtype <> 0
+	GROUP BY sl_from_domain, sl_to_domain, sl_errtype, sl_errcode ORDER BY COUNT(*) DESC, sl_from_domain, sl_to_domain
+GO
+
+IF OBJECT_ID('[dbo].[McSmtpsLogSelectErrorDomainEx]') IS NOT NULL DROP PROCEDURE [dbo].[McSmtpsLogSelectErrorDomainEx]
+GO
+CREATE PROCEDURE [dbo].[McSmtpsLogSelectErrorDomainEx]
+	@beginTime datetime,
+	@endTime datetime,
+	@domainFrom nvarchar(128),
+	@domainTo nvarchar(128),
+	@errCode int
+AS
+	SET NOCOUNT ON
+	SELECT sl_time, sl_from, sl_to, sl_errtype, sl_errcode, sl_errmsg FROM dbo.McSmtpsLog
+	WHERE sl_time >= @beginTime AND sl_time < @endTime AND sl_errtype <> 0
+		AND sl_from_domain = @domainFrom AND sl_to_domain = @domainTo AND sl_errcode = @errCode
+	ORDER BY sl_time
+GO
+
+IF OBJECT_ID('[dbo].[McPop3LogSelectDailySum]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3LogSelectDailySum]
+GO
+CREATE PROCEDURE [dbo].[McPop3LogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_btime, sl_errcode, sl_sendbytes, sl_sendcount FROM dbo.McPop3Log WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+GO
+
+IF OBJECT_ID('[dbo].[McPop3LogSelectDomainSum]') IS NOT NULL DROP PROCEDURE [dbo].[McPop3LogSelectDomainSum]
+GO
+CREATE PROCEDURE [dbo].[McPop3LogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128) AS sl_domain, sl_errcode, COUNT(*) AS sl_count,
+		SUM(sl_sendcount) AS sl_sendcount, SUM(sl_sendbytes) AS sl_sendbytes
+	FROM dbo.McPop3Log WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+	GROUP BY SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128), sl_errcode ORDER BY sl_domain, sl_errcode
+GO
+
+IF OBJECT_ID('[dbo].[McImapLogSelectDailySum]') IS NOT NULL DROP PROCEDURE [dbo].[McImapLogSelectDailySum]
+GO
+CREATE PROCEDURE [dbo].[McImapLogSelectDailySum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT sl_btime, sl_errcode, sl_sendbytes, sl_sendcount FROM dbo.McImapLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+GO
+
+IF OBJECT_ID('[dbo].[McImapLogSelectDomainSum]') IS NOT NULL DROP PROCEDURE [dbo].[McImapLogSelectDomainSum]
+GO
+CREATE PROCEDURE [dbo].[McImapLogSelectDomainSum]
+	@beginTime datetime,
+	@endTime datetime
+AS
+	SET NOCOUNT ON
+	SELECT SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128) AS sl_domain, sl_errcode, COUNT(*) AS sl_count,
+		SUM(sl_sendcount) AS sl_sendcount, SUM(sl_sendbytes) AS sl_sendbytes
+	FROM dbo.McImapLog WHERE sl_btime >= @beginTime AND sl_btime < @endTime
+	GROUP BY SUBSTRING(sl_user, CHARINDEX('@', sl_user) + 1, 128), sl_errcode ORDER BY sl_domain, sl_errcode
+GO
+
+-- == Mailer (W14): login users, address books, templates, system settings ==
+IF OBJECT_ID('[dbo].[LoginUserSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[LoginUserSelectAll]
+GO
+CREATE PROCEDURE [dbo].[LoginUserSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc FROM dbo.LoginUser ORDER BY lu_name
+GO
+
+IF OBJECT_ID('[dbo].[LoginUserSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[LoginUserSelectById]
+GO
+CREATE PROCEDURE [dbo].[LoginUserSelectById]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc, LEN(ISNULL(lu_desc, N'')) AS lu_desc_len FROM dbo.LoginUser WHERE lu_id = @userId
+GO
+
+IF OBJECT_ID('[dbo].[LoginUserInsert]') IS NOT NULL DROP PROCEDURE [dbo].[LoginUserInsert]
+GO
+CREATE PROCEDURE [dbo].[LoginUserInsert]
+	@userId uniqueidentifier,
+	@name nvarchar(60),
+	@pwd nvarchar(60),
+	@type int,
+	@status int,
+	@desc nvarchar(250)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.LoginUser WHERE lu_name = @name)
+	BEGIN
+		SELECT 0 AS result
+		RETURN
+	END
+	INSERT INTO dbo.LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (@userId, @name, @pwd, @type, @status, @desc)
+	SELECT 1 AS result
+GO
+
+IF OBJECT_ID('[dbo].[LoginUserUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[LoginUserUpdate]
+GO
+CREATE PROCEDURE [dbo].[LoginUserUpdate]
+	@userId uniqueidentifier,
+	@name nvarchar(60),
+	@pwd nvarchar(60),
+	@type int,
+	@status int,
+	@desc nvarchar(250)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.LoginUser SET lu_name = @name, lu_pwd = @pwd, lu_type = @type, lu_status = @status, lu_desc = @desc WHERE lu_id = @userId
+GO
+
+IF OBJECT_ID('[dbo].[LoginUserDelete]') IS NOT NULL DROP PROCEDURE [dbo].[LoginUserDelete]
+GO
+CREATE PROCEDURE [dbo].[LoginUserDelete]
+	@userId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.LoginUser WHERE lu_id = @userId
+GO
+
+IF OBJECT_ID('[dbo].[SmtpConfigSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[SmtpConfigSelectAll]
+GO
+CREATE PROCEDURE [dbo].[SmtpConfigSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT s_attr_name, s_attr_value FROM dbo.SmtpConfig ORDER BY s_attr_name
+GO
+
+IF OBJECT_ID('[dbo].[SmtpConfigGetValue]') IS NOT NULL DROP PROCEDURE [dbo].[SmtpConfigGetValue]
+GO
+CREATE PROCEDURE [dbo].[SmtpConfigGetValue]
+	@attrName nvarchar(40),
+	@attrValue nvarchar(260) OUTPUT
+AS
+	SET NOCOUNT ON
+	SELECT @attrValue = s_attr_value FROM dbo.SmtpConfig WHERE s_attr_name = @attrName
+GO
+
+IF OBJECT_ID('[dbo].[SmtpConfigValueUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[SmtpConfigValueUpdate]
+GO
+CREATE PROCEDURE [dbo].[SmtpConfigValueUpdate]
+	@name nvarchar(80),
+	@value nvarchar(520)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.SmtpConfig WHERE s_attr_name = @name)
+		UPDATE dbo.SmtpConfig SET s_attr_value = @value WHERE s_attr_name = @name
+	ELSE
+		INSERT INTO dbo.SmtpConfig (s_attr_name, s_attr_value) VALUES (@name, @value)
+GO
+
+IF OBJECT_ID('[dbo].[MaxDomainConnSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[MaxDomainConnSelectAll]
+GO
+CREATE PROCEDURE [dbo].[MaxDomainConnSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT m_domain, m_maxconn FROM dbo.MaxDomainConn ORDER BY m_domain
+GO
+
+IF OBJECT_ID('[dbo].[MaxDomainConnInsert]') IS NOT NULL DROP PROCEDURE [dbo].[MaxDomainConnInsert]
+GO
+CREATE PROCEDURE [dbo].[MaxDomainConnInsert]
+	@domain nvarchar(64),
+	@maxConn int
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.MaxDomainConn WHERE m_domain = @domain)
+		UPDATE dbo.MaxDomainConn SET m_maxconn = @maxConn WHERE m_domain = @domain
+	ELSE
+		INSERT INTO dbo.MaxDomainConn (m_domain, m_maxconn) VALUES (@domain, @maxConn)
+GO
+
+IF OBJECT_ID('[dbo].[MaxDomainConnDelete]') IS NOT NULL DROP PROCEDURE [dbo].[MaxDomainConnDelete]
+GO
+CREATE PROCEDURE [dbo].[MaxDomainConnDelete]
+	@domain nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.MaxDomainConn WHERE m_domain = @domain
+GO
+
+IF OBJECT_ID('[dbo].[MaxDomainTimeoutSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[MaxDomainTimeoutSelectAll]
+GO
+CREATE PROCEDURE [dbo].[MaxDomainTimeoutSelectAll]
+AS
+	SET NOCOUNT ON
+	SELECT m_domain, m_timeout FROM dbo.MaxDomainTimeout ORDER BY m_domain
+GO
+
+IF OBJECT_ID('[dbo].[MaxDomainTimeoutInsert]') IS NOT NULL DROP PROCEDURE [dbo].[MaxDomainTimeoutInsert]
+GO
+CREATE PROCEDURE [dbo].[MaxDomainTimeoutInsert]
+	@domain nvarchar(64),
+	@timeout int
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.MaxDomainTimeout WHERE m_domain = @domain)
+		UPDATE dbo.MaxDomainTimeout SET m_timeout = @timeout WHERE m_domain = @domain
+	ELSE
+		INSERT INTO dbo.MaxDomainTimeout (m_domain, m_timeout) VALUES (@domain, @timeout)
+GO
+
+IF OBJECT_ID('[dbo].[MaxDomainTimeoutDelete]') IS NOT NULL DROP PROCEDURE [dbo].[MaxDomainTimeoutDelete]
+GO
+CREATE PROCEDURE [dbo].[MaxDomainTimeoutDelete]
+	@domain nvarchar(64)
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.MaxDomainTimeout WHERE m_domain = @domain
+GO
+
+IF OBJECT_ID('[dbo].[AddrBookSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[AddrBookSelectById]
+GO
+CREATE PROCEDURE [dbo].[AddrBookSelectById]
+	@addrBookId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT ab_id, ab_name, ab_desc, ab_ownerid, ab_count, ab_public FROM dbo.AddrBook WHERE ab_id = @addrBookId
+GO
+
+IF OBJECT_ID('[dbo].[AddrBookInsert]') IS NOT NULL DROP PROCEDURE [dbo].[AddrBookInsert]
+GO
+CREATE PROCEDURE [dbo].[AddrBookInsert]
+	@addrBookId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@ownerId nvarchar(60),
+	@count int,
+	@abPublic int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.AddrBook (ab_id, ab_name, ab_desc, ab_ownerid, ab_count, ab_public) VALUES (@addrBookId, @name, @desc, @ownerId, @count, @abPublic)
+GO
+
+IF OBJECT_ID('[dbo].[AddrBookUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[AddrBookUpdate]
+GO
+CREATE PROCEDURE [dbo].[AddrBookUpdate]
+	@addrBookId uniqueidentifier,
+	@name nvarchar(60),
+	@desc nvarchar(250),
+	@abPublic int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.AddrBook SET ab_name = @name, ab_desc = @desc, ab_public = @abPublic WHERE ab_id = @addrBookId
+GO
+
+IF OBJECT_ID('[dbo].[AddrBookDelete]') IS NOT NULL DROP PROCEDURE [dbo].[AddrBookDelete]
+GO
+CREATE PROCEDURE [dbo].[AddrBookDelete]
+	@addrBookId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.Contact WHERE ab_id = @addrBookId
+	DELETE FROM dbo.AddrBook WHERE ab_id = @addrBookId
+GO
+
+IF OBJECT_ID('[dbo].[ContactSelectPage]') IS NOT NULL DROP PROCEDURE [dbo].[ContactSelectPage]
+GO
+CREATE PROCEDURE [dbo].[ContactSelectPage]
+	@addrBookId uniqueidentifier,
+	@page int,
+	@pageSize int,
+	@subQuery nvarchar(255)
+AS
+	SET NOCOUNT ON
+	DECLARE @where nvarchar(400)
+	SET @where = @subQuery + ' ab_id = ''' + CAST(@addrBookId AS nvarchar(36)) + ''''
+	EXEC ('SELECT COUNT(*) FROM dbo.Contact WHERE ' + @where)
+	EXEC ('SELECT TOP ' + CAST(@pageSize AS nvarchar(10)) + ' * FROM dbo.Contact WHERE ' + @where + ' AND c_id NOT IN (SELECT TOP '
+		+ CAST(@page * @pageSize AS nvarchar(10)) + ' c_id FROM dbo.Contact WHERE ' + @where + ' ORDER BY c_id) ORDER BY c_id')
+GO
+
+IF OBJECT_ID('[dbo].[ContactSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[ContactSelectById]
+GO
+CREATE PROCEDURE [dbo].[ContactSelectById]
+	@cid int
+AS
+	SET NOCOUNT ON
+	SELECT * FROM dbo.Contact WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[ContactSelectByAbId]') IS NOT NULL DROP PROCEDURE [dbo].[ContactSelectByAbId]
+GO
+CREATE PROCEDURE [dbo].[ContactSelectByAbId]
+	@abId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT c_id, c_name, c_email, c_subscribe FROM dbo.Contact WHERE ab_id = @abId ORDER BY c_id
+GO
+
+IF OBJECT_ID('[dbo].[ContactInsert]') IS NOT NULL DROP PROCEDURE [dbo].[ContactInsert]
+GO
+CREATE PROCEDURE [dbo].[ContactInsert]
+	@addrBookId uniqueidentifier,
+	@name nvarchar(128),
+	@email nvarchar(128),
+	@subscribe int,
+	@usrcol01 nvarchar(100),
+	@usrcol02 nvarchar(100),
+	@usrcol03 nvarchar(100),
+	@usrcol04 nvarchar(100),
+	@usrcol05 nvarchar(100)
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.Contact (ab_id, c_name, c_email, c_subscribe, c_usrcol01, c_usrcol02, c_usrcol03, c_usrcol04, c_usrcol05)
+		VALUES (@addrBookId, @name, @email, @subscribe, @usrcol01, @usrcol02, @usrcol03, @usrcol04, @usrcol05)
+	UPDATE dbo.AddrBook SET ab_count = (SELECT COUNT(*) FROM dbo.Contact WHERE ab_id = @addrBookId) WHERE ab_id = @addrBookId
+GO
+
+IF OBJECT_ID('[dbo].[ContactUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[ContactUpdate]
+GO
+CREATE PROCEDURE [dbo].[ContactUpdate]
+	@cid int,
+	@name nvarchar(128),
+	@email nvarchar(128),
+	@subscribe int,
+	@usrcol01 nvarchar(100),
+	@usrcol02 nvarchar(100),
+	@usrcol03 nvarchar(100),
+	@usrcol04 nvarchar(100),
+	@usrcol05 nvarchar(100)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Contact SET c_name = @name, c_email = @email, c_subscribe = @subscribe, c_usrcol01 = @usrcol01, c_usrcol02 = @usrcol02,
+		c_usrcol03 = @usrcol03, c_usrcol04 = @usrcol04, c_usrcol05 = @usrcol05 WHERE c_id = @cid
+GO
+
+IF OBJECT_ID('[dbo].[ContactUpdateByEmail]') IS NOT NULL DROP PROCEDURE [dbo].[ContactUpdateByEmail]
+GO
+CREATE PROCEDURE [dbo].[ContactUpdateByEmail]
+	@addrBookId uniqueidentifier,
+	@name nvarchar(128),
+	@email nvarchar(128),
+	@subscribe int,
+	@usrcol01 nvarchar(100),
+	@usrcol02 nvarchar(100),
+	@usrcol03 nvarchar(100),
+	@usrcol04 nvarchar(100),
+	@usrcol05 nvarchar(100)
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Contact SET c_name = @name, c_subscribe = @subscribe, c_usrcol01 = @usrcol01, c_usrcol02 = @usrcol02,
+		c_usrcol03 = @usrcol03, c_usrcol04 = @usrcol04, c_usrcol05 = @usrcol05 WHERE ab_id = @addrBookId AND c_email = @email
+GO
+
+IF OBJECT_ID('[dbo].[ContactDelete]') IS NOT NULL DROP PROCEDURE [dbo].[ContactDelete]
+GO
+CREATE PROCEDURE [dbo].[ContactDelete]
+	@abId uniqueidentifier,
+	@cid int
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.Contact WHERE ab_id = @abId AND c_id = @cid
+	UPDATE dbo.AddrBook SET ab_count = (SELECT COUNT(*) FROM dbo.Contact WHERE ab_id = @abId) WHERE ab_id = @abId
+GO
+
+IF OBJECT_ID('[dbo].[TemplateInsert]') IS NOT NULL DROP PROCEDURE [dbo].[TemplateInsert]
+GO
+CREATE PROCEDURE [dbo].[TemplateInsert]
+	@templateId uniqueidentifier,
+	@name nvarchar(120),
+	@content ntext,
+	@ownerId nvarchar(60),
+	@tpPublic int
+AS
+	SET NOCOUNT ON
+	INSERT INTO dbo.Template (tp_id, tp_name, tp_content, tp_ownerid, tp_public) VALUES (@templateId, @name, @content, @ownerId, @tpPublic)
+GO
+
+IF OBJECT_ID('[dbo].[TemplateUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[TemplateUpdate]
+GO
+CREATE PROCEDURE [dbo].[TemplateUpdate]
+	@templateId uniqueidentifier,
+	@name nvarchar(120),
+	@content ntext,
+	@tpPublic int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Template SET tp_name = @name, tp_content = @content, tp_public = @tpPublic WHERE tp_id = @templateId
+GO
+
+IF OBJECT_ID('[dbo].[TemplateDelete]') IS NOT NULL DROP PROCEDURE [dbo].[TemplateDelete]
+GO
+CREATE PROCEDURE [dbo].[TemplateDelete]
+	@templateId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.Template WHERE tp_id = @templateId
+GO
+
+IF OBJECT_ID('[dbo].[GlobalConfigUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[GlobalConfigUpdate]
+GO
+CREATE PROCEDURE [dbo].[GlobalConfigUpdate]
+	@attrName nvarchar(40),
+	@attrValue nvarchar(260)
+AS
+	SET NOCOUNT ON
+	IF EXISTS (SELECT * FROM dbo.GlobalConfig WHERE gc_attrname = @attrName)
+		UPDATE dbo.GlobalConfig SET gc_attrvalue = @attrValue WHERE gc_attrname = @attrName
+	ELSE
+		INSERT INTO dbo.GlobalConfig (gc_attrname, gc_attrvalue) VALUES (@attrName, @attrValue)
+GO
+
+IF OBJECT_ID('[dbo].[DkimOptionDelete]') IS NOT NULL DROP PROCEDURE [dbo].[DkimOptionDelete]
+GO
+CREATE PROCEDURE [dbo].[DkimOptionDelete]
+	@dkId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	DELETE FROM dbo.DkimOption WHERE dk_id = @dkId
+GO
+
+-- == About ==
+IF OBJECT_ID('[dbo].[McDomainUserCount]') IS NOT NULL DROP PROCEDURE [dbo].[McDomainUserCount]
+GO
+CREATE PROCEDURE [dbo].[McDomainUserCount]
+AS
+	SET NOCOUNT ON
+	SELECT COUNT(*) FROM dbo.McDomainUser
 GO
