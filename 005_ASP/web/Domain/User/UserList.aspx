@@ -23,6 +23,7 @@
         <asp:CheckBox ID="RetireeCheckBox" runat="server" Text="Retired" Visible="false" /><br />
         <asp:Button ID="NewButton" runat="server" Text="New user" OnClientClick="return GoPage('UserConfig.aspx?newuser=true');" />
         <asp:Button ID="RestoreButton" runat="server" Text="Restore users" OnClientClick="return GoPage('UserRestore.aspx');" />
+        <input type="button" value="Send a mail" onclick="GoPage('SendMail.aspx')" />
         <telerik:RadGrid ID="UserGrid" runat="server" AutoGenerateColumns="false" AllowPaging="true"
             OnNeedDataSource="UserGrid_NeedDataSource" OnDeleteCommand="UserGrid_DeleteCommand">
             <MasterTableView DataKeyNames="du_id">
