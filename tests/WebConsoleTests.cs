@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -141,6 +142,13 @@ namespace Backend.Tests
                 }
                 var url = new Uri(address, WebUtility.HtmlDecode(form));
                 return Read(client.PostAsync(url, new FormUrlEncodedContent(fields)).Result);
+            }
+
+            /// <summary>Posts back the (first) button or link of the last page's grid row that shows this text.</summary>
+            public string RowCommand(string rowText)
+            {
+                string row = Regex.Matches(WebUtility.HtmlDecode(Page), "<tr[^>]*>.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(rowText)).Value;
+                return Post(("__EVENTTARGET", Regex.Match(row, @"__doPostBack\('([^']+)'").Groups[1].Value), ("__EVENTARGUMENT", ""));
             }
 
             static string Attr(string tag, string name)

@@ -100,8 +100,7 @@ namespace Backend.Tests
 			Assert.Contains("phone@mobile.example", page);
 			Assert.Single(Regex.Matches(page, ">DEV-B<"));
 
-			string row = Regex.Matches(System.Net.WebUtility.HtmlDecode(page), "<tr[^>]*>.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(">DEV-A<")).Value;
-			page = browser.Post(("__EVENTTARGET", Regex.Match(row, @"__doPostBack\('([^']+)'").Groups[1].Value), ("__EVENTARGUMENT", ""));
+			page = browser.RowCommand(">DEV-A<");
 			Assert.Equal(0, db.Scalar("SELECT COUNT(*) FROM AsSyncKeyCache WHERE du_id = @u AND sc_deviceid = 'DEV-A'", ("@u", user)));
 			Assert.Equal(2, db.Scalar("SELECT COUNT(*) FROM AsSyncKeyCache WHERE du_id = @u", ("@u", user)));
 			Assert.DoesNotContain(">DEV-A<", page);

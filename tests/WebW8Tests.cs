@@ -71,13 +71,6 @@ namespace Backend.Tests
             return browser;
         }
 
-        /// <summary>Posts the command of the button or link in the grid row that shows this text.</summary>
-        static string RowCommand(WebConsole.Session browser, string rowText)
-        {
-            string row = Regex.Matches(System.Net.WebUtility.HtmlDecode(browser.Page), "<tr[^>]*>.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(rowText)).Value;
-            return browser.Post(("__EVENTTARGET", Regex.Match(row, @"__doPostBack\('([^']+)'").Groups[1].Value), ("__EVENTARGUMENT", ""));
-        }
-
         int Count(string sql, params (string, object)[] args)
         {
             return Convert.ToInt32(db.Scalar(sql, args));
@@ -152,7 +145,7 @@ namespace Backend.Tests
             Assert.Contains("return confirm(&#39;Unlock " + user + " (10.8.2.1)?&#39;);", page);
             Assert.DoesNotContain("other-" + user, page);
 
-            RowCommand(browser, user);
+            browser.RowCommand(user);
             Assert.Equal(1, Count("SELECT COUNT(*) FROM McServerCmdQueue WHERE svr_id = @s AND cq_command = 'UNLOCK_USER' AND cq_param = @p", ("@s", svr), ("@p", user + "|10.8.2.1")));
         }
 
@@ -168,7 +161,7 @@ namespace Backend.Tests
             Assert.Contains(">" + user + "<", page);
             Assert.DoesNotContain("counting-" + user, page);
 
-            Assert.DoesNotContain(">" + user + "<", RowCommand(browser, user));
+            Assert.DoesNotContain(">" + user + "<", browser.RowCommand(user));
             Assert.Equal(0, Count("SELECT COUNT(*) FROM McWebAccessLock WHERE wlk_email = @u", ("@u", user)));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM McWebAccessLock WHERE wlk_email = @u", ("@u", "counting-" + user)));
         }
@@ -182,7 +175,7 @@ namespace Backend.Tests
             var browser = Admin();
 
             Assert.Contains(">10.8.4.1<", browser.Get("/MailServer/WebAccessConnList.aspx"));
-            string page = RowCommand(browser, "10.8.4.1");
+            string page = browser.RowCommand("10.8.4.1");
             Assert.DoesNotContain(">10.8.4.1<", page);
             Assert.Contains(">10.8.4.2<", page);
             Assert.Equal(1, Count("SELECT COUNT(*) FROM McWebLoginUser WHERE au_email = @u", ("@u", user)));
@@ -253,7 +246,7 @@ namespace Backend.Tests
                 Assert.Contains(">" + user + "<", page);
                 Assert.Contains(">USER " + user + "<", page);
 
-                page = RowCommand(browser, ">" + user + "<");
+                page = browser.RowCommand(">" + user + "<");
                 Assert.DoesNotContain(">" + user + "<", page);
                 Assert.Contains(">other" + user + "<", page);
                 Assert.Equal(0, client.GetStream().Read(new byte[16], 0, 16));  // closed by the service
