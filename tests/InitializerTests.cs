@@ -110,6 +110,7 @@ namespace Backend.Tests
 			db.Execute("UPDATE McGlobalConfig SET gc_attrvalue = '750' WHERE gc_attrname = 'SchemaVersion'");
 			db.Execute("DROP PROCEDURE McDomainInsert");
 			db.Execute("DROP TABLE McDomain");
+			db.Execute("DELETE FROM LoginUser");
 
 			Database.Shared.UseInRegistry();
 
@@ -123,6 +124,7 @@ namespace Backend.Tests
 
 			Assert.Equal(new[] { Text("DB_UPDATE_SUCC") }, messages);
 			Assert.Equal("756", db.Scalar("SELECT gc_attrvalue FROM McGlobalConfig WHERE gc_attrname = 'SchemaVersion'"));
+			Assert.Equal(1, db.Scalar("SELECT COUNT(*) FROM LoginUser WHERE lu_name = 'sa|sa' AND lu_type = 1 AND lu_status = 1"));  // the Mailer's login user of sa
 			using (var conn = db.Open())
 				Assert.NotEqual(Guid.Empty, TORVINIA.MailCarrier.StgBase.Mcsp.McDomainInsert(conn, null, "upd.example", ""));
 		}

@@ -226,13 +226,15 @@ namespace Backend.Tests
         [Fact]
         public void MailerTreeShowsForItsLoginUser()
         {
-            db.Execute("INSERT INTO LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (NEWID(), 'sa|sa', '', 1, 1, '')");
             var browser = new WebConsole.Session(console);
             browser.LogOn("sa", "admin");
 
             string mailer = browser.Get("/Navigator/Navigator.aspx");
 
             Assert.Contains("data-category=\"Campaign\"", mailer);
+            // sa's login user "sa|sa" and the send and relay roots are the Initializer's seed rows.
+            Assert.Contains("data-value=\"9aa77c74-ac8b-4028-9d7e-54af0e5d8d13\" data-category=", mailer);
+            Assert.Contains("data-value=\"860d135e-4bb9-4fcb-97a4-53fdc420ed47\" data-category=", mailer);
             Assert.Contains("data-category=\"LoginUser\"", mailer);
             Assert.Contains("<iframe id=\"ContentPane\" name=\"ContentPane\"", mailer);
         }
@@ -240,7 +242,6 @@ namespace Backend.Tests
         [Fact]
         public void MailerTreeCommandsMakeRenameAndDeleteFoldersAndCampaigns()
         {
-            db.Execute("INSERT INTO LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (NEWID(), 'sa|sa', '', 1, 1, '')");
             var browser = new WebConsole.Session(console);
             browser.LogOn("sa", "admin");
             browser.Get("/Navigator/Navigator.aspx");

@@ -23,7 +23,6 @@ namespace Backend.Tests
         /// <summary>The system administrator, who is the Mailer's login user "sa|sa".</summary>
         WebConsole.Session Admin()
         {
-            db.Execute("IF NOT EXISTS (SELECT * FROM LoginUser WHERE lu_name = 'sa|sa') INSERT INTO LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (NEWID(), 'sa|sa', '', 1, 1, '')");
             var browser = new WebConsole.Session(console);
             browser.LogOn("sa", "admin");
             return browser;

@@ -15,8 +15,6 @@ namespace Backend.Tests
 
         public WebW13Tests(WebConsole console)
         {
-            if ((int)db.Scalar("SELECT COUNT(*) FROM LoginUser WHERE lu_name = 'sa|sa'") == 0)
-                db.Execute("INSERT INTO LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (NEWID(), 'sa|sa', '', 1, 1, '')");
             browser = new WebConsole.Session(console);
             browser.LogOn("sa", "admin");
         }

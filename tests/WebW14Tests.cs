@@ -22,8 +22,6 @@ namespace Backend.Tests
         /// <summary>sa, with its Mailer login user, after the Mailer's tree has been opened.</summary>
         WebConsole.Session Mailer()
         {
-            if ((int)db.Scalar("SELECT COUNT(*) FROM LoginUser WHERE lu_name = 'sa|sa'") == 0)
-                db.Execute("INSERT INTO LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (NEWID(), 'sa|sa', '', 1, 1, '')");
             var browser = new WebConsole.Session(console);
             browser.LogOn("sa", "admin");
             browser.Get("/Navigator/Navigator.aspx");

@@ -1449,6 +1449,10 @@ IF NOT EXISTS (SELECT * FROM dbo.CampaignTree WHERE c_id = '421C2F8E-8B77-402E-9
 	INSERT INTO dbo.CampaignTree (c_id, ct_parent, ct_name, ct_type) VALUES ('421C2F8E-8B77-402E-9063-9906A190FEF9', '9AA77C74-AC8B-4028-9D7E-54AF0E5D8D13', N'User folders', 1)
 GO
 
+IF NOT EXISTS (SELECT * FROM dbo.LoginUser WHERE lu_name = N'sa|sa')
+	INSERT INTO dbo.LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (NEWID(), N'sa|sa', N'', 1, 1, N'')
+GO
+
 -- == Send permission ==
 IF NOT EXISTS (SELECT * FROM dbo.McGlobalConfig WHERE gc_attrname = N'PermitSendApply')
 	INSERT INTO dbo.McGlobalConfig (gc_attrname, gc_attrvalue) VALUES (N'PermitSendApply', N'false')
