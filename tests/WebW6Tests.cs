@@ -64,9 +64,9 @@ namespace Backend.Tests
             Assert.Equal(1, (int)db.Scalar("SELECT cr_flag FROM PsConfirmRule WHERE cr_id = @b AND cr_name = 'Sales'", ("@b", d.Boss)));
             Assert.Equal(2, (int)db.Scalar("SELECT COUNT(*) FROM PsConfirmRuleSender WHERE cr_id = @b", ("@b", d.Boss)));
 
-            // A second rule for the same confirmer is refused, and nothing of it stays.
+            // A second rule for the same confirmer is refused with the page's own message (IX_PsConfirmRule), and nothing of it stays.
             browser.Get($"/Domain/PermitSend/Confirmer.aspx?new=true&domain={d.Dm}");
-            Assert.Contains("승인자를 생성할 수 없습니다", browser.Post(("ConfirmerComboBox", d.Boss.ToString()), ("ApplyButton", "Apply")));
+            Assert.Contains("승인자를 생성할 수 없습니다:This user already is a confirmer.", browser.Post(("ConfirmerComboBox", d.Boss.ToString()), ("ApplyButton", "Apply")));
             Assert.Equal(1, (int)db.Scalar("SELECT COUNT(*) FROM PsConfirmRule WHERE dm_id = @d", ("@d", d.Dm)));
 
             // Changed: bob leaves the senders.

@@ -624,13 +624,13 @@ namespace SqlServerStandIn
         }
 
         // ---------- SQLite errors as SQL Server errors ----------
-        public static SqlError Translate(SqliteException e)
+        public SqlError Translate(SqliteException e)
         {
             string m = e.Message;
             int a = m.IndexOf('\''), b = m.LastIndexOf('\'');
             string inner = a >= 0 && b > a ? m.Substring(a + 1, b - a - 1) : m;
             if (inner.StartsWith("UNIQUE constraint failed"))
-                return new SqlError(2627, "Violation of PRIMARY KEY or UNIQUE KEY constraint. Cannot insert duplicate key (" + inner + ").", 14);
+                return Duplicate(inner.Substring(inner.IndexOf(':') + 1).Trim());
             if (inner.StartsWith("NOT NULL constraint failed"))
             {
                 string col = inner.Substring(inner.LastIndexOf(':') + 1).Trim();
@@ -642,6 +642,28 @@ namespace SqlServerStandIn
             if (inner.StartsWith("Conversion failed") || inner.StartsWith("stand-in:") || inner.StartsWith("Arithmetic overflow"))
                 return new SqlError(245, inner);
             return new SqlError(50000, "stand-in (SQLite): " + inner);
+        }
+
+        // A duplicate key as SQL Server words it: the unique index by the name its CREATE INDEX gave it
+        // (2601), else the table's primary or unique key (2627). SQLite names only "table.column, ...".
+        SqlError Duplicate(string failed)
+        {
+            var cols = failed.Split(',').Select(c => c.Trim()).ToList();
+            string table = cols[0].Substring(0, Math.Max(0, cols[0].IndexOf('.')));
+            string index = null, origin = "pk";
+            using (var cmd = Conn.CreateCommand())
+            {
+                cmd.CommandText = "SELECT l.name, l.origin FROM pragma_index_list($t) l WHERE l.\"unique\" = 1 AND (SELECT group_concat(name, ',') FROM " +
+                    "(SELECT i.name FROM pragma_index_info(l.name) i ORDER BY i.seqno)) = $k COLLATE NOCASE ORDER BY l.origin = 'c' DESC LIMIT 1";
+                cmd.Parameters.AddWithValue("$t", table);
+                cmd.Parameters.AddWithValue("$k", string.Join(",", cols.Select(c => c.Substring(c.IndexOf('.') + 1))));
+                using var r = cmd.ExecuteReader();
+                if (r.Read()) { index = r.GetString(0); origin = r.GetString(1); }
+            }
+            if (origin == "c")
+                return new SqlError(2601, "Cannot insert duplicate key row in object 'dbo." + table + "' with unique index '" + index.Substring(index.IndexOf('$') + 1) + "'.", 14);
+            return new SqlError(2627, (origin == "u" ? "Violation of UNIQUE KEY constraint 'UQ_" : "Violation of PRIMARY KEY constraint 'PK_") + table +
+                "'. Cannot insert duplicate key in object 'dbo." + table + "'.", 14);
         }
     }
 }

@@ -188,7 +188,7 @@ namespace SqlServerStandIn
         void Error(TdsWriter w, Exception ex, byte doneToken)
         {
             var e = ex as SqlError;
-            if (ex is Microsoft.Data.Sqlite.SqliteException se) e = Session.Translate(se);
+            if (ex is Microsoft.Data.Sqlite.SqliteException se) e = _sess.Translate(se);
             if (e == null)
             {
                 Console.Error.WriteLine("session " + _sess.Spid + ": " + ex);
