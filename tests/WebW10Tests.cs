@@ -147,7 +147,7 @@ namespace Backend.Tests
             var browser = Admin();
             Assert.Contains("Quarantine", browser.Get("/Antivirus/Quarantine.aspx"));
             browser.Get("/Antivirus/AvConfig.aspx");
-            browser.Post(("SophosCheckBox", "on"), ("Engine", "ClamavButton"), ("PreVirusCheckBox", "on"), ("UnsafeAttach2", "exe;scr"), ("ApplyButton", "Apply"));
+            Assert.Contains("OptionChangeApplied();", browser.Post(("SophosCheckBox", "on"), ("Engine", "ClamavButton"), ("PreVirusCheckBox", "on"), ("UnsafeAttach2", "exe;scr"), ("ApplyButton", "Apply")));
             try
             {
                 Assert.Equal(1, (int)db.Scalar("SELECT UseAv FROM McGlobal"));
@@ -173,7 +173,7 @@ namespace Backend.Tests
             browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "ip|a|10.9.0.1|a10.9.0.1"));
             browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "ip|c|10.9.0.5~10.9.0.9|c10.9.0.5,10.9.0.9"));
             browser.Post(("ExceptListBox", null), ("RemoveButton", "Remove"));  // nothing selected: nothing removed
-            browser.Post(("SmtpCheckBox", "on"), ("ImapCheckBox", "on"), ("ApplyButton", "Apply"));
+            Assert.Contains("OptionChangeApplied();", browser.Post(("SmtpCheckBox", "on"), ("ImapCheckBox", "on"), ("ApplyButton", "Apply")));
 
             Assert.Equal("true", Config("RTDS-SMTPR-Apply"));
             Assert.Equal("false", Config("RTDS-POP3-Apply"));
@@ -214,7 +214,7 @@ namespace Backend.Tests
         {
             var browser = Admin();
             browser.Get("/Spamout/SpamasConfig.aspx");
-            browser.Post(("SpamAsCheckBox", "on"), ("ScoreTextBox", "6.5"), ("LimitTextBox", "512"), ("WaitTextBox", "20"), ("ApplyButton", "Apply"));
+            Assert.Contains("OptionChangeApplied();", browser.Post(("SpamAsCheckBox", "on"), ("ScoreTextBox", "6.5"), ("LimitTextBox", "512"), ("WaitTextBox", "20"), ("ApplyButton", "Apply")));
             Assert.Equal("true", Config("SpamAssassinApply"));
             Assert.Equal("6.5", Config("SpamAssassinRequiredScore"));
             Assert.Contains("value=\"512\"", browser.Get("/Spamout/SpamasConfig.aspx"));

@@ -46,7 +46,7 @@ namespace Backend.Tests
         {
             var sa = As("sa", "admin");
             sa.Get("/Domain/PasswordPolicy.aspx");
-            sa.Post(("MinLenTextBox", "10"), ("MaxAgeTextBox", "30"), ("MatchCountDropDownList", "3"), ("ApplyButton", "Apply"));
+            Assert.Contains("OptionChangeApplied();", sa.Post(("MinLenTextBox", "10"), ("MaxAgeTextBox", "30"), ("MatchCountDropDownList", "3"), ("ApplyButton", "Apply")));
             Assert.Equal("10", db.Scalar("SELECT gc_attrvalue FROM McGlobalConfig WHERE gc_attrname = 'PwdMinLength'"));
             Assert.Contains("value=\"30\"", sa.Get("/Domain/PasswordPolicy.aspx"));
 
@@ -111,9 +111,12 @@ namespace Backend.Tests
         {
             Guid dmId = NewDomain("w2info.example", out Guid clerk);
             var boss = As("boss@w2info.example");
-            boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={dmId}&list=false");
-            boss.Post(("DispNameTextBox", "Clerk Kent"), ("JobCompanyTextBox", "Daily Planet"), ("ApplyButton", "Apply"));
+            // No info row yet: the form shows the user's name, and Apply keeps it.
+            Assert.Contains("value=\"Clerk\"", boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={dmId}&list=false"));
+            boss.Post(("JobCompanyTextBox", "Daily Planet"), ("ApplyButton", "Apply"));
             Assert.Equal("Daily Planet", db.Scalar("SELECT du_job_company FROM McDomainUserInfo WHERE du_id = @id", ("@id", clerk)));
+            Assert.Equal("Clerk", db.Scalar("SELECT du_name FROM McDomainUser WHERE du_id = @id", ("@id", clerk)));
+            boss.Post(("DispNameTextBox", "Clerk Kent"), ("ApplyButton", "Apply"));
             Assert.Equal("Clerk Kent", db.Scalar("SELECT du_name FROM McDomainUser WHERE du_id = @id", ("@id", clerk)));
             Assert.Contains("value=\"Daily Planet\"", boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={dmId}"));
         }

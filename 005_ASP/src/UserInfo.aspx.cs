@@ -106,7 +106,7 @@ public partial class Domain_User_UserInfo : System.Web.UI.Page
 		}
 
 		DataSet dsData2 = Mcsp.McDomainUserSelectById(conn, UserID);
-		if (dsData.Tables[0].Rows.Count > 0)
+		if (dsData2.Tables[0].Rows.Count > 0)
 		{
 			foreach (DataRow row in dsData2.Tables[0].Rows)
                 DispNameTextBox.Text = McspUtil.IsNull(row["du_name"], string.Empty);

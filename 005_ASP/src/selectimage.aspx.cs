@@ -94,7 +94,7 @@ public partial class User_SelectImage : System.Web.UI.Page
             EncPs.Param[0] = EncP;
 
             EditableImage image = args.Image;
-            image.Image.Save(tempfile_fullpath, CodecInfo, EncPs);
+            image.Image.Save(Path.GetFullPath(tempfile_fullpath), CodecInfo, EncPs);    // libgdiplus takes the path as given: GetFullPath turns '\' into Mono's '/'
             args.Argument = tempfile_orgname;
             args.Cancel = true;
         }

@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <telerik:RadScriptManager ID="RadScriptManager1" runat="server" />
         <h3>Antivirus</h3>
         <asp:CheckBox ID="SophosCheckBox" runat="server" Text="Scan mail for viruses" /><br />
         Engine:

@@ -10,6 +10,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <telerik:RadScriptManager ID="RadScriptManager1" runat="server" />
         <table>
             <tr><td>Minimum length</td><td><asp:TextBox ID="MinLenTextBox" runat="server" /></td></tr>
             <tr><td>Maximum age (days)</td><td><asp:TextBox ID="MaxAgeTextBox" runat="server" /></td></tr>

@@ -17,6 +17,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <telerik:RadScriptManager ID="RadScriptManager1" runat="server" />
         <telerik:RadAjaxManager ID="RadAjaxManager1" runat="server" OnAjaxRequest="RadAjaxManager1_AjaxRequest" />
         <h3>RTDS</h3>
         <asp:CheckBox ID="SmtpCheckBox" runat="server" Text="SMTP" />

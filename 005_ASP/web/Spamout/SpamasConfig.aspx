@@ -7,6 +7,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <telerik:RadScriptManager ID="RadScriptManager1" runat="server" />
         <h3>SpamAssassin</h3>
         <asp:CheckBox ID="SpamAsCheckBox" runat="server" Text="Check mail with SpamAssassin" /><br />
         Required score: <asp:TextBox ID="ScoreTextBox" runat="server" Columns="6" /><br />
