@@ -31,6 +31,7 @@ http {
         location ~* ^/(bin|App_Data)/ { return 404; }
         location ~* \.(gif|png|jpg|ico|css|js)$ { }
         location / {
+            fastcgi_read_timeout 120s;
             include /etc/nginx/fastcgi_params;
             fastcgi_param PATH_INFO "";
             fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
