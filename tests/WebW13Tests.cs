@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -12,9 +14,13 @@ namespace Backend.Tests
     {
         readonly Database db = Database.Shared;
         readonly WebConsole.Session browser;
+        readonly WebConsole console;
+        // A reader of the campaign's mail: no logon, redirects not followed.
+        static readonly HttpClient reader = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
 
         public WebW13Tests(WebConsole console)
         {
+            this.console = console;
             browser = new WebConsole.Session(console);
             browser.LogOn("sa", "admin");
         }
@@ -168,6 +174,46 @@ namespace Backend.Tests
             browser.Post(("ToDomainTextBox", "a.test"), ("ApplyButton", "Apply"));
             Assert.Equal(2, Rows(browser.Page));
             Assert.Matches("<td>ann@a.test</td>(<td>[^<]*</td>){3}<td>2</td>", browser.Page);
+        }
+
+        HttpResponseMessage Read(string path) => reader.GetAsync(console.BaseUrl + "/Trace/" + path).Result;
+
+        [Fact]
+        public void TracedLinkCountsTheClickAndLeadsToItsDestination()
+        {
+            var c = Campaign(1);
+            Guid ann = Send(c, "ann@a.test", 0), link = Guid.NewGuid();
+            // As MailMessageLink keeps it: with the href's quotes.
+            db.Execute("INSERT INTO CampaignLink (cl_id, c_id, cl_name, cl_desturl) VALUES (@l, @c, 'Shop', '\"http://shop.test/coats\"')", ("@l", link), ("@c", c.Id));
+            var answer = Read($"LinkClick.aspx?campaign={c.Id}&msgid={ann}&link={link}");
+            Assert.Equal("http://shop.test/coats", answer.Headers.Location.ToString());
+            // An unknown campaign, or a link that isn't the campaign's, counts nothing.
+            Assert.Equal(HttpStatusCode.NotFound, Read($"LinkClick.aspx?campaign={Guid.NewGuid()}&msgid={ann}&link={link}").StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, Read($"LinkClick.aspx?campaign={Campaign(1).Id}&msgid={ann}&link={link}").StatusCode);
+            Assert.Contains($"link={link}\" title=\"메일 수신자별 링크 클릭 분석\">1</a>", Open("LinkClick", c));
+        }
+
+        [Fact]
+        public void ReadMarkMarksTheSendOpened()
+        {
+            var c = Campaign(1);
+            Guid ann = Send(c, "ann@a.test", 0);
+            Send(c, "bob@a.test", 0);
+            var answer = Read($"MailRead.ashx?campaign={c.Id}&msgid={ann}");
+            Assert.Equal("image/gif", answer.Content.Headers.ContentType.MediaType);
+            Assert.Contains("수신확인: #Y (#%)</th><td>1</td>", Open("Summary", c));
+            Assert.Matches("<td>ann@a.test</td>(<td>[^<]*</td>){2}<td>\\d", Open("LogList", c));
+        }
+
+        [Fact]
+        public void UnsubscribeLinkUnsubscribesOnlyThatAddress()
+        {
+            var c = Campaign(1);
+            Guid book = Guid.NewGuid();
+            db.Execute("INSERT INTO Contact (ab_id, c_name, c_email) VALUES (@b, 'ann', 'ann@a.test'), (@b, 'bob', 'bob@a.test')", ("@b", book));
+            var answer = Read($"RecvDeniedEx.aspx?campaign={c.Id}&email=ann@a.test");
+            Assert.Contains("ann@a.test", answer.Content.ReadAsStringAsync().Result);
+            Assert.Equal("bob@a.test", db.Scalar("SELECT c_email FROM Contact WHERE ab_id = @b AND c_subscribe = 1", ("@b", book)));
         }
 
         [Fact]

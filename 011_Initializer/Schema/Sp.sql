@@ -837,6 +837,31 @@ AS
 	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
 GO
 
+-- A click on a traced link of one send.
+CREATE PROCEDURE [dbo].[LinkClickLogInsert]
+	@cno int,
+	@msgId uniqueidentifier,
+	@clId uniqueidentifier,
+	@clickTime datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'INSERT INTO dbo.LinkClickLog_' + CAST(@cno AS nvarchar(10)) + N' (sl_msgid, cl_id, cl_clicktime) VALUES (@m, @c, @t)'
+	EXEC sp_executesql @sql, N'@m uniqueidentifier, @c uniqueidentifier, @t datetime', @msgId, @clId, @clickTime
+GO
+
+-- The send's mail was opened (its read mark was fetched); the first time is kept.
+CREATE PROCEDURE [dbo].[SendLogSetReadTime]
+	@cno int,
+	@msgId uniqueidentifier,
+	@readTime datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'UPDATE dbo.SendLog_' + CAST(@cno AS nvarchar(10)) + N' SET sl_read = 1, sl_read_time = ISNULL(sl_read_time, @t) WHERE sl_msgid = @m'
+	EXEC sp_executesql @sql, N'@m uniqueidentifier, @t datetime', @msgId, @readTime
+GO
+
 -- The first 1000 messages waiting in the campaign's queue.
 CREATE PROCEDURE [dbo].[SendQueueSelectAllTop]
 	@cno int
@@ -961,6 +986,15 @@ CREATE PROCEDURE [dbo].[ContactSubscribeUpdateByEmail]
 AS
 	SET NOCOUNT ON
 	UPDATE dbo.Contact SET c_subscribe = 0 WHERE ab_id = @abId AND c_email = @email
+GO
+
+-- The address, in every address book, takes the Mailer's mail (1) or refuses it (0).
+CREATE PROCEDURE [dbo].[ContactSubscribeUpdate]
+	@email nvarchar(128),
+	@subscribe int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Contact SET c_subscribe = @subscribe WHERE c_email = @email
 GO
 
 CREATE PROCEDURE [dbo].[TemplateSelectAll]

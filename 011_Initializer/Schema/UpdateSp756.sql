@@ -968,6 +968,33 @@ AS
 	EXEC sp_executesql @sql, N'@c uniqueidentifier', @clId
 GO
 
+IF OBJECT_ID('[dbo].[LinkClickLogInsert]') IS NOT NULL DROP PROCEDURE [dbo].[LinkClickLogInsert]
+GO
+CREATE PROCEDURE [dbo].[LinkClickLogInsert]
+	@cno int,
+	@msgId uniqueidentifier,
+	@clId uniqueidentifier,
+	@clickTime datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'INSERT INTO dbo.LinkClickLog_' + CAST(@cno AS nvarchar(10)) + N' (sl_msgid, cl_id, cl_clicktime) VALUES (@m, @c, @t)'
+	EXEC sp_executesql @sql, N'@m uniqueidentifier, @c uniqueidentifier, @t datetime', @msgId, @clId, @clickTime
+GO
+
+IF OBJECT_ID('[dbo].[SendLogSetReadTime]') IS NOT NULL DROP PROCEDURE [dbo].[SendLogSetReadTime]
+GO
+CREATE PROCEDURE [dbo].[SendLogSetReadTime]
+	@cno int,
+	@msgId uniqueidentifier,
+	@readTime datetime
+AS
+	SET NOCOUNT ON
+	DECLARE @sql nvarchar(1000)
+	SET @sql = N'UPDATE dbo.SendLog_' + CAST(@cno AS nvarchar(10)) + N' SET sl_read = 1, sl_read_time = ISNULL(sl_read_time, @t) WHERE sl_msgid = @m'
+	EXEC sp_executesql @sql, N'@m uniqueidentifier, @t datetime', @msgId, @readTime
+GO
+
 IF OBJECT_ID('[dbo].[SendQueueSelectAllTop]') IS NOT NULL DROP PROCEDURE [dbo].[SendQueueSelectAllTop]
 GO
 CREATE PROCEDURE [dbo].[SendQueueSelectAllTop]
@@ -1117,6 +1144,16 @@ CREATE PROCEDURE [dbo].[ContactSubscribeUpdateByEmail]
 AS
 	SET NOCOUNT ON
 	UPDATE dbo.Contact SET c_subscribe = 0 WHERE ab_id = @abId AND c_email = @email
+GO
+
+IF OBJECT_ID('[dbo].[ContactSubscribeUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[ContactSubscribeUpdate]
+GO
+CREATE PROCEDURE [dbo].[ContactSubscribeUpdate]
+	@email nvarchar(128),
+	@subscribe int
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.Contact SET c_subscribe = @subscribe WHERE c_email = @email
 GO
 
 IF OBJECT_ID('[dbo].[TemplateSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[TemplateSelectAll]
