@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -226,6 +228,34 @@ namespace Backend.Tests
             var c = Campaign(1);
             foreach (string report in new[] { "LogList", "ErrorEmail", "ErrorDomain2", "SendPerDomain2", "LinkClick", "SendQueueList" })
                 Assert.Equal(0, Rows(Open(report, c)));
+        }
+
+        [Fact]
+        public void ExportLinksAnswerTheGridsRowsAsCsv()
+        {
+            // A relay campaign: the links carry the pages' dates (the last seven days).
+            var c = Campaign(2);
+            Send(c, "ann@1.test", 0, read: true);
+            Send(c, "bob@1.test", 3, 550, time: DateTime.Today.AddDays(-1));
+            Send(c, "cid@2.test", 1, time: DateTime.Today.AddDays(-3));
+            Send(c, "dan@2.test", 3, 451, time: DateTime.Today.AddDays(-2));
+            Send(c, "eve@2.test", 0, time: DateTime.Today.AddDays(-1));
+            Send(c, "fay@2.test", 0, time: DateTime.Today.AddDays(-2));
+            string Link(string page, string to) => WebUtility.HtmlDecode(Regex.Match(page, "href=\"(" + to + "[^\"]*)\"").Groups[1].Value);
+            // The grid's header and rows, each as a CSV line of its cells' text.
+            string[] Grid(string page) => Regex.Matches(page, "<tr [^>]*class=\"rg(Header|Row|AltRow)\">(.*?)</tr>", RegexOptions.Singleline).Cast<Match>()
+                .Select(row => string.Join(",", Regex.Matches(row.Value, "<t[hd][^>]*>(.*?)</t[hd]>").Cast<Match>()
+                    .Select(cell => WebUtility.HtmlDecode(Regex.Replace(cell.Groups[1].Value, "<[^>]*>", "")).Replace("\u00a0", "")))).ToArray();
+
+            string page = "";
+            foreach (string report in new[] { "LogList", "ErrorEmail", "ErrorDomain", "ErrorDomain2", "ErrDomainDetail", "SendPerDomain", "SendPerDomain2" })
+            {
+                // A domain of ErrorDomain2 (the most failures first: 2.test) opens its errors.
+                page = report == "ErrDomainDetail" ? browser.Get("/Campaign/Report/" + Link(page, "ErrDomainDetail")) : Open(report, c);
+                string[] rows = Grid(page);
+                Assert.True(rows.Length > 2, report);
+                Assert.Equal(rows, browser.Get("/Campaign/Report/" + Link(page, "Export")).TrimEnd().Split('\n'));
+            }
         }
 
         [Fact]

@@ -90,7 +90,7 @@ public partial class Campaign_Report_ErrorDomain2 : System.Web.UI.Page
     DomainGrid.DataSource = list;
   }
 
-  private static int OrderBySuccessCountDesc(DomainReportRow x, DomainReportRow y)
+  internal static int OrderBySuccessCountDesc(DomainReportRow x, DomainReportRow y)
   {
     return y.FailCount - x.FailCount;
   }

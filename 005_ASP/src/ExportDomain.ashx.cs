@@ -143,7 +143,7 @@ public partial class Campaign_Report_SendPerDomain : System.Web.UI.Page
     /// <param name="successCount">성공 개수</param>
     /// <param name="readCount">열람 개수</param>
     /// <returns>포맷팅된 열람율</returns>
-    protected string GetReadCount(int successCount, int readCount)
+    public static string GetReadCount(int successCount, int readCount)
     {
         // Zero successes returns a fixed string to avoid dividing by zero; note its space and two
         // decimals differ from the normal format.

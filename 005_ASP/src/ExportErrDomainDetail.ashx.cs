@@ -69,7 +69,7 @@ public partial class Campaign_Report_ErrDomainDetail : System.Web.UI.Page
     /// </summary>
     /// <param name="errType">에러 타입 값</param>
     /// <returns>에러 타입 문자열 값</returns>
-    protected string GetErrorType(int errType)
+    public static string GetErrorType(int errType)
     {
         // Any value outside the four error types, including the success value, is shown as "OK".
         switch ((Tmsp.SmtpsErrType)errType)

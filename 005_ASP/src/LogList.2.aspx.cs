@@ -216,7 +216,7 @@ public partial class Campaign_Report_LogList : System.Web.UI.Page
 					return "OK";
 		}
 	}
-	protected string GetOpenTime(object obj)
+	public static string GetOpenTime(object obj)
 	{
 		if( obj is DBNull ) return "&nbsp;";
 		DateTime d = (DateTime)obj;

@@ -558,7 +558,7 @@ public partial class MailServer_Archive_Search : System.Web.UI.Page
     /// Fields containing a comma or newline are quoted, with inner quotes doubled. For example,
     /// a,"b" is written as "a,""b""". The value must not be null.
     /// </summary>
-    private void WriteField(StreamWriter sw, string value, bool delimeter)
+    internal static void WriteField(StreamWriter sw, string value, bool delimeter)
     {
         if (value.IndexOf(',') >= 0 || value.IndexOf('\n') >= 0) {
             sw.Write("\"" + value.Replace("\"", "\"\"") + "\"");

@@ -80,7 +80,7 @@ public partial class Campaign_Report_SendPerDomain2 : System.Web.UI.Page
 		DomainGrid.DataSource = rows;
 	}
 
-	private static int OrderBySuccessCountDesc(DomainReportRow x, DomainReportRow y)
+	internal static int OrderBySuccessCountDesc(DomainReportRow x, DomainReportRow y)
 	{
 		return y.SuccessCount - x.SuccessCount;
 	}
