@@ -79,8 +79,8 @@ namespace Backend.Tests
             readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
             public string Url { get; private set; }
             Uri address;
-            /// <summary>The last page read.</summary>
-            public string Page { get; private set; }
+            /// <summary>The last page read (or set: the answer of a post made otherwise).</summary>
+            public string Page { get; set; }
 
             public Session(WebConsole console)
             {
@@ -91,6 +91,9 @@ namespace Backend.Tests
             {
                 return Read(client.GetAsync(console.BaseUrl + path).Result);
             }
+
+            /// <summary>Follows a link of the last page read (a download): the response as it came.</summary>
+            public HttpResponseMessage Open(string link) => client.GetAsync(new Uri(address, WebUtility.HtmlDecode(link))).Result;
 
             /// <summary>Logs on as the logon page's script does: the password goes as MD5(secure key + password).</summary>
             public string LogOn(string user, string password)

@@ -91,6 +91,10 @@ namespace Backend.Tests
             Assert.DoesNotContain(lunch.ToString(), page);
             Assert.DoesNotContain(old.ToString(), page);
             Assert.Contains("ShowSearchResult(2)", page);
+            string csv = browser.Open(Regex.Match(browser.Post(("CsvButton", "CSV")), @"DownloadResult\('([^']+)'\)").Groups[1].Value).Content.ReadAsStringAsync().Result;
+            Assert.Equal(3, csv.Trim().Split('\n').Length);
+            Assert.Contains("Quarterly report,", csv);
+            Assert.Contains("Report draft,", csv);
 
             page = browser.Post(("FromAddrTextBox", ""), ("SubjectTextBox", "lunch"), ("ApplyButton", "Search"));
             Assert.Contains(lunch.ToString(), page);
@@ -120,6 +124,28 @@ namespace Backend.Tests
             Assert.Contains("budget.xls", view);
             Assert.Contains("Subject: Budget 2027", browser.Get($"/MailServer/Archive/HeaderView.aspx?eml=inbox_{id}.eml"));
             Assert.Contains("\tsa|sa\t", File.ReadAllLines(Path.Combine(archive.Folder, "access.log")).Single(l => l.EndsWith("\tview\t" + ann + "\t" + id)));
+        }
+
+        [Fact]
+        public void ArchivedMessagesAttachmentAndInlineImageDownload()
+        {
+            Guid dm = Domains.NewDomain("w10part.example"), ann = Domains.NewUser(dm, "ann", "Ann");
+            byte[] data = { 0, 1, 2, 255, 13, 10, 26 }, gif = Convert.FromBase64String("R0lGODlhAQABAAAAACw=");
+            Guid id = Archived(ann, "From: f@f.example\r\nSubject: Parts\r\nMIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=b\r\n\r\n--b\r\n" +
+                "Content-Type: text/html\r\n\r\n<img src=\"cid:logo\">\r\n--b\r\nContent-Type: image/gif\r\nContent-ID: <logo>\r\nContent-Transfer-Encoding: base64\r\n\r\n" +
+                Convert.ToBase64String(gif) + "\r\n--b\r\nContent-Disposition: attachment; filename=\"a b.bin\"\r\nContent-Transfer-Encoding: base64\r\n\r\n" + Convert.ToBase64String(data) + "\r\n--b--\r\n");
+            var browser = Admin();
+            browser.Get("/MailServer/Archive/Search.aspx");
+            browser.Post(("MailAddrTextBox", "ann@w10part.example"), ("ApplyButton", "Search"));
+
+            string view = browser.Get($"/MailServer/Archive/MailView.aspx?mid={id}&mbox=inbox");
+            var file = browser.Open(Regex.Match(view, "href=\"(Download\\.ashx\\?file=[^\"]+)").Groups[1].Value);
+            Assert.Equal(data, file.Content.ReadAsByteArrayAsync().Result);
+            Assert.Equal("a b.bin", file.Content.Headers.ContentDisposition.FileNameStar);
+            var image = browser.Open(Regex.Match(view, "src=\"(Download\\.ashx\\?content=[^\"]+)").Groups[1].Value);
+            Assert.Equal("image/gif", image.Content.Headers.ContentType.MediaType);
+            Assert.Equal(gif, image.Content.ReadAsByteArrayAsync().Result);
+            Assert.Equal(404, (int)browser.Open("Download.ashx?file=none.bin").StatusCode);
         }
 
         [Fact]

@@ -107,14 +107,14 @@ namespace Backend.Tests
             Assert.Equal(1, db.Scalar("SELECT COUNT(*) FROM MaxDomainTimeout"));
         }
 
-        static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAICRAEAOw==");
+        internal static readonly byte[] Gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAICRAEAOw==");
 
         /// <summary>The browser's own client (its cookies), for what Session does not send.</summary>
         static HttpClient Client(WebConsole.Session browser) =>
             (HttpClient)typeof(WebConsole.Session).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(browser);
 
         /// <summary>Posts the form of page as multipart, with a file in the input named field.</summary>
-        static string PostFile(WebConsole.Session browser, string page, string url, string field, string fileName, byte[] data, params (string Name, string Value)[] set)
+        internal static string PostFile(WebConsole.Session browser, string page, string url, string field, string fileName, byte[] data, params (string Name, string Value)[] set)
         {
             var form = new MultipartFormDataContent();
             foreach (Match m in Regex.Matches(browser.Page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))

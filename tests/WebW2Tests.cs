@@ -119,6 +119,15 @@ namespace Backend.Tests
             boss.Post(("DispNameTextBox", "Clerk Kent"), ("ApplyButton", "Apply"));
             Assert.Equal("Clerk Kent", db.Scalar("SELECT du_name FROM McDomainUser WHERE du_id = @id", ("@id", clerk)));
             Assert.Contains("value=\"Daily Planet\"", boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={dmId}"));
+
+            // A picture chosen in the picture editor (uploaded, then saved into WebTemp) and applied.
+            boss.Page = WebW14Tests.PostFile(boss, boss.Get("/User/SelectImage.aspx"), console.BaseUrl + "/User/SelectImage.aspx", "AsyncUpload", "dot.gif", WebW14Tests.Gif);
+            string picture = Regex.Match(boss.Post(("__EVENTTARGET", "ImageEditor"), ("__EVENTARGUMENT", "Save")), "data-argument=\"([^\"]+)\"").Groups[1].Value;
+            boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={dmId}&list=false");
+            boss.Post(("ImageIDHiddenField", picture), ("ApplyButton", "Apply"));
+            var photo = boss.Open(Regex.Match(boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={dmId}"), "src=\"(UserIDPhotoHandler\\.ashx\\?IDPhoto=[^\"]+)").Groups[1].Value);
+            Assert.Equal("image/jpeg", photo.Content.Headers.ContentType.MediaType);
+            Assert.Equal(boss.Open("../../WebTemp/" + picture).Content.ReadAsByteArrayAsync().Result, photo.Content.ReadAsByteArrayAsync().Result);
         }
 
         [Fact]

@@ -219,13 +219,15 @@ namespace Backend.Tests
             Assert.Equal(1, Templates(own.Dm, "X-2"));
         }
 
-        /// <summary>A message from ann to bob@ and carol@ held for boss: its .eml in the filebox, two queued copies.</summary>
+        /// <summary>A message from ann to bob@ and carol@ held for boss (with the attachment c.bin): its .eml in the filebox, two queued copies.</summary>
         Guid HeldMessage((Guid Dm, Guid Boss, Guid Ann, Guid Bob) d, string subject)
         {
             Guid cl = Guid.NewGuid(), fl = Guid.NewGuid(), fg = new Guid("512162eb-889c-48eb-b1c3-887d27d63413");
             string file = Path.Combine(db.StoragePath, "Filebox", McspUtil.GetHashValueFromGuid(fl).ToString("0000"), fl.ToString());
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, $"From: Ann <ann@x>\r\nTo: bob@x\r\nCc: carol@x\r\nSubject: {subject}\r\nDate: Mon, 14 Dec 2026 00:00:00 +0000\r\n\r\nPlease send.\r\n");
+            File.WriteAllText(file, $"From: Ann <ann@x>\r\nTo: bob@x\r\nCc: carol@x\r\nSubject: {subject}\r\nDate: Mon, 14 Dec 2026 00:00:00 +0000\r\n" +
+                "Content-Type: multipart/mixed; boundary=b\r\n\r\n--b\r\n\r\nPlease send.\r\n--b\r\nContent-Disposition: attachment; filename=c.bin\r\n" +
+                "Content-Transfer-Encoding: base64\r\n\r\nAAEC/w0KGg==\r\n--b--\r\n");
             db.Execute("INSERT INTO McFileBoxFile (fl_id, fb_id, fg_id, fl_name, fl_createTime) VALUES (@fl, @fl, @fg, 'm.eml', GETDATE())", ("@fl", fl), ("@fg", fg));
             db.Execute("INSERT INTO PsConfirmList (cl_id, cl_rulerid, cl_senderid, cl_fl_id, cl_from, cl_to, cl_subject, cl_date, cl_count) VALUES (@cl, @boss, @ann, @fl, 'ann@x', 'bob@x', @s, GETUTCDATE(), 2)",
                 ("@cl", cl), ("@boss", d.Boss), ("@ann", d.Ann), ("@fl", fl), ("@s", subject));
@@ -253,6 +255,7 @@ namespace Backend.Tests
             Assert.Contains("\"Ann\" (ann@x)", view);
             Assert.Contains("dave@x", view);  // a recipient in neither To nor Cc shows as Bcc
             Assert.Contains("Please send.", view);
+            Assert.Equal(new byte[] { 0, 1, 2, 255, 13, 10, 26 }, browser.Open(Regex.Match(view, "href=\"(Download\\.ashx\\?file=[^\"]+)").Groups[1].Value).Content.ReadAsByteArrayAsync().Result);
 
             browser.Get($"/Mail/PermitSend/ViewFrame.aspx?domain={d.Dm}&clid={cl}");
             Assert.Contains("RefreshOpenerAndClose()", browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "Confirm")));

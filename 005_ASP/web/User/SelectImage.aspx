@@ -10,5 +10,10 @@
         <input type="submit" value="Load" />
         <telerik:RadImageEditor ID="ImageEditor" runat="server" OnImageLoading="ImageEditor_ImageLoading" OnImageSaving="ImageEditor_ImageSaving" />
     </form>
+    <script type="text/javascript">
+        // After Save the editor's argument names the JPEG saved into WebTemp: back to the opener.
+        var saved = document.getElementById('ImageEditor').getAttribute('data-argument');
+        if (saved && window.opener && window.opener.SelectImage_Return) { window.opener.SelectImage_Return(saved); window.close(); }
+    </script>
 </body>
 </html>

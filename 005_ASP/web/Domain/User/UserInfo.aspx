@@ -6,12 +6,18 @@
     <script type="text/javascript">
         // Opened from another screen (list=false): tell it and close.
         function UserInfoUpdated() { if (window.opener) window.opener.location.reload(); window.close(); }
+        // The picture editor hands back the JPEG it saved into WebTemp; Apply stores it.
+        function SelectImage_Return(name) {
+            document.getElementById('ImageIDHiddenField').value = name;
+            document.getElementById('IDPhotoImage').src = '../../WebTemp/' + name;
+        }
     </script>
 </head>
 <body>
     <form id="form1" runat="server">
         <%-- The picture is stored from WebTemp (ImageIDHiddenField names the file there). --%>
         <asp:Image ID="IDPhotoImage" runat="server" AlternateText="" />
+        <a href="#" onclick="window.open('../../User/SelectImage.aspx', 'SelectImage', 'width=640,height=480,resizable=yes,scrollbars=yes'); return false;">Choose a picture</a>
         <asp:HiddenField ID="ImageIDHiddenField" runat="server" />
         <table>
             <tr><td>First name</td><td><asp:TextBox ID="FNameTextBox" runat="server" /></td></tr>

@@ -21,7 +21,10 @@ namespace TORVINIA.MailCarrier.WebSDK.Mail
 		public Recipient[] Cc { get; private set; } = new Recipient[0];
 		public Attachment[] Attachments { get; private set; } = new Attachment[0];
 
-		/// <summary>Reads the whole message; LoadFailException when the file cannot be read.</summary>
+		/// <summary>
+		/// Reads the whole message and saves its attachments into the web's temp folder, each named
+		/// after the message file; LoadFailException when the file cannot be read.
+		/// </summary>
 		public void Load()
 		{
 			if (Charset != "auto")
@@ -29,7 +32,7 @@ namespace TORVINIA.MailCarrier.WebSDK.Mail
 				_parser.TextCharset = Charset;
 				_parser.HtmlCharset = Charset;
 			}
-			if (!File.Exists(_path) || !_parser.ParseAll(_path, null, null, AuxMailParser.AttachFlag.PARSING | AuxMailParser.AttachFlag.ATTACH_NOSAVE, false))
+			if (!File.Exists(_path) || !_parser.ParseAll(_path, GlobalConfig.TempDirectory, Path.GetFileName(_path) + "_", AuxMailParser.AttachFlag.PARSING, false))
 				throw new LoadFailException(_path);
 
 			To = ToRecipients(_parser.To);
@@ -87,7 +90,7 @@ namespace TORVINIA.MailCarrier.WebSDK.Mail
 		public AttachType Type { get; private set; }
 		public string ContentID { get; private set; }
 		public string FileName { get; private set; }
-		/// <summary>Where the attachment was saved; "" as Load saves none.</summary>
+		/// <summary>The name of the file the attachment was saved into, in the web's temp folder.</summary>
 		public string FilePath { get; private set; }
 		public long Size { get; private set; }
 	}
