@@ -202,6 +202,24 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void DkimEntryIsEditedFromItsLink()
+        {
+            var id = Guid.NewGuid();
+            db.Execute("INSERT INTO DkimOption (dk_id, dk_domain, dk_selector, dk_privatekey, dk_publickey) VALUES (@id, 'keys.example', 'old', 'PRIV1', 'PUB1')", ("@id", id));
+            var browser = Mailer();
+            string list = browser.Get("/System/DkimConfig.aspx");
+            Assert.Contains("radopen('DkimEdit.aspx?dkim=' + id", list);
+            string page = browser.Get("/System/DkimEdit.aspx?dkim=" + id);
+            Assert.Contains("keys.example", page);
+            Assert.Contains("PRIV1</textarea>", page);
+            browser.Post(("SelectorTextBox", "s2026"), ("PrivateKeyTextBox", "PRIV2"), ("PublicKeyTextBox", "PUB2"), ("SaveButton", "Save"));
+            Assert.Contains("ajaxRequest('Rebind'); window.close();", browser.Page);
+            Assert.Equal("keys.example|s2026|PRIV2|PUB2", db.Scalar("SELECT dk_domain + '|' + dk_selector + '|' + CAST(dk_privatekey AS nvarchar(100)) + '|' + CAST(dk_publickey AS nvarchar(100)) FROM DkimOption WHERE dk_id = @id", ("@id", id)));
+            browser.Get("/System/DkimConfig.aspx");
+            Assert.Contains("<td>s2026</td>", browser.Post(("__EVENTTARGET", "RadAjaxManager"), ("__EVENTARGUMENT", "Rebind")));
+        }
+
+        [Fact]
         public void TemplatesAreSavedReadBackAndDeleted()
         {
             db.Execute("INSERT INTO Template (tp_id, tp_name, tp_content, tp_ownerid, tp_public) VALUES (NEWID(), 'Theirs', '<p>x</p>', 'other', 1)");

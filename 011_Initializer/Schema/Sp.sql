@@ -965,6 +965,13 @@ AS
 	SELECT dk_id, dk_domain, dk_selector, dk_privatekey, dk_publickey FROM dbo.DkimOption ORDER BY dk_domain, dk_selector
 GO
 
+CREATE PROCEDURE [dbo].[DkimOptionSelectById]
+	@dkId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dk_id, dk_domain, dk_selector, dk_privatekey, dk_publickey FROM dbo.DkimOption WHERE dk_id = @dkId
+GO
+
 CREATE PROCEDURE [dbo].[AddrBookSelectAll]
 AS
 	SET NOCOUNT ON
@@ -3556,6 +3563,17 @@ AS
 		UPDATE dbo.GlobalConfig SET gc_attrvalue = @attrValue WHERE gc_attrname = @attrName
 	ELSE
 		INSERT INTO dbo.GlobalConfig (gc_attrname, gc_attrvalue) VALUES (@attrName, @attrValue)
+GO
+
+-- A domain's new selector and keys (the domain stays).
+CREATE PROCEDURE [dbo].[DkimOptionUpdate]
+	@dkId uniqueidentifier,
+	@selector nvarchar(100),
+	@privateKey ntext,
+	@publicKey ntext
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.DkimOption SET dk_selector = @selector, dk_privatekey = @privateKey, dk_publickey = @publicKey WHERE dk_id = @dkId
 GO
 
 CREATE PROCEDURE [dbo].[DkimOptionDelete]

@@ -1119,6 +1119,15 @@ AS
 	SELECT dk_id, dk_domain, dk_selector, dk_privatekey, dk_publickey FROM dbo.DkimOption ORDER BY dk_domain, dk_selector
 GO
 
+IF OBJECT_ID('[dbo].[DkimOptionSelectById]') IS NOT NULL DROP PROCEDURE [dbo].[DkimOptionSelectById]
+GO
+CREATE PROCEDURE [dbo].[DkimOptionSelectById]
+	@dkId uniqueidentifier
+AS
+	SET NOCOUNT ON
+	SELECT dk_id, dk_domain, dk_selector, dk_privatekey, dk_publickey FROM dbo.DkimOption WHERE dk_id = @dkId
+GO
+
 IF OBJECT_ID('[dbo].[AddrBookSelectAll]') IS NOT NULL DROP PROCEDURE [dbo].[AddrBookSelectAll]
 GO
 CREATE PROCEDURE [dbo].[AddrBookSelectAll]
@@ -4181,6 +4190,18 @@ AS
 		UPDATE dbo.GlobalConfig SET gc_attrvalue = @attrValue WHERE gc_attrname = @attrName
 	ELSE
 		INSERT INTO dbo.GlobalConfig (gc_attrname, gc_attrvalue) VALUES (@attrName, @attrValue)
+GO
+
+IF OBJECT_ID('[dbo].[DkimOptionUpdate]') IS NOT NULL DROP PROCEDURE [dbo].[DkimOptionUpdate]
+GO
+CREATE PROCEDURE [dbo].[DkimOptionUpdate]
+	@dkId uniqueidentifier,
+	@selector nvarchar(100),
+	@privateKey ntext,
+	@publicKey ntext
+AS
+	SET NOCOUNT ON
+	UPDATE dbo.DkimOption SET dk_selector = @selector, dk_privatekey = @privateKey, dk_publickey = @publicKey WHERE dk_id = @dkId
 GO
 
 IF OBJECT_ID('[dbo].[DkimOptionDelete]') IS NOT NULL DROP PROCEDURE [dbo].[DkimOptionDelete]

@@ -4,7 +4,6 @@
 <head>
     <title>DKIM</title>
     <script type="text/javascript">
-        // DkimEdit.aspx (a domain's DKIM keys) exists nowhere; the README names it.
         function EditDkim(id) { radopen('DkimEdit.aspx?dkim=' + id, 'DkimWindow'); }
     </script>
 </head>
