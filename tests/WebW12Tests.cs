@@ -2,6 +2,7 @@ using System;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using System.Net;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using TORVINIA.Mailer.StgBase;
 using Xunit;
@@ -174,14 +175,17 @@ namespace Backend.Tests
             Assert.EndsWith("/MailMessage2.aspx", browser.Url);
 
             string body = "<p>New coats <a href=\"http://shop.example/coats\">here</a></p>";
-            var message = new[] { ("SubjectTextBox", "Hello [%c_nick%]"), ("BodyEditor", Uri.EscapeDataString(body)), ("NextButton", "Next") };
-            browser.Post(message);
+            browser.Post(("SubjectTextBox", "Hello [%c_nick%]"), ("BodyEditor", Uri.EscapeDataString(body)), ("NextButton", "Next"));
             Assert.Contains("ShowInvalidFieldInSubject('[%c_nick%]')", browser.Page);
             Assert.Equal("", Target(c, "ct_subject"));
-            message[0] = ("SubjectTextBox", "Hello [%c_name%]");
-            browser.Post(message);
-            Assert.Equal(body, Target(c, "ct_htmlbody"));
+            // The unsubscribe link is the console's own address, which the reader's mail program can open.
+            browser.Post(("RecvDeniedButton", "Add unsubscribe link"));
+            browser.Post(("SubjectTextBox", "Hello [%c_name%]"), ("NextButton", "Next"));
+            string unsubscribe = $"href='{console.BaseUrl}/Trace/RecvDeniedEx.aspx?campaign={c}&email=[%c_email%]'";
+            Assert.StartsWith(body, (string)Target(c, "ct_htmlbody"));
+            Assert.Contains(unsubscribe, (string)Target(c, "ct_htmlbody"));
             Assert.EndsWith("/MailMessageLink.aspx", browser.Url);
+            Assert.DoesNotContain("RecvDeniedEx", browser.Page);
             string box = Regex.Match(browser.Page, "name=\"(LinkGrid\\$Row0\\$[^\"]+)\"").Groups[1].Value;
             browser.Post((box, "on"), ("NextButton", "Next"));
             Guid link = (Guid)db.Scalar("SELECT cl_id FROM CampaignLink WHERE c_id = @c AND cl_desturl = '\"http://shop.example/coats\"'", ("@c", c));
@@ -190,6 +194,9 @@ namespace Backend.Tests
             browser.Post(("UseTraceCheckBox", "on"), ("TraceURLTextBox", "http://mailer.example/Trace/MailRead.ashx"), ("TestToAddrTextBox", "me@shop.example"), ("SendButton", "Send"));
             Assert.Equal(1, Option(c, "so_status"));
             Assert.Contains($"\"http://mailer.example/Trace/LinkClick.aspx?campaign={c}&msgid=#msgid#&link={link}\"", (string)Target(c, "ct_final_htmlbody"));
+            Assert.Contains(unsubscribe, (string)Target(c, "ct_final_htmlbody"));
+            new HttpClient().GetAsync(unsubscribe.Substring(6, unsubscribe.Length - 7).Replace("[%c_email%]", "ann@reader.example")).Wait();
+            Assert.Equal(0, db.Scalar("SELECT c_subscribe FROM Contact WHERE ab_id = @b", ("@b", ab)));
             Assert.EndsWith("/SendProperties.aspx", browser.Url);
             Assert.Contains("<span id=\"StatusLabel\">발송 시작</span>", browser.Page);
             browser.Post(("ChangeStatusButton", "발송 중단"));

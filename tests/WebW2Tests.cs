@@ -199,10 +199,16 @@ namespace Backend.Tests
             Assert.Equal(0, (int)db.Scalar("SELECT COUNT(*) FROM McSystemAdmin WHERE sa_id = 'w2ops'"));
             Assert.Equal(1, (int)db.Scalar("SELECT COUNT(*) FROM McAdminAccessLog WHERE al_desc LIKE '%w2ops%'"));
 
-            // Anyone else is sent to AdminInfo.aspx, which exists nowhere.
+            // Anyone else is sent to AdminInfo.aspx, his own account: a domain administrator has no row there.
+            db.Execute("INSERT INTO McSystemAdmin (sa_id, sa_pwd, sa_name) VALUES ('w2ops2', 'opspw', 'Night operator')");
+            var ops = As("w2ops2", "opspw");
+            string info = ops.Get("/SysAdmin/AdminList.aspx");
+            Assert.EndsWith("/SysAdmin/AdminInfo.aspx", ops.Url);
+            Assert.Matches(new Regex(">w2ops2<.*>Night operator<.*>" + DateTime.Today.ToString("M/d/yyyy") + " ", RegexOptions.Singleline), info);
             NewDomain("w2admins.example", out _);
             var boss = As("boss@w2admins.example");
-            Assert.Contains("/SysAdmin/AdminInfo.aspx", Assert.ThrowsAny<Exception>(() => boss.Get("/SysAdmin/AdminList.aspx")).Message);
+            Assert.Contains(">boss@w2admins.example<", boss.Get("/SysAdmin/AdminList.aspx"));
+            Assert.EndsWith("/SysAdmin/AdminInfo.aspx", boss.Url);
         }
 
         [Fact]

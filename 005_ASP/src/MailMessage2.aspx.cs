@@ -95,7 +95,7 @@ public partial class Campaign_Send_MailMessage2 : System.Web.UI.Page
 
         editor.Content = body + string.Format(fmt1,
             ctrlBlocked, ctrlBlocked2, _campaign.ToString(),
-            ResolveUrl("~/Trace")); 
+            GetResolveUrl() + "/Trace"); 
 
     }
 
