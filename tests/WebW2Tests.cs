@@ -204,7 +204,7 @@ namespace Backend.Tests
             var ops = As("w2ops2", "opspw");
             string info = ops.Get("/SysAdmin/AdminList.aspx");
             Assert.EndsWith("/SysAdmin/AdminInfo.aspx", ops.Url);
-            Assert.Matches(new Regex(">w2ops2<.*>Night operator<.*>" + DateTime.Today.ToString("M/d/yyyy") + " ", RegexOptions.Singleline), info);
+            Assert.Matches(new Regex(">w2ops2<.*>Night operator<.*>" + DateTime.Today.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture) + " ", RegexOptions.Singleline), info);
             NewDomain("w2admins.example", out _);
             var boss = As("boss@w2admins.example");
             Assert.Contains(">boss@w2admins.example<", boss.Get("/SysAdmin/AdminList.aspx"));
