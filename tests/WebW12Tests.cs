@@ -181,9 +181,9 @@ namespace Backend.Tests
             // The unsubscribe link is the console's own address, which the reader's mail program can open.
             browser.Post(("RecvDeniedButton", "Add unsubscribe link"));
             browser.Post(("SubjectTextBox", "Hello [%c_name%]"), ("NextButton", "Next"));
-            string unsubscribe = $"href='{console.BaseUrl}/Trace/RecvDeniedEx.aspx?campaign={c}&email=[%c_email%]'";
+            string unsubscribe = $"{console.BaseUrl}/Trace/RecvDeniedEx.aspx?campaign={c}&email=[%c_email%]";
             Assert.StartsWith(body, (string)Target(c, "ct_htmlbody"));
-            Assert.Contains(unsubscribe, (string)Target(c, "ct_htmlbody"));
+            Assert.Contains($"href='{unsubscribe}'", (string)Target(c, "ct_htmlbody"));
             Assert.EndsWith("/MailMessageLink.aspx", browser.Url);
             Assert.DoesNotContain("RecvDeniedEx", browser.Page);
             string box = Regex.Match(browser.Page, "name=\"(LinkGrid\\$Row0\\$[^\"]+)\"").Groups[1].Value;
@@ -194,8 +194,8 @@ namespace Backend.Tests
             browser.Post(("UseTraceCheckBox", "on"), ("TraceURLTextBox", "http://mailer.example/Trace/MailRead.ashx"), ("TestToAddrTextBox", "me@shop.example"), ("SendButton", "Send"));
             Assert.Equal(1, Option(c, "so_status"));
             Assert.Contains($"\"http://mailer.example/Trace/LinkClick.aspx?campaign={c}&msgid=#msgid#&link={link}\"", (string)Target(c, "ct_final_htmlbody"));
-            Assert.Contains(unsubscribe, (string)Target(c, "ct_final_htmlbody"));
-            new HttpClient().GetAsync(unsubscribe.Substring(6, unsubscribe.Length - 7).Replace("[%c_email%]", "ann@reader.example")).Wait();
+            Assert.Contains($"href='{unsubscribe}'", (string)Target(c, "ct_final_htmlbody"));
+            new HttpClient().GetAsync(unsubscribe.Replace("[%c_email%]", "ann@reader.example")).Wait();
             Assert.Equal(0, db.Scalar("SELECT c_subscribe FROM Contact WHERE ab_id = @b", ("@b", ab)));
             Assert.EndsWith("/SendProperties.aspx", browser.Url);
             Assert.Contains("<span id=\"StatusLabel\">발송 시작</span>", browser.Page);
