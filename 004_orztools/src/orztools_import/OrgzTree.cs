@@ -119,7 +119,8 @@ namespace orztools_import
                 // but the import still goes on.
                 OrganizationDeleteAll();
 
-                if (Traverse(_rootNode, 0))
+                blSuccess = Traverse(_rootNode, 0);
+                if (blSuccess)
                     Console.WriteLine("Completed");
             }
 
