@@ -66,7 +66,7 @@ public partial class Domain_Access_AccessGroupConfig : System.Web.UI.Page, IRequ
             string name = String.Format("{0} ({1})", (string)dr["du_userid"], (string)dr["du_name"]);
             // Prefixes mark membership state: 'N' is as loaded, 'A' was added in this session, and
             // 'D' was removed in this session. An update writes only 'A' and 'D' items. Moving an
-            // item back and forth keeps only its latest prefix.
+            // item back to the list it was loaded in restores its 'N' prefix.
             string value = "N" + dr["du_id"].ToString();
 
             UserListBox.Items.Add(new ListItem(name, value));
@@ -156,7 +156,7 @@ public partial class Domain_Access_AccessGroupConfig : System.Web.UI.Page, IRequ
                 ListItem item = UserListBox.Items[i];
                 if (item.Selected)
                 {
-                    string value = "A" + item.Value.Substring(1);
+                    string value = (item.Value[0] == 'D' ? "N" : "A") + item.Value.Substring(1);
                     ListItem newitem = new ListItem(item.Text, value);
                     GroupListBox.Items.Add(newitem);
 
@@ -186,7 +186,7 @@ public partial class Domain_Access_AccessGroupConfig : System.Web.UI.Page, IRequ
                 ListItem item = GroupListBox.Items[i];
                 if (item.Selected)
                 {
-                    string value = "D" + item.Value.Substring(1);
+                    string value = (item.Value[0] == 'A' ? "N" : "D") + item.Value.Substring(1);
                     ListItem newitem = new ListItem(item.Text, value);
                     UserListBox.Items.Add(newitem);
 
