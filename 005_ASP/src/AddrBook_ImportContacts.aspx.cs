@@ -301,6 +301,12 @@ public partial class AddrBook_ImportContacts : System.Web.UI.Page
             }
         }
 
+        if ( contact.Email == "" )
+        {
+            contact.Reset();
+            return false;
+        }
+
         return true;          // parse ok
     }
 
