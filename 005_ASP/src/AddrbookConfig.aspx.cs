@@ -134,6 +134,7 @@ public partial class Domain_Addrbook_AddrbookConfig : System.Web.UI.Page, System
     {
         SqlConnection cnn = new SqlConnection(GlobalConfig.ConnString);
         SqlTransaction tran = null;
+        bool committed = false;
         try
         {
             cnn.Open();
@@ -168,30 +169,31 @@ public partial class Domain_Addrbook_AddrbookConfig : System.Web.UI.Page, System
     		
             // The access log and LDAP sync run after commit and outside the transaction.
             tran.Commit();
+            committed = true;
             
             Mcsp.McAdminAccessLogInsert(cnn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId,
                 (int) AdminLogType.AdminModified, string.Format("공유 주소록 생성: {0}/{1}({2})",
                 NameTextBox.Text, WebUtil.GetDomainName(_domainId), resId));
 
             SyncLdap(resId, LdapCheckBox.Checked);
-
-            GotoListPage();
         }
         catch (Exception)
         {
-            if (tran != null) tran.Rollback();
-            SetErrorLabel(Resources.ErrorMsg.AddrbookCreateFail);
+            if (tran != null && !committed) tran.Rollback();
+            if (!committed) SetErrorLabel(Resources.ErrorMsg.AddrbookCreateFail);
         }
         finally
         {
             cnn.Close();
         }
+        if (committed) GotoListPage();
     }
 
     private void UpdateAddrbookConfig()
     {
         SqlConnection cnn = new SqlConnection(GlobalConfig.ConnString);
         SqlTransaction tran = null;
+        bool committed = false;
         try
         {
             cnn.Open();
@@ -228,24 +230,25 @@ public partial class Domain_Addrbook_AddrbookConfig : System.Web.UI.Page, System
             }
 
             tran.Commit();
+            committed = true;
 
             Mcsp.McAdminAccessLogInsert(cnn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId,
                 (int)AdminLogType.AdminModified, string.Format("공유 주소록 수정: {0}/{1}({2})",
                 NameTextBox.Text, WebUtil.GetDomainName(_domainId), _addrbookId));
 
             SyncLdap(_addrbookId, LdapCheckBox.Checked);
-
-            GotoListPage();
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            // On failure, no error label is set here.
-            if (tran != null) tran.Rollback();
+            // On failure before commit, the error is shown on the label.
+            if (tran != null && !committed) tran.Rollback();
+            if (!committed) SetErrorLabel(ex.Message);
         }
         finally
         {
             cnn.Close();
         }
+        if (committed) GotoListPage();
     }
     
     private void SyncLdap(Guid addrbookId, bool syncLdap)
