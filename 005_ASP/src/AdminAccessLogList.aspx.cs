@@ -74,9 +74,9 @@ public partial class SysAdmin_AdminAccessLogList : System.Web.UI.Page
         DateTime endTime = EndDatePicker.SelectedDate ?? DateTime.Now;
 
         // The end bound is exclusive at the next day, so end date D gives al_time < D+1 and the
-        // whole end day is included. The short date text follows the culture set in
-        // InitializeCulture.
-        string where = string.Format("al_time >= '{0:d}' AND al_time < '{1:d}' ",
+        // whole end day is included. The date text uses the culture-independent yyyyMMdd form.
+        string where = string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                                      "al_time >= '{0:yyyyMMdd}' AND al_time < '{1:yyyyMMdd}' ",
                                       beginTime, endTime.AddDays(1));
 
         // An exact match on the trimmed text, with single quotes doubled.
