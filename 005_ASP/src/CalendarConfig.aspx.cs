@@ -143,6 +143,7 @@ public partial class Domain_Calendar_CalendarConfig : System.Web.UI.Page
 					Mcsp.McResourceDomainUserInsert(conn, trs, item.OwnerId, calendarId, item.AccessFlag);
 			}
 			trs.Commit();
+			trs = null;
 			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, 9, string.Format("공유 일정표 생성: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), calendarId));
 			GotoListPage();
 		}
@@ -185,6 +186,7 @@ public partial class Domain_Calendar_CalendarConfig : System.Web.UI.Page
                     Mcsp.McResourceDomainUserInsert(conn, trs, item.OwnerId, _calendarId, item.AccessFlag);
             }
             trs.Commit();
+            trs = null;
             Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, 9, string.Format("공유 일정표 수정: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), this._calendarId));
             GotoListPage();
         }
