@@ -96,6 +96,9 @@ public partial class Campaign_Send_CampaignLink : System.Web.UI.Page
         }
         catch
         {
+            if (!this.Page.ClientScript.IsClientScriptBlockRegistered(this.GetType(), "CampaignLinkError"))
+                this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "CampaignLinkError",
+                    "alert('저장하지 못했습니다.');", true);
         }
         finally
         {
