@@ -31,6 +31,8 @@ public partial class Campaign_Send_CampaignAttach : System.Web.UI.Page {
                 if (!ClientScript.IsClientScriptBlockRegistered(this.GetType(), "AttachFile"))
                     ClientScript.RegisterClientScriptBlock(this.GetType(), "AttachFile", "window.parent.AttachFileRefresh();", true);
             } catch {
+                if (!ClientScript.IsClientScriptBlockRegistered(this.GetType(), "AttachFileError"))
+                    ClientScript.RegisterClientScriptBlock(this.GetType(), "AttachFileError", "alert('The attachment could not be uploaded.');", true);
             } finally {
                 conn.Close();
             }
