@@ -112,11 +112,12 @@ public partial class Campaign_Send_CampaignSend : System.Web.UI.Page {
             Tmsp.SendOptionUpdateStatus(conn, tran, _campaign, 1);
             tran.Commit();
         } catch {
-            tran.Rollback();
+            if (tran != null) tran.Rollback();
+            throw;
         } finally {
             conn.Close();
-            Response.Redirect("SendProperties.aspx?campaign=" + _campaign);
         }
+        Response.Redirect("SendProperties.aspx?campaign=" + _campaign);
     }
 
     private void GetSendOption(out Tmsp.SendOptionFlag flag, out DateTime schedule, out System.Guid dkimId) {
@@ -177,7 +178,8 @@ public partial class Campaign_Send_CampaignSend : System.Web.UI.Page {
             SaveSendOption(conn, tran);
             tran.Commit();
         } catch {
-            tran.Rollback();
+            if (tran != null) tran.Rollback();
+            throw;
         } finally {
             conn.Close();
         }
