@@ -18,12 +18,14 @@ public partial class Campaign_Send_SendOptions : System.Web.UI.Page {
         if (!IsPostBack) LoadSendOption();
     }
     protected void ApplyButton_Click(object sender, EventArgs e) {
-        if (UpdateCampaignNSendOption()) {
+        bool updated = UpdateCampaignNSendOption();
+        if (updated) {
             ServiceCommand serviceCommand = new ServiceCommand();
             serviceCommand.StopCampaignSending(_campaign);
         }
         System.Threading.Thread.Sleep(1000);
-        RadAjaxManager1.ResponseScripts.Add("alert('변경된 값이 적용되었습니다.');");
+        if (updated) RadAjaxManager1.ResponseScripts.Add("alert('변경된 값이 적용되었습니다.');");
+        else RadAjaxManager1.ResponseScripts.Add("alert('변경된 값을 적용하지 못했습니다.');");
     }
     private void LoadSendOption() {
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
