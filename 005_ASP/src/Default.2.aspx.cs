@@ -84,7 +84,7 @@ public partial class LoginUser_Default : System.Web.UI.Page
   protected string GetLoginUserName(Guid userId, string name)
   {
     return string.Format("<a href=\"javascript:EditLoginUser('{0}');\">{1}</a>",
-                          userId.ToString(), name);
+                          userId.ToString(), System.Web.HttpUtility.HtmlEncode(name));
   }
 
   protected string GetLoginType(Int32 type)
