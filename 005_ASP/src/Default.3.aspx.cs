@@ -102,10 +102,10 @@ public partial class Template_Default : System.Web.UI.Page
   {
     if (ownerId == HttpContext.Current.User.Identity.Name)
       return string.Format("<a href='TemplateEdit.aspx?action=edit&template={0}'>{1}</a>",
-                            templateId, name);
+                            templateId, HttpUtility.HtmlEncode(name));
     else
       return string.Format("<a href='TemplateEdit.aspx?action=view&template={0}'>{1}</a>",
-                            templateId, name);
+                            templateId, HttpUtility.HtmlEncode(name));
   }
   #endregion
 }
