@@ -90,6 +90,8 @@ public partial class Media_ImageManager_Default : System.Web.UI.Page
             Directory.Move(oldFullName, newFullName);
             e.Node.Text = name;
             e.Node.Value = subFolders;
+            e.Node.Nodes.Clear();
+            GetDirectories(e.Node, new DirectoryInfo(newFullName));
         }
     }
 
@@ -169,7 +171,7 @@ public partial class Media_ImageManager_Default : System.Web.UI.Page
         if (selectedNode != null)
         {
             string fullName = string.Format("{0}\\{1}", _resourcePath, selectedNode.Value);
-            if (Directory.Exists(fullName))
+            if (!string.IsNullOrEmpty(selectedNode.Value) && Directory.Exists(fullName))
             {
                 Directory.Delete(fullName, true);
                 selectedNode.Remove();
