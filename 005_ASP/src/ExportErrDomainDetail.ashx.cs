@@ -38,7 +38,7 @@ public partial class Campaign_Report_ErrDomainDetail : System.Web.UI.Page
         // then queries with that number.
         int no = WebParam.GetIntParamValue("cno");
         string domain = WebParam.GetStrParamValue("domain");
-        DomainLabel.Text = domain;
+        DomainLabel.Text = HttpUtility.HtmlEncode(domain);
         DateTime defDate = new DateTime(1900, 1, 1);
         DateTime beginDate = defDate;
         DateTime endDate = defDate;
