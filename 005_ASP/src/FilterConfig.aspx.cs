@@ -86,6 +86,10 @@ public partial class Domain_FilterConfig : System.Web.UI.Page
 
 	protected void ApplyButton_Click(object sender, EventArgs e)
 	{
+		WebUser.AdminInfo admin = WebUser.CurrentUser;
+		if(admin.GroupType == AccessGroupType.DomainAdmin && admin.DmId != _domainId)
+			return;
+
 		SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
 
 		DataSet ds = Mcsp.McDomainSpamSelectById(conn,_domainId);
