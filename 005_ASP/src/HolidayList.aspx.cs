@@ -54,6 +54,9 @@ public partial class Domain_Calendar_HolidayList : System.Web.UI.Page
 
     protected void HolidayGrid_ItemCommand(object source, GridCommandEventArgs e)
     {
+        WebUser.AdminInfo ai = WebUser.CurrentUser;
+        if ((ai.GroupType == Mcsp.AccessGroupType.Domain) && (ai.DmId != _domainId))
+            return;
         if (e.CommandName == RadGrid.PerformInsertCommandName)
         {
             if (!(e.Item is GridEditFormItem))
