@@ -91,7 +91,7 @@ public partial class MailServer_ImapLockUser : System.Web.UI.Page
     {
         string text = String.Format(Resources.QueryMsg.Unlock, email, ipAddr);
 
-        return string.Format("return confirm('{0}');", text);
+        return string.Format("return confirm('{0}');", HttpUtility.JavaScriptStringEncode(text));
     }
     #endregion
 }
