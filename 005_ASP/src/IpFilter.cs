@@ -27,6 +27,8 @@ public class IpFilter
 
     private List<FilterItem> _filters = new List<FilterItem>();
 
+    private bool _hasEntries;
+
     public IpFilter(string ipList)
     {
         Load(ipList);
@@ -35,14 +37,19 @@ public class IpFilter
     public bool Permit(string ip)
     {
         // An empty list admits everyone.
-        if (_filters.Count == 0)
+        if (_filters.Count == 0 && !_hasEntries)
             return true;
 
         if (ip == "::1")
             ip = "127.0.0.1";
 
         bool ret = false;
-        int intIp = BitConverter.ToInt32(IPAddress.Parse(ip).GetAddressBytes(), 0);
+        IPAddress addr = IPAddress.Parse(ip);
+        if (addr.IsIPv4MappedToIPv6)
+            addr = addr.MapToIPv4();
+        if (addr.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork)
+            return false;
+        int intIp = BitConverter.ToInt32(addr.GetAddressBytes(), 0);
 
         foreach (FilterItem filter in _filters)
         {
@@ -66,6 +73,8 @@ public class IpFilter
 
             if (ip.Length == 0)
                 continue;
+
+            _hasEntries = true;
 
             if (ip.IndexOf('/') > 0)
             {
