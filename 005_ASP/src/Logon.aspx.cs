@@ -58,6 +58,8 @@ public partial class Logon : System.Web.UI.Page, System.Web.SessionState.IRequir
         }
         else
         {
+            if (Session["secureKey"] == null)
+                Session["secureKey"] = GetSecureString10();
             _secureKey = (string)Session["secureKey"];
         }
     }
