@@ -194,6 +194,7 @@ public partial class Campaign_Send_MailMessageLink : System.Web.UI.Page
         {
             if (tx != null)
                 tx.Rollback();
+            throw;
         }
         finally
         {
