@@ -76,7 +76,7 @@ public class MailServer_FileboxLogList : System.Web.UI.Page, IRequiresSessionSta
         DateTime sd = BeginDatePicker.SelectedDate ?? DateTime.Now;
         DateTime ed = EndDatePicker.SelectedDate ?? DateTime.Now;
 
-        string searchWhere = String.Format("fl_time >= '{0:d}' AND fl_time < '{1:d}' ", sd, ed.AddDays(1));
+        string searchWhere = String.Format(System.Globalization.CultureInfo.InvariantCulture, "fl_time >= '{0:yyyyMMdd}' AND fl_time < '{1:yyyyMMdd}' ", sd, ed.AddDays(1));
         if (DomainList.SelectedValue != "all")
             searchWhere += String.Format("AND fl_domain = '{0}' ", DomainList.SelectedValue.Replace("'", "''"));
         if (ClientipTextBox.Text != "")
