@@ -28,8 +28,8 @@ public partial class MailServer_ImapLogList : System.Web.UI.Page
     {
         // UI Language 을 읽어서 쓰래드에 반영한다.
         string currentUiLang = WebUser.CurrentUser.UiLanguage;
-        // A specific culture is used for formatting. This also controls the date text written into
-        // the query filter.
+        // A specific culture is used for formatting. The date text in the query filter does not
+        // depend on it.
         Thread.CurrentThread.CurrentCulture = CultureInfo.CreateSpecificCulture(currentUiLang);
         Thread.CurrentThread.CurrentUICulture = new CultureInfo(currentUiLang);
 
@@ -65,7 +65,7 @@ public partial class MailServer_ImapLogList : System.Web.UI.Page
         DateTime endDate = EndDatePicker.SelectedDate ?? DateTime.Now;
         // The end bound is the day after the end date with '<', so the whole end day is included,
         // e.g. 1st..7th gives >= 1st and < 8th.
-        string subQuery = string.Format("sl_btime >= '{0:d}' AND sl_etime < '{1:d}' ",
+        string subQuery = string.Format(CultureInfo.InvariantCulture, "sl_btime >= '{0:yyyyMMdd}' AND sl_etime < '{1:yyyyMMdd}' ",
             beginDate, endDate.AddDays(1));
 
         // The client IP is a prefix match and the user a substring match. Single quotes are
