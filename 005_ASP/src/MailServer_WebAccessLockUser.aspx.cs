@@ -71,6 +71,6 @@ public class MailServer_WebAccessLockUser : System.Web.UI.Page, IRequiresSession
     protected string GetConfirmText(string email, string ipAddr)
     {
         string confirmText = string.Format(Resources.QueryMsg.Unlock, email, ipAddr);
-        return string.Format("return confirm('{0}');", confirmText);
+        return string.Format("return confirm('{0}');", System.Web.HttpUtility.JavaScriptStringEncode(confirmText));
     }
 }
