@@ -70,7 +70,10 @@ public class MailServer_Archive_MailView : System.Web.UI.Page, IRequiresSessionS
 
 	private void LoadMailMessage()
 	{
-		System.Guid archiveDuid = (System.Guid) Session["archive-duid"];
+		object sessionDuid = Session["archive-duid"];
+		if (sessionDuid == null)
+			return;
+		System.Guid archiveDuid = (System.Guid) sessionDuid;
 		System.Guid mailId = WebParam.GetGuidParamValue("mid");
 		string mailFolder = WebParam.GetStrParamValue("mbox");
 
