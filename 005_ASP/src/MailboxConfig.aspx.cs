@@ -118,6 +118,7 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
     {
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
         SqlTransaction trans = null;
+        bool committed = false;
 
         try
         {
@@ -134,6 +135,7 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
                     Mcsp.McResourceDomainUserInsert(conn, trans, ra.OwnerId, mailboxId, ra.AccessFlag);
 
             trans.Commit();
+            committed = true;
 
             Mcsp.McAdminAccessLogInsert(conn, null,
                 WebUtil.GetClientIP(),
@@ -145,10 +147,11 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
         }
         catch (Exception)
         {
-            if (trans != null)
+            if (trans != null && !committed)
                 trans.Rollback();
 
-            SetErrorLabel(Resources.ErrorMsg.MailboxCreateFail);
+            if (!committed)
+                SetErrorLabel(Resources.ErrorMsg.MailboxCreateFail);
         }
         finally
         {
@@ -160,11 +163,13 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
     {
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
         SqlTransaction trans = null;
+        bool committed = false;
 
         try
         {
             conn.Open();
             trans = conn.BeginTransaction();
+            committed = false;
 
             // Update Common
             Mcsp.McRsMailboxUpdate(conn, trans, _mailboxId, NameTextBox.Text, DescTextBox.Text, Int32.Parse(ShowOrder.Text));
@@ -184,6 +189,7 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
                     Mcsp.McResourceDomainUserInsert(conn, trans, ra.OwnerId, _mailboxId, ra.AccessFlag);
 
             trans.Commit();
+            committed = true;
 
             Mcsp.McAdminAccessLogInsert(conn, null,
                 WebUtil.GetClientIP(),
@@ -193,10 +199,13 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
 
             GotoListPage();
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            if (trans != null)
+            if (trans != null && !committed)
                 trans.Rollback();
+
+            if (!committed)
+                SetErrorLabel(ex.Message);
         }
         finally
         {
