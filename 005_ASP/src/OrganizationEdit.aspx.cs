@@ -84,15 +84,16 @@ public class Domain_Organization_OrganizationEdit : System.Web.UI.Page
         _domainId = WebParam.GetGuidParamValue("domain");
         _page     = WebParam.GetStrParamValue("page", "0");
 
+        WebUser.AdminInfo user = WebUser.CurrentUser;
+        if ( user.GroupType == AccessGroupType.Domain && user.DmId != _domainId )
+        {
+            MemberAddButton.Enabled = false;
+            if ( IsPostBack ) Response.End();
+            return;
+        }
+
         if ( !IsPostBack )
         {
-            WebUser.AdminInfo user = WebUser.CurrentUser;
-            if ( user.GroupType == AccessGroupType.Domain && user.DmId != _domainId )
-            {
-                MemberAddButton.Enabled = false;
-                return;
-            }
-
             LoadOrganization();
             LoadMailAccounts();
 
@@ -153,6 +154,9 @@ public class Domain_Organization_OrganizationEdit : System.Web.UI.Page
             {
                 conn.Close();
             }
+
+            TORVINIA.MailCarrier.WebSDK.Contact.Organization org = new TORVINIA.MailCarrier.WebSDK.Contact.Organization(this._orId);
+            org.RebuildAccessGroup();
         }
 
         destNode.Expanded = true;
