@@ -50,7 +50,7 @@ public partial class Domain_Organization_OrgzItem : System.Web.UI.Page
         try
         {
             Guid id = WebParam.GetGuidParamValue("id");
-            int viewOrder = (int)ViewOrderTextBox.Value.Value;
+            int viewOrder = (int)ViewOrderTextBox.Value.GetValueOrDefault(0);
 
             cn.Open();
             Mcsp.McOrganizationUpdate2(cn, null, id, NameTextBox.Text.Trim(), new Guid(TitleComboBox.SelectedValue), viewOrder);
