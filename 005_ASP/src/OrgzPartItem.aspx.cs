@@ -93,6 +93,8 @@ public partial class Domain_Organization_OrgzPartItem : System.Web.UI.Page, Syst
 		{
 			if (trans != null)
 				trans.Rollback();
+			ClientScript.RegisterClientScriptBlock(this.GetType(), "errorScript", "alert('The team could not be saved.');", true);
+			return;
 		}
 		finally
 		{
