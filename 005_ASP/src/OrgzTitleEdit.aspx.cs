@@ -49,6 +49,11 @@ public partial class Domain_Organization_OrgzTitleEdit : System.Web.UI.Page
 
     protected void TitleGrid_ItemCommand(object source, GridCommandEventArgs e)
     {
+        WebUser.AdminInfo admin = WebUser.CurrentUser;
+        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdministrator && admin.DmId != _domainId &&
+            (e.CommandName == "PerformInsert" || e.CommandName == "Update" || e.CommandName == "Delete"))
+            return;
+
         if (e.CommandName == "InitInsert")
         {
             GridButtonColumn editColumn = (GridButtonColumn)this.TitleGrid.MasterTableView.GetColumn("EditColumn");
