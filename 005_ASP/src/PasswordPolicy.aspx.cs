@@ -43,6 +43,9 @@ public partial class Domain_PasswordPolicy : System.Web.UI.Page, System.Web.Sess
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SuperAdmin)
+            return;
+
         PasswordPolicy policy = new PasswordPolicy();
         policy.MinPasswordLen = Int32.Parse(MinLenTextBox.Text);
         policy.MaxPasswordAge = Int32.Parse(MaxAgeTextBox.Text);
@@ -54,6 +57,9 @@ public partial class Domain_PasswordPolicy : System.Web.UI.Page, System.Web.Sess
 
     protected void ApplyAllButton_Click(object sender, EventArgs e)
     {
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SuperAdmin)
+            return;
+
         SqlConnection cn = new SqlConnection(GlobalConfig.ConnString);
 
         try
@@ -64,6 +70,7 @@ public partial class Domain_PasswordPolicy : System.Web.UI.Page, System.Web.Sess
         }
         catch (Exception)
         {
+            throw;
         }
         finally
         {
