@@ -72,6 +72,6 @@ public partial class MailServer_Pop3LockUser : System.Web.UI.Page
     {
         string confirmMsg = String.Format(Resources.QueryMsg.Unlock, email, ipAddr);
 
-        return String.Format("return confirm('{0}');", confirmMsg);
+        return String.Format("return confirm('{0}');", HttpUtility.JavaScriptStringEncode(confirmMsg));
     }
 }
