@@ -35,10 +35,10 @@ public class ResourceUtils
 
         while (File.Exists(target))
         {
-            // The greedy ".*" makes the last parenthesised number in the path the one that is
+            // The greedy ".*" makes the last parenthesised number in the file name the one that is
             // incremented.
             Regex regex = new Regex(".*\\((?<Num>\\d*)\\)");
-            Match m = regex.Match(target);
+            Match m = regex.Match(Path.GetFileNameWithoutExtension(target));
             if (m.Success)
             {
                 string numString = m.Groups["Num"].Value;
