@@ -239,7 +239,7 @@ public partial class MailServer_Archive_Search : System.Web.UI.Page
     {
         // Depends on view state from the last search. An address that did not resolve leaves
         // mailbox empty, so the check below returns.
-        Guid duid = (Guid)ViewState["duId"];
+        Guid duid = (ViewState["duId"] != null) ? (Guid)ViewState["duId"] : Guid.Empty;
         string mboxName = (string)ViewState["mailbox"];
 
         if (MsgGrid.SelectedItems.Count == 0 ||
@@ -411,7 +411,8 @@ public partial class MailServer_Archive_Search : System.Web.UI.Page
             }
         }
         catch {
-            // ignore the error
+            // no download link is offered for an incomplete zip
+            networkError = true;
         }
         finally {
             conn.Close();
