@@ -119,14 +119,20 @@ public partial class Domain_User_SendMail : System.Web.UI.Page
                 try
                 {
                     File.Delete(filePath);
-
-                    foreach (TORVINIA.MailCarrier.AuxNet.AuxAttachFile file in mailMaker.RelateFiles)
-                        File.Delete(file.FilePath);
                 }
                 catch
                 {                    
                 }
             }
+        }
+
+        try
+        {
+            foreach (TORVINIA.MailCarrier.AuxNet.AuxAttachFile file in mailMaker.RelateFiles)
+                File.Delete(file.FilePath);
+        }
+        catch
+        {
         }
 
         string alertMessage = string.Format(GetLocalResourceObject("SuccessMsg").ToString(), okCount);
