@@ -22,8 +22,8 @@ public partial class Campaign_Relay_SendOptions : System.Web.UI.Page
 
 	protected void ApplyButton_Click(object sender, EventArgs e)
 	{
-		// A true result means the transaction committed; any failure is rolled back and reported
-		// as false, but the alert is still shown.
+		// A true result means the transaction committed; any failure is rolled back and rethrown,
+		// so the alert is not shown.
 		bool restart = UpdateCampaignNSendOption();
 
 		if (restart)
@@ -143,6 +143,7 @@ public partial class Campaign_Relay_SendOptions : System.Web.UI.Page
 		{
 			if (tran != null)
 				tran.Rollback();
+			throw;
 		}
 		finally
 		{
