@@ -111,7 +111,7 @@ public partial class Campaign_Report_SendPerDay : System.Web.UI.Page
       conn.Open();
 
       int i = 0;
-      RecordRow record = list[i];
+      RecordRow record = list.Count > 0 ? list[i] : null;
       SqlDataReader reader = Tmsp.SendLogSelectByDate(conn, _campaignNo, begin, end.AddDays(1));
       while (reader.Read())
       {
@@ -121,7 +121,7 @@ public partial class Campaign_Report_SendPerDay : System.Web.UI.Page
         double oadate = Math.Floor(time.ToOADate());
         time = DateTime.FromOADate(oadate);
 
-        if (record.Date != time)
+        if (record == null || record.Date != time)
         {
           for (; i < list.Count; i++)
           {
