@@ -51,7 +51,7 @@ public partial class MailServer_SmtprLockUser : System.Web.UI.Page, System.Web.S
 
     protected string GetConfirmText(string email, string ipAddr)
     {
-        string msg = string.Format(Resources.QueryMsg.Unlock, email, ipAddr);
+        string msg = string.Format(Resources.QueryMsg.Unlock, System.Web.HttpUtility.JavaScriptStringEncode(email), System.Web.HttpUtility.JavaScriptStringEncode(ipAddr));
         return string.Format("return confirm('{0}');", msg);
     }
 }
