@@ -107,7 +107,7 @@ public partial class MailServer_Report_SmtprReport2 : System.Web.UI.Page,
         int[] spamCount = new int[_spamTypeCount + 1];
         for (int i = 0; i < spamCount.Length; i++) spamCount[i] = 0;
 
-        DateTime bt = BeginDatePicker.SelectedDate ?? System.DateTime.Now;
+        DateTime bt = BeginDatePicker.SelectedDate ?? System.DateTime.Today;
         DateTime et = EndDatePicker.SelectedDate ?? System.DateTime.Now;
         // Steps through the same days as GetDailyData, so every lookup finds the entry created
         // there.
@@ -183,7 +183,7 @@ public partial class MailServer_Report_SmtprReport2 : System.Web.UI.Page,
 
     private void GetDailyData(Dictionary<DateTime, StatValue> dailyData)
     {
-        DateTime bt = BeginDatePicker.SelectedDate ?? System.DateTime.Now;
+        DateTime bt = BeginDatePicker.SelectedDate ?? System.DateTime.Today;
         DateTime et = EndDatePicker.SelectedDate ?? System.DateTime.Now;
         for (DateTime day = bt; day <= et; day = day.AddDays(1.0))
         {
@@ -207,7 +207,7 @@ public partial class MailServer_Report_SmtprReport2 : System.Web.UI.Page,
 
     private void DrawChart1(Dictionary<DateTime, StatValue> dailyData)
     {
-        DateTime bt = BeginDatePicker.SelectedDate ?? System.DateTime.Now;
+        DateTime bt = BeginDatePicker.SelectedDate ?? System.DateTime.Today;
         DateTime et = EndDatePicker.SelectedDate ?? System.DateTime.Now;
         Chart1.Clear();
         Chart1.Series.Clear();
