@@ -57,7 +57,7 @@ public partial class MailServer_SmtpsLogList : System.Web.UI.Page
 
         DateTime begin = BeginDatePicker.SelectedDate ?? DateTime.Now;
         DateTime end = EndDatePicker.SelectedDate ?? DateTime.Now;
-        string qu = string.Format(@"sl_time >= '{0:d}' AND sl_time < '{1:d}' ", begin, end.AddDays(1));
+        string qu = string.Format(CultureInfo.InvariantCulture, @"sl_time >= '{0:yyyyMMdd}' AND sl_time < '{1:yyyyMMdd}' ", begin, end.AddDays(1));
 
         if (FromTextBox.Text != "")
             qu += string.Format("AND sl_from LIKE '%{0}%' ", FromTextBox.Text.Replace("'", "''"));
