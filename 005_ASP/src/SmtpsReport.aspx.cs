@@ -94,8 +94,8 @@ public partial class MailServer_Report_SmtpsReport1 : System.Web.UI.Page
     }
     protected DataTable CreateDailyTable(DataSet ds)
     {
-        DateTime beginTime = BeginDatePicker.SelectedDate ?? DateTime.Now;
-        DateTime endTime = EndDatePicker.SelectedDate ?? DateTime.Now;
+        DateTime beginTime = (BeginDatePicker.SelectedDate ?? DateTime.Now).Date;
+        DateTime endTime = (EndDatePicker.SelectedDate ?? DateTime.Now).Date;
 
         Dictionary<DateTime, StatValue> dict = new Dictionary<DateTime, StatValue>(); 
         for (DateTime day = beginTime; day <= endTime; day = day.AddDays(1))
