@@ -128,7 +128,7 @@ public partial class MailServer_Report_SmtpsReport2 : System.Web.UI.Page
     /// </summary>
     protected DataTable CreateDailyTable()
     {
-        DateTime beginTime = BeginDatePicker.SelectedDate.HasValue ? BeginDatePicker.SelectedDate.Value : DateTime.Now;
+        DateTime beginTime = BeginDatePicker.SelectedDate.HasValue ? BeginDatePicker.SelectedDate.Value.Date : DateTime.Today;
         DateTime endTime = EndDatePicker.SelectedDate.HasValue ? EndDatePicker.SelectedDate.Value : DateTime.Now;
         // Keys are the begin date plus whole days and rows are looked up by date part, so both
         // must be midnight values.
