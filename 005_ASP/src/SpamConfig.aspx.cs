@@ -80,8 +80,9 @@ public partial class Domain_SpamConfig : System.Web.UI.Page, System.Web.SessionS
 				// RBL
 				string[] rbls = ((string)dr["dms_Rbls"]).Split(';');
 				foreach (string r in rbls)
-					if (r != "") {
-						// Each entry must contain a comma, or Substring gets length -1 and throws.
+					if (r != "" && r.IndexOf(',') > 0) {
+						// An entry without a comma (a name saved with ';' in it) is skipped: Substring
+						// would get length -1 and throw.
 						string rblName = r.Substring(0, r.IndexOf(','));
 						string rblFlag = r.Substring(r.IndexOf(',') + 1);
 						RadTreeNode node = new RadTreeNode(rblName);
@@ -373,6 +374,8 @@ public partial class Domain_SpamConfig : System.Web.UI.Page, System.Web.SessionS
 		if (RblTextBox.Text != "")
 		{
 			string rbl = RblTextBox.Text.ToLower();
+			if (rbl.IndexOf(',') >= 0 || rbl.IndexOf(';') >= 0)
+				return;
 			foreach (RadTreeNode node in RblServerTree.Nodes) 
 			{
 				if (node.Text == rbl) 
