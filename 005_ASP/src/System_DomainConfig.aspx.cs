@@ -53,8 +53,15 @@ public partial class System_DomainConfig : System.Web.UI.Page
 	{
 		SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
 		SqlTransaction trans = null;
-		conn.Open();
-		Tmsp.SmtpConfigValueUpdate(conn, trans, "MaxDomainConn", DomainConnList.SelectedValue);
+		try
+		{
+			conn.Open();
+			Tmsp.SmtpConfigValueUpdate(conn, trans, "MaxDomainConn", DomainConnList.SelectedValue);
+		}
+		finally
+		{
+			conn.Close();
+		}
 
 		Thread.Sleep(1000);
 	}
@@ -63,8 +70,15 @@ public partial class System_DomainConfig : System.Web.UI.Page
 	{
 		SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
 		SqlTransaction trans = null;
-		conn.Open();
-		Tmsp.SmtpConfigValueUpdate(conn, trans, "MaxTimeoutSec", DomainTimeoutList.SelectedValue);
+		try
+		{
+			conn.Open();
+			Tmsp.SmtpConfigValueUpdate(conn, trans, "MaxTimeoutSec", DomainTimeoutList.SelectedValue);
+		}
+		finally
+		{
+			conn.Close();
+		}
 
 		Thread.Sleep(1000);
 	}
