@@ -94,6 +94,7 @@ public partial class System_SmtprConfig : System.Web.UI.Page
 		{
 			if (trans != null)
 				trans.Rollback();
+			throw;
 		}
 		finally
 		{
