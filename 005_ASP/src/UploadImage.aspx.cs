@@ -21,7 +21,7 @@ public partial class Media_ImageManager_UploadImage : System.Web.UI.Page
     	foreach (UploadedFile uploadedFile in this.RadUpload1.UploadedFiles)
     	{
     		string fileExtension = uploadedFile.GetExtension().ToLower();
-    		if (validFileExtensions.IndexOf(fileExtension) >= 0)
+    		if ((";" + validFileExtensions).IndexOf(";" + fileExtension + ";") >= 0)
     		{
                 string filename = ResourceUtils.Rename(serverPath, uploadedFile.GetName());
 
