@@ -55,6 +55,9 @@ public partial class Domain_Access_UserDlg : System.Web.UI.Page
     protected void FilterButton_Click(object sender, EventArgs e)
     {
         Guid domainId = WebParam.GetGuidParamValue("domain");
+        WebUser.AdminInfo ai = WebUser.CurrentUser;
+        if ((ai.GroupType == Mcsp.AccessGroupType.Domain) && (ai.DmId != domainId))
+            return;
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);        
         UserView.Nodes.Clear();
         string filter = NameFilterTextBox.Text != "" ? string.Format("du_name LIKE '*{0}*' OR du_userid LIKE '*{0}*'", EscapeFilterValue(NameFilterTextBox.Text)) : "";
