@@ -47,6 +47,8 @@ public partial class Domain_User_UserRestore : System.Web.UI.Page
     protected void RecoverButton_Click(object sender, EventArgs e)
     {
         ErrorLabel.Visible = false;
+        if (!CanAccessDomain())
+            return;
 
         if (AccountListBox.SelectedIndex != -1)
         {
@@ -95,6 +97,8 @@ public partial class Domain_User_UserRestore : System.Web.UI.Page
     {
         ErrorLabel.Text = "";
         ErrorLabel.Visible = false;
+        if (!CanAccessDomain())
+            return;
 
         if (AccountListBox.SelectedIndex != -1)
         {
@@ -139,6 +143,12 @@ public partial class Domain_User_UserRestore : System.Web.UI.Page
     protected void GoListButton_Click(object sender, EventArgs e)
     {
         GotoListPage();
+    }
+
+    private bool CanAccessDomain()
+    {
+        var acInfo = WebUser.CurrentUser;
+        return !(acInfo.GroupType == Mcsp.AccessGroupType.ClientAdmin && acInfo.DmId != _domainId);
     }
 
     void GotoListPage()
