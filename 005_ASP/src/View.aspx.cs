@@ -128,6 +128,7 @@ public partial class Mail_PermitSend_View : System.Web.UI.Page
             if( toAddrs.ContainsKey( key ) ) toAddrs[key] = 1;
         }
         
+        BccAddrLabel.Text = "";
         foreach( KeyValuePair<string, int> r in toAddrs )
         {
             if( r.Value == 0 )
@@ -152,7 +153,7 @@ public partial class Mail_PermitSend_View : System.Web.UI.Page
         }
         catch
         {
-            RecvDateLabel.Text = message.GetHeader( "Date" );
+            RecvDateLabel.Text = Server.HtmlEncode( message.GetHeader( "Date" ) );
         }
 
         // 제목
