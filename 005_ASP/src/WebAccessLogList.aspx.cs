@@ -77,7 +77,7 @@ public partial class MailServer_WebAccessLogList : System.Web.UI.Page
         DateTime BeginDate = BeginDatePicker.SelectedDate ?? DateTime.Now;
         DateTime EndDate = EndDatePicker.SelectedDate ?? DateTime.Now;
 
-        string filter = String.Format("wl_time >= '{0:d}' AND wl_time < '{1:d}' ", BeginDate, EndDate.AddDays(1));
+        string filter = String.Format(System.Globalization.CultureInfo.InvariantCulture, "wl_time >= '{0:yyyyMMdd}' AND wl_time < '{1:yyyyMMdd}' ", BeginDate, EndDate.AddDays(1));
 
         if (DomainList.SelectedValue != "all")
             filter += String.Format("AND wl_domain = '{0}' ", DomainList.SelectedValue.Replace("'", "''"));
