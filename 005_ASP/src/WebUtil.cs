@@ -185,10 +185,15 @@ public class WebUtil
 
     public static string GetClientIP()
     {
-        string remoteIP = System.Web.HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+        string remoteIP = System.Web.HttpContext.Current.Request.UserHostAddress;
+        string forwarded = System.Web.HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
+        System.Net.IPAddress peer;
 
-        if (remoteIP == null)
-            remoteIP = System.Web.HttpContext.Current.Request.UserHostAddress;
+        if (!string.IsNullOrEmpty(forwarded) && System.Net.IPAddress.TryParse(remoteIP, out peer) && System.Net.IPAddress.IsLoopback(peer))
+        {
+            string[] hops = forwarded.Split(',');
+            remoteIP = hops[hops.Length - 1].Trim();
+        }
 
         return remoteIP;
     }
