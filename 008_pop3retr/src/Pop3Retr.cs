@@ -34,7 +34,7 @@ namespace pop3retr
                     string pwd;
                     // The provider list is matched as a substring, so an empty Provider (absent
                     // key) matches too and takes the OLE DB key names.
-                    if ("SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider, StringComparison.OrdinalIgnoreCase) >= 0)
+                    if ("SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0)
                     {
                         datasrc = GetPropValue(m7lib, "Data Source");
                         db = GetPropValue(m7lib, "Initial Catalog");
