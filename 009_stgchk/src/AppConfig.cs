@@ -105,7 +105,7 @@ namespace stgchk {
 
             // Without a stored connection string, initialization fails and no database work is
             // attempted.
-            if (connString != "") {
+            if (!String.IsNullOrEmpty(connString)) {
                 string provider = GetPropValue(connString, "Provider");
                 string dataSource, databaseName, userId, password;
 
