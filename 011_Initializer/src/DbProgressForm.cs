@@ -242,6 +242,10 @@ namespace Initializer {
 
 		private void InitBgWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e) {
 			// Check Error
+			if (e.Error != null && !_isRaiseError) {
+				_isRaiseError = true;
+				_errorMessage = e.Error.Message;
+			}
 			if (_isRaiseError) {
 				MessageBox.Show(_errorMessage, Initializer.DB_INIT_ERR, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				DialogResult = DialogResult.Cancel;
