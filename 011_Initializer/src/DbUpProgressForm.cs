@@ -165,15 +165,14 @@ namespace Initializer {
 					// A non-numeric version gives 0, so every listed script is applied.
 					int.TryParse(ver, out schemaVersion);
 
-					for (int i = 0; arrSchemaVersion[i] != -1; i++) {
+					for (int i = 0; arrSchemaVersion[i] != -1 && !_isRaiseError; i++) {
 						if (schemaVersion < arrSchemaVersion[i])
 							UpdateDatabase(conn, string.Format(@"{0}\Schema\Update{1}.sql", _appPath, arrSchemaVersion[i]));
 					}
 
 					// The stored procedure refresh runs only for databases below 756, after all
-					// the table updates. An update failure earlier does not stop it from being
-					// attempted.
-					if(schemaVersion < 756) UpdateDatabase(conn, string.Format(@"{0}\Schema\UpdateSp756.sql", _appPath));
+					// the table updates. It is skipped when an earlier update failed.
+					if(schemaVersion < 756 && !_isRaiseError) UpdateDatabase(conn, string.Format(@"{0}\Schema\UpdateSp756.sql", _appPath));
 				}
 			}
 			catch (Exception exc) {
