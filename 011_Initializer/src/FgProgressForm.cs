@@ -85,7 +85,8 @@ namespace Initializer
 			// The maximum is counted on the UI thread before the worker starts, so the bar's range
 			// equals the number of files the worker will copy; each copied file raises the value
 			// by one.
-			this.FgCpyProgressBar.Maximum = GetFilesCountFromDirectory(new DirectoryInfo(_srcPath));
+			DirectoryInfo srcDirInfo = new DirectoryInfo(_srcPath);
+			this.FgCpyProgressBar.Maximum = srcDirInfo.Exists ? GetFilesCountFromDirectory(srcDirInfo) : 0;
 			this.FgBgWorker.RunWorkerAsync(this.FgCpyProgressBar.Maximum);
 		}
 
@@ -118,9 +119,9 @@ namespace Initializer
 		/// </summary>
 		private void FgBgWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-			// The result is OK whenever the worker completes, including when the source folder
+			// The result is OK whenever the worker completes without error, including when the source folder
 			// does not exist.
-			this.DialogResult = DialogResult.OK;
+			this.DialogResult = (e.Error == null) ? DialogResult.OK : DialogResult.Abort;
 
 			this.CloseWindow();
 		}
