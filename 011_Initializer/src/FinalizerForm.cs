@@ -114,8 +114,7 @@ namespace Initializer
                     );
 
             // If logging in with the current sa password fails, the older password is tried. If
-            // that also fails, the exception leaves DoWork before the try whose finally closes the
-            // window.
+            // that also fails, a warning is shown and the window is closed.
             try
             {
                 conn.Open();
@@ -129,7 +128,18 @@ namespace Initializer
                                 , _dbConn.Uid
                                 , @"<SA_OLD_PASSWORD>"
                         );
-                conn.Open();
+                try
+                {
+                    conn.Open();
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(
+                            String.Format("{0} ({1})", Initializer.DB_INIT_ERR, ex.Message)
+                            , Initializer.DB_MGR_EXP_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    CloseWindow();
+                    return;
+                }
                 // This flag means the login only worked with the older password. It makes
                 // ExecuteSpPassword run after all other steps have succeeded.
                 bIsAssistSqlAcc = true;
@@ -457,7 +467,7 @@ namespace Initializer
 
 					// Progress is reported as the index of each finished batch, so the bar reaches
 					// Count-1 and is reset to 0 in finally.
-					InitProgressBar.Maximum = commands.Count;
+					SetProgressMaximum(commands.Count);
 					SqlCommand comm = new SqlCommand();
 					comm.Connection = conn;
 
@@ -519,7 +529,7 @@ namespace Initializer
 						commands.Add(sql);
 					}
 
-					InitProgressBar.Maximum = commands.Count;
+					SetProgressMaximum(commands.Count);
 					SqlCommand comm = new SqlCommand();
 					comm.Connection = conn;
 
@@ -581,7 +591,7 @@ namespace Initializer
                         commands.Add(sql);
                     }
 
-                    InitProgressBar.Maximum = commands.Count;
+                    SetProgressMaximum(commands.Count);
                     SqlCommand comm = new SqlCommand();
                     comm.Connection = conn;
 
@@ -643,7 +653,7 @@ namespace Initializer
                         commands.Add(sql);
                     }
 
-                    InitProgressBar.Maximum = commands.Count;
+                    SetProgressMaximum(commands.Count);
                     SqlCommand comm = new SqlCommand();
                     comm.Connection = conn;
 
@@ -853,7 +863,7 @@ namespace Initializer
 						commands.Add(sql);
 					}
 
-					InitProgressBar.Maximum = commands.Count;
+					SetProgressMaximum(commands.Count);
 					SqlCommand comm = new SqlCommand();
 					comm.Connection = conn;
 					// A timeout of 0 removes the 30-second default, because an update script can
@@ -928,7 +938,7 @@ namespace Initializer
 						commands.Add(sql);
 					}
 
-					InitProgressBar.Maximum = commands.Count;
+					SetProgressMaximum(commands.Count);
 					SqlCommand comm = new SqlCommand();
 					comm.Connection = conn;
 					comm.CommandTimeout = 0;    // infinite
@@ -1105,6 +1115,14 @@ namespace Initializer
         }
 
         private delegate void SetTextCallback(string text);
+
+        private void SetProgressMaximum(int maximum)
+        {
+            if (this.InvokeRequired == true)
+                this.Invoke((MethodInvoker)delegate { InitProgressBar.Maximum = maximum; });
+            else
+                InitProgressBar.Maximum = maximum;
+        }
 
         private void CloseWindow()
         {
