@@ -505,8 +505,8 @@ namespace evleria.Calendar
 
             span = this.EndTime - this.BeginTime;
 
-            // Compares month numbers only, so every month up to and including finish's month gets
-            // an occurrence.
+            // Compares month numbers only; an instance in finish's month that starts after finish
+            // is dropped below.
             while (months <= finishMonths)
             {
                 // A month whose date cannot be built, such as a year outside DateTime's range, is
@@ -525,8 +525,11 @@ namespace evleria.Calendar
                     // The duration is the series' EndTime minus BeginTime, so each instance keeps
                     // the original length.
                     DateTime fdt = sdt.Add(span);
-                    Appointment appt = this.CreateAppointmentFromRecur(sdt, fdt);
-                    applist.Add(appt);
+                    if (sdt <= finish)
+                    {
+                        Appointment appt = this.CreateAppointmentFromRecur(sdt, fdt);
+                        applist.Add(appt);
+                    }
                 }
                 catch
                 {
@@ -859,8 +862,12 @@ namespace evleria.Calendar
                 }
                 else
                 {
-                    bdt = bdt.AddDays(-1);
+                    bdt = bdt.AddMonths(1).AddDays(-1);
                     int interval = (int)dateFlag - (int)bdt.DayOfWeek;
+                    if (interval > 0)
+                    {
+                        interval = interval - 7;
+                    }
                     bdt = bdt.AddDays(interval);
                 }
 
