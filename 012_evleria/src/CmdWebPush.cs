@@ -25,9 +25,9 @@ namespace evleria
 
 		private EventWaitHandle _evtWait;
 		/// <summary>
-		/// Counts sends in flight. Each Send* method increments it on entry and decrements it on
-		/// exit, and Run waits for it to reach zero before returning. A worker that has been queued
-		/// but has not started yet is not counted.
+		/// Counts sends in flight. Mail sends are counted when queued; each other Send* method
+		/// increments it on entry. Each Send* method decrements it on exit, and Run waits for it to
+		/// reach zero before returning. Other workers that are queued but not started are not counted.
 		/// </summary>
 		private static int _jobCountQueued = 0;
 		private DataSet _dsSub;
@@ -178,8 +178,8 @@ namespace evleria
 			}
 
 			logger.Info("Wait for completing work threads");
-			// Waits only for workers that have already started. Queued items that have not begun
-			// running are not awaited.
+			// Waits for queued mail sends and for other workers that have already started. Other
+			// queued items that have not begun running are not awaited.
 			while (_jobCountQueued > 0)
 			{
 				Thread.Sleep(1000);
@@ -273,7 +273,7 @@ namespace evleria
 
 					// The early return happens inside the using block, so the connection is still
 					// disposed.
-					if (_mailNotifyList.Count == 0)
+					if (_mailNotifyList.Count == 0 || _dsSub == null)
 						return;
 
 					bool bNofityInfoChanged = false;
@@ -304,7 +304,10 @@ namespace evleria
 						param.RecvDate = item.RsTime;
 						param.MailCount = items.Length;
 
+						Interlocked.Increment(ref _jobCountQueued);
 						bool bQTask = ThreadPool.QueueUserWorkItem(new WaitCallback(SendMailNotification), param);
+						if (!bQTask)
+							Interlocked.Decrement(ref _jobCountQueued);
 						
 						// Queue rows are deleted only when the work item was accepted. If it was
 						// not, they stay for the next pass. Deletion happens before the send
@@ -383,8 +386,7 @@ namespace evleria
 		
 		private void SendMailNotification(object paramObj)
 		{			
-			// The increment happens only once the worker is running, not at queue time.
-			Interlocked.Increment(ref _jobCountQueued);
+			// The counter was raised when this item was queued.
 
 			ILog logger = LogManager.GetLogger(this.GetType());
 			WebPushMailParam param = (WebPushMailParam)paramObj;
