@@ -28,7 +28,7 @@ namespace evleria
             {
                 if (subKey != null)
                 {
-                    connString = (string)subKey.GetValue("Conn String");
+                    connString = (string)subKey.GetValue("Conn String", "");
                 }
             }
 
