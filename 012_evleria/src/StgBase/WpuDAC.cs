@@ -53,7 +53,7 @@ namespace evleria.StgBase
                 string pwd;
                 // This is a substring search in the list. A missing Provider gives "", and
                 // IndexOf("") is 0, so the OLE DB key names are used.
-                if ("SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider, StringComparison.OrdinalIgnoreCase) >= 0)
+                if ("SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     server = GetPropValue(connString, "Data Source");
                     database = GetPropValue(connString, "Initial Catalog");
