@@ -90,6 +90,9 @@ protected override void InitializeCulture()
 
 	protected void ApplyButton_Click(object sender, EventArgs e)
 	{
+		if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Admin)
+			return;
+
 		using (SqlConnection conn = new SqlConnection(GlobalConfig.ConnString))
 		{
 			conn.Open();

@@ -95,6 +95,9 @@ public partial class MailServer_ImapConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
+        if (WebUser.CurrentUser.GroupType != AccessGroupType.SuperUser)
+            return;
+
         SqlConnection connection = new SqlConnection(GlobalConfig.ConnString);
 
         // One open connection serves every update and the log insert. finally closes it even when

@@ -124,6 +124,9 @@ public partial class MailServer_MtConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Admin)
+            return;
+
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
 
         try

@@ -73,6 +73,10 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
     #region  Button Event Handler
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
+        WebUser.AdminInfo user = WebUser.CurrentUser;
+        if (user.GroupType == Mcsp.AccessGroupType.DomainAdmin && user.DmId != _domainId)
+            return;
+
         if (_new)
             CreateMailboxConfig();
         else

@@ -71,6 +71,10 @@ public partial class Domain_Mailing_MailingConfig : System.Web.UI.Page
 
 	protected void ApplyButton_Click(object sender, EventArgs e)
 	{
+		WebUser.AdminInfo admin = WebUser.CurrentUser;
+		if(admin.GroupType == AccessGroupType.DomainAdmin && admin.DmId != _domainId)
+			return;
+
 		if(_new)
 		{
 			CreateNewMailing();

@@ -50,6 +50,9 @@ public partial class Rtds_RtdsConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SuperAdmin)
+            return;
+
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
         try
         {

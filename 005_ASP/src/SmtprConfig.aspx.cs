@@ -118,6 +118,9 @@ public partial class MailServer_SmtprConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Manage)
+            return;
+
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
 
         try

@@ -68,6 +68,9 @@ public partial class Spamout_SpamasConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Manage)
+            return;
+
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
 
         try

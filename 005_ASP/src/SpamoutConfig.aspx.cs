@@ -96,6 +96,9 @@ public partial class Spamout_SpamoutConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Manage)
+            return;
+
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
         try
         {

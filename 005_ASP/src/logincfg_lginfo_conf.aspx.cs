@@ -48,6 +48,9 @@ public partial class MailServer_LoginInfoConfig : Page, System.Web.SessionState.
 
 	protected void ApplyButton_Click(object sender, EventArgs e)
 	{
+		if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SuperAdmin)
+			return;
+
 		SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
 		try {
 			conn.Open();
