@@ -51,7 +51,7 @@ namespace csvimport
 			{
 				if (baseKey != null)
 				{
-					connect = (string)baseKey.GetValue("Conn String");
+					connect = (string)baseKey.GetValue("Conn String", "");
 					// Read as a DWORD. Only the value 1 turns on reversible password encryption,
 					// and an absent value counts as 0.
 					_useEncPassword = ((int)baseKey.GetValue("UseEncryptPassword", 0)) == 1;
@@ -66,9 +66,9 @@ namespace csvimport
 				string initial_catalog;//database family name
 				string user_id;
 				string password;
-				// This is a substring test, so an empty Provider also matches (IndexOf of "" is 0)
-				// and takes the OLE DB keyword branch.
-				if ("SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider, StringComparison.OrdinalIgnoreCase) >= 0)
+				// This is a substring test after dropping a version suffix ("SQLOLEDB.1"); an
+				// empty Provider takes the ODBC keyword branch.
+				if (provider != "" && "SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0)
 				{
 					data_source = GetPropValue(connect, "Data Source");
 					initial_catalog = GetPropValue(connect, "Initial Catalog");

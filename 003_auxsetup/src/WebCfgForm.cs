@@ -153,7 +153,7 @@ namespace auxsetup
                 string dbUid;
                 string dbPwd;
                 // These OLE DB providers use different key names from the target form.
-                if (provider != "" && "SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider, StringComparison.OrdinalIgnoreCase) >= 0)
+                if (provider != "" && "SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     dbSvr = GetPropValue(connStrReg, "Data Source");
                     db = GetPropValue(connStrReg, "Initial Catalog");

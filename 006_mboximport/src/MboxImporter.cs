@@ -52,7 +52,7 @@ namespace mboximport
 			{
 				if(key != null)
 				{
-					connString = (string) key.GetValue("Conn String");
+					connString = (string) key.GetValue("Conn String", "");
 					impersonate = (string) key.GetValue("Impersonation");
 				}
 			}
@@ -73,9 +73,9 @@ namespace mboximport
 				string providor = this.GetPropValue(connString, "Provider");
 				string dataSource, initialCatalog, userId, password;
 
-				// A substring test on the provider list: an empty Provider value matches at index
-				// 0 and takes the OLE DB key names.
-				if("SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(providor, StringComparison.OrdinalIgnoreCase) >= 0)
+				// A substring test on the provider list, after dropping a version suffix
+				// ("SQLOLEDB.1"); an empty Provider value takes the ODBC-style key names.
+				if(providor != "" && "SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(providor.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0)
 				{
 					dataSource = GetPropValue(connString, "Data Source");
 					initialCatalog = GetPropValue(connString, "Initial Catalog");

@@ -120,7 +120,7 @@ namespace emlimport
 			string impersonation = "";
 			using (RegistryKey systemKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Tab\\MailCarrier Enterprise\\7\\System")) {
 				if (systemKey != null) {
-					secSettings = (string)systemKey.GetValue("Conn String");
+					secSettings = (string)systemKey.GetValue("Conn String", "");
 					impersonation = (string)systemKey.GetValue("Impersonation");
 				}
 			}
@@ -136,10 +136,10 @@ namespace emlimport
 			if (secSettings != "") {
 				string provider = GetPropValue(secSettings, "Provider");
 				string source, catalog, user, password;
-				// This is a substring test, not a list lookup. An empty Provider value matches
-				// (IndexOf of "" is 0) and takes the OLE DB key names. So does a fragment such as
-				// "OLEDB".
-				if ("SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider, StringComparison.OrdinalIgnoreCase) >= 0) {
+				// This is a substring test, not a list lookup, after dropping a version suffix
+				// ("SQLOLEDB.1"). A fragment such as "OLEDB" matches; an empty Provider value
+				// takes the ODBC-style key names.
+				if (provider != "" && "SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0) {
 					source = GetPropValue(secSettings, "Data Source");
 					catalog = GetPropValue(secSettings, "Initial Catalog");
 					user = GetPropValue(secSettings, "User ID");

@@ -32,9 +32,9 @@ namespace pop3retr
                     string db;
                     string uid;
                     string pwd;
-                    // The provider list is matched as a substring, so an empty Provider (absent
-                    // key) matches too and takes the OLE DB key names.
-                    if ("SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0)
+                    // A version suffix ("SQLOLEDB.1") is dropped before the list is searched; no
+                    // Provider means the ODBC-style key names.
+                    if (provider != "" && "SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0)
                     {
                         datasrc = GetPropValue(m7lib, "Data Source");
                         db = GetPropValue(m7lib, "Initial Catalog");

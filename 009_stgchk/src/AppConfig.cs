@@ -110,9 +110,9 @@ namespace stgchk {
                 string dataSource, databaseName, userId, password;
 
                 // This is a substring test against the comma list, so a provider such as "SQLNCLI"
-                // also matches. An empty or missing Provider gives IndexOf 0, which also takes the
-                // OLE DB key names.
-                if (@"SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider, StringComparison.OrdinalIgnoreCase) >= 0) {
+                // also matches. A version suffix ("SQLOLEDB.1") is dropped first; an empty or
+                // missing Provider takes the ODBC-style key names.
+                if (provider != "" && @"SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0) {
                     dataSource = GetPropValue(connString, "Data Source");
                     databaseName = GetPropValue(connString, "Initial Catalog");
                     userId = GetPropValue(connString, "User ID");

@@ -52,9 +52,10 @@ namespace orztools
                 string dbdatabase;
                 string dbuser;
                 string dbpasswd;
-                // This is a substring test on the joined list, so an empty or partial Provider
-                // such as "SQL" also selects the OLE DB key names.
-                if ("SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(dbprovider, StringComparison.OrdinalIgnoreCase) >= 0)
+                // This is a substring test on the joined list after dropping a version suffix
+                // ("SQLOLEDB.1"), so a partial Provider such as "SQL" also selects the OLE DB key
+                // names; an empty one selects the ODBC-style names.
+                if (dbprovider != "" && "SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(dbprovider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     dbserver = GetPropValue(connectionString, "Data Source");
                     dbdatabase = GetPropValue(connectionString, "Initial Catalog");

@@ -41,7 +41,7 @@ namespace evleria.StgBase
             {
                 if (child != null)
                 {
-                    connString = (string)child.GetValue("Conn String");
+                    connString = (string)child.GetValue("Conn String", "");
                 }
             }
             if (connString != "")
@@ -51,9 +51,9 @@ namespace evleria.StgBase
                 string database;
                 string uid;
                 string pwd;
-                // This is a substring search in the list. A missing Provider gives "", and
-                // IndexOf("") is 0, so the OLE DB key names are used.
-                if ("SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0)
+                // A version suffix ("SQLOLEDB.1") is dropped before the list is searched; no
+                // Provider means the ODBC-style key names.
+                if (provider != "" && "SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     server = GetPropValue(connString, "Data Source");
                     database = GetPropValue(connString, "Initial Catalog");
