@@ -25,9 +25,8 @@ namespace evleria
 
 		private EventWaitHandle _evtWait;
 		/// <summary>
-		/// Counts sends in flight. Mail sends are counted when queued; each other Send* method
-		/// increments it on entry. Each Send* method decrements it on exit, and Run waits for it to
-		/// reach zero before returning. Other workers that are queued but not started are not counted.
+		/// Counts sends in flight. Each send is counted when it is queued and each Send* method
+		/// decrements it on exit, and Run waits for it to reach zero before returning.
 		/// </summary>
 		private static int _jobCountQueued = 0;
 		private DataSet _dsSub;
@@ -178,8 +177,7 @@ namespace evleria
 			}
 
 			logger.Info("Wait for completing work threads");
-			// Waits for queued mail sends and for other workers that have already started. Other
-			// queued items that have not begun running are not awaited.
+			// Waits for every queued send, started or not.
 			while (_jobCountQueued > 0)
 			{
 				Thread.Sleep(1000);
@@ -273,7 +271,7 @@ namespace evleria
 
 					// The early return happens inside the using block, so the connection is still
 					// disposed.
-					if (_mailNotifyList.Count == 0 || _dsSub == null)
+					if (_mailNotifyList.Count == 0 || _dsSub == null || _dsRule == null)
 						return;
 
 					bool bNofityInfoChanged = false;
@@ -468,7 +466,7 @@ namespace evleria
 					conn.Open();
 					_calNotifyList.Load(conn, mcsp);
 
-					if (_calNotifyList.Count == 0)
+					if (_calNotifyList.Count == 0 || _dsSub == null || _dsRule == null)
 						return;
 
 					bool bNofityInfoChanged = false;
@@ -500,7 +498,10 @@ namespace evleria
 							param.Subject = item.Subject;
 							param.ItemID = item.ID;
 
+							Interlocked.Increment(ref _jobCountQueued);
 							bool bQTask = ThreadPool.QueueUserWorkItem(new WaitCallback(SendAppNotification), param);
+							if (!bQTask)
+								Interlocked.Decrement(ref _jobCountQueued);
 
 							if (bQTask)
 							{ // 보낼 항목만 체크
@@ -537,7 +538,7 @@ namespace evleria
 
 		private void SendAppNotification(object paramObj)
 		{
-			Interlocked.Increment(ref _jobCountQueued);
+			// The counter was raised when this item was queued.
 
 			ILog logger = LogManager.GetLogger(this.GetType());
 			WebPushAppParam param = (WebPushAppParam)paramObj;
@@ -610,7 +611,7 @@ namespace evleria
 					conn.Open();
 					_boardNotifyList.Load(conn, mcsp);
 
-					if (_boardNotifyList.Count == 0)
+					if (_boardNotifyList.Count == 0 || _dsSub == null || _dsRule == null)
 						return;
 
 					bool bNofityInfoChanged = false;
@@ -642,7 +643,10 @@ namespace evleria
 							param.Subject = item.Subject;
 							param.NotifyType = item.NotifyType;
 
+							Interlocked.Increment(ref _jobCountQueued);
 							bool bQTask = ThreadPool.QueueUserWorkItem(new WaitCallback(SendBoardNotification), param);
+							if (!bQTask)
+								Interlocked.Decrement(ref _jobCountQueued);
 
 							if (bQTask)
 							{
@@ -678,7 +682,7 @@ namespace evleria
 
 		private void SendBoardNotification(object paramObj)
 		{
-			Interlocked.Increment(ref _jobCountQueued);
+			// The counter was raised when this item was queued.
 
 			ILog logger = LogManager.GetLogger(this.GetType());
 			
@@ -762,7 +766,7 @@ namespace evleria
 					conn.Open();
 					_apvNotifyList.Load(conn, mcsp);
 
-					if (_apvNotifyList.Count == 0)
+					if (_apvNotifyList.Count == 0 || _dsSub == null || _dsRule == null)
 						return;
 
 					bool bNofityInfoChanged = false;
@@ -796,7 +800,10 @@ namespace evleria
 							param.ActDate = item.ActDate;
 							param.ApvType = item.ApvType;
 
+							Interlocked.Increment(ref _jobCountQueued);
 							bool bQTask = ThreadPool.QueueUserWorkItem(new WaitCallback(SendApvNotification), param);
+							if (!bQTask)
+								Interlocked.Decrement(ref _jobCountQueued);
 
 							if (bQTask)
 							{
@@ -832,7 +839,7 @@ namespace evleria
 
 		private void SendApvNotification(object paramObj)
 		{
-			Interlocked.Increment(ref _jobCountQueued);
+			// The counter was raised when this item was queued.
 
 			ILog logger = LogManager.GetLogger(this.GetType());
 			WebPushApvParam param = (WebPushApvParam)paramObj;
