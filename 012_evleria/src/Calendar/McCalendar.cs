@@ -588,8 +588,12 @@ namespace evleria.Calendar
             }
             else
             {
-                bdt = bdt.AddDays(-1);
+                bdt = bdt.AddMonths(1).AddDays(-1);
                 int interval = (int)dateFlag - (int)bdt.DayOfWeek;
+                if (interval > 0)
+                {
+                    interval = interval - 7;
+                }
                 bdt = bdt.AddDays(interval);
             }
 
@@ -693,8 +697,13 @@ namespace evleria.Calendar
                     // The end takes edt's hour and minute on the occurrence day; the series' date
                     // span is not carried over.
                     DateTime fdt = new DateTime(specialting.Year, specialting.Month, specialting.Day, edt.Hour, edt.Minute, 0);
-                    Appointment app = this.CreateAppointmentFromRecur(sdt, fdt);
-                    applist.Add(app);
+                    // Only an Until finish is a date to compare with; an Occurrence finish is
+                    // month-granular here (its last instance may fall after that day).
+                    if (this._recurFinish.Type != RecurrentFinish.FinishType.Until || sdt <= finish)
+                    {
+                        Appointment app = this.CreateAppointmentFromRecur(sdt, fdt);
+                        applist.Add(app);
+                    }
                 }
 
                 months += interval1;
