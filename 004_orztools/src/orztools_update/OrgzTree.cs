@@ -169,8 +169,11 @@ namespace orztools_update
             // TraverseUpdate is reached only when every row was accepted, so a rejected list
             // leaves the database as it was.
             if (blSuccess)
-                if (TraverseUpdate(_rootNode, 0))
+            {
+                blSuccess = TraverseUpdate(_rootNode, 0);
+                if (blSuccess)
                     Console.WriteLine("Completed");
+            }
 
             return blSuccess;
         }
