@@ -12,7 +12,7 @@
             <MasterTableView DataKeyNames="svr_id,uc_email,uc_ip">
                 <Columns>
                     <telerik:GridBoundColumn DataField="svr_name" HeaderText="Service" />
-                    <telerik:GridBoundColumn DataField="uc_email" HeaderText="User" />
+                    <telerik:GridBoundColumn DataField="uc_email" HeaderText="User" HtmlEncode="true" />
                     <telerik:GridBoundColumn DataField="uc_ip" HeaderText="Client IP" />
                     <telerik:GridBoundColumn DataField="uc_failcount" HeaderText="Failures" />
                     <telerik:GridBoundColumn DataField="uc_locktime" HeaderText="Locked" DataFormatString="{0:s}" />

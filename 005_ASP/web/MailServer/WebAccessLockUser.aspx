@@ -11,7 +11,7 @@
         <telerik:RadGrid ID="LockGrid" runat="server" AutoGenerateColumns="false" OnNeedDataSource="LockGrid_NeedDataSource" OnDeleteCommand="LockGrid_DeleteCommand">
             <MasterTableView DataKeyNames="wlk_id">
                 <Columns>
-                    <telerik:GridBoundColumn DataField="wlk_email" HeaderText="User" />
+                    <telerik:GridBoundColumn DataField="wlk_email" HeaderText="User" HtmlEncode="true" />
                     <telerik:GridBoundColumn DataField="wlk_ip" HeaderText="Client IP" />
                     <telerik:GridBoundColumn DataField="wlk_failcount" HeaderText="Failures" />
                     <telerik:GridBoundColumn DataField="wlk_time" HeaderText="Locked" DataFormatString="{0:s}" />
