@@ -43,7 +43,7 @@ public partial class Campaign_Report_LogList : System.Web.UI.Page
 		{
 			DateTime begin = BeginDatePicker.SelectedDate ?? DateTime.Today;
 			DateTime end = EndDatePicker.SelectedDate ?? DateTime.Today;
-			whereclause += string.Format("AND sl_time >= '{0:d}' AND sl_time < '{1:d}' ",
+			whereclause += string.Format(System.Globalization.CultureInfo.InvariantCulture, "AND sl_time >= '{0:yyyyMMdd}' AND sl_time < '{1:yyyyMMdd}' ",
 				begin, end.AddDays(1));
 		}
 

@@ -45,7 +45,7 @@ public partial class MailServer_SmtprLogList : System.Web.UI.Page, System.Web.Se
         //TbSmtprLog에서 레코드 뽑아 옴
         DateTime bDate = BeginDatePicker.SelectedDate ?? DateTime.Now;
         DateTime eDate = EndDatePicker.SelectedDate ?? DateTime.Now;
-        string subquery = string.Format("sl_btime >= '{0:d}' AND sl_etime < '{1:d}' ", bDate, eDate.AddDays(1));
+        string subquery = string.Format(CultureInfo.InvariantCulture, "sl_btime >= '{0:yyyyMMdd}' AND sl_etime < '{1:yyyyMMdd}' ", bDate, eDate.AddDays(1));
 
         string clientIp = ClientipTextBox.Text.Trim();
         if (clientIp != "")
