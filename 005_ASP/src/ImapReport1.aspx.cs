@@ -166,7 +166,7 @@ public partial class MailServer_Report_ImapReport1 : System.Web.UI.Page
     /// </summary>
     protected DataTable CreateDailyTable(DataSet ds)
     {
-        DateTime beginTime = BeginDatePicker.SelectedDate.HasValue ? BeginDatePicker.SelectedDate.Value : DateTime.Now;
+        DateTime beginTime = BeginDatePicker.SelectedDate.HasValue ? BeginDatePicker.SelectedDate.Value : DateTime.Today;
         DateTime endTime = EndDatePicker.SelectedDate.HasValue ? EndDatePicker.SelectedDate.Value : DateTime.Now;
 
         // Keys are the begin date plus whole days, and log rows are looked up by their date part.

@@ -115,7 +115,7 @@ public partial class MailServer_Report_Pop3Report1 : System.Web.UI.Page
     {
         #region DataTable 작성
 
-        DateTime bdate = BeginDatePicker.SelectedDate ?? DateTime.Now;
+        DateTime bdate = BeginDatePicker.SelectedDate ?? DateTime.Today;
         DateTime edate = EndDatePicker.SelectedDate ?? DateTime.Now;
 
         Dictionary<DateTime, StatValue> stat = new Dictionary<DateTime, StatValue>();

@@ -123,7 +123,7 @@ public partial class MailServer_Report_SmtprReport1 : System.Web.UI.Page, System
 	/// </summary>
 	protected DataTable CreateDailyTable(DataSet ds)
 	{
-		DateTime beginDate = BeginDatePicker.SelectedDate ?? DateTime.Now;
+		DateTime beginDate = BeginDatePicker.SelectedDate ?? DateTime.Today;
 		DateTime endDate = EndDatePicker.SelectedDate ?? DateTime.Now;
 
 		// The keys are the stepped dates from beginDate. Every log row's day must be one of them,
