@@ -337,7 +337,7 @@ public partial class MailServer_Archive_Search : System.Web.UI.Page
 
     protected void DownloadButton_Click(object sender, EventArgs e)
     {
-        Guid duid = (Guid)ViewState["duId"];
+        Guid duid = (ViewState["duId"] != null) ? (Guid)ViewState["duId"] : Guid.Empty;
         string mboxName = (string)ViewState["mailbox"];
 
         string clientIp = Request.UserHostAddress;
