@@ -315,6 +315,12 @@ public partial class AddrBook_ImportContacts2 : System.Web.UI.Page
             }
         }
 
+        if (contact.Email == "")
+        {
+            contact.Reset();
+            return false;
+        }
+
         return true;
     }
 
