@@ -75,7 +75,7 @@ public partial class Domain_Organization_OrgzPartItem : System.Web.UI.Page, Syst
 		{
 			Guid id = WebParam.GetGuidParamValue("id");
 			string name = NameTextBox.Text.Trim();
-			int viewOrder = (int)(ViewOrderTextBox.Value.Value);
+			int viewOrder = (int)ViewOrderTextBox.Value.GetValueOrDefault(1);
 
 			conn.Open();
 			trans = conn.BeginTransaction();
