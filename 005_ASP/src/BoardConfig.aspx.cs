@@ -223,7 +223,7 @@ public class Domain_Board_BoardConfig : System.Web.UI.Page, IRequiresSessionStat
 				GetAccessGroupId(_domainId, Mcsp.AccessGroupType.SINGLE_USER), boardId, (int) userFlag);
 
 			trans.Commit();
-
+			trans = null;
 			
 			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
 				WebUser.CurrentUser.UserId, 9,
@@ -290,6 +290,7 @@ public class Domain_Board_BoardConfig : System.Web.UI.Page, IRequiresSessionStat
 			}
 
 			trans.Commit();
+			trans = null;
 			
 			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
 				WebUser.CurrentUser.UserId, 9,
@@ -300,10 +301,13 @@ public class Domain_Board_BoardConfig : System.Web.UI.Page, IRequiresSessionStat
 
 			GotoListPage();
 		}
-		catch (Exception)
+		catch (Exception ex)
 		{
 			if (trans != null)
+			{
 				trans.Rollback();
+				SetErrorLabel(ex.Message);
+			}
 		}
 		finally
 		{

@@ -190,10 +190,13 @@ public partial class Domain_Calendar_CalendarConfig : System.Web.UI.Page
             Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, 9, string.Format("공유 일정표 수정: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), this._calendarId));
             GotoListPage();
         }
-        catch (Exception)
+        catch (Exception ex)
         {
             if (trs != null)
+            {
                 trs.Rollback();
+                SetErrorLabel(ex.Message);
+            }
         }
         finally
         {

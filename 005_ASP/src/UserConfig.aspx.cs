@@ -568,7 +568,7 @@ public partial class Domain_User_UserConfig : System.Web.UI.Page
         }
         catch (SqlException)
         {
-            if (tran != null)
+            if (tran != null && tran.Connection != null)
                 tran.Rollback();
             SetErrorLabel(Resources.ErrorMsg.UserCreateFail);
         }
