@@ -208,7 +208,7 @@ namespace Initializer {
 					// update script runs.
 					int.TryParse(ver, out schemaVersion);
 
-					for (int i = 0; arrSchemaVersion[i] != -1; i++) {
+					for (int i = 0; arrSchemaVersion[i] != -1 && !_isRaiseError; i++) {
 						if (schemaVersion < arrSchemaVersion[i])
 							UpdateDatabase(conn, string.Format(@"{0}\Schema\Update{1}.sql", _appPath, arrSchemaVersion[i]));
 					}
