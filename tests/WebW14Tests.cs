@@ -153,6 +153,11 @@ namespace Backend.Tests
             browser.Post(("__EVENTTARGET", "RadAjaxManager1"), Ajax("DeleteResource"), ("DeletedFilesHiddenField", "dot.gif"));
             Assert.DoesNotContain("name=\"ResourceCheckBox\" value=\"dot.gif\"", browser.Page);
             Assert.Contains("name=\"ResourceCheckBox\" value=\"dot.gif\"", browser.Get("/Media/ImageManager/ResourceList.aspx?subfolders=%5CNewFolder"));
+
+            // Delete with the root selected removes no folder.
+            browser.Get("/Media/ImageManager/Default.aspx");
+            browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("Delete"), ("MainTreeView", "0"));
+            Assert.Contains("name=\"ResourceCheckBox\" value=\"dot.gif\"", browser.Get("/Media/ImageManager/ResourceList.aspx?subfolders=%5CNewFolder"));
         }
 
         [Fact]
@@ -292,6 +297,9 @@ namespace Backend.Tests
             result = Import(browser, "ImportContacts2.aspx", book, "email,name\r\nfay@mail.example,Fay\r\ngus@mail.example,Gus\r\nann@mail.example,Ann\r\n");
             Assert.Contains(": 2</span>", result);
             Assert.Equal(6, db.Scalar("SELECT ab_count FROM AddrBook WHERE ab_id = @b", ("@b", book)));
+            // A blank line is no contact.
+            Import(browser, "ImportContacts.aspx", book, "name,email\r\n\r\nHal,hal@mail.example\r\n");
+            Assert.Equal(7, db.Scalar("SELECT COUNT(*) FROM Contact WHERE ab_id = @b", ("@b", book)));
 
             browser.Get("/AddrBook/Contact.aspx?addrBook=" + book);
             browser.Post(("__EVENTTARGET", "RadAjaxManager"), Ajax("RemoveAllContacts"));

@@ -138,8 +138,11 @@ namespace Backend.Tests
             string page = sa.Get("/Domain/User/SendMail.aspx?domain=" + dmId);
             Assert.Contains("value=\"postmaster@w2mail.example\"", page);
             sa.Post(("UserListBox", Option(page, "clerk (Clerk)")), ("AddButton", ">"));
-            sa.Post(("SubjectTextBox", "Welcome"), ("MsgEditor", Uri.EscapeDataString("<p>Hello <b>all</b></p>")), ("SendButton", "Send"));
-            Assert.Contains("The mail was put into 1 mailboxes.", sa.Page);
+            sa.Post(("UserListBox", Option(page, "boss (Boss)")), ("AddButton", ">"));
+            // An inline image goes to every recipient.
+            string png = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==";
+            sa.Post(("SubjectTextBox", "Welcome"), ("MsgEditor", Uri.EscapeDataString("<p>Hello <b>all</b><img src=\"data:image/png;base64," + png + "\"></p>")), ("SendButton", "Send"));
+            Assert.Contains("The mail was put into 2 mailboxes.", sa.Page);
             Assert.Equal("Welcome", db.Scalar("SELECT m.mm_subject FROM McMailboxMsg m INNER JOIN McRsMailbox b ON m.mb_id = b.mb_id WHERE b.mb_ownerId = @id AND b.mb_name = 'mcInbox'", ("@id", clerk)));
         }
 

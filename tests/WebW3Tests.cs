@@ -110,6 +110,14 @@ namespace Backend.Tests
             Assert.Equal(d.Boss, db.Scalar("SELECT du_id FROM McAccessGroupUser WHERE ag_id = @id", ("@id", team)));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM McAccessGroupUser WHERE ag_id = @id", team));
 
+            // A member removed and added back before Apply stays a member, and the form saves.
+            browser.Get(Config + "?domain=" + d.Domain + "&group=" + team);
+            browser.Post(("GroupListBox", "N" + d.Boss), ("DelButton", "< Remove"));
+            browser.Post(("UserListBox", "D" + d.Boss), ("AddButton", "Add >"));
+            browser.Post(("ApplyButton", "Apply"));
+            Assert.DoesNotContain("could not be saved", browser.Page);
+            Assert.Equal(d.Boss, db.Scalar("SELECT du_id FROM McAccessGroupUser WHERE ag_id = @id", ("@id", team)));
+
             // The list offers deleting custom groups only; deleting one takes its members and grants.
             string list = browser.Get("/Domain/Access/AccessGroupList.aspx?value=" + d.Domain);
             string delete = DeleteButton(list, "Crew");
