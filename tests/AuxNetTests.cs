@@ -164,7 +164,7 @@ namespace Backend.Tests
         }
 
         [Theory]
-        [InlineData(AuxMailParser.AttachFlag.None, "")]                                          // MailView.2: no attachments
+        [InlineData(AuxMailParser.AttachFlag.None, "")]                                          // Spamout/MailView: no attachments
         [InlineData(AuxMailParser.AttachFlag.PARSING, "Attachment:p_x.png Attachment:p_y.txt")]
         [InlineData(AuxMailParser.AttachFlag.PARSING | AuxMailParser.AttachFlag.ATYPE, "Inline:p_x.png Attachment:p_y.txt")]
         [InlineData(AuxMailParser.AttachFlag.PARSING | AuxMailParser.AttachFlag.ATTACH_NAMEMANGLING, "Attachment:p_1.png Attachment:p_2.txt")]
