@@ -123,7 +123,7 @@ public partial class Domain_Access_AccessGroupConfig : System.Web.UI.Page, IRequ
                 NameTextBox.Enabled = false;
                 DescTextBox.Enabled = false;
             }
-            if (WebUser.CurrentUser.GroupType != Mc.AccessGroupType.TotalAdmin 
+            if (WebUser.CurrentUser.GroupType != Mc.AccessGroupType.SystemAdmin 
                 && gt != Mc.AccessGroupType.Custom)
             {
                 AddButton.Enabled = false;
@@ -132,7 +132,7 @@ public partial class Domain_Access_AccessGroupConfig : System.Web.UI.Page, IRequ
                 GroupListBox.Enabled = false;
                 UserListBox.Enabled = false;
             }
-            if (gt == Mc.AccessGroupType.SecurityAdmin)
+            if (gt == Mc.AccessGroupType.SubDomain)
             {
                 AddButton.Enabled = false;
                 DelButton.Enabled = false;

@@ -52,7 +52,7 @@ public partial class Domain_Access_AccessGroupList : System.Web.UI.Page, System.
 	{
 		WebUser.AdminInfo adminInfo = WebUser.CurrentUser;
 
-		if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdministrator && adminInfo.DmId != this._domainId)
+		if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && adminInfo.DmId != this._domainId)
 			return;
 
 		SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
@@ -92,7 +92,7 @@ public partial class Domain_Access_AccessGroupList : System.Web.UI.Page, System.
 			Mcsp.AccessGroupType agType = (Mcsp.AccessGroupType)int.Parse(item["ag_type"].Text);
 			ImageButton deleteButton = item["DeleteColumn"].Controls[0] as ImageButton;
 
-			deleteButton.Visible = (agType == Mcsp.AccessGroupType.CustomAccessGroup);
+			deleteButton.Visible = (agType == Mcsp.AccessGroupType.Custom);
 		}
 	}
 }

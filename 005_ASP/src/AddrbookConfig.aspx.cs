@@ -40,7 +40,7 @@ public partial class Domain_Addrbook_AddrbookConfig : System.Web.UI.Page, System
             WebUser.AdminInfo adminInfo = WebUser.CurrentUser;
             // A domain admin is limited to their own domain. For any other domain the form stays
             // empty and Apply is disabled.
-            if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainGroup &&
+            if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin &&
                 adminInfo.DmId != _domainId)
             {
                 ApplyButton.Enabled = false;
@@ -67,7 +67,7 @@ public partial class Domain_Addrbook_AddrbookConfig : System.Web.UI.Page, System
         WebUser.AdminInfo adminInfo = WebUser.CurrentUser;
         // The check is repeated on postback because the domain comes from the query string on
         // every request.
-        if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainGroup &&
+        if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin &&
             adminInfo.DmId != _domainId)
         {
             ApplyButton.Enabled = false;
@@ -95,8 +95,8 @@ public partial class Domain_Addrbook_AddrbookConfig : System.Web.UI.Page, System
         ResAccess.DefaultAccessFlag = 1;
         ResAccess.AccessFlagXml = Resources.McRes.AddrbookAccessFlag;
         // The access values are read against the AddrbookAccessFlag resource.
-        ResAccess.AddAccessGroup(Mcsp.AccessGroupType.DomainGroup, 25);
-        ResAccess.AddAccessGroup(Mcsp.AccessGroupType.AllUserGroup, 9);
+        ResAccess.AddAccessGroup(Mcsp.AccessGroupType.DomainAdmin, 25);
+        ResAccess.AddAccessGroup(Mcsp.AccessGroupType.SubDomain, 9);
 
         if (GlobalConfig.SchemaVersion < 715)
             ShowOrder.Enabled = false;

@@ -69,7 +69,7 @@ public partial class Domain_Addrbook_AddrbookList : System.Web.UI.Page, System.W
         WebUser.AdminInfo adminInfo = WebUser.CurrentUser;
         // A domain admin asking for another domain gets an empty grid. Other group types are not
         // limited here.
-        if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainGroup && adminInfo.DmId != _domainId) return;
+        if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && adminInfo.DmId != _domainId) return;
 
         SqlConnection cnn = new SqlConnection(GlobalConfig.ConnString);
         DataSet dataSet = Mcsp.McRsAddressBookSelectByOwner(cnn, _domainId);

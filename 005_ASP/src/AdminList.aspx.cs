@@ -36,7 +36,7 @@ public partial class SysAdmin_AdminList : System.Web.UI.Page
         WebUser.AdminInfo user = WebUser.CurrentUser;
         // Both conditions are required: SystemManager group membership alone is not enough, and
         // the user id must be exactly "sa".
-        _isSa = ((user.GroupType == Mcsp.AccessGroupType.SystemManager) &&
+        _isSa = ((user.GroupType == Mcsp.AccessGroupType.SystemAdmin) &&
                  (user.UserId == "sa"));
 
         // SA 이외의 사용자는 목록 확인 불가; AdminInfo 로 이동함.

@@ -31,7 +31,7 @@ protected override void InitializeCulture()
 	{
 		if (!IsPostBack)
 		{
-			if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Admin)
+			if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
 				ApplyButton.Enabled = false;
 
 			using (SqlConnection conn = new SqlConnection(GlobalConfig.ConnString))
@@ -90,7 +90,7 @@ protected override void InitializeCulture()
 
 	protected void ApplyButton_Click(object sender, EventArgs e)
 	{
-		if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Admin)
+		if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
 			return;
 
 		using (SqlConnection conn = new SqlConnection(GlobalConfig.ConnString))

@@ -99,7 +99,7 @@ public class Domain_Board_BoardConfig : System.Web.UI.Page, IRequiresSessionStat
 		if (!IsPostBack)
 		{
 			WebUser.AdminInfo adm = WebUser.CurrentUser;
-			if (adm.GroupType == Mcsp.AccessGroupType.DOMAIN_ADMINISTRATOR && adm.DmId != _domainId)
+			if (adm.GroupType == Mcsp.AccessGroupType.DomainAdmin && adm.DmId != _domainId)
 			{
 				ApplyButton.Enabled = false;
 				return;
@@ -218,9 +218,9 @@ public class Domain_Board_BoardConfig : System.Web.UI.Page, IRequiresSessionStat
 				break;
 			}
 			Mcsp.McResourceAccessGroupInsert(conn, trans,
-				GetAccessGroupId(_domainId, Mcsp.AccessGroupType.DOMAIN_USER), boardId, (int) domainUserFlag);
+				GetAccessGroupId(_domainId, Mcsp.AccessGroupType.SubDomain), boardId, (int) domainUserFlag);
 			Mcsp.McResourceAccessGroupInsert(conn, trans,
-				GetAccessGroupId(_domainId, Mcsp.AccessGroupType.SINGLE_USER), boardId, (int) userFlag);
+				GetAccessGroupId(_domainId, Mcsp.AccessGroupType.FolderOwner), boardId, (int) userFlag);
 
 			trans.Commit();
 			trans = null;

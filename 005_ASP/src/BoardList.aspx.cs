@@ -76,7 +76,7 @@ public class Domain_Board_BoardList : System.Web.UI.Page, IRequiresSessionState
 	protected void BoardGrid_NeedDataSource(object source, Telerik.Web.UI.GridNeedDataSourceEventArgs e)
 	{
 		WebUser.AdminInfo adm = WebUser.CurrentUser;
-		if (adm.GroupType == Mcsp.AccessGroupType.DOMAIN_ADMINISTRATOR && adm.DmId != _domainId)
+		if (adm.GroupType == Mcsp.AccessGroupType.DomainAdmin && adm.DmId != _domainId)
 			return;
 
 		SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);

@@ -47,7 +47,7 @@ public partial class Domain_Calendar_CalendarConfig : System.Web.UI.Page
         if (!IsPostBack)
         {
             WebUser.AdminInfo ai = WebUser.CurrentUser;
-            if ((ai.GroupType == Mcsp.AccessGroupType.Domain) && (ai.DmId != _domainId))
+            if ((ai.GroupType == Mcsp.AccessGroupType.DomainAdmin) && (ai.DmId != _domainId))
             {
                 ApplyButton.Enabled = false;
                 return;
@@ -87,8 +87,8 @@ public partial class Domain_Calendar_CalendarConfig : System.Web.UI.Page
         ResAccess.DomainId = _domainId;
         ResAccess.DefaultAccessFlag = 1;
         ResAccess.AccessFlagXml = Resources.McRes.CalendarAccessFlag;
-    	ResAccess.AddAccessGroup(Mcsp.AccessGroupType.Domain, (int)Mcsp.CalendarAccessFlag.FA_ALL);
-        ResAccess.AddAccessGroup(Mcsp.AccessGroupType.Admin, (int)Mcsp.CalendarAccessFlag.FA_VIEW);
+    	ResAccess.AddAccessGroup(Mcsp.AccessGroupType.DomainAdmin, (int)Mcsp.CalendarAccessFlag.FA_ALL);
+        ResAccess.AddAccessGroup(Mcsp.AccessGroupType.SystemAdmin, (int)Mcsp.CalendarAccessFlag.FA_VIEW);
 
 		if (GlobalConfig.SchemaVersion < 715)
 			this.ShowOrder.Enabled = false;

@@ -67,7 +67,7 @@ public partial class Domain_Calendar_CalendarList : System.Web.UI.Page
 	protected void CalendarGrid_NeedDataSource(object source, GridNeedDataSourceEventArgs e)
     {
         WebUser.AdminInfo ai = WebUser.CurrentUser;
-        if ((ai.GroupType == Mcsp.AccessGroupType.Domain) && (ai.DmId != _domainId))
+        if ((ai.GroupType == Mcsp.AccessGroupType.DomainAdmin) && (ai.DmId != _domainId))
             return;
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
         DataSet calendarList = Mcsp.McRsCalendarSelectByOwner(conn, _domainId);

@@ -30,7 +30,7 @@ public partial class Domain_DomainList : System.Web.UI.Page, IRequiresSessionSta
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (!this.IsPostBack && WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Administrators)
+        if (!this.IsPostBack && WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
             DomainGrid.Visible = false;
     }
 

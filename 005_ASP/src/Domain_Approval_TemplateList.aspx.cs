@@ -69,7 +69,7 @@ public partial class Domain_Approval_TemplateList : System.Web.UI.Page
     protected void ApvTemplateGrid_NeedDataSource(object source, Telerik.Web.UI.GridNeedDataSourceEventArgs e)
     {
         WebUser.AdminInfo ai = WebUser.CurrentUser;
-        if (ai.GroupType == Mcsp.AccessGroupType.DomainManager &&
+        if (ai.GroupType == Mcsp.AccessGroupType.DomainAdmin &&
             ai.DmId != _domainId)
         {
             return;

@@ -36,7 +36,7 @@ public partial class Domain_User_UserList : System.Web.UI.Page
         {
             WebUser.AdminInfo ai = WebUser.CurrentUser;
 
-            if (ai.GroupType == Mcsp.AccessGroupType.Customer &&
+            if (ai.GroupType == Mcsp.AccessGroupType.DomainAdmin &&
                 ai.DmId != _domainId)
             {
                 NewButton.Enabled = false;
@@ -71,7 +71,7 @@ public partial class Domain_User_UserList : System.Web.UI.Page
     {
         // (0) 대행사 권한을 가진 사용자가 접속한 경우 권한이 있는 대행사 외의 정보는 보여지지 않는다.
         WebUser.AdminInfo ai = WebUser.CurrentUser;
-        if (ai.GroupType == Mcsp.AccessGroupType.Customer &&
+        if (ai.GroupType == Mcsp.AccessGroupType.DomainAdmin &&
             ai.DmId != _domainId)
         {
             return;

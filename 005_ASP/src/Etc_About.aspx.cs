@@ -52,7 +52,7 @@ public partial class Etc_About : System.Web.UI.Page
         if (!IsPostBack)
         {
             // Non-admins get the page on first load with none of the labels filled.
-            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Admin)
+            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
             {
                 return;
             }

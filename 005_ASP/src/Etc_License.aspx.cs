@@ -60,7 +60,7 @@ public partial class Etc_License : System.Web.UI.Page
     /// </summary>
     protected void LicenseGrid_NeedDataSource(object source, GridNeedDataSourceEventArgs e)
     {
-        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Admin)
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
         {
             return;
         }

@@ -33,7 +33,7 @@ public partial class Etc_Mobile : System.Web.UI.Page
     /// </summary>
     protected void MobileGrid_NeedDataSource(object source, GridNeedDataSourceEventArgs e)
     {
-        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Admin)
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
         {
             return;
         }   

@@ -36,7 +36,7 @@ public partial class Domain_Access_GroupDlg : System.Web.UI.Page, System.Web.Ses
 		{
 			WebUser.AdminInfo adminInfo = WebUser.CurrentUser;
 
-			if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdministrator && adminInfo.DmId != this._domainId)
+			if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && adminInfo.DmId != this._domainId)
 				return;
 
 			LoadAccessGroup();

@@ -44,7 +44,7 @@ public partial class Domain_Calendar_HolidayList : System.Web.UI.Page
     protected void HolidayGrid_NeedDataSource(object source, GridNeedDataSourceEventArgs e)
     {
         WebUser.AdminInfo ai = WebUser.CurrentUser;
-        if ((ai.GroupType == Mcsp.AccessGroupType.Domain) && (ai.DmId != _domainId))
+        if ((ai.GroupType == Mcsp.AccessGroupType.DomainAdmin) && (ai.DmId != _domainId))
             return;
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
         DataSet holidayList = Mcsp.McHolidaySelectByCulture(conn, _domainId, "ko");
@@ -55,7 +55,7 @@ public partial class Domain_Calendar_HolidayList : System.Web.UI.Page
     protected void HolidayGrid_ItemCommand(object source, GridCommandEventArgs e)
     {
         WebUser.AdminInfo ai = WebUser.CurrentUser;
-        if ((ai.GroupType == Mcsp.AccessGroupType.Domain) && (ai.DmId != _domainId))
+        if ((ai.GroupType == Mcsp.AccessGroupType.DomainAdmin) && (ai.DmId != _domainId))
             return;
         if (e.CommandName == RadGrid.PerformInsertCommandName)
         {

@@ -34,7 +34,7 @@ public partial class Domain_PermitSend_List : System.Web.UI.Page
         WebUser.AdminInfo ai = WebUser.CurrentUser;
         
         // 도메인 관리자는 자신의 도메인이 아니면 읽지 못한다.
-        if( ai.GroupType == Mcsp.AccessGroupType.AdminDomain && ai.DmId != _domainId )
+        if( ai.GroupType == Mcsp.AccessGroupType.DomainAdmin && ai.DmId != _domainId )
         {
             return;
         }

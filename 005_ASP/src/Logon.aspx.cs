@@ -149,7 +149,7 @@ public partial class Logon : System.Web.UI.Page, System.Web.SessionState.IRequir
                             DataRow row2 = ds2.Tables[0].Rows[0];
                             TORVINIA.MailCarrier.StgBase.Mcsp.AccessGroupType type
                                 = (TORVINIA.MailCarrier.StgBase.Mcsp.AccessGroupType)row2["ag_type"];
-                            if (type == TORVINIA.MailCarrier.StgBase.Mcsp.AccessGroupType.Domain)
+                            if (type == TORVINIA.MailCarrier.StgBase.Mcsp.AccessGroupType.DomainAdmin)
                             {
                                 Response.Cookies["DefaultLanguage"].Value = LangComboBox.SelectedValue;
                                 Response.Cookies["DefaultLanguage"].Expires = DateTime.Now.AddDays(365.0);

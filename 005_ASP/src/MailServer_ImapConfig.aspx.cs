@@ -41,7 +41,7 @@ public partial class MailServer_ImapConfig : System.Web.UI.Page
         if (!IsPostBack)
         {
             // Other users can view the settings but cannot apply them.
-            if (WebUser.CurrentUser.GroupType != AccessGroupType.SuperUser)
+            if (WebUser.CurrentUser.GroupType != AccessGroupType.SystemAdmin)
                 ApplyButton.Enabled = false;
 
             SqlConnection connection = new SqlConnection(GlobalConfig.ConnString);
@@ -95,7 +95,7 @@ public partial class MailServer_ImapConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
-        if (WebUser.CurrentUser.GroupType != AccessGroupType.SuperUser)
+        if (WebUser.CurrentUser.GroupType != AccessGroupType.SystemAdmin)
             return;
 
         SqlConnection connection = new SqlConnection(GlobalConfig.ConnString);

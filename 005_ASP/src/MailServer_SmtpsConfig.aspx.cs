@@ -23,7 +23,7 @@ public partial class MailServer_SmtpsConfig : System.Web.UI.Page
 
         if (!IsPostBack)
         {
-            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Admin)
+            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
                 ApplyButton.Enabled = false;
 
             SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
@@ -83,7 +83,7 @@ public partial class MailServer_SmtpsConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
-        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Admin)
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
             return;
 
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);

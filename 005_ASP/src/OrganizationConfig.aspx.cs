@@ -42,7 +42,7 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 		{
 			WebUser.AdminInfo adminInfo = WebUser.CurrentUser;
 
-			if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdministrator && adminInfo.DmId != this._domainId)
+			if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && adminInfo.DmId != this._domainId)
 			{
 				ApplyButton.Enabled = false;
 				return;
@@ -81,8 +81,8 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 		ResAccess.DomainId = _domainId;
 		ResAccess.DefaultAccessFlag = (int)Mcsp.OrganizationAccessFlag.READ;
 		ResAccess.AccessFlagXml = Resources.McRes.OrganizationAccessFlag;
-		ResAccess.AddAccessGroup(Mcsp.AccessGroupType.DomainAdministrator, (int)Mcsp.OrganizationAccessFlag.READ_WRITE_IMESSAGER);
-		ResAccess.AddAccessGroup(Mcsp.AccessGroupType.ClassicAdministrators, (int)Mcsp.OrganizationAccessFlag.READ);
+		ResAccess.AddAccessGroup(Mcsp.AccessGroupType.DomainAdmin, (int)Mcsp.OrganizationAccessFlag.READ_WRITE_IMESSAGER);
+		ResAccess.AddAccessGroup(Mcsp.AccessGroupType.SystemAdmin, (int)Mcsp.OrganizationAccessFlag.READ);
 	}
 
 	private void LoadOrganizationConfig()

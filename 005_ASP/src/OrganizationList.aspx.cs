@@ -40,7 +40,7 @@ public partial class Domain_Organization_OrganizationList : System.Web.UI.Page
     {
         WebUser.AdminInfo admin = WebUser.CurrentUser;
 
-        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdministrator && admin.DmId != _domainId)
+        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != _domainId)
             return;
 
         SqlConnection cn = new SqlConnection(GlobalConfig.ConnString);

@@ -38,7 +38,7 @@ public partial class Domain_Organization_OrgzTitleEdit : System.Web.UI.Page
     {
         WebUser.AdminInfo admin = WebUser.CurrentUser;
 
-        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdministrator && admin.DmId != _domainId)
+        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != _domainId)
             return;
 
         SqlConnection cn = new SqlConnection(GlobalConfig.ConnString);
@@ -50,7 +50,7 @@ public partial class Domain_Organization_OrgzTitleEdit : System.Web.UI.Page
     protected void TitleGrid_ItemCommand(object source, GridCommandEventArgs e)
     {
         WebUser.AdminInfo admin = WebUser.CurrentUser;
-        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdministrator && admin.DmId != _domainId &&
+        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != _domainId &&
             (e.CommandName == "PerformInsert" || e.CommandName == "Update" || e.CommandName == "Delete"))
             return;
 

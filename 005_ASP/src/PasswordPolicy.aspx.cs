@@ -33,7 +33,7 @@ public partial class Domain_PasswordPolicy : System.Web.UI.Page, System.Web.Sess
 
             // 수정 권한 체크
             WebUser.AdminInfo CurrentUser = WebUser.CurrentUser;
-            if (CurrentUser.GroupType != Mcsp.AccessGroupType.SuperAdmin)
+            if (CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
             {
                 ApplyButton.Enabled = false;
                 ApplyAllButton.Enabled = false;
@@ -43,7 +43,7 @@ public partial class Domain_PasswordPolicy : System.Web.UI.Page, System.Web.Sess
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
-        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SuperAdmin)
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
             return;
 
         PasswordPolicy policy = new PasswordPolicy();
@@ -57,7 +57,7 @@ public partial class Domain_PasswordPolicy : System.Web.UI.Page, System.Web.Sess
 
     protected void ApplyAllButton_Click(object sender, EventArgs e)
     {
-        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SuperAdmin)
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
             return;
 
         SqlConnection cn = new SqlConnection(GlobalConfig.ConnString);

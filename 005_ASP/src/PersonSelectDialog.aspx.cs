@@ -44,7 +44,7 @@ public partial class Domain_Approval_PersonSelectDialog : System.Web.UI.Page
     {
         var userInfo = WebUser.CurrentUser;
         // Domain-level users get an empty list for any domain but their own.
-        if (userInfo.GroupType == Mcsp.AccessGroupType.Domain && userInfo.DmId != _domainId)
+        if (userInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && userInfo.DmId != _domainId)
             return;
 
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);

@@ -19,7 +19,7 @@ public partial class Rtds_RtdsConfig : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SuperAdmin)
+            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
                 ApplyButton.Enabled = false;
 
             SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
@@ -50,7 +50,7 @@ public partial class Rtds_RtdsConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
-        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SuperAdmin)
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
             return;
 
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);

@@ -64,7 +64,7 @@ public partial class Domain_User_SendMail : System.Web.UI.Page
         {
             WebUser.AdminInfo user = WebUser.CurrentUser;
 
-            if (user.GroupType == Mcsp.AccessGroupType.Domain)
+            if (user.GroupType == Mcsp.AccessGroupType.DomainAdmin)
             {
                 if (user.DmId != _domainId)
                 {

@@ -35,7 +35,7 @@ public partial class MailServer_ServiceList : System.Web.UI.Page
     {
         if (!this.IsPostBack)
         {
-            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Service)
+            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
                 ApplyButton.Enabled = false;
 
             Session["wmi_password"] = "";

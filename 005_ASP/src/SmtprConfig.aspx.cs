@@ -48,7 +48,7 @@ public partial class MailServer_SmtprConfig : System.Web.UI.Page
 
         if (!this.IsPostBack)
         {
-            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Manage)
+            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
                 this.ApplyButton.Enabled = false;
 
             SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
@@ -118,7 +118,7 @@ public partial class MailServer_SmtprConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
-        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Manage)
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
             return;
 
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);

@@ -47,7 +47,7 @@ public partial class Domain_SpamConfig : System.Web.UI.Page, System.Web.SessionS
 			WebUser.AdminInfo ai = WebUser.CurrentUser;
 
 			// check access level
-			if (ai.GroupType == Mcsp.AccessGroupType.Domain && ai.DmId != _domainId) {
+			if (ai.GroupType == Mcsp.AccessGroupType.DomainAdmin && ai.DmId != _domainId) {
 				// An admin limited to another domain gets a read-only page. The return also skips
 				// the ViewState setup at the end of this block.
 				ApplyButton.Enabled = false;
@@ -203,7 +203,7 @@ public partial class Domain_SpamConfig : System.Web.UI.Page, System.Web.SessionS
 	{
 		// check access level
 		WebUser.AdminInfo ai = WebUser.CurrentUser;
-		if (ai.GroupType == Mcsp.AccessGroupType.Domain && ai.DmId != _domainId)
+		if (ai.GroupType == Mcsp.AccessGroupType.DomainAdmin && ai.DmId != _domainId)
 			return;
 
 		SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);

@@ -93,7 +93,7 @@ public partial class Spamout_SpamList : System.Web.UI.Page, System.Web.SessionSt
     protected void MailGrid_NeedDataSource(object source, GridNeedDataSourceEventArgs e)
     {
         // Other groups get no data source, and the count label is left unchanged.
-        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.AdminGroup) return;
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin) return;
         
         SqlConnection cnn = new SqlConnection(GlobalConfig.ConnString);
         DataSet dataSet = Mcsp.McSpamoutMsgSelectAll(cnn, (int) _mode);

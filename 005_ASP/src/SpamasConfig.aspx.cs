@@ -35,7 +35,7 @@ public partial class Spamout_SpamasConfig : System.Web.UI.Page
     {
         if (!this.IsPostBack)
         {
-            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Manage)
+            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
                 this.ApplyButton.Enabled = false;
 
             SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
@@ -68,7 +68,7 @@ public partial class Spamout_SpamasConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
-        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Manage)
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
             return;
 
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);

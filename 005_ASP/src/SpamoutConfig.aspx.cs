@@ -53,7 +53,7 @@ public partial class Spamout_SpamoutConfig : System.Web.UI.Page
         if (!this.IsPostBack)
         {
             // 2005.12.11 °ü¸®ÀÚ ±×·ìÀÌ MailSoftwareConfig ÀÎ °æ¿ì¿¡¸¸ ¼öÁ¤ Çã¿ë
-            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Manage)
+            if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
                 this.ApplyButton.Enabled = false;
 
             string strServerName = this.Request.ServerVariables["SERVER_NAME"];
@@ -96,7 +96,7 @@ public partial class Spamout_SpamoutConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
-        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Manage)
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
             return;
 
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
@@ -117,7 +117,7 @@ public partial class Spamout_SpamoutConfig : System.Web.UI.Page
 
     protected void RebuildCorpusButton_Click(object sender, EventArgs e)
     {
-        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.Manage)
+        if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
             return;
 
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);

@@ -55,7 +55,7 @@ public partial class Domain_User_UserConfig : System.Web.UI.Page
 
             // 사용자가 relay이면 ApplyButton을 disable한다.
             WebUser.AdminInfo admin = WebUser.CurrentUser;
-            if (admin.GroupType == AccessGroupType.Relay && admin.DmId != _domainId)
+            if (admin.GroupType == AccessGroupType.DomainAdmin && admin.DmId != _domainId)
             {
                 ApplyButton.Enabled = false;
                 return;
@@ -922,7 +922,7 @@ public partial class Domain_User_UserConfig : System.Web.UI.Page
         {
             string groupId = GroupListBox.SelectedItem.Value.Substring(1);
             AccessGroupType groupType = GetGroupType(groupId);
-            if (WebUser.CurrentUser.GroupType == AccessGroupType.Admin || groupType == AccessGroupType.Mailbox)
+            if (WebUser.CurrentUser.GroupType == AccessGroupType.SystemAdmin || groupType == AccessGroupType.Custom)
             {
                 string aValue = "A" + GroupListBox.SelectedItem.Value.Substring(1);
                 ListItem li = new ListItem(GroupListBox.SelectedItem.Text, aValue);
@@ -945,7 +945,7 @@ public partial class Domain_User_UserConfig : System.Web.UI.Page
         {
             string groupId = MyGroupListBox.SelectedItem.Value.Substring(1);
             AccessGroupType groupType = GetGroupType(groupId);
-            if (WebUser.CurrentUser.GroupType == AccessGroupType.Admin || groupType == AccessGroupType.Mailbox)
+            if (WebUser.CurrentUser.GroupType == AccessGroupType.SystemAdmin || groupType == AccessGroupType.Custom)
             {
                 string dValue = "D" + MyGroupListBox.SelectedItem.Value.Substring(1);
                 ListItem li = new ListItem(MyGroupListBox.SelectedItem.Text, dValue);

@@ -39,7 +39,7 @@ public partial class Domain_Access_UserDlg : System.Web.UI.Page
         if (!IsPostBack)
         {
             WebUser.AdminInfo ai = WebUser.CurrentUser;
-            if ((ai.GroupType == Mcsp.AccessGroupType.Domain) && (ai.DmId != domainId))
+            if ((ai.GroupType == Mcsp.AccessGroupType.DomainAdmin) && (ai.DmId != domainId))
                 return;
             SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
             DataSet user = Mcsp.McDomainUserSelectAll(conn, domainId);
@@ -56,7 +56,7 @@ public partial class Domain_Access_UserDlg : System.Web.UI.Page
     {
         Guid domainId = WebParam.GetGuidParamValue("domain");
         WebUser.AdminInfo ai = WebUser.CurrentUser;
-        if ((ai.GroupType == Mcsp.AccessGroupType.Domain) && (ai.DmId != domainId))
+        if ((ai.GroupType == Mcsp.AccessGroupType.DomainAdmin) && (ai.DmId != domainId))
             return;
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);        
         UserView.Nodes.Clear();

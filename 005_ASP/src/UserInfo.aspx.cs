@@ -52,7 +52,7 @@ public partial class Domain_User_UserInfo : System.Web.UI.Page
         if (!IsPostBack)
         {
             var acInfo = WebUser.CurrentUser;
-            if (acInfo.GroupType == Mcsp.AccessGroupType.ClientAdmin && acInfo.DmId != _domainId)
+            if (acInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && acInfo.DmId != _domainId)
             {
 		        ApplyButton.Enabled = false;
                 return;

@@ -31,7 +31,7 @@ public partial class Domain_User_UserRestore : System.Web.UI.Page
         if (!IsPostBack)
         {
             var acInfo = WebUser.CurrentUser;
-            if (acInfo.GroupType == Mcsp.AccessGroupType.ClientAdmin && acInfo.DmId != _domainId)
+            if (acInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && acInfo.DmId != _domainId)
             {
                 RecoverButton.Enabled = false;
                 return;
@@ -148,7 +148,7 @@ public partial class Domain_User_UserRestore : System.Web.UI.Page
     private bool CanAccessDomain()
     {
         var acInfo = WebUser.CurrentUser;
-        return !(acInfo.GroupType == Mcsp.AccessGroupType.ClientAdmin && acInfo.DmId != _domainId);
+        return !(acInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && acInfo.DmId != _domainId);
     }
 
     void GotoListPage()

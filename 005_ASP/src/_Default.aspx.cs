@@ -31,12 +31,12 @@ public partial class _Default : System.Web.UI.Page, System.Web.SessionState.IReq
         if (!IsPostBack)
         {
             string menuData = "";
-            if (WebUser.CurrentUser.GroupType == TORVINIA.MailCarrier.StgBase.Mcsp.AccessGroupType.Administrator)
+            if (WebUser.CurrentUser.GroupType == TORVINIA.MailCarrier.StgBase.Mcsp.AccessGroupType.SystemAdmin)
                 menuData = string.Format("~/App_Data/MainMenuAdmin.{0}.xml", WebUser.CurrentUser.UiLanguage);
             else
                 menuData = string.Format("~/App_Data/MainMenuDomain.{0}.xml", WebUser.CurrentUser.UiLanguage);
             MainMenu.LoadContentFile(menuData);
-            if (WebUser.CurrentUser.GroupType != TORVINIA.MailCarrier.StgBase.Mcsp.AccessGroupType.Administrator)
+            if (WebUser.CurrentUser.GroupType != TORVINIA.MailCarrier.StgBase.Mcsp.AccessGroupType.SystemAdmin)
                 RightPane.ContentUrl = "Etc/About2.aspx";
         }
         _helpUrl = string.Format("http://manual.example/ko/mailcarrier/manual.asp?ver={0}", GlobalConfig.HelpVersion);

@@ -31,7 +31,7 @@ public partial class MailServer_LoginInfoConfig : Page, System.Web.SessionState.
 	protected void Page_Load(object sender, EventArgs e)
 	{
 		if (!IsPostBack) {
-			if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SuperAdmin)
+			if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
 				this.ApplyButton.Enabled = false;
 			SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
 			try {
@@ -48,7 +48,7 @@ public partial class MailServer_LoginInfoConfig : Page, System.Web.SessionState.
 
 	protected void ApplyButton_Click(object sender, EventArgs e)
 	{
-		if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SuperAdmin)
+		if (WebUser.CurrentUser.GroupType != Mcsp.AccessGroupType.SystemAdmin)
 			return;
 
 		SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);

@@ -12,8 +12,7 @@ namespace TORVINIA.MailCarrier.StgBase
 	public partial class Mcsp
 	{
 		/// <summary>
-		/// ag_type of a group, and the kind of administrator logged on to the console. The code
-		/// names each kind under several names; the names of one kind share its value.
+		/// ag_type of a group, and the kind of administrator logged on to the console.
 		/// SystemAdmin (1) is the console's system administrator and belongs to no domain's
 		/// group. A new domain gets one group each of DomainAdmin (2), SubDomain (3: the domain
 		/// users, every new user's group) and FolderOwner (5).
@@ -21,41 +20,10 @@ namespace TORVINIA.MailCarrier.StgBase
 		public enum AccessGroupType
 		{
 			SystemAdmin = 1,
-			Admin = SystemAdmin,
-			AdminGroup = SystemAdmin,
-			Administrator = SystemAdmin,
-			Administrators = SystemAdmin,
-			ClassicAdministrators = SystemAdmin,
-			Manage = SystemAdmin,
-			Service = SystemAdmin,
-			SuperAdmin = SystemAdmin,
-			SuperUser = SystemAdmin,
-			SystemManager = SystemAdmin,
-			TotalAdmin = SystemAdmin,
-
 			DomainAdmin = 2,
-			Domain = DomainAdmin,
-			AdminDomain = DomainAdmin,
-			ClientAdmin = DomainAdmin,
-			Customer = DomainAdmin,
-			DOMAIN_ADMINISTRATOR = DomainAdmin,
-			DomainAdministrator = DomainAdmin,
-			DomainGroup = DomainAdmin,
-			DomainManager = DomainAdmin,
-			Relay = DomainAdmin,
-
 			SubDomain = 3,
-			DOMAIN_USER = SubDomain,
-			AllUserGroup = SubDomain,
-			SecurityAdmin = SubDomain,
-
 			Custom = 4,
-			CustomAccessGroup = Custom,
-			Mailbox = Custom,
-
 			FolderOwner = 5,
-			SINGLE_USER = FolderOwner,
-
 			RelaySendOnly = 6,
 		}
 
