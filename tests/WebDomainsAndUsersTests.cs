@@ -6,13 +6,13 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>W2: domains, users and system administrators, through the running console.</summary>
-    public class WebW2Tests : IClassFixture<WebConsole>
+    /// <summary>Domains, users and system administrators, through the running console.</summary>
+    public class WebDomainsAndUsersTests : IClassFixture<WebConsole>
     {
         readonly WebConsole console;
         readonly Database db = Database.Shared;
 
-        public WebW2Tests(WebConsole console)
+        public WebDomainsAndUsersTests(WebConsole console)
         {
             this.console = console;
         }
@@ -121,7 +121,7 @@ namespace Backend.Tests
             Assert.Contains("value=\"Daily Planet\"", boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={dmId}"));
 
             // A picture chosen in the picture editor (uploaded, then saved into WebTemp) and applied.
-            boss.Page = WebW14Tests.PostFile(boss, boss.Get("/User/SelectImage.aspx"), console.BaseUrl + "/User/SelectImage.aspx", "AsyncUpload", "dot.gif", WebW14Tests.Gif);
+            boss.Page = WebMailerSettingsTests.PostFile(boss, boss.Get("/User/SelectImage.aspx"), console.BaseUrl + "/User/SelectImage.aspx", "AsyncUpload", "dot.gif", WebMailerSettingsTests.Gif);
             string picture = Regex.Match(boss.Post(("__EVENTTARGET", "ImageEditor"), ("__EVENTARGUMENT", "Save")), "data-argument=\"([^\"]+)\"").Groups[1].Value;
             boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={dmId}&list=false");
             boss.Post(("ImageIDHiddenField", picture), ("ApplyButton", "Apply"));

@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>W10: archive search and messages, antivirus, RTDS and spam screens, through the running console.</summary>
-    public class WebW10Tests : IClassFixture<WebConsole>, IClassFixture<WebW10Tests.Archive>
+    /// <summary>Archive search and messages, antivirus, RTDS and spam screens, through the running console.</summary>
+    public class WebArchiveAndSpamTests : IClassFixture<WebConsole>, IClassFixture<WebArchiveAndSpamTests.Archive>
     {
         /// <summary>The archive server's stand-in (stubs/ArchiveServer), where McGlobalConfig points the console.</summary>
         public sealed class Archive : IDisposable
@@ -39,7 +39,7 @@ namespace Backend.Tests
         readonly Archive archive;
         readonly Database db = Database.Shared;
 
-        public WebW10Tests(WebConsole console, Archive archive)
+        public WebArchiveAndSpamTests(WebConsole console, Archive archive)
         {
             this.console = console;
             this.archive = archive;

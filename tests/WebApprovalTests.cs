@@ -9,13 +9,13 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>W6: approval templates (Domain/Approval) and send permission (Domain/PermitSend, Mail/PermitSend).</summary>
-    public class WebW6Tests : IClassFixture<WebConsole>
+    /// <summary>Approval templates (Domain/Approval) and send permission (Domain/PermitSend, Mail/PermitSend).</summary>
+    public class WebApprovalTests : IClassFixture<WebConsole>
     {
         readonly WebConsole console;
         readonly Database db = Database.Shared;
 
-        public WebW6Tests(WebConsole console)
+        public WebApprovalTests(WebConsole console)
         {
             this.console = console;
         }

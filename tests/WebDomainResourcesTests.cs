@@ -5,13 +5,13 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>W5: a domain's shared resources, mailing lists, filters and spam settings, through the running console.</summary>
-    public class WebW5Tests : IClassFixture<WebConsole>
+    /// <summary>A domain's shared resources, mailing lists, filters and spam settings, through the running console.</summary>
+    public class WebDomainResourcesTests : IClassFixture<WebConsole>
     {
         readonly WebConsole console;
         readonly Database db = Database.Shared;
 
-        public WebW5Tests(WebConsole console)
+        public WebDomainResourcesTests(WebConsole console)
         {
             this.console = console;
         }

@@ -7,13 +7,13 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>W4: organization charts, through the running console.</summary>
-    public class WebW4Tests : IClassFixture<WebConsole>
+    /// <summary>Organization charts, through the running console.</summary>
+    public class WebOrganizationTests : IClassFixture<WebConsole>
     {
         readonly WebConsole console;
         readonly Database db = Database.Shared;
 
-        public WebW4Tests(WebConsole console)
+        public WebOrganizationTests(WebConsole console)
         {
             this.console = console;
         }

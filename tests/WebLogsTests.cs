@@ -10,8 +10,8 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>W8: logs, sessions and locked users, through the running console.</summary>
-    public class WebW8Tests : IClassFixture<WebConsole>, IClassFixture<WebW8Tests.Services>
+    /// <summary>Logs, sessions and locked users, through the running console.</summary>
+    public class WebLogsTests : IClassFixture<WebConsole>, IClassFixture<WebLogsTests.Services>
     {
         /// <summary>
         /// The install folder (HKLM\SOFTWARE\Tab\MailCarrier Enterprise\7's default value) and the
@@ -58,7 +58,7 @@ namespace Backend.Tests
         readonly Services services;
         readonly Database db = Database.Shared;
 
-        public WebW8Tests(WebConsole console, Services services)
+        public WebLogsTests(WebConsole console, Services services)
         {
             this.console = console;
             this.services = services;

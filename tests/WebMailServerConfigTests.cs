@@ -8,13 +8,13 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>W7: the mail-server configuration screens, through the running console.</summary>
-    public class WebW7Tests : IClassFixture<WebConsole>
+    /// <summary>The mail-server configuration screens, through the running console.</summary>
+    public class WebMailServerConfigTests : IClassFixture<WebConsole>
     {
         readonly WebConsole console;
         readonly Database db = Database.Shared;
 
-        public WebW7Tests(WebConsole console)
+        public WebMailServerConfigTests(WebConsole console)
         {
             this.console = console;
         }

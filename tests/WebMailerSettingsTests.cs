@@ -8,13 +8,13 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>W14: the Mailer's login users, address books, templates, media and system settings, through the running console.</summary>
-    public class WebW14Tests : IClassFixture<WebConsole>
+    /// <summary>The Mailer's login users, address books, templates, media and system settings, through the running console.</summary>
+    public class WebMailerSettingsTests : IClassFixture<WebConsole>
     {
         readonly WebConsole console;
         readonly Database db = Database.Shared;
 
-        public WebW14Tests(WebConsole console)
+        public WebMailerSettingsTests(WebConsole console)
         {
             this.console = console;
         }

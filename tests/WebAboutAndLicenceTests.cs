@@ -6,13 +6,13 @@ using Xunit;
 
 namespace Backend.Tests
 {
-	/// <summary>W11: About, the licence and mobile devices, through the running console as the system administrator.</summary>
-	public class WebW11Tests : IClassFixture<WebConsole>
+	/// <summary>About, the licence and mobile devices, through the running console as the system administrator.</summary>
+	public class WebAboutAndLicenceTests : IClassFixture<WebConsole>
 	{
 		readonly WebConsole console;
 		readonly Database db = Database.Shared;
 
-		public WebW11Tests(WebConsole console)
+		public WebAboutAndLicenceTests(WebConsole console)
 		{
 			this.console = console;
 		}

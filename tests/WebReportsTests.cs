@@ -7,13 +7,13 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>W9: the mail-server reports over the services' log tables, through the running console.</summary>
-    public class WebW9Tests : IClassFixture<WebConsole>
+    /// <summary>The mail-server reports over the services' log tables, through the running console.</summary>
+    public class WebReportsTests : IClassFixture<WebConsole>
     {
         readonly WebConsole console;
         readonly Database db = Database.Shared;
 
-        public WebW9Tests(WebConsole console)
+        public WebReportsTests(WebConsole console)
         {
             this.console = console;
         }

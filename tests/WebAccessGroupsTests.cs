@@ -6,13 +6,13 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>W3: access groups and resource access, through the running console.</summary>
-    public class WebW3Tests : IClassFixture<WebConsole>
+    /// <summary>Access groups and resource access, through the running console.</summary>
+    public class WebAccessGroupsTests : IClassFixture<WebConsole>
     {
         readonly WebConsole console;
         readonly Database db = Database.Shared;
 
-        public WebW3Tests(WebConsole console)
+        public WebAccessGroupsTests(WebConsole console)
         {
             this.console = console;
         }
@@ -150,7 +150,7 @@ namespace Backend.Tests
         [Fact]
         public void ResourceAccessGrantsExactlyTheFlagsTicked()
         {
-            // Hosted by the organization chart's form (W4); its flags are Read 1, Write 2, Messenger 4.
+            // Hosted by the organization chart's form; its flags are Read 1, Write 2, Messenger 4.
             var d = NewDomain("w3res.example");
             Guid users = Group(d.Domain, 3), chart;
             using (var conn = db.Open())

@@ -9,14 +9,14 @@ using Xunit;
 
 namespace Backend.Tests
 {
-    /// <summary>W12: the Mailer's campaigns (Campaign/Send, Campaign/Relay): properties, options, recipients, message, sending.</summary>
-    public class WebW12Tests : IClassFixture<WebConsole>
+    /// <summary>The Mailer's campaigns (Campaign/Send, Campaign/Relay): properties, options, recipients, message, sending.</summary>
+    public class WebCampaignsTests : IClassFixture<WebConsole>
     {
         readonly WebConsole console;
         readonly Database db = Database.Shared;
         const string SendRoot = "9aa77c74-ac8b-4028-9d7e-54af0e5d8d13", RelayRoot = "860d135e-4bb9-4fcb-97a4-53fdc420ed47";
 
-        public WebW12Tests(WebConsole console)
+        public WebCampaignsTests(WebConsole console)
         {
             this.console = console;
         }
@@ -32,7 +32,7 @@ namespace Backend.Tests
         /// <summary>This class's folder under a root (the tree's own test counts what stands right under the roots).</summary>
         Guid Folder(string root)
         {
-            string name = "W12 " + root.Substring(0, 4);
+            string name = "Campaigns " + root.Substring(0, 4);
             object id = db.Scalar("SELECT c_id FROM CampaignTree WHERE ct_name = @n", ("@n", name));
             if (id != null)
                 return (Guid)id;

@@ -8,10 +8,10 @@ using Xunit;
 namespace Backend.Tests
 {
     /// <summary>
-    /// W13: a campaign's reports, opened at their own URLs with ?campaign= (the reporting frame that
-    /// links them is W12's). The sending service is absent: its rows are put in with SQL.
+    /// A campaign's reports, opened at their own URLs with ?campaign= (the reporting frame that
+    /// links them is the campaigns' own). The sending service is absent: its rows are put in with SQL.
     /// </summary>
-    public class WebW13Tests : IClassFixture<WebConsole>
+    public class WebCampaignReportsTests : IClassFixture<WebConsole>
     {
         readonly Database db = Database.Shared;
         readonly WebConsole.Session browser;
@@ -19,7 +19,7 @@ namespace Backend.Tests
         // A reader of the campaign's mail: no logon, redirects not followed.
         static readonly HttpClient reader = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
 
-        public WebW13Tests(WebConsole console)
+        public WebCampaignReportsTests(WebConsole console)
         {
             this.console = console;
             browser = new WebConsole.Session(console);
