@@ -1046,13 +1046,13 @@ namespace TORVINIA.MailCarrier.AuxNet
         public AuxMailParser(bool support8bitmime)
         {
             // Set to null first, so the field stays null if Init throws before assigning it.
-            _pParser = null;
+            _message = null;
             Init(support8bitmime);
         }
 
         public AuxMailParser()
         {
-            _pParser = null;
+            _message = null;
             Init(false);
         }
 
@@ -1117,7 +1117,7 @@ namespace TORVINIA.MailCarrier.AuxNet
         /// </summary>
         protected void Init(bool support8bitmime)
         {
-            // The message itself is read by MimeKit at parse time; until then _pParser stays null.
+            // The message itself is read by MimeKit at parse time; until then _message stays null.
             _support8bitmime = support8bitmime;
             Clear();
         }
@@ -1141,6 +1141,6 @@ namespace TORVINIA.MailCarrier.AuxNet
             GC.SuppressFinalize(this);
         }
 
-        private MimeMessage _pParser;
+        private MimeMessage _message;
     }
 }

@@ -98,10 +98,10 @@ namespace TORVINIA.MailCarrier.AuxNet
         /// </summary>
         public string FindFieldValue(string fieldName)
         {
-            if (_pParser == null)
+            if (_message == null)
                 return "";
-            int index = _pParser.Headers.IndexOf(fieldName.Trim().TrimEnd(':'));
-            return index < 0 ? "" : _pParser.Headers[index].Value.Trim();
+            int index = _message.Headers.IndexOf(fieldName.Trim().TrimEnd(':'));
+            return index < 0 ? "" : _message.Headers[index].Value.Trim();
         }
 
         public List<AuxRecipient> To
@@ -205,7 +205,7 @@ namespace TORVINIA.MailCarrier.AuxNet
 
         protected void UnInit()
         {
-            _pParser = null;
+            _message = null;
         }
 
         /// <summary>
@@ -213,7 +213,7 @@ namespace TORVINIA.MailCarrier.AuxNet
         /// </summary>
         private void Clear()
         {
-            _pParser = null;
+            _message = null;
             _fromName = "";
             _fromAddress = "";
             _subject = "";
@@ -250,7 +250,7 @@ namespace TORVINIA.MailCarrier.AuxNet
             _priority = GetPriority(msg.Headers);
             if (msg.Headers.Contains(HeaderId.Date) && msg.Date != DateTimeOffset.MinValue)
                 _sentTime = msg.Date.LocalDateTime;
-            _pParser = msg;
+            _message = msg;
             if (headerOnly)
                 return true;
 
