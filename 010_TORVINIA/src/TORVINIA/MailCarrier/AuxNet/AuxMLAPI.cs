@@ -783,8 +783,7 @@ namespace TORVINIA.MailCarrier.AuxNet
             _replyToName = "";
             // 1900-01-01 is the "not scheduled" value. The text reads the same whether the culture
             // puts the day or the month first.
-            DateTime _tmp = DateTime.Parse("1/1/1900 00:00:00");
-            _scheduleTime = _tmp;
+            _scheduleTime = DateTime.Parse("1/1/1900 00:00:00");
             _readNotificationAddress = "";
             _fromName = "";
             _fromAddress = "";

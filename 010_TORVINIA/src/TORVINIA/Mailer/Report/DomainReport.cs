@@ -151,8 +151,7 @@ namespace TORVINIA.Mailer.Report
                 }
 
                 // Read counts are added for every error type, not only successes.
-                bool read = (bool)reader["sl_read"];
-                if (read)
+                if ((bool)reader["sl_read"])
                     row.ReadCount += count;
             }
         }
