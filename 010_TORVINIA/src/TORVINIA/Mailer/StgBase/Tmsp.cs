@@ -1548,18 +1548,18 @@ namespace TORVINIA.Mailer.StgBase
 
 				// Each sp_spaceused call yields one table with a single row, so Rows[0] is the
 				// whole result for that table.
-				DataRow r1 = dataSet.Tables[0].Rows[0];
-				DataRow r2 = dataSet.Tables[1].Rows[0];
-				DataRow r3 = dataSet.Tables[2].Rows[0];
-				DataRow r4 = dataSet.Tables[3].Rows[0];
+				DataRow sendLogRow = dataSet.Tables[0].Rows[0];
+				DataRow detailRow = dataSet.Tables[1].Rows[0];
+				DataRow clickLogRow = dataSet.Tables[2].Rows[0];
+				DataRow queueRow = dataSet.Tables[3].Rows[0];
 
 				// sp_spaceused reports sizes in KB. For example, "2048 KB" becomes 2048 * 1024 =
 				// 2,097,152 bytes.
-				queueSize = ConvertSpaceUsed((string)r4["reserved"]) * 1024;
+				queueSize = ConvertSpaceUsed((string)queueRow["reserved"]) * 1024;
 				logSize = (
-					ConvertSpaceUsed((string)r1["reserved"])
-					+ ConvertSpaceUsed((string)r2["reserved"])
-					+ ConvertSpaceUsed((string)r3["reserved"])) * 1024;
+					ConvertSpaceUsed((string)sendLogRow["reserved"])
+					+ ConvertSpaceUsed((string)detailRow["reserved"])
+					+ ConvertSpaceUsed((string)clickLogRow["reserved"])) * 1024;
 			}
 			catch( SqlException )
 			{
@@ -1578,14 +1578,14 @@ namespace TORVINIA.Mailer.StgBase
 				da = new SqlDataAdapter(command);
 				da.Fill( dataSet, "SpaceUsed" );
 
-				DataRow r1 = dataSet.Tables[0].Rows[0];
-				DataRow r2 = dataSet.Tables[1].Rows[0];
-				DataRow r4 = dataSet.Tables[2].Rows[0];
+				DataRow sendLogRow = dataSet.Tables[0].Rows[0];
+				DataRow detailRow = dataSet.Tables[1].Rows[0];
+				DataRow queueRow = dataSet.Tables[2].Rows[0];
 
-				queueSize = ConvertSpaceUsed((string)r4["reserved"]) * 1024;
+				queueSize = ConvertSpaceUsed((string)queueRow["reserved"]) * 1024;
 				logSize = (
-					ConvertSpaceUsed((string)r1["reserved"])
-					+ ConvertSpaceUsed((string)r2["reserved"])) * 1024;
+					ConvertSpaceUsed((string)sendLogRow["reserved"])
+					+ ConvertSpaceUsed((string)detailRow["reserved"])) * 1024;
 			}
 
 			return queueSize + logSize;
