@@ -127,13 +127,13 @@ namespace TORVINIA.MailCarrier.AuxLib
 			byte[] body;
 			if (!Request("STAT", out body))
 				return false;
-			string[] v = Encoding.ASCII.GetString(body).Split(' ');
-			si.DBVersion = int.Parse(v[0]);
-			si.DBFilesize = long.Parse(v[1]);
-			si.DBAvailable = long.Parse(v[2]);
-			si.DBDatasize = long.Parse(v[3]);
-			si.DBDiskfree = long.Parse(v[4]);
-			si.DBDisktotal = long.Parse(v[5]);
+			string[] fields = Encoding.ASCII.GetString(body).Split(' ');
+			si.DBVersion = int.Parse(fields[0]);
+			si.DBFilesize = long.Parse(fields[1]);
+			si.DBAvailable = long.Parse(fields[2]);
+			si.DBDatasize = long.Parse(fields[3]);
+			si.DBDiskfree = long.Parse(fields[4]);
+			si.DBDisktotal = long.Parse(fields[5]);
 			return true;
 		}
 

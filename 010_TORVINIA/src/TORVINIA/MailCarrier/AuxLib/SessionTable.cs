@@ -65,15 +65,15 @@ namespace TORVINIA.MailCarrier.AuxLib
 				lines = File.ReadAllLines(_path, Encoding.UTF8);
 			foreach (string line in lines)
 			{
-				string[] f = line.Split(new char[] { '\t' }, 7);
+				string[] fields = line.Split(new char[] { '\t' }, 7);
 				SessionInfo si = new SessionInfo();
-				si.SessionId = GUID.Parse(f[0]);
-				si.ClientIP = f[1];
-				si.Port = int.Parse(f[2]);
-				si.ConnTime = DateTime.Parse(f[3], CultureInfo.InvariantCulture);
-				si.LastRequestTime = DateTime.Parse(f[4], CultureInfo.InvariantCulture);
-				si.UserId = f[5];
-				si.LastRequest = f[6];
+				si.SessionId = GUID.Parse(fields[0]);
+				si.ClientIP = fields[1];
+				si.Port = int.Parse(fields[2]);
+				si.ConnTime = DateTime.Parse(fields[3], CultureInfo.InvariantCulture);
+				si.LastRequestTime = DateTime.Parse(fields[4], CultureInfo.InvariantCulture);
+				si.UserId = fields[5];
+				si.LastRequest = fields[6];
 				list.Add(si);
 			}
 			return list;

@@ -49,11 +49,11 @@ namespace TORVINIA.MailCarrier.WebSDK.Contact
 
 				if (loadMembers)
 				{
-					foreach (DataRow m in dt.Select(string.Format("orz_parent='{0}' AND orz_type<>{1}", part.ID, partType), "ort_vieworder desc,orz_vieworder,orz_name"))
+					foreach (DataRow member in dt.Select(string.Format("orz_parent='{0}' AND orz_type<>{1}", part.ID, partType), "ort_vieworder desc,orz_vieworder,orz_name"))
 					{
-						part.Members.Add(new OrganizationMember((Guid)m["orz_id"], (Guid)m["orz_member_id"],
-							m["du_userId"] as string ?? "", (string)m["orz_name"], m["ort_name"] as string ?? "",
-							(Mcsp.OrgzNodeType)(int)m["orz_type"]));
+						part.Members.Add(new OrganizationMember((Guid)member["orz_id"], (Guid)member["orz_member_id"],
+							member["du_userId"] as string ?? "", (string)member["orz_name"], member["ort_name"] as string ?? "",
+							(Mcsp.OrgzNodeType)(int)member["orz_type"]));
 					}
 				}
 				parts.Add(part);

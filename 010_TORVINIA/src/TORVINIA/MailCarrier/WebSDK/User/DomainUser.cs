@@ -57,11 +57,11 @@ namespace TORVINIA.MailCarrier.WebSDK.User
 		/// </summary>
 		public static int EvalPasswordAccountDuplication(string account, string password)
 		{
-			string a = account.ToLowerInvariant();
-			string p = password.ToLowerInvariant();
-			if (a.Length == 0 || p.Length == 0)
+			string lowerAccount = account.ToLowerInvariant();
+			string lowerPassword = password.ToLowerInvariant();
+			if (lowerAccount.Length == 0 || lowerPassword.Length == 0)
 				return 0;
-			return (p.Contains(a) || a.Contains(p)) ? 1 : 0;
+			return (lowerPassword.Contains(lowerAccount) || lowerAccount.Contains(lowerPassword)) ? 1 : 0;
 		}
 
 		/// <summary>The user's mail rules in the order they apply (uf_sequence).</summary>
