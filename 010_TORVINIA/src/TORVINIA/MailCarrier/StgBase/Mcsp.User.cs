@@ -87,7 +87,7 @@ namespace TORVINIA.MailCarrier.StgBase
 		/// <summary>The bit of du_permitProtocol that lets a user pass the blocked IP list.</summary>
 		public enum PermitBlockIp
 		{
-			Pass = (int)UserServiceFlag.IpBlock,
+			Pass = UserServiceFlag.IpBlock,
 		}
 
 		/// <summary>du_etcflag. BlockSendMail is another name of Block, NotArchive of NoSentDaily.</summary>
