@@ -177,7 +177,7 @@ namespace orztools_import
             for (int i = 0; i < indent; i++)
                 s += "  ";
 
-            bool blSuccess = false;
+            bool failed = false;
 
             if (indent == 0)
                 Console.WriteLine(curNode.DisplayName);
@@ -191,13 +191,13 @@ namespace orztools_import
                 }
                 catch (SqlException e)
                 {
-                    blSuccess = true;
+                    failed = true;
                     Console.Error.WriteLine("ERR: Cannot create part record for '{0}': {1}",
                         curNode.DisplayName, e.Message);
                 }
             }
 
-            if (!blSuccess)
+            if (!failed)
             {
                 foreach (OrgzTreeMemberNode member in curNode.Members)
                 {
@@ -215,7 +215,7 @@ namespace orztools_import
                     }
                     catch (SqlException e)
                     {
-                        blSuccess = true;
+                        failed = true;
                         Console.Error.WriteLine("ERR: Cannot create member record for '{0}': {1}",
                             member.DisplayName, e.Message);
                         // One failed member stops the rest of this team and all of its sub-teams.
@@ -223,20 +223,20 @@ namespace orztools_import
                     }
                 }
 
-                if (!blSuccess)
+                if (!failed)
                 {
                     foreach (OrgzTreePartNode node in curNode.SubParts)
                     {
                         if (!Traverse(node, indent + 1))
                         {
-                            blSuccess = true;
+                            failed = true;
                             break;
                         }
                     }
                 }
             }
 
-            return !blSuccess;
+            return !failed;
         }
 
         void OrganizationDeleteAll()

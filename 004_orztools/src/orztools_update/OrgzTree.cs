@@ -263,7 +263,7 @@ namespace orztools_update
 
         /// <summary>
         /// Writes the tree depth first, a team before its members and sub-teams, so a parent's
-        /// OrzID is known before its children are created. blSuccess is set on failure here; the
+        /// OrzID is known before its children are created. failed is set on failure here; the
         /// method returns true when nothing failed.
         /// </summary>
         bool TraverseUpdate(OrgzTreePartNode curNode, int indent)
@@ -272,7 +272,7 @@ namespace orztools_update
             for (int i = 0; i < indent; i++)
                 s += "  ";
 
-            bool blSuccess = false;
+            bool failed = false;
 
             if (indent == 0)
                 Console.WriteLine(curNode.DisplayName);
@@ -292,7 +292,7 @@ namespace orztools_update
                     {
                         // If the team cannot be created its members and sub-teams are skipped,
                         // since they would need its ID as parent.
-                        blSuccess = true;
+                        failed = true;
                         Console.Error.WriteLine("ERR: Cannot create part record for '{0}': {1}",
                             curNode.DisplayName, e.Message);
                     }
@@ -302,7 +302,7 @@ namespace orztools_update
 
             }
 
-            if (!blSuccess)
+            if (!failed)
             {
                 foreach (OrgzTreeMemberNode member in curNode.Members)
                 {
@@ -341,7 +341,7 @@ namespace orztools_update
                         Console.WriteLine();
                 }
 
-                if (!blSuccess)
+                if (!failed)
                 {
                     foreach (OrgzTreePartNode node in curNode.SubParts)
                     {
@@ -349,14 +349,14 @@ namespace orztools_update
                         // failure is passed up to every ancestor.
                         if (!TraverseUpdate(node, indent + 1))
                         {
-                            blSuccess = true;
+                            failed = true;
                             break;
                         }
                     }
                 }
             }
 
-            return !blSuccess;
+            return !failed;
         }
 
         Guid OrganizationCreatePart(string displayName, Guid parentId)
