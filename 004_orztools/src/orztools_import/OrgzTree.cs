@@ -82,15 +82,15 @@ namespace orztools_import
                 Guid duId = du.GetDuId(item.Account);
                 if (duId != Guid.Empty)
                 {
-                    string[] ary = item.Teams.Split(new char[] {'/'}, StringSplitOptions.RemoveEmptyEntries);
-                    if (ary.Length == 0)
+                    string[] partNames = item.Teams.Split(new char[] {'/'}, StringSplitOptions.RemoveEmptyEntries);
+                    if (partNames.Length == 0)
                     {
                         Console.Error.WriteLine("ERR: Invalid team name of account '{0}'", item.Account);
                         blSuccess = false;
                         break;
                     }
 
-                    OrgzTreePartNode part = FindPartNode(ary);
+                    OrgzTreePartNode part = FindPartNode(partNames);
                     // A repeated row for the same person and team is dropped; the first row's name
                     // and title win.
                     if (part.ExistMember(duId))
@@ -137,19 +137,19 @@ namespace orztools_import
         /// matters) and creating any missing ones. For ["A","B"] under an empty root it adds A,
         /// then B under A, and returns B.
         /// </summary>
-        OrgzTreePartNode FindPartNode(OrgzTreePartNode curNode, string[] partNames, int pni)
+        OrgzTreePartNode FindPartNode(OrgzTreePartNode curNode, string[] partNames, int nameIndex)
         {
-            string curName = partNames[pni];
+            string curName = partNames[nameIndex];
 
             foreach (OrgzTreePartNode part in curNode.SubParts)
             {
                 if (part.DisplayName == curName)
                 {
-                    pni++;
-                    if (pni == partNames.Length)
+                    nameIndex++;
+                    if (nameIndex == partNames.Length)
                         return part;
                     else
-                        return FindPartNode(part, partNames, pni);
+                        return FindPartNode(part, partNames, nameIndex);
                 }
             }
 
@@ -157,12 +157,12 @@ namespace orztools_import
             node.Parent = curNode;
             curNode.SubParts.Add(node);
 
-            pni++;
-            if (pni == partNames.Length)
+            nameIndex++;
+            if (nameIndex == partNames.Length)
                 return node;
             else
             {
-                return FindPartNode(node, partNames, pni);
+                return FindPartNode(node, partNames, nameIndex);
             }
         }
 

@@ -120,15 +120,15 @@ namespace orztools_update
                 {
                     // "Sales//East/" gives ["Sales", "East"]; a value of only slashes gives an
                     // empty array and stops the whole run.
-                    string[] ary = item.Teams.Split(new char[] {'/'}, StringSplitOptions.RemoveEmptyEntries);
-                    if (ary.Length == 0)
+                    string[] partNames = item.Teams.Split(new char[] {'/'}, StringSplitOptions.RemoveEmptyEntries);
+                    if (partNames.Length == 0)
                     {
                         Console.Error.WriteLine("ERR: Invalid team name of account '{0}'", item.Account);
                         blSuccess = false;
                         break;
                     }
 
-                    OrgzTreePartNode part = FindPartNode(ary);
+                    OrgzTreePartNode part = FindPartNode(partNames);
                     // A member is matched only inside the team named by its row, so a person moved
                     // to another team is inserted there and deleted from the old one.
                     OrgzTreeMemberNode member = part.FindMember(item.Account);
@@ -232,19 +232,19 @@ namespace orztools_update
         /// matters) and creating any missing ones. For ["A","B"] under an empty root it adds A,
         /// then B under A, and returns B.
         /// </summary>
-        OrgzTreePartNode FindPartNode(OrgzTreePartNode curNode, string[] partNames, int pni)
+        OrgzTreePartNode FindPartNode(OrgzTreePartNode curNode, string[] partNames, int nameIndex)
         {
-            string curName = partNames[pni];
+            string curName = partNames[nameIndex];
 
             foreach (OrgzTreePartNode part in curNode.SubParts)
             {
                 if (part.DisplayName == curName)
                 {
-                    pni++;
-                    if (pni == partNames.Length)
+                    nameIndex++;
+                    if (nameIndex == partNames.Length)
                         return part;
                     else
-                        return FindPartNode(part, partNames, pni);
+                        return FindPartNode(part, partNames, nameIndex);
                 }
             }
 
@@ -252,12 +252,12 @@ namespace orztools_update
             node.Parent = curNode;
             curNode.SubParts.Add(node);
 
-            pni++;
-            if (pni == partNames.Length)
+            nameIndex++;
+            if (nameIndex == partNames.Length)
                 return node;
             else
             {
-                return FindPartNode(node, partNames, pni);
+                return FindPartNode(node, partNames, nameIndex);
             }
         }
 
