@@ -74,18 +74,18 @@ namespace mboximport
 				return;
 			}
 
-			MboxImporter emlImporter = new MboxImporter();
-			if(emlImporter.Initialize())
+			MboxImporter importer = new MboxImporter();
+			if(importer.Initialize())
 			{
 				// Impersonation comes before the database test so that the connection is opened
 				// under the service account.
-				if(emlImporter.Impersonate())
+				if(importer.Impersonate())
 				{
-					if(emlImporter.TestDatabase())
+					if(importer.TestDatabase())
 					{
-						emlImporter.CreateFolder = isCreateFolder;
-						emlImporter.MarkUnread = isMarkUnread;
-						emlImporter.Import(mailAddress, mboxFile, mboxName);
+						importer.CreateFolder = isCreateFolder;
+						importer.MarkUnread = isMarkUnread;
+						importer.Import(mailAddress, mboxFile, mboxName);
 					}
 				}
 			}
