@@ -116,11 +116,11 @@ namespace emlimport
 			}
 
 			// make the connection string
-			string secSettings = "";
+			string connString = "";
 			string impersonation = "";
 			using (RegistryKey systemKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Tab\\MailCarrier Enterprise\\7\\System")) {
 				if (systemKey != null) {
-					secSettings = (string)systemKey.GetValue("Conn String", "");
+					connString = (string)systemKey.GetValue("Conn String", "");
 					impersonation = (string)systemKey.GetValue("Impersonation");
 				}
 			}
@@ -133,24 +133,24 @@ namespace emlimport
 					_impersonatePassword = parts[1];
 				}
 			}
-			if (secSettings != "") {
-				string provider = GetPropValue(secSettings, "Provider");
+			if (connString != "") {
+				string provider = GetPropValue(connString, "Provider");
 				string source, catalog, user, password;
 				// This is a substring test, not a list lookup, after dropping a version suffix
 				// ("SQLOLEDB.1"). A fragment such as "OLEDB" matches; an empty Provider value
 				// takes the ODBC-style key names.
 				if (provider != "" && "SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0) {
-					source = GetPropValue(secSettings, "Data Source");
-					catalog = GetPropValue(secSettings, "Initial Catalog");
-					user = GetPropValue(secSettings, "User ID");
-					password = GetPropValue(secSettings, "Password");
+					source = GetPropValue(connString, "Data Source");
+					catalog = GetPropValue(connString, "Initial Catalog");
+					user = GetPropValue(connString, "User ID");
+					password = GetPropValue(connString, "Password");
 				}
 				else {
 					// These are the ODBC-style key names, used for any provider not matched above.
-					source = GetPropValue(secSettings, "server");
-					catalog = GetPropValue(secSettings, "database");
-					user = GetPropValue(secSettings, "uid");
-					password = GetPropValue(secSettings, "pwd");
+					source = GetPropValue(connString, "server");
+					catalog = GetPropValue(connString, "database");
+					user = GetPropValue(connString, "uid");
+					password = GetPropValue(connString, "pwd");
 				}
 				_connString = string.Format("Server={0};Database={1};UID={2};PWD={3}",
 					source,
@@ -203,10 +203,10 @@ namespace emlimport
 				// handle is never closed.
 				if (LogonUser(_impersonateAccount, null, _impersonatePassword,
 					LOGON32_LOGON_NETWORK_CLEARTEXT, LOGON_TYPE_PROVIDER_DEFAULT, ref userToken)) {
-					WindowsIdentity timeUser = new WindowsIdentity(userToken);
+					WindowsIdentity identity = new WindowsIdentity(userToken);
 					// The impersonation context is not undone, so every later file and database
 					// access runs as this account until the process exits.
-					timeUser.Impersonate();
+					identity.Impersonate();
 					Console.WriteLine("OK");
 					result = true;
 				}
