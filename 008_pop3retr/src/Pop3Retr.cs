@@ -17,17 +17,17 @@ namespace pop3retr
         {
             using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Tab\MailCarrier Enterprise\7\System", false))
             {
-                string m7lib = "";
+                string connString = "";
                 if (key != null)
                 {
-                    m7lib = (string)key.GetValue("Conn String", "");
+                    connString = (string)key.GetValue("Conn String", "");
                 }
 
                 // With no registry key or value, _connString stays "" and Process initializes with
                 // it anyway.
-                if (m7lib != "")
+                if (connString != "")
                 {
-                    string provider = GetPropValue(m7lib, "Provider");
+                    string provider = GetPropValue(connString, "Provider");
                     string datasrc;
                     string db;
                     string uid;
@@ -36,17 +36,17 @@ namespace pop3retr
                     // Provider means the ODBC-style key names.
                     if (provider != "" && "SQLOLEDB,SQLNCLI11,MSOLEDBSQL,MSOLEDBSQL19".IndexOf(provider.Split('.')[0], StringComparison.OrdinalIgnoreCase) >= 0)
                     {
-                        datasrc = GetPropValue(m7lib, "Data Source");
-                        db = GetPropValue(m7lib, "Initial Catalog");
-                        uid = GetPropValue(m7lib, "User ID");
-                        pwd = GetPropValue(m7lib, "Password");
+                        datasrc = GetPropValue(connString, "Data Source");
+                        db = GetPropValue(connString, "Initial Catalog");
+                        uid = GetPropValue(connString, "User ID");
+                        pwd = GetPropValue(connString, "Password");
                     }
                     else
                     {
-                        datasrc = GetPropValue(m7lib, "Server");
-                        db = GetPropValue(m7lib, "Database");
-                        uid = GetPropValue(m7lib, "Uid");
-                        pwd = GetPropValue(m7lib, "Pwd");
+                        datasrc = GetPropValue(connString, "Server");
+                        db = GetPropValue(connString, "Database");
+                        uid = GetPropValue(connString, "Uid");
+                        pwd = GetPropValue(connString, "Pwd");
                     }
 
                     // Missing parts end up empty, e.g. "Server=;Database=db;UID=;PWD=".
