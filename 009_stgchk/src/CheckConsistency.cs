@@ -191,10 +191,10 @@ namespace stgchk {
 
                 // Filebox, board and approval files all resolve through the data-file path. Only
                 // messages use the message path.
-                string msgFile = GetFileboxFilePath(groupId, id);
+                string dataFile = GetFileboxFilePath(groupId, id);
 
-                if (!File.Exists(msgFile)) {
-                    _unlinkList.Add(new UnlinkItem(id, msgFile));
+                if (!File.Exists(dataFile)) {
+                    _unlinkList.Add(new UnlinkItem(id, dataFile));
                 }
 
                 if (++count % 1000 == 0) {
@@ -279,10 +279,10 @@ namespace stgchk {
                 Guid id = (Guid)row[0];
                 Guid groupId = (Guid)row[1];
 
-                string msgFile = GetFileboxFilePath(groupId, id);
+                string dataFile = GetFileboxFilePath(groupId, id);
 
-                if (!File.Exists(msgFile)) {
-                    _unlinkList.Add(new UnlinkItem(id, msgFile));
+                if (!File.Exists(dataFile)) {
+                    _unlinkList.Add(new UnlinkItem(id, dataFile));
                 }
 
                 if (++count % 1000 == 0) {
@@ -367,10 +367,10 @@ namespace stgchk {
                 Guid id = (Guid)row[0];
                 Guid groupId = (Guid)row[1];
 
-                string msgFile = GetFileboxFilePath(groupId, id);
+                string dataFile = GetFileboxFilePath(groupId, id);
 
-                if (!File.Exists(msgFile)) {
-                    _unlinkList.Add(new UnlinkItem(id, msgFile));
+                if (!File.Exists(dataFile)) {
+                    _unlinkList.Add(new UnlinkItem(id, dataFile));
                 }
 
                 if (++count % 1000 == 0) {
