@@ -272,8 +272,8 @@ namespace Initializer {
 			try { 
 				conn.Open();
 
-				SqlCommand sqlReader = new SqlCommand(sqlString, conn);
-				reader = sqlReader.ExecuteReader();
+				SqlCommand sqlCommand = new SqlCommand(sqlString, conn);
+				reader = sqlCommand.ExecuteReader();
 
 				reader.Read();
 				// Matches only at the start of the @@VERSION text, with the two spaces exactly as

@@ -216,8 +216,8 @@ namespace Initializer {
 			try {
 				conn.Open();
 
-				SqlCommand sqlReader = new SqlCommand(sqlString, conn);
-				reader = sqlReader.ExecuteReader();
+				SqlCommand sqlCommand = new SqlCommand(sqlString, conn);
+				reader = sqlCommand.ExecuteReader();
 
 				reader.Read();
 				if ((reader[0] as string).IndexOf("Microsoft SQL Server  2000") == 0) {

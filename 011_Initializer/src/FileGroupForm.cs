@@ -66,18 +66,18 @@ namespace Initializer
 			#region DB 接続文字列画面クラス生成
 			// The connection string is set only when stored connection settings load; otherwise
 			// the manager keeps its default and BindData is still attempted.
-			DBConnStr frm = new DBConnStr();
+			DBConnStr dbConn = new DBConnStr();
 			
 			string strConn = "";
 
-			if(frm.LoadDatabaseConnectionString())
+			if(dbConn.LoadDatabaseConnectionString())
 			{
 				// DB 接続文字列
 				strConn = string.Format(Initializer.CONNSTR_03
-										, frm.Server
-										, frm.Database
-										, frm.Uid
-										, frm.Pwd
+										, dbConn.Server
+										, dbConn.Database
+										, dbConn.Uid
+										, dbConn.Pwd
 										);
 
 				this._fgm.ConnectionString = strConn;

@@ -1004,12 +1004,12 @@ namespace Initializer
 
             try
             {
-                string m_Web_Config = String.Format(@"{0}\Web.config", webAccessPath);
+                string webAccessConfig = String.Format(@"{0}\Web.config", webAccessPath);
                 XmlDocument xmldoc = new XmlDocument();
                 // A null XmlResolver stops Load from fetching any external DTD or entity named in
                 // Web.config.
                 xmldoc.XmlResolver = null;
-                xmldoc.Load(m_Web_Config);
+                xmldoc.Load(webAccessConfig);
 
                 XmlNodeList xnl = xmldoc.GetElementsByTagName("add");
                 foreach (XmlNode n in xnl)
@@ -1034,7 +1034,7 @@ namespace Initializer
 
                 // The file is overwritten in place as indented UTF-8. If writing fails partway,
                 // the file can be left truncated.
-                using (XmlTextWriter xtwr = new XmlTextWriter(m_Web_Config, Encoding.UTF8))
+                using (XmlTextWriter xtwr = new XmlTextWriter(webAccessConfig, Encoding.UTF8))
                 {
                     xtwr.Formatting = Formatting.Indented;
 
@@ -1042,10 +1042,10 @@ namespace Initializer
                 }
 
                 // WebManager gets the same edits, with its own WebTemp folder.
-                string m_Web_Config1 = String.Format(@"{0}\Web.config", webManagerPath);
+                string webManagerConfig = String.Format(@"{0}\Web.config", webManagerPath);
                 xmldoc = new XmlDocument();
                 xmldoc.XmlResolver = null;
-                xmldoc.Load(m_Web_Config1);
+                xmldoc.Load(webManagerConfig);
 
                 XmlNodeList xnl1 = xmldoc.GetElementsByTagName("add");
                 foreach (XmlNode n in xnl1)
@@ -1065,7 +1065,7 @@ namespace Initializer
                     }
                 }
 
-                using (XmlTextWriter xtwr = new XmlTextWriter(m_Web_Config1, Encoding.UTF8))
+                using (XmlTextWriter xtwr = new XmlTextWriter(webManagerConfig, Encoding.UTF8))
                 {
                     xtwr.Formatting = Formatting.Indented;
 
