@@ -218,7 +218,7 @@ namespace evleria
 		/// </summary>
 		private void MakeSubAndRuleDataSet(Mcsp mcsp)
 		{
-			string _mcConfigStrDate;
+			string updateTime;
 
 			using (SqlConnection conn = new SqlConnection(Mcsp.ConnString))
 			{
@@ -227,23 +227,23 @@ namespace evleria
 					conn.Open();
 
 					// Subscription datatable
-					_mcConfigStrDate = mcsp.McGlobalConfigGetValue(conn, "WpuUserSubscriptionUpdateTime");
+					updateTime = mcsp.McGlobalConfigGetValue(conn, "WpuUserSubscriptionUpdateTime");
 
 					// The timestamp is updated only after a successful select. A SqlException
 					// leaves the old value, so the reload is retried on the next call.
-					if (_mcConfigStrDate != _dsSubUpdateTime)
+					if (updateTime != _dsSubUpdateTime)
 					{
 						_dsSub = mcsp.WpuUserSubscriptionSelect(conn);
-						_dsSubUpdateTime = _mcConfigStrDate;
+						_dsSubUpdateTime = updateTime;
 					}
 
 					// Rule datatable
-					_mcConfigStrDate = mcsp.McGlobalConfigGetValue(conn, "WpuUserNotifyRuleUpdateTime");
+					updateTime = mcsp.McGlobalConfigGetValue(conn, "WpuUserNotifyRuleUpdateTime");
 
-					if (_mcConfigStrDate != _dsRuleUpdateTime)
+					if (updateTime != _dsRuleUpdateTime)
 					{
 						_dsRule = mcsp.WpuUserNotifyRuleSelect(conn);
-						_dsRuleUpdateTime = _mcConfigStrDate;
+						_dsRuleUpdateTime = updateTime;
 					}
 				}
 				catch (SqlException ex)

@@ -78,7 +78,7 @@ namespace evleria
 			{
 				try
 				{
-					DateTime utcNow = DateTime.Now;
+					DateTime now = DateTime.Now;
 					DirectoryInfo di = new DirectoryInfo(_logPath);
 					// Matches only rolled files (wp.log-yyyy-MM-dd). The active wp.log is never
 					// deleted.
@@ -88,7 +88,7 @@ namespace evleria
 					{
 						// Age is measured by last write time in local time, so a file is removed
 						// once it has gone unwritten for more than 30 days.
-						if (utcNow.Subtract(fi.LastWriteTime).TotalDays > 30) // 30일이 지난 로그 파일 삭제
+						if (now.Subtract(fi.LastWriteTime).TotalDays > 30) // 30일이 지난 로그 파일 삭제
 						{
 							File.Delete(fi.FullName);
 						}

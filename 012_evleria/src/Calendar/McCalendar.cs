@@ -655,14 +655,14 @@ namespace evleria.Calendar
             while (months <= finishMonths)
             {
                 // Turns the month index back into the 1st of that month.
-                DateTime sftmgsBegin = new DateTime(months / 12, (months % 12) + 1, 1);
-                DateTime lastDay = sftmgsBegin.AddMonths(1).AddDays(-1);
+                DateTime monthBegin = new DateTime(months / 12, (months % 12) + 1, 1);
+                DateTime lastDay = monthBegin.AddMonths(1).AddDays(-1);
 
                 DateTime specialting; // 특정 주 특정 요일 중 약속일
 
                 if (weekOfMonth != 5) // 5번 째 week은 마지막 week 의미
                 {
-                    specialting = sftmgsBegin;
+                    specialting = monthBegin;
                     // Every weekday occurs within the first 7 days, so the match is always found
                     // before lastDay.
                     for (; specialting < lastDay; specialting = specialting.AddDays(1))
@@ -680,7 +680,7 @@ namespace evleria.Calendar
                 {
                     // Finds the last matching weekday by walking back from the month's last day.
                     specialting = lastDay;
-                    for (; sftmgsBegin < specialting; specialting = specialting.AddDays(-1))
+                    for (; monthBegin < specialting; specialting = specialting.AddDays(-1))
                     {
                         if (specialting.DayOfWeek == dateFlag)
                         {
@@ -691,7 +691,7 @@ namespace evleria.Calendar
 
                 // Drops a day that falls outside the month, which happens when WeekOfMonth is 0 or
                 // above 5.
-                if (specialting >= sftmgsBegin && specialting <= lastDay)
+                if (specialting >= monthBegin && specialting <= lastDay)
                 {
                     DateTime sdt = new DateTime(specialting.Year, specialting.Month, specialting.Day, bdt.Hour, bdt.Minute, 0);
                     // The end takes edt's hour and minute on the occurrence day; the series' date

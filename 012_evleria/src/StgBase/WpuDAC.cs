@@ -116,16 +116,16 @@ namespace evleria.StgBase
             {
                 conn.Open();
 
-                SqlCommand selectCommand = new SqlCommand(
+                SqlCommand updateCommand = new SqlCommand(
                    "UPDATE dbo.McGlobalConfig SET "
                        + "gc_attrvalue=@attrValue "
                        + "WHERE gc_attrname=@attrName", conn);
-                selectCommand.Parameters.Add("@attrValue", SqlDbType.NVarChar);
-                selectCommand.Parameters.Add("@attrName", SqlDbType.NVarChar);
+                updateCommand.Parameters.Add("@attrValue", SqlDbType.NVarChar);
+                updateCommand.Parameters.Add("@attrName", SqlDbType.NVarChar);
 
-                selectCommand.Parameters["@attrValue"].Value = attrValue;
-                selectCommand.Parameters["@attrName"].Value = attrName;
-                selectCommand.ExecuteNonQuery();
+                updateCommand.Parameters["@attrValue"].Value = attrValue;
+                updateCommand.Parameters["@attrName"].Value = attrName;
+                updateCommand.ExecuteNonQuery();
             }
         }
         
