@@ -324,17 +324,17 @@ namespace csvimport
 			string pattern = "\"([^\"\\\\]*[\\\\.[^\"\\\\]*]*)\"" + "|([^" + delimiters + "]+)";
             foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(text, pattern))
 			{
-				string quot = m.Groups[1].Value;
-				string d = m.Groups[2].Value;
+				string quoted = m.Groups[1].Value;
+				string unquoted = m.Groups[2].Value;
 				// An unquoted match is preferred. Otherwise the quote contents are used without
 				// their quotes.
-				if(d != null && d.Length > 0)
+				if(unquoted != null && unquoted.Length > 0)
 				{
-					ret.Add(d);
+					ret.Add(unquoted);
 				}
 				else
 				{
-					ret.Add(quot);
+					ret.Add(quoted);
 				}
 			}
 
