@@ -450,7 +450,7 @@ namespace mboximport
 				conn.Open();
 				trans = conn.BeginTransaction();
 
-				mailboxId = Mcsp.McRsMailboxInsert(conn, trans, duId, (String) mboxName, "",
+				mailboxId = Mcsp.McRsMailboxInsert(conn, trans, duId, mboxName, "",
 					2, 100);
 				Mcsp.McResourceDomainUserInsert(conn, trans, duId, mailboxId, 0xfffffff);
 

@@ -57,9 +57,9 @@ namespace Initializer
             {
                 FileGroup infFg;
                 if (_fgType == FileGroupType.Filebox)
-                    infFg = _fgm.Fileboxes[_index] as FileGroup;
+                    infFg = _fgm.Fileboxes[_index];
                 else
-                    infFg = _fgm.Mailboxes[_index] as FileGroup;
+                    infFg = _fgm.Mailboxes[_index];
 
                 FgIdTextBox.Text = infFg.Id;
                 FgTypeTextBox.Text = infFg.Type.ToString();
