@@ -151,10 +151,10 @@ namespace SqlServerStandIn
                 case "dayofyear":
                 case "weekday": return (long)(y.Date - x.Date).TotalDays;
                 case "week": return (long)(Math.Floor((y.Date - Sunday).TotalDays / 7) - Math.Floor((x.Date - Sunday).TotalDays / 7));
-                case "hour": return (long)(Trunc(y, TimeSpan.TicksPerHour) - Trunc(x, TimeSpan.TicksPerHour));
-                case "minute": return (long)(Trunc(y, TimeSpan.TicksPerMinute) - Trunc(x, TimeSpan.TicksPerMinute));
-                case "second": return (long)(Trunc(y, TimeSpan.TicksPerSecond) - Trunc(x, TimeSpan.TicksPerSecond));
-                default: return (long)(Trunc(y, TimeSpan.TicksPerMillisecond) - Trunc(x, TimeSpan.TicksPerMillisecond));
+                case "hour": return Trunc(y, TimeSpan.TicksPerHour) - Trunc(x, TimeSpan.TicksPerHour);
+                case "minute": return Trunc(y, TimeSpan.TicksPerMinute) - Trunc(x, TimeSpan.TicksPerMinute);
+                case "second": return Trunc(y, TimeSpan.TicksPerSecond) - Trunc(x, TimeSpan.TicksPerSecond);
+                default: return Trunc(y, TimeSpan.TicksPerMillisecond) - Trunc(x, TimeSpan.TicksPerMillisecond);
             }
         }
 

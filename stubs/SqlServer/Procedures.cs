@@ -174,7 +174,7 @@ namespace SqlServerStandIn
             var rows = Server.All().Select(d =>
             {
                 long size = new FileInfo(d.Path).Length + (File.Exists(d.Path + "-wal") ? new FileInfo(d.Path + "-wal").Length : 0);
-                return new object[] { d.Name, (long)(size / 1024), null };
+                return new object[] { d.Name, size / 1024, null };
             }).ToList();
             WithFrame(caller, () => SendResult(new[] { "DATABASE_NAME", "DATABASE_SIZE", "REMARKS" },
                 new[] { new TypeSpec("nvarchar", 128), TypeSpec.Int, new TypeSpec("varchar", 254) }, rows));
