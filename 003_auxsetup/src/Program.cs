@@ -20,9 +20,8 @@ namespace auxsetup
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
-            string arg1 = args[0];
             // An unknown switch falls through, and the program exits without doing anything.
-            switch (arg1)
+            switch (args[0])
             {
                 case "-webconfig":
                     // The form reads its own arguments from Environment.GetCommandLineArgs, so the

@@ -405,8 +405,7 @@ namespace mboximport
 		private Guid GetMailboxRootFolderId(SqlConnection conn, Guid mailboxId)
 		{
 			DataTable folders = Mcsp.McMailboxFolderSelectByMbId(conn, mailboxId).Tables[0];
-			string filter = "md_parent='{0}'";
-			DataRow[] rows = folders.Select(string.Format(filter, Guid.Empty));
+			DataRow[] rows = folders.Select(string.Format("md_parent='{0}'", Guid.Empty));
 
 			if(rows.Length == 1)
 			{

@@ -359,8 +359,7 @@ namespace emlimport
 			// folder.
 			if (Path.HasExtension(emlFolder)) {
 				dirInfo = new DirectoryInfo(Path.GetDirectoryName(Path.GetFullPath(emlFolder)));
-				FileInfo fi = new FileInfo(emlFolder);
-				fileInfos = new FileInfo[] {fi};
+				fileInfos = new FileInfo[] {new FileInfo(emlFolder)};
 			}
 			else {
 				dirInfo = new DirectoryInfo(emlFolder);
@@ -504,9 +503,8 @@ namespace emlimport
 		private Guid GetMailboxRootFolderId(SqlConnection conn, Guid mailboxId)
 		{
 			DataTable dtFolder = Mcsp.McMailboxFolderSelectByMbId(conn, mailboxId).Tables[0];
-			string flt = "md_parent='{0}'";
 			// The root folder is the one whose md_parent is the empty Guid.
-			DataRow[] rows = dtFolder.Select(string.Format(flt, Guid.Empty.ToString()));
+			DataRow[] rows = dtFolder.Select(string.Format("md_parent='{0}'", Guid.Empty.ToString()));
 			if (rows.Length == 1)
 				return (Guid)rows[0]["md_id"];
 			return Guid.Empty;

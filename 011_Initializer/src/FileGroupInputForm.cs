@@ -245,8 +245,7 @@ namespace Initializer
 			// weight such as 12.5 makes the save fail.
 			string weight = FgWeightUpDown.Value.ToString();
 
-			FileGroup fg = new FileGroup(id, fgType, name, path, weight);
-			return fg;
+			return new FileGroup(id, fgType, name, path, weight);
 		}
 		/********************************************************************
 		*  함수 InsertFileGroup()
