@@ -450,8 +450,8 @@ namespace mboximport
 				trans = conn.BeginTransaction();
 
 				mailboxId = Mcsp.McRsMailboxInsert(conn, trans, duId, mboxName, "",
-					2, 100);
-				Mcsp.McResourceDomainUserInsert(conn, trans, duId, mailboxId, 0xfffffff);
+					ResourceType.Mailbox, 100);
+				Mcsp.McResourceDomainUserInsert(conn, trans, duId, mailboxId, ResourcePermit.Mailbox);
 
 				trans.Commit();
 				return mailboxId;
