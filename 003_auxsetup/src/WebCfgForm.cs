@@ -14,7 +14,7 @@ namespace auxsetup
 	{
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Label DescLabel;
-		private System.Windows.Forms.Timer timer1;
+		private System.Windows.Forms.Timer StartTimer;
 
         private string _action = "";
 
@@ -32,7 +32,7 @@ namespace auxsetup
         /// the window is up. The work runs on the UI thread, and Close then ends Application.Run.
         /// Any other action just closes.
         /// </summary>
-        private void timer1_Tick(object sender, System.EventArgs e)
+        private void StartTimer_Tick(object sender, System.EventArgs e)
         {
             Thread.Sleep(500);
 
@@ -214,7 +214,7 @@ namespace auxsetup
 		{
             this.components = new System.ComponentModel.Container();
             this.DescLabel = new System.Windows.Forms.Label();
-            this.timer1 = new System.Windows.Forms.Timer(this.components);
+            this.StartTimer = new System.Windows.Forms.Timer(this.components);
             this.SuspendLayout();
             // 
             // DescLabel
@@ -227,10 +227,10 @@ namespace auxsetup
             this.DescLabel.Text = "Web.config를 수정하고 있습니다.";
             this.DescLabel.UseWaitCursor = true;
             // 
-            // timer1
+            // StartTimer
             // 
-            this.timer1.Enabled = true;
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.StartTimer.Enabled = true;
+            this.StartTimer.Tick += new System.EventHandler(this.StartTimer_Tick);
             // 
             // WebCfgForm
             // 
