@@ -2,7 +2,7 @@ namespace TORVINIA.MailCarrier.StgBase
 {
 	/// <summary>
 	/// The resource type given to a mailbox that a tool makes for a user (the mbType of
-	/// Mcsp.McRsMailboxInsert); mboximport passes the same value as a number.
+	/// Mcsp.McRsMailboxInsert), as mboximport and emlimport pass it.
 	/// </summary>
 	public static class ResourceType
 	{
