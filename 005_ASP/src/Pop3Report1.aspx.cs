@@ -304,39 +304,39 @@ public partial class MailServer_Report_Pop3Report1 : System.Web.UI.Page
         for (int i = 0; i < 24; i++)
             Chart2.PlotArea.XAxis.AddItem(string.Format("{0}", i));
 
-        // The variable names do not match the data they hold. Which array feeds which series is
-        // set by the AddItem calls below, and EM5 to EM8 give the legend text.
-        ChartSeries series3 = Chart2.CreateSeries(GetLocalResourceObject("EM5").ToString(), System.Drawing.Color.Blue,
+        // Which array feeds which series is set by the AddItem calls below, and EM5 to EM8 give
+        // the legend text.
+        ChartSeries rtdsSeries = Chart2.CreateSeries(GetLocalResourceObject("EM5").ToString(), System.Drawing.Color.Blue,
             System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.Bar);
-        series3.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Horizontal;
-        series3.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(0xFF, 116, 73);
-        series3.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(0xFF, 17, 37);
+        rtdsSeries.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Horizontal;
+        rtdsSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(0xFF, 116, 73);
+        rtdsSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(0xFF, 17, 37);
 
-        ChartSeries series4 = Chart2.CreateSeries(GetLocalResourceObject("EM6").ToString(), System.Drawing.Color.Blue,
+        ChartSeries overseasSeries = Chart2.CreateSeries(GetLocalResourceObject("EM6").ToString(), System.Drawing.Color.Blue,
             System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.Bar);
-        series4.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Horizontal;
-        series4.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(0xA9, 0x0A, 0xFF);
-        series4.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(0xD7, 0x60, 0xFF);
+        overseasSeries.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Horizontal;
+        overseasSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(0xA9, 0x0A, 0xFF);
+        overseasSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(0xD7, 0x60, 0xFF);
 
-        ChartSeries series5 = Chart2.CreateSeries(GetLocalResourceObject("EM7").ToString(), System.Drawing.Color.Blue,
+        ChartSeries errorSeries = Chart2.CreateSeries(GetLocalResourceObject("EM7").ToString(), System.Drawing.Color.Blue,
             System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.Bar);
-        series5.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Horizontal;
-        series5.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(0xFD, 0xE2, 0x00);
-        series5.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(0xFD, 0x9C, 0x00);
+        errorSeries.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Horizontal;
+        errorSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(0xFD, 0xE2, 0x00);
+        errorSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(0xFD, 0x9C, 0x00);
 
-        ChartSeries series6 = Chart2.CreateSeries(GetLocalResourceObject("EM8").ToString(), System.Drawing.Color.Blue,
+        ChartSeries successSeries = Chart2.CreateSeries(GetLocalResourceObject("EM8").ToString(), System.Drawing.Color.Blue,
             System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.Bar);
-        series6.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Horizontal;
-        series6.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(0xC7, 0xF3, 0xB2);
-        series6.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(0x11, 0x93, 0x07);
+        successSeries.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Horizontal;
+        successSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(0xC7, 0xF3, 0xB2);
+        successSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(0x11, 0x93, 0x07);
 
         // Each series gets 24 points, aligned with the 24 hour labels on the axis.
         for (int i = 0; i < 24; i++)
         {
-            series6.AddItem(hourStat_success[i]);
-            series5.AddItem(hourStat_error[i]);
-            series3.AddItem(hourStat_rtds[i]);
-            series4.AddItem(hourStat_overseas[i]);
+            successSeries.AddItem(hourStat_success[i]);
+            errorSeries.AddItem(hourStat_error[i]);
+            rtdsSeries.AddItem(hourStat_rtds[i]);
+            overseasSeries.AddItem(hourStat_overseas[i]);
         }
         #endregion
     }

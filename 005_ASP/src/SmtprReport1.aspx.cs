@@ -297,41 +297,40 @@ public partial class MailServer_Report_SmtprReport1 : System.Web.UI.Page, System
         for (int i = 0; i < 24; i++)
             Chart2.PlotArea.XAxis.AddItem(string.Format("{0}", i));
 
-        Telerik.Charting.ChartSeries chartSeries;
+        Telerik.Charting.ChartSeries rtdsSeries;
         // StackedBar100 scales each hour's bar to 100 percent, so the bars show shares per hour,
         // not absolute volumes.
-        chartSeries = Chart2.CreateSeries(this.GetLocalResourceObject("S2_01").ToString(), System.Drawing.Color.Blue, System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.StackedBar100);
-        chartSeries.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Linear;
-        chartSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(255, 116, 73);
-        chartSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(255, 17, 37);
+        rtdsSeries = Chart2.CreateSeries(this.GetLocalResourceObject("S2_01").ToString(), System.Drawing.Color.Blue, System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.StackedBar100);
+        rtdsSeries.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Linear;
+        rtdsSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(255, 116, 73);
+        rtdsSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(255, 17, 37);
 
-        Telerik.Charting.ChartSeries chartSeries4;
-        chartSeries4 = Chart2.CreateSeries(this.GetLocalResourceObject("S2_02").ToString(), System.Drawing.Color.Blue, System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.StackedBar100);
-        chartSeries4.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Linear;
-        chartSeries4.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(169, 10, 255);
-        chartSeries4.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(215, 96, 255);
+        Telerik.Charting.ChartSeries overseasSeries;
+        overseasSeries = Chart2.CreateSeries(this.GetLocalResourceObject("S2_02").ToString(), System.Drawing.Color.Blue, System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.StackedBar100);
+        overseasSeries.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Linear;
+        overseasSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(169, 10, 255);
+        overseasSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(215, 96, 255);
 
-        Telerik.Charting.ChartSeries chartSeries2;
-        chartSeries2 = Chart2.CreateSeries(this.GetLocalResourceObject("S2_03").ToString(), System.Drawing.Color.Blue, System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.StackedBar100);
-        chartSeries2.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Linear;
-        chartSeries2.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(253, 226, 0);
-        chartSeries2.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(253, 156, 0);
+        Telerik.Charting.ChartSeries spamSeries;
+        spamSeries = Chart2.CreateSeries(this.GetLocalResourceObject("S2_03").ToString(), System.Drawing.Color.Blue, System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.StackedBar100);
+        spamSeries.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Linear;
+        spamSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(253, 226, 0);
+        spamSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(253, 156, 0);
 
-		Telerik.Charting.ChartSeries chartSeries3;
-		chartSeries3 = Chart2.CreateSeries(this.GetLocalResourceObject("S2_04").ToString(), System.Drawing.Color.Blue, System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.StackedBar100);
-		chartSeries3.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Linear;
-		chartSeries3.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(199, 243, 178);
-        chartSeries3.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(17, 147, 7);
+		Telerik.Charting.ChartSeries normalSeries;
+		normalSeries = Chart2.CreateSeries(this.GetLocalResourceObject("S2_04").ToString(), System.Drawing.Color.Blue, System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.StackedBar100);
+		normalSeries.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Linear;
+		normalSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(199, 243, 178);
+        normalSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(17, 147, 7);
 
-		// The series variable numbers don't follow their creation order. S2_01 gets RTDS, S2_02
-		// overseas, S2_03 spam and S2_04 normal mail. Keep the resource labels in step with this
-		// mapping.
+		// S2_01 gets RTDS, S2_02 overseas, S2_03 spam and S2_04 normal mail. Keep the resource
+		// labels in step with this mapping.
 		for (int i = 0; i < 24; i++)
 		{
-			chartSeries3.AddItem(hourStat[i]);
-			chartSeries2.AddItem(hourSpamStat[i]);
-			chartSeries.AddItem(hourRTDSStat[i]);
-            chartSeries4.AddItem(hourOverseasStat[i]);
+			normalSeries.AddItem(hourStat[i]);
+			spamSeries.AddItem(hourSpamStat[i]);
+			rtdsSeries.AddItem(hourRTDSStat[i]);
+            overseasSeries.AddItem(hourOverseasStat[i]);
         }
 	}
 

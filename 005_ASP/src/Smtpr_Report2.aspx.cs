@@ -321,12 +321,12 @@ public partial class MailServer_Report_SmtprReport2 : System.Web.UI.Page,
         series.Appearance.Shadow.Distance = 3f;
 
         // Indexed by spam type code, so each array needs at least _spamTypeCount + 1 entries.
-        Color[] color0 = { Color.Black, Color.Blue, Color.Green, Color.Red,
+        Color[] mainColor = { Color.Black, Color.Blue, Color.Green, Color.Red,
             Color.DarkOrchid, Color.Gold, Color.DeepPink, Color.Brown,
             Color.LightBlue, Color.Lavender, Color.LightSlateGray,
             Color.Violet, Color.Cyan, Color.Magenta, Color.LightSalmon
         };
-        Color[] color1 = { Color.Black, Color.LightBlue, Color.LightGreen, Color.Tomato,
+        Color[] secondColor = { Color.Black, Color.LightBlue, Color.LightGreen, Color.Tomato,
             Color.Violet, Color.LemonChiffon, Color.LightPink, Color.IndianRed,
             Color.LightCyan, Color.LavenderBlush, Color.SlateGray,
             Color.DarkViolet, Color.DarkCyan, Color.DarkMagenta, Color.Salmon
@@ -343,8 +343,8 @@ public partial class MailServer_Report_SmtprReport2 : System.Web.UI.Page,
                 total > 0 ? ((double)spamCount[i]) / (total) : 0);
             ChartSeriesItem item = new ChartSeriesItem(spamCount[i], str);
             item.Name = _spamName[i];
-            item.Appearance.FillStyle.MainColor = color0[i];
-            item.Appearance.FillStyle.SecondColor = color1[i];
+            item.Appearance.FillStyle.MainColor = mainColor[i];
+            item.Appearance.FillStyle.SecondColor = secondColor[i];
             item.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Emboss;
             series.Items.Add(item);
         }

@@ -192,25 +192,25 @@ public partial class MailServer_Report_SmtpsReport1 : System.Web.UI.Page
         for (int i = 0; i < 24; i++)
             Chart2.PlotArea.XAxis.AddItem(string.Format("{0}", i));
 
-        Telerik.Charting.ChartSeries successSeries = Chart2.CreateSeries(GetLocalResourceObject("SendFailed").ToString(),
-            System.Drawing.Color.Blue, System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.Bar);
-
-        successSeries.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Horizontal;
-        successSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(253, 226, 0);
-        successSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(253, 156, 0);
-
-        Telerik.Charting.ChartSeries failSeries = Chart2.CreateSeries(GetLocalResourceObject("SentOK").ToString(),
+        Telerik.Charting.ChartSeries failSeries = Chart2.CreateSeries(GetLocalResourceObject("SendFailed").ToString(),
             System.Drawing.Color.Blue, System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.Bar);
 
         failSeries.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Horizontal;
-        failSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(199, 243, 178);
-        failSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(17, 147, 7);
+        failSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(253, 226, 0);
+        failSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(253, 156, 0);
+
+        Telerik.Charting.ChartSeries successSeries = Chart2.CreateSeries(GetLocalResourceObject("SentOK").ToString(),
+            System.Drawing.Color.Blue, System.Drawing.Color.BlueViolet, Telerik.Charting.ChartSeriesType.Bar);
+
+        successSeries.Appearance.FillStyle.FillSettings.GradientMode = Telerik.Charting.Styles.GradientFillStyle.Horizontal;
+        successSeries.Appearance.FillStyle.MainColor = System.Drawing.Color.FromArgb(199, 243, 178);
+        successSeries.Appearance.FillStyle.SecondColor = System.Drawing.Color.FromArgb(17, 147, 7);
 
 
         for (int i = 0; i < 24; i++)
         {
-            failSeries.AddItem(sCount[i]);
-            successSeries.AddItem(fCount[i]);
+            successSeries.AddItem(sCount[i]);
+            failSeries.AddItem(fCount[i]);
         }
     }
 
