@@ -19,9 +19,9 @@ public partial class MailServer_Report_SmtprReportList : System.Web.UI.Page
     /// </summary>
     protected override void InitializeCulture()
     {
-        string id = WebUser.CurrentUser.UiLanguage;
-        System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture(id);
-        System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(id);
+        string language = WebUser.CurrentUser.UiLanguage;
+        System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture(language);
+        System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(language);
         base.InitializeCulture();
     }
 

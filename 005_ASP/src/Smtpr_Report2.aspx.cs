@@ -46,12 +46,12 @@ public partial class MailServer_Report_SmtprReport2 : System.Web.UI.Page,
     protected override void InitializeCulture()
     {
         // Obtain and set the Culture
-        string CurrentOp = WebUser.CurrentUser.UiLanguage;
+        string language = WebUser.CurrentUser.UiLanguage;
         // Set the culture         
-        System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture(CurrentOp);
+        System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture(language);
         // The specific culture drives date formatting in {0:d}. The UI culture drives resource
         // lookup such as the "Total" label.
-        System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(CurrentOp);
+        System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(language);
         base.InitializeCulture();
     }
 
