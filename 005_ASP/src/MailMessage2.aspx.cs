@@ -83,8 +83,8 @@ public partial class Campaign_Send_MailMessage2 : System.Web.UI.Page
 
     protected void RecvDeniedButton_Click(object sender, EventArgs e)
     {
-        string ctrlBlocked = "<!--RecvDenied Begin-->";
-        string ctrlBlocked2 = "<!--RecvDenied End-->";
+        string beginMarker = "<!--RecvDenied Begin-->";
+        string endMarker = "<!--RecvDenied End-->";
 
 
         RadEditor editor = BodyEditor;
@@ -94,7 +94,7 @@ public partial class Campaign_Send_MailMessage2 : System.Web.UI.Page
         string fmt1 = @"<br />{0}<div style='background: #cccccc; height: 30px; padding: 10px'>본 메일은 회원가입시 메일수신 동의를 하신분에 한하여 발송되는 메일입니다.<br />메일수신을 원하지 않을 경우 <a href='{3}/RecvDeniedEx.aspx?campaign={2}&email=[%c_email%]'>[수신거부]</a>를 클릭하여 주십시오.</div>{1}<p>&nbsp</p>";
 
         editor.Content = body + string.Format(fmt1,
-            ctrlBlocked, ctrlBlocked2, _campaign.ToString(),
+            beginMarker, endMarker, _campaign.ToString(),
             GetResolveUrl() + "/Trace"); 
 
     }

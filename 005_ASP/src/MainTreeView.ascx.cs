@@ -307,10 +307,10 @@ public partial class Navigator_MainTreeView : System.Web.UI.UserControl
         DataRow[] childrens = tb.Select(string.Format("ct_parent='{0}'", parentId.ToString()), GlobalConfig.CampaignOrderBy);
 
         // order folder
-        foreach (DataRow brdr in childrens)
+        foreach (DataRow childRow in childrens)
         {
-            bool isFolder = ((int)brdr["ct_type"] == (int)CampaignTreeType.Folder);
-            Guid cid = (Guid)brdr["c_id"];
+            bool isFolder = ((int)childRow["ct_type"] == (int)CampaignTreeType.Folder);
+            Guid cid = (Guid)childRow["c_id"];
             if (isFolder)
             {
                 RadTreeNode folderNode = new RadTreeNode();
@@ -322,7 +322,7 @@ public partial class Navigator_MainTreeView : System.Web.UI.UserControl
                 }
                 else
                 {
-                    folderNode.Text = (string)brdr["ct_name"];
+                    folderNode.Text = (string)childRow["ct_name"];
                     folderNode.Category = (type.ToString().IndexOf("Send") != -1) ? "SendFolder" : "RelayFolder";
                 }
                 folderNode.ImageUrl = "~/Images/Campaign/folder_16.gif";
@@ -331,13 +331,13 @@ public partial class Navigator_MainTreeView : System.Web.UI.UserControl
             }
         }
 
-        foreach (DataRow brdr in childrens)
+        foreach (DataRow childRow in childrens)
         {
-            bool isFolder = ((int)brdr["ct_type"] == (int)CampaignTreeType.Folder);
-            Guid cid = (Guid)brdr["c_id"];
+            bool isFolder = ((int)childRow["ct_type"] == (int)CampaignTreeType.Folder);
+            Guid cid = (Guid)childRow["c_id"];
             if (!isFolder) // 폴더가 아닐 경우
             {
-                RadTreeNode cnode = new RadTreeNode((string)brdr["ct_name"], cid.ToString());
+                RadTreeNode cnode = new RadTreeNode((string)childRow["ct_name"], cid.ToString());
                 CampaignType campaignType = GetCampaignType(cid);
                 
                 cnode.Category = IsBasicRealyCampaign(cid) ? CampaignType.BasicRelay.ToString() : campaignType.ToString();
@@ -358,11 +358,11 @@ public partial class Navigator_MainTreeView : System.Web.UI.UserControl
 
         if (childrens.Length == 1)
         {
-            DataRow brdr = childrens[0];
-            Guid cid = (Guid)brdr["c_id"];
+            DataRow childRow = childrens[0];
+            Guid cid = (Guid)childRow["c_id"];
             
-            RadTreeNode cnode = new RadTreeNode(brdr["ct_name"].ToString(), cid.ToString());
-            if ((int)brdr["ct_type"] == (int)CampaignTreeType.Folder)
+            RadTreeNode cnode = new RadTreeNode(childRow["ct_name"].ToString(), cid.ToString());
+            if ((int)childRow["ct_type"] == (int)CampaignTreeType.Folder)
             {
                 // isFolder
                 cnode.Category = "SendFolder";

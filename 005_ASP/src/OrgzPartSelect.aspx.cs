@@ -95,20 +95,20 @@ public partial class Domain_Organization_OrgzPartSelect : System.Web.UI.Page
 
         foreach (DataRow row in rows)
         {
-            string orId = row["orz_id"].ToString();
-            Mcsp.OrgzNodeType orType = (Mcsp.OrgzNodeType)row["orz_type"];
+            string orzId = row["orz_id"].ToString();
+            Mcsp.OrgzNodeType orzType = (Mcsp.OrgzNodeType)row["orz_type"];
 
-            if (orType == Mcsp.OrgzNodeType.Part && string.Compare(_movOrzId,orId,true) != 0)
+            if (orzType == Mcsp.OrgzNodeType.Part && string.Compare(_movOrzId,orzId,true) != 0)
             {
                 RadTreeNode node = new RadTreeNode((string)row["orz_name"]);
-                node.Value = orId;
+                node.Value = orzId;
 
                 node.ImageUrl = "~/Images/Organization/Part.gif";
                 node.Expanded = true;
 
                 parentNode.Nodes.Add(node);
 
-                LoadOrganization(dt, orId, node);
+                LoadOrganization(dt, orzId, node);
             }
         }
     }

@@ -153,16 +153,16 @@ public class PermitSend
             + "UPDATE dbo.PsConfirmList SET cl_flag=1, cl_confirmdate=GETUTCDATE() WHERE cl_id=@clId\n"
             + "END";
 
-        SqlCommand readCommand = new SqlCommand(strSql, conn);
-        readCommand.Parameters.Add("@clId", System.Data.SqlDbType.UniqueIdentifier);
-        readCommand.Parameters["@clId"].Value = clId;
+        SqlCommand command = new SqlCommand(strSql, conn);
+        command.Parameters.Add("@clId", System.Data.SqlDbType.UniqueIdentifier);
+        command.Parameters["@clId"].Value = clId;
            
         // With a null transaction the command runs on its own. When a transaction is passed, it
         // must belong to conn or ExecuteNonQuery throws.
         if (tran != null)
-            readCommand.Transaction = tran;
+            command.Transaction = tran;
         int flag = GetConfirmFlag(conn, tran, clId);
-        readCommand.ExecuteNonQuery();
+        command.ExecuteNonQuery();
         return flag;
     }
     #endregion
@@ -179,14 +179,14 @@ public class PermitSend
             + "UPDATE dbo.McMailboxRr SET mrr_sendstatus=8 WHERE mrr_id in (SELECT mrr_id FROM PsConfirmListMsg WHERE cl_id=@clId)\n"
             + "END";
 
-        SqlCommand readCommand = new SqlCommand(strSql, conn);
-        readCommand.Parameters.Add("@clId", System.Data.SqlDbType.UniqueIdentifier);
-        readCommand.Parameters["@clId"].Value = clId;
+        SqlCommand command = new SqlCommand(strSql, conn);
+        command.Parameters.Add("@clId", System.Data.SqlDbType.UniqueIdentifier);
+        command.Parameters["@clId"].Value = clId;
 
         if (tran != null)
-            readCommand.Transaction = tran;
+            command.Transaction = tran;
         int flag = GetConfirmFlag(conn, tran, clId);
-        readCommand.ExecuteNonQuery();
+        command.ExecuteNonQuery();
         return flag;
     }
     #endregion

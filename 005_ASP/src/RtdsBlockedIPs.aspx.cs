@@ -8,8 +8,8 @@ using System.Net;
 
 public partial class Rtds_RtdsBlockedIPs : System.Web.UI.Page
 {
-    private DataTable _dmsc1;
-    private DataTable _dmsc2;
+    private DataTable _domesticRanges;
+    private DataTable _userDefinedDomesticRanges;
 
     override protected void InitializeCulture()
     {
@@ -24,8 +24,8 @@ public partial class Rtds_RtdsBlockedIPs : System.Web.UI.Page
     {
         using (SqlConnection conn = new SqlConnection(GlobalConfig.ConnString))
         {
-            _dmsc1 = Mcsp.McIp4DomesticSelectAll(conn).Tables[0];
-            _dmsc2 = Mcsp.McIp4DomesticUserDefinedSelectAll(conn).Tables[0];
+            _domesticRanges = Mcsp.McIp4DomesticSelectAll(conn).Tables[0];
+            _userDefinedDomesticRanges = Mcsp.McIp4DomesticUserDefinedSelectAll(conn).Tables[0];
         }
     }
 
@@ -144,8 +144,8 @@ public partial class Rtds_RtdsBlockedIPs : System.Web.UI.Page
 
                 string rowFilter = string.Format("mi_sno <= {0} AND mi_eno >= {0}", ipValue);
 
-                DataRow[] foundRows1 = _dmsc1.Select(rowFilter);
-                DataRow[] foundRows2 = _dmsc2.Select(rowFilter);
+                DataRow[] foundRows1 = _domesticRanges.Select(rowFilter);
+                DataRow[] foundRows2 = _userDefinedDomesticRanges.Select(rowFilter);
                 if (foundRows1.Length > 0 || foundRows2.Length > 0)
                     retValue = "";
                 else

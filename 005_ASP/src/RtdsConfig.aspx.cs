@@ -113,16 +113,16 @@ public partial class Rtds_RtdsConfig : System.Web.UI.Page
                         break;
                     case 'b':
                         {
-                            string[] arTmp1 = strIp.Substring(1).Split(',');
-                            string strTmp2 = String.Format("{0}({1})", arTmp1[0], arTmp1[1]);
-                            ExceptListBox.Items.Add(new System.Web.UI.WebControls.ListItem(strTmp2, strIp));
+                            string[] parts = strIp.Substring(1).Split(',');
+                            string caption = String.Format("{0}({1})", parts[0], parts[1]);
+                            ExceptListBox.Items.Add(new System.Web.UI.WebControls.ListItem(caption, strIp));
                         }
                         break;
                     case 'c':
                         {
-                            string[] arTmp1 = strIp.Substring(1).Split(',');
-                            string strTmp2 = String.Format("{0}~{1}", arTmp1[0], arTmp1[1]);
-                            ExceptListBox.Items.Add(new System.Web.UI.WebControls.ListItem(strTmp2, strIp));
+                            string[] parts = strIp.Substring(1).Split(',');
+                            string caption = String.Format("{0}~{1}", parts[0], parts[1]);
+                            ExceptListBox.Items.Add(new System.Web.UI.WebControls.ListItem(caption, strIp));
                         }
                         break;
                 }

@@ -190,18 +190,18 @@ public partial class Campaign_Send_SendProperties : System.Web.UI.Page
             SqlTransaction trans = null;
             try
             {
-                DataSet ds2 = Tmsp.SendLogSelectSmtpRcptError(conn, (int)ViewState["cno"]);
+                DataSet ds = Tmsp.SendLogSelectSmtpRcptError(conn, (int)ViewState["cno"]);
 
                 conn.Open();
 
-                foreach (DataRow row2 in ds2.Tables[0].Rows)
+                foreach (DataRow row in ds.Tables[0].Rows)
                 {
-                    int errCode = (int)row2["sld_errcode"];
-                    string errMsg = (string)row2["sld_errmsg"];
+                    int errCode = (int)row["sld_errcode"];
+                    string errMsg = (string)row["sld_errmsg"];
 
                     if (IsRcptNoSuchUser(errCode, errMsg))
                     {
-                        string rcptAddr = (string)row2["sl_to"];
+                        string rcptAddr = (string)row["sl_to"];
 
                         if (count % 500 == 0)
                         {

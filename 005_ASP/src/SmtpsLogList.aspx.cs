@@ -57,32 +57,32 @@ public partial class MailServer_SmtpsLogList : System.Web.UI.Page
 
         DateTime begin = BeginDatePicker.SelectedDate ?? DateTime.Now;
         DateTime end = EndDatePicker.SelectedDate ?? DateTime.Now;
-        string qu = string.Format(CultureInfo.InvariantCulture, @"sl_time >= '{0:yyyyMMdd}' AND sl_time < '{1:yyyyMMdd}' ", begin, end.AddDays(1));
+        string subquery = string.Format(CultureInfo.InvariantCulture, @"sl_time >= '{0:yyyyMMdd}' AND sl_time < '{1:yyyyMMdd}' ", begin, end.AddDays(1));
 
         if (FromTextBox.Text != "")
-            qu += string.Format("AND sl_from LIKE '%{0}%' ", FromTextBox.Text.Replace("'", "''"));
+            subquery += string.Format("AND sl_from LIKE '%{0}%' ", FromTextBox.Text.Replace("'", "''"));
 
         if (ToTextBox.Text != "")
-            qu += string.Format("AND sl_to LIKE '%{0}%' ", ToTextBox.Text.Replace("'", "''"));
+            subquery += string.Format("AND sl_to LIKE '%{0}%' ", ToTextBox.Text.Replace("'", "''"));
 
         switch (ErrTypeList.SelectedValue)
         {
-            case "ok": qu += "AND sl_errtype=0 "; break;
-            case "dns": qu += "AND sl_errtype=1 "; break;
-            case "tcp": qu += "AND sl_errtype=2"; break;
-            case "smtp": qu += "AND sl_errtype=3"; break;
+            case "ok": subquery += "AND sl_errtype=0 "; break;
+            case "dns": subquery += "AND sl_errtype=1 "; break;
+            case "tcp": subquery += "AND sl_errtype=2"; break;
+            case "smtp": subquery += "AND sl_errtype=3"; break;
         }
 
         // Main
         int page = LogGrid.CurrentPageIndex;
         LogGrid.PageSize = WebParam.GetIntValue(PageTextBox.Text, 3);
 
-        DataSet ds = Mcsp.McSmtpsLogSelectPage(conn, page, LogGrid.MasterTableView.PageSize, qu);
+        DataSet ds = Mcsp.McSmtpsLogSelectPage(conn, page, LogGrid.MasterTableView.PageSize, subquery);
         LogGrid.MasterTableView.VirtualItemCount = (int)ds.Tables[0].Rows[0][0];
         LogGrid.DataSource = ds.Tables[1];
 
         // for LogViewWindow
-        Session["smtpslog_subquery"] = qu;
+        Session["smtpslog_subquery"] = subquery;
     }
     #endregion
 

@@ -421,10 +421,10 @@ public partial class Domain_SpamConfig : System.Web.UI.Page, System.Web.SessionS
 
             if (exist == false)
 			{
-				ListItem spamList = new ListItem(string.Format("{0} [{1}]", ip, exceptTag), string.Format("{0}|{1}", ip, exceptTag));
-                spamList.Attributes["new"] = "true";
+				ListItem exceptItem = new ListItem(string.Format("{0} [{1}]", ip, exceptTag), string.Format("{0}|{1}", ip, exceptTag));
+                exceptItem.Attributes["new"] = "true";
 
-				SpamExListBox.Items.Add(spamList);
+				SpamExListBox.Items.Add(exceptItem);
 
 				SpamExTextBox.Text = "";
 				SpamExTagTextBox.Text = "";

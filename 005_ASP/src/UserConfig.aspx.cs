@@ -279,9 +279,9 @@ public partial class Domain_User_UserConfig : System.Web.UI.Page
             FBoxUsageLabel.Text = string.Format("{0:F1} MB ({1:F1}%)", usage / 1048576.0, usage * 100.0 / permit);
 
             // 수신전달정보
-            UserForwardFlag fff = (UserForwardFlag)drUser["du_forward"];
+            UserForwardFlag fwFlag = (UserForwardFlag)drUser["du_forward"];
             string strForwardList = (string)drUser["du_forwardList"];
-            SetForwardInfo(fff, strForwardList);
+            SetForwardInfo(fwFlag, strForwardList);
 
             // 사용허가 프로토콜
             UserServiceFlag usvf = (UserServiceFlag)drUser["du_permitProtocol"];

@@ -179,10 +179,10 @@ public partial class Mail_PermitSend_View : System.Web.UI.Page
                 if( att.ContentID != "" ) hasEmbededItem = true;
                 if( IsImage( att.FileName ) ) attachImageCount++;
                 
-                string filePath = string.Format( "<img src='../../Images/Archive/attach.gif' style='vertical-align: middle' />&nbsp;" +
+                string attachLink = string.Format( "<img src='../../Images/Archive/attach.gif' style='vertical-align: middle' />&nbsp;" +
                     "<a href=\"Download.ashx?file={0}&name={1}\">{2}({3})</a>&nbsp; ",
                     att.FilePath, Server.UrlEncode( att.FileName ), Server.HtmlEncode( att.FileName ), WebUtil.GetFormattedFileSize( att.Size ) );
-                AttachPane.Controls.Add( new LiteralControl( filePath ) );
+                AttachPane.Controls.Add( new LiteralControl( attachLink ) );
                 attachLinkCount++;
             }
         }

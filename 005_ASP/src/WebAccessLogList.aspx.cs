@@ -56,9 +56,9 @@ public partial class MailServer_WebAccessLogList : System.Web.UI.Page
             System.Data.DataSet ds = Mcsp.McDomainSelectAll(conn);
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
-                string tmpName = (string)dr["dm_name"];
-                string tmpValue = dr["dm_id"].ToString();
-                ListItem dmItem = new ListItem(tmpName, tmpValue);
+                string domainName = (string)dr["dm_name"];
+                string domainId = dr["dm_id"].ToString();
+                ListItem dmItem = new ListItem(domainName, domainId);
                 DomainList.Items.Add(dmItem);
             }
         }
