@@ -340,7 +340,7 @@ public partial class Campaign_Send_MailMessage2 : System.Web.UI.Page
 
     private void LoadTemplateList(SqlConnection conn)
     {
-        string loginId = (string)System.Web.HttpContext.Current.User.Identity.Name;
+        string loginId = System.Web.HttpContext.Current.User.Identity.Name;
 
         int accountType = GetAccountType(loginId);
 

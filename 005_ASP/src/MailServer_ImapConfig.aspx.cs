@@ -113,7 +113,7 @@ public partial class MailServer_ImapConfig : System.Web.UI.Page
 
             // IMAP 설정 반영
             Mcsp.McImapUpdate(connection, imapId, NetBindPage.IP, NetBindPage.Port, (int)boolFlag, 
-                (int)IpAccessPage.ListenType, IpAccessPage.AllowIps, IpAccessPage.DenyIps, 
+                IpAccessPage.ListenType, IpAccessPage.AllowIps, IpAccessPage.DenyIps, 
                 AuthPage.AuthType, etcFlag);
 
             Mcsp.McImapUpdate2(connection, imapId, (int)boolFlag, (LockPage.UseLock ? 1 : 0),

@@ -115,7 +115,7 @@ public partial class MailServer_Pop3Config : System.Web.UI.Page
 
             // POP3 설정 반영
             Mcsp.McPop3Update(connection, pop3Id, NetBindPage.IP, NetBindPage.Port, (int)boolFlag, 
-                (int)IpAccessPage.ListenType, IpAccessPage.AllowIps, IpAccessPage.DenyIps,
+                IpAccessPage.ListenType, IpAccessPage.AllowIps, IpAccessPage.DenyIps,
                 AuthPage.AuthType, etcFlag);
 
             Mcsp.McPop3Update2(connection, pop3Id, (int)boolFlag, (LockPage.UseLock ? 1 : 0),

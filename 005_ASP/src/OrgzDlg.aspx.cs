@@ -113,7 +113,7 @@ public partial class Domain_Access_OrgzDlg : System.Web.UI.Page, IRequiresSessio
         // This placeholder has no Value, so it cannot be read as an organization id.
         if (OrgzTree.Nodes.Count == 0)
         {
-            RadTreeNode node = new RadTreeNode((string)GetLocalResourceObject("NoOrgzItem").ToString());
+            RadTreeNode node = new RadTreeNode(GetLocalResourceObject("NoOrgzItem").ToString());
             OrgzTree.Nodes.Add(node);
         }
     }

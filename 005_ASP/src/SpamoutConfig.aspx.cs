@@ -59,8 +59,8 @@ public partial class Spamout_SpamoutConfig : System.Web.UI.Page
             string strServerName = this.Request.ServerVariables["SERVER_NAME"];
             if (strServerName.IndexOf("jallatia.com") == -1)
             {
-                ((RadTab)RadTabStrip1.Tabs[1]).Visible = false;
-                ((RadTab)RadTabStrip1.Tabs[2]).Visible = false;
+                RadTabStrip1.Tabs[1].Visible = false;
+                RadTabStrip1.Tabs[2].Visible = false;
             }
 
             SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);

@@ -75,7 +75,7 @@ public partial class Domain_User_UserInfo : System.Web.UI.Page
 		{
 			foreach (DataRow row in dsData.Tables[0].Rows)
 			{
-                _noImage = McspUtil.IsNull(row["picturelen"], (int)1);
+                _noImage = McspUtil.IsNull(row["picturelen"], 1);
 				if (_noImage > 1)
 				    IDPhotoImage.ImageUrl = "UserIDPhotoHandler.ashx?IDPhoto=" + UserID;
 				FNameTextBox.Text = McspUtil.IsNull(row["du_firstname"], string.Empty);
