@@ -56,8 +56,7 @@ public class MailServer_FileboxLogList : System.Web.UI.Page, IRequiresSessionSta
                 string domain = (string) dr["dm_name"];
                 string domainValue = dr["dm_id"].ToString();
 
-                ListItem l1 = new ListItem(domain, domainValue);
-                DomainList.Items.Add(l1);
+                DomainList.Items.Add(new ListItem(domain, domainValue));
             }
 
             PageTextBox.Text = AppSetting.GridDefaultPageSize.ToString();

@@ -64,8 +64,7 @@ public class MailServer_Maintenance : System.Web.UI.UserControl
     {
         get
         {
-            string dayValue = RLogTextBox.Text;
-            return Int32.Parse(dayValue);
+            return Int32.Parse(RLogTextBox.Text);
         }
         set { _keepSmtpRLogDay = value; }
     }
@@ -74,8 +73,7 @@ public class MailServer_Maintenance : System.Web.UI.UserControl
     {
         get
         {
-            string dayValue = SLogTextBox.Text;
-            return Int32.Parse(dayValue);
+            return Int32.Parse(SLogTextBox.Text);
         }
         set { _keepSmtpSLogDay = value; }
     }
@@ -84,8 +82,7 @@ public class MailServer_Maintenance : System.Web.UI.UserControl
     {
         get
         {
-            string dayValue = PLogTextBox.Text;
-            return Int32.Parse(dayValue);
+            return Int32.Parse(PLogTextBox.Text);
         }
         set { _keepPop3LogDay = value; }
     }
@@ -94,8 +91,7 @@ public class MailServer_Maintenance : System.Web.UI.UserControl
     {
         get
         {
-            string dayValue = WLogTextBox.Text;
-            return Int32.Parse(dayValue);
+            return Int32.Parse(WLogTextBox.Text);
         }
         set { _keepWebLogDay = value; }
     }
@@ -104,8 +100,7 @@ public class MailServer_Maintenance : System.Web.UI.UserControl
     {
         get
         {
-            string dayValue = ELogTextBox.Text;
-            return Int32.Parse(dayValue);
+            return Int32.Parse(ELogTextBox.Text);
         }
         set { _keepEventLogDay = value; }
     }
@@ -114,8 +109,7 @@ public class MailServer_Maintenance : System.Web.UI.UserControl
     {
         get
         {
-            string dayValue = SFailTextBox.Text;
-            return Int32.Parse(dayValue);
+            return Int32.Parse(SFailTextBox.Text);
         }
         set { _keepSendFailMailDay = value; }
     }
@@ -124,8 +118,7 @@ public class MailServer_Maintenance : System.Web.UI.UserControl
     {
         get
         {
-            string dayValue = TrashTextBox.Text;
-            return Int32.Parse(dayValue);
+            return Int32.Parse(TrashTextBox.Text);
         }
         set { _keepTrashboxDay = value; }
     }
@@ -134,8 +127,7 @@ public class MailServer_Maintenance : System.Web.UI.UserControl
     {
         get
         {
-            string dayValue = MassAttachTextBox.Text;
-            return Int32.Parse(dayValue);
+            return Int32.Parse(MassAttachTextBox.Text);
         }
         set { _massAttachRetainDay = value; }
     }
@@ -144,8 +136,7 @@ public class MailServer_Maintenance : System.Web.UI.UserControl
     {
         get
         {
-            string dayValue = OldMsgTextBox.Text;
-            return Int32.Parse(dayValue);
+            return Int32.Parse(OldMsgTextBox.Text);
         }
         set { _removeAllMsgRetainDay = value; }
     }

@@ -36,8 +36,7 @@ public class MailServer_NetBind4Smtpr : System.Web.UI.UserControl
     {
         get
         {
-            string portValue = PortTextBox.Text;
-            return Int32.Parse(portValue);
+            return Int32.Parse(PortTextBox.Text);
         }
         set { _port = value; }
     }

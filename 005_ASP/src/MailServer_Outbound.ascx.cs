@@ -27,9 +27,7 @@ public class MailServer_Outbound : System.Web.UI.UserControl
     {
         get
         {
-            string ipValue = IPTextBox.Text;
-
-            return ipValue;
+            return IPTextBox.Text;
         }
         set { _ip = value; }
     }
@@ -38,8 +36,7 @@ public class MailServer_Outbound : System.Web.UI.UserControl
     {
         get
         {
-            string portValue = PortTextBox.Text;
-            return Int32.Parse(portValue);
+            return Int32.Parse(PortTextBox.Text);
         }
         set { _port = value; }
     }

@@ -32,8 +32,7 @@ public class MailServer_ProtectServer : System.Web.UI.UserControl
     {
         get
         {
-            string thresholdValue = SendQueueTextBox.Text;
-            return Int32.Parse(thresholdValue);
+            return Int32.Parse(SendQueueTextBox.Text);
         }
         set { _psSendQueueThreshold = value; }
     }

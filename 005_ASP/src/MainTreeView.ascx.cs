@@ -57,8 +57,7 @@ public partial class Navigator_MainTreeView : System.Web.UI.UserControl
 
     protected void RadAjaxManager1_AjaxRequest(object sender, AjaxRequestEventArgs e)
     {
-        string arg = e.Argument;
-        ClientItemClickHandler(arg);
+        ClientItemClickHandler(e.Argument);
     }
 
     #endregion

@@ -89,10 +89,8 @@ public partial class MailServer_SmtpsLogList : System.Web.UI.Page
     #region GetLogViewLink
     protected string GetLogViewLink(Guid sessionId, DateTime logDay)
     {
-        string script = string.Format("<a href=\"#\" onclick='ShowLogWindow(\"{0}\",\"{1:yyyyMMdd}\")'><img src='../Images/MailServer/LogView.gif' /></a>",
+        return string.Format("<a href=\"#\" onclick='ShowLogWindow(\"{0}\",\"{1:yyyyMMdd}\")'><img src='../Images/MailServer/LogView.gif' /></a>",
             sessionId,logDay);
-
-        return script;
     }
     #endregion
 

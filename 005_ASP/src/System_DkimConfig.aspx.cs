@@ -26,8 +26,7 @@ public partial class System_DkimConfig : System.Web.UI.Page
 
 	protected void RadAjaxManager_AjaxRequest(object sender, AjaxRequestEventArgs e)
 	{
-		string arg = e.Argument;
-		if (arg == "Rebind")
+		if (e.Argument == "Rebind")
 			DkimGrid.Rebind();
 	}
 

@@ -58,8 +58,7 @@ public partial class MailServer_WebAccessLogList : System.Web.UI.Page
             {
                 string domainName = (string)dr["dm_name"];
                 string domainId = dr["dm_id"].ToString();
-                ListItem dmItem = new ListItem(domainName, domainId);
-                DomainList.Items.Add(dmItem);
+                DomainList.Items.Add(new ListItem(domainName, domainId));
             }
         }
     }

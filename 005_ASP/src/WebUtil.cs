@@ -174,8 +174,7 @@ public class WebUtil
         if (AppSetting.UseNewEditorWrapTemplate)
         {
             HtmlStripper stripper = new HtmlStripper();
-            string wshtml = stripper.GetEditableHtml(html);
-            return wshtml;
+            return stripper.GetEditableHtml(html);
         }
         else
         {
