@@ -344,7 +344,7 @@ public partial class Campaign_Send_MailMessage2 : System.Web.UI.Page
 
         int accountType = GetAccountType(loginId);
 
-        DataSet dataSet = (accountType == 1) ?
+        DataSet dataSet = (accountType == (int)global::User.AccountType.Adminstrator) ?
             Tmsp.TemplateSelectAll(conn) :
             Tmsp.TemplateSelectByOwnerId(conn, loginId);
 

@@ -200,7 +200,7 @@ public partial class MailServer_Report_SmtprReport2 : System.Web.UI.Page,
             int spamType = (int)row["sl_spamtype"];
             // Code 0 (passed) and codes outside 1 to 12 are ignored, which keeps the index inside
             // spamCount.
-            if (spamType > 0 && spamType <= 12)
+            if (spamType > 0 && spamType <= _spamTypeCount)
                 dailyData[day].spamCount[spamType]++;
         }
     }

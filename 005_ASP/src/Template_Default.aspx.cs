@@ -23,7 +23,7 @@ public partial class Template_Default : System.Web.UI.Page
     string loginId = HttpContext.Current.User.Identity.Name;
     Int32 accountType = GetAccountType(loginId);
 
-    if (accountType == 1)
+    if (accountType == (int)global::User.AccountType.Adminstrator)
     {
       DataSet list = Tmsp.TemplateSelectAll(conn);
       TemplateGrid.DataSource = list;

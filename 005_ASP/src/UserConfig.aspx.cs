@@ -339,7 +339,7 @@ public partial class Domain_User_UserConfig : System.Web.UI.Page
 
             int userPermitSentDaily = McspUtil.IsNull(drUser["du_permitSentDaily"], 100);
             UserEtcFlag uef = (UserEtcFlag)McspUtil.IsNull(drUser["du_etcflag"], 0);
-            BlockCheckBox.Checked = ((int)uef & 1) > 0;
+            BlockCheckBox.Checked = ((int)uef & (int)UserEtcFlag.Block) > 0;
             if (userPermitSentDaily == -1)
             {
                 UnlimitMaxRelayButton.Checked = true;
@@ -350,7 +350,7 @@ public partial class Domain_User_UserConfig : System.Web.UI.Page
                 LimitMaxRelayButton.Checked = true;
                 MaxRelayTextBox.Text = userPermitSentDaily.ToString();
             }
-            ArchiveCheckBox.Checked = ((int)uef & 2) <= 0;  //false이면 체크 ON
+            ArchiveCheckBox.Checked = ((int)uef & (int)UserEtcFlag.NoSentDaily) <= 0;  //false이면 체크 ON
 
             if (AppSetting.UseSendMailReferer)
             {
