@@ -106,17 +106,17 @@ public partial class MailServer_ImapConfig : System.Web.UI.Page
         try
         {
             Guid imapId = new Guid(_imapId);
-            ServiceRequestFlag boolFlag = ServiceRequestFlag.ValueOnly;
+            ServiceRequestFlag reqFlag = ServiceRequestFlag.ValueOnly;
 
             // Read once so the same flag value goes to the update call.
             int etcFlag = LogOptionPage.EtcFlag;
 
             // IMAP 설정 반영
-            Mcsp.McImapUpdate(connection, imapId, NetBindPage.IP, NetBindPage.Port, (int)boolFlag, 
+            Mcsp.McImapUpdate(connection, imapId, NetBindPage.IP, NetBindPage.Port, (int)reqFlag, 
                 IpAccessPage.ListenType, IpAccessPage.AllowIps, IpAccessPage.DenyIps, 
                 AuthPage.AuthType, etcFlag);
 
-            Mcsp.McImapUpdate2(connection, imapId, (int)boolFlag, (LockPage.UseLock ? 1 : 0),
+            Mcsp.McImapUpdate2(connection, imapId, (int)reqFlag, (LockPage.UseLock ? 1 : 0),
                 LockPage.LockTime, LockPage.LockFail);
 
             if (_intranetZone)

@@ -108,17 +108,17 @@ public partial class MailServer_Pop3Config : System.Web.UI.Page
         try
         {
             Guid pop3Id = new Guid(_pop3Id);
-            ServiceRequestFlag boolFlag = ServiceRequestFlag.ValueOnly;
+            ServiceRequestFlag reqFlag = ServiceRequestFlag.ValueOnly;
 
             // Read once so the same flag value goes to the update call.
             int etcFlag = LogOptionPage.EtcFlag;
 
             // POP3 설정 반영
-            Mcsp.McPop3Update(connection, pop3Id, NetBindPage.IP, NetBindPage.Port, (int)boolFlag, 
+            Mcsp.McPop3Update(connection, pop3Id, NetBindPage.IP, NetBindPage.Port, (int)reqFlag, 
                 IpAccessPage.ListenType, IpAccessPage.AllowIps, IpAccessPage.DenyIps,
                 AuthPage.AuthType, etcFlag);
 
-            Mcsp.McPop3Update2(connection, pop3Id, (int)boolFlag, (LockPage.UseLock ? 1 : 0),
+            Mcsp.McPop3Update2(connection, pop3Id, (int)reqFlag, (LockPage.UseLock ? 1 : 0),
                 LockPage.LockTime, LockPage.LockFail);
 
             if (_intranetZone)
