@@ -97,7 +97,7 @@ public partial class Domain_User_UserList : System.Web.UI.Page
         }
         catch
         {
-            //#1524: 동일 대행사 페이지 재진입에 따른 존재 컬럼 추가 예외 처리
+            // 동일 대행사 페이지 재진입에 따른 존재 컬럼 추가 예외 처리
         }
 
         // (2) 계정명과 계정 ID를 기준으로 데이터를 필터링
