@@ -116,8 +116,8 @@ public partial class Domain_Access_AccessGroupConfig : System.Web.UI.Page, IRequ
                 }
             }
 
-            // Built-in groups keep a fixed name and description. Only a TotalAdmin may change
-            // their membership, and a SecurityAdmin group's membership is locked for everyone.
+            // Built-in groups keep a fixed name and description. Only a SystemAdmin may change
+            // their membership, and a SubDomain group's membership is locked for everyone.
             if (gt != Mc.AccessGroupType.Custom)
             {
                 NameTextBox.Enabled = false;

@@ -34,7 +34,7 @@ public partial class SysAdmin_AdminList : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         WebUser.AdminInfo user = WebUser.CurrentUser;
-        // Both conditions are required: SystemManager group membership alone is not enough, and
+        // Both conditions are required: SystemAdmin group membership alone is not enough, and
         // the user id must be exactly "sa".
         _isSa = ((user.GroupType == Mcsp.AccessGroupType.SystemAdmin) &&
                  (user.UserId == "sa"));
