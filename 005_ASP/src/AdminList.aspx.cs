@@ -71,7 +71,7 @@ public partial class SysAdmin_AdminList : System.Web.UI.Page
             Mcsp.McSystemAdminDelete(conn, id);
 
             // The log records the id of the deleted account.
-            Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, 9,
+            Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
                 string.Format("시스템 관리 계정 삭제: {0}", id));
         }
         finally

@@ -118,7 +118,7 @@ protected override void InitializeCulture()
 			OptionNotifier.NotifyAvhostOptionChange();
 
 			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-				WebUser.CurrentUser.UserId, 9,
+				WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
 				string.Format("악성코드 차단 설정 수정: Use({0}) AvEngine({1}) DenyRecvMalware({2}) DenyRecvDangerousScript({3}) DenyRecvVbaScript({4})",
 					useAv, avEngine,
 					PreVirusCheckBox.Checked.ToString().ToLower(),

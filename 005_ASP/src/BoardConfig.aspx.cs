@@ -226,7 +226,7 @@ public class Domain_Board_BoardConfig : System.Web.UI.Page, IRequiresSessionStat
 			trans = null;
 			
 			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-				WebUser.CurrentUser.UserId, 9,
+				WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
 				string.Format("공유 게시판 생성: {0}/{1}({2})", name, WebUtil.GetDomainName(_domainId), boardId ));
 
 			GotoListPage();
@@ -293,7 +293,7 @@ public class Domain_Board_BoardConfig : System.Web.UI.Page, IRequiresSessionStat
 			trans = null;
 			
 			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-				WebUser.CurrentUser.UserId, 9,
+				WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
 				string.Format("공유 게시판 수정: {0}/{1}({2})", name, WebUtil.GetDomainName(_domainId), _boardId));
 
 			// 게시판 구독정보 중 유효하지 않은 정보를 삭제한다.

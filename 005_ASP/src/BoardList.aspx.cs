@@ -103,7 +103,7 @@ public class Domain_Board_BoardList : System.Web.UI.Page, IRequiresSessionState
 
 			Mcsp.McRsBoardDelete(conn, boardId);
 			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-				WebUser.CurrentUser.UserId, 9,
+				WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
 				string.Format("공유 게시판 삭제: {0}/{1}({2})", boardName, WebUtil.GetDomainName( _domainId), boardId));
 		}
 		finally

@@ -144,7 +144,7 @@ public partial class Domain_Calendar_CalendarConfig : System.Web.UI.Page
 			}
 			trs.Commit();
 			trs = null;
-			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, 9, string.Format("공유 일정표 생성: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), calendarId));
+			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified, string.Format("공유 일정표 생성: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), calendarId));
 			GotoListPage();
 		}
 		catch (Exception)
@@ -187,7 +187,7 @@ public partial class Domain_Calendar_CalendarConfig : System.Web.UI.Page
             }
             trs.Commit();
             trs = null;
-            Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, 9, string.Format("공유 일정표 수정: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), this._calendarId));
+            Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified, string.Format("공유 일정표 수정: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), this._calendarId));
             GotoListPage();
         }
         catch (Exception ex)

@@ -87,7 +87,7 @@ public partial class Domain_Calendar_CalendarList : System.Web.UI.Page
             conn.Open();
             Mcsp.McRsCalendarDelete(conn, cid);
             
-            Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, 9,
+            Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
                 string.Format("공유 일정표 삭제: {0}/{1}({2})", cNameLog, WebUtil.GetDomainName(_domainId), cid)
             );
         }

@@ -213,7 +213,7 @@ public partial class Domain_PermitSend_Confirmer : System.Web.UI.Page, IRequires
 				tran.Commit();
 
 				Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-					WebUser.CurrentUser.UserId, 9,
+					WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
 					string.Format("발송 승인자 생성: {0}", ConfirmerComboBox.SelectedItem.Text));
 
 				GotoListPage();
@@ -261,7 +261,7 @@ public partial class Domain_PermitSend_Confirmer : System.Web.UI.Page, IRequires
 				tran.Commit();
 
 				Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-					WebUser.CurrentUser.UserId, 9,
+					WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
 					string.Format("발송 승인자 수정: {0}", ConfirmerComboBox.SelectedItem.Text));
 
 				GotoListPage();

@@ -107,7 +107,7 @@ public partial class Domain_PermitSend_ConfirmerList : System.Web.UI.Page
                         DataRow row = ds.Tables[0].Rows[0];
                         string logMsg = string.Format( "발송 승인: {0}, 제목: {1}", ConfirmerLabel.Text, (string) row["cl_subject"] );
                         Mcsp.McAdminAccessLogInsert( con, null, WebUtil.GetClientIP(),
-                            WebUser.CurrentUser.UserId, 9, logMsg );
+                            WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified, logMsg );
                     }
                 }
             }
@@ -151,7 +151,7 @@ public partial class Domain_PermitSend_ConfirmerList : System.Web.UI.Page
                         DataRow row = ds.Tables[0].Rows[0];
                         string logMsg = string.Format( "발송 거부: {0}, 제목: {1}", ConfirmerLabel.Text, (string) row["cl_subject"] );
                         Mcsp.McAdminAccessLogInsert( con, null, WebUtil.GetClientIP(),
-                            WebUser.CurrentUser.UserId, 9, logMsg );
+                            WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified, logMsg );
                     }
                 }
             }

@@ -84,7 +84,7 @@ public partial class Domain_Filebox_FileboxList : System.Web.UI.Page, System.Web
             Mcsp.McRsFileboxDelete(cn, ownerDomainId);
 
             // 로그 삽입
-            Mcsp.McAdminAccessLogInsert(cn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, 9,
+            Mcsp.McAdminAccessLogInsert(cn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
                 new SqlString(String.Format("공유 파일함 삭제: {0}/{1}({2})", rsName, WebUtil.GetDomainName(_domainId), ownerDomainId)));
         }
         finally

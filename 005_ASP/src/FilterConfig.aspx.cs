@@ -122,7 +122,7 @@ public partial class Domain_FilterConfig : System.Web.UI.Page
 			{
 				conn.Open();
 				Mcsp.McDomainSpamUpdate(conn, _domainId, (int)flag, maxRcpt, rbls, size, fromFilter, subjectFilter, bodyFilter, attachFilter, mailfromFilter);
-				Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, 9, string.Format("도메인 메시지 필터 설정 수정: {0}", TitleLabel.Text));
+				Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified, string.Format("도메인 메시지 필터 설정 수정: {0}", TitleLabel.Text));
                 ScriptManager.RegisterClientScriptBlock(this, GetType(), "OptionChangeApplied", "OptionChangeApplied();", true);
 			}
 			finally

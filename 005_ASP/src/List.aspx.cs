@@ -63,7 +63,7 @@ public partial class Domain_PermitSend_List : System.Web.UI.Page
             }
             McspPs.PsConfirmRuleDelete( con, null, crId );
             Mcsp.McAdminAccessLogInsert( con, null, WebUtil.GetClientIP(),
-                WebUser.CurrentUser.UserId, 9, string.Format( "발송 승인자 삭제: {0}", logMsg ) );
+                WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified, string.Format( "발송 승인자 삭제: {0}", logMsg ) );
         }
         finally
         {

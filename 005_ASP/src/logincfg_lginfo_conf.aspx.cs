@@ -57,7 +57,7 @@ public partial class MailServer_LoginInfoConfig : Page, System.Web.SessionState.
 
 			Mcsp.McGlobalConfigUpdate(conn, "ServiceNoLoginDays", this.NoLoginDaysTextBox.Text.Trim());
 
-			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, 9,
+			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
 				string.Format("{0}: ServiceNoLoginDays({1})", "로그인 정보 수정", this.NoLoginDaysTextBox.Text.Trim()));
 
 			ScriptManager.RegisterClientScriptBlock(this, this.GetType(),
