@@ -97,7 +97,7 @@ protected override void InitializeCulture()
 		{
 			conn.Open();
 
-			int useAv = SophosCheckBox.Checked ? 1 : 0;
+			int useAv = SophosCheckBox.Checked ? (int)Mcsp.AntiVirusFlag.Use : (int)Mcsp.AntiVirusFlag.NotUse;
 			Mcsp.McGlobalAvUpdate(conn, useAv);
 
 			string avEngine;

@@ -137,7 +137,7 @@ public partial class Domain_Calendar_CalendarConfig : System.Web.UI.Page
 				calendarId = Mcsp.McRsCalendarInsert(conn, trs, _domainId, NameTextBox.Text, DescTextBox.Text, (int)Mcsp.CalendarType.Shared);
 			foreach (ResourceAccess item in ResAccess.ResourceAccessList)
 			{
-				if (item.OwnerType == 0)
+				if (item.OwnerType == Mcsp.ResourceAccessType.AccessGroup)
 					Mcsp.McResourceAccessGroupInsert(conn, trs, item.OwnerId, calendarId, item.AccessFlag);
 				else
 					Mcsp.McResourceDomainUserInsert(conn, trs, item.OwnerId, calendarId, item.AccessFlag);
@@ -173,14 +173,14 @@ public partial class Domain_Calendar_CalendarConfig : System.Web.UI.Page
 				Mcsp.McRsCalendarUpdate(conn, trs, _calendarId, NameTextBox.Text, DescTextBox.Text);
 			foreach (ResourceAccess dItem in ResAccess.DeletedResourceAccessList)
             {
-                if (dItem.OwnerType == 0)
+                if (dItem.OwnerType == Mcsp.ResourceAccessType.AccessGroup)
                     Mcsp.McResourceAccessGroupDelete(conn, trs, dItem.OwnerId, _calendarId);
                 else
                     Mcsp.McResourceDomainUserDelete(conn, trs, dItem.OwnerId, _calendarId);
             }
             foreach (ResourceAccess item in ResAccess.ResourceAccessList)
             {
-                if (item.OwnerType == 0)
+                if (item.OwnerType == Mcsp.ResourceAccessType.AccessGroup)
                     Mcsp.McResourceAccessGroupInsert(conn, trs, item.OwnerId, _calendarId, item.AccessFlag);
                 else
                     Mcsp.McResourceDomainUserInsert(conn, trs, item.OwnerId, _calendarId, item.AccessFlag);

@@ -40,7 +40,7 @@ public partial class Campaign_Send_CampaignList : System.Web.UI.Page
 		{
 			if (_folderId == Guid.Empty)
 			{
-				DataSet ds = Tmsp.CampaignSelectByType2(conn, 1);
+				DataSet ds = Tmsp.CampaignSelectByType2(conn, (int)Tmsp.CampaignType.Send);
 				SendCampaign.DataSource = ds;
 			}
 			else
@@ -57,7 +57,7 @@ public partial class Campaign_Send_CampaignList : System.Web.UI.Page
 		try
 		{
 			conn.Open();
-			DataSet ds = Tmsp.CampaignSelectByType2(conn, 1);
+			DataSet ds = Tmsp.CampaignSelectByType2(conn, (int)Tmsp.CampaignType.Send);
 			foreach (DataRow row in ds.Tables[0].Rows)
 			{
 				int no = (int) row["c_no"];

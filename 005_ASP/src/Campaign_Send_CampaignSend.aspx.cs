@@ -109,7 +109,7 @@ public partial class Campaign_Send_CampaignSend : System.Web.UI.Page {
             Tmsp.CampaignTargetFinalHtmlBodyUpdate(conn, tran, _campaign, htmlBody);
             Tmsp.CampaignTargetSendUpdate(conn, tran, _campaign, UseTraceCheckBox.Checked ? 1 : 0, TraceURLTextBox.Text, TestToAddrTextBox.Text);
             SaveSendOption(conn, tran);
-            Tmsp.SendOptionUpdateStatus(conn, tran, _campaign, 1);
+            Tmsp.SendOptionUpdateStatus(conn, tran, _campaign, (int)Tmsp.SendSvcStatus.Start);
             tran.Commit();
         } catch {
             if (tran != null) tran.Rollback();

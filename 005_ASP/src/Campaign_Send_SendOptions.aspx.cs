@@ -49,7 +49,7 @@ public partial class Campaign_Send_SendOptions : System.Web.UI.Page {
             EtcPage.DomainConn = GetSendOptionFlag(flag, Tmsp.SendOptionFlag.UseConnLimit);
             EtcPage.DomainTimeout = GetSendOptionFlag(flag, Tmsp.SendOptionFlag.UseTimeout);
             EtcPage.UseMultiSend = GetSendOptionFlag(flag, Tmsp.SendOptionFlag.UseMultiSend);
-            if ((Tmsp.SendSvcStatus)row["so_status"] == 0) {
+            if ((Tmsp.SendSvcStatus)row["so_status"] == Tmsp.SendSvcStatus.Wait) {
                 ApplyButton.Enabled = true;
                 NoticeLabel.Visible = false;
             }

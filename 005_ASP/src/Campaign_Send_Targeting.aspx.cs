@@ -15,7 +15,7 @@ public partial class Campaign_Send_Targeting : System.Web.UI.Page
         if (IsPostBack == false)
         {
             TORVINIA.Mailer.StgBase.Tmsp.SendSvcStatus status = GetCampaignStatus(_campaign);
-            String url = status != 0 ?
+            String url = status != TORVINIA.Mailer.StgBase.Tmsp.SendSvcStatus.Wait ?
                 String.Format("TargetingView.aspx?campaign={0}", _campaign.ToString()) :
                 String.Format("DataSource.aspx?campaign={0}", _campaign.ToString());
 

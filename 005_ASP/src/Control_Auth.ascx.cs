@@ -18,7 +18,7 @@ public partial class System_Control_Auth : System.Web.UI.UserControl
     {
         get
         {
-            _authType = (AnonyCheckBox.Checked ? 1 : 0) + (BasicCheckBox.Checked ? 2 : 0);
+            _authType = (AnonyCheckBox.Checked ? (int)EnumAuthType.Anonymous : 0) + (BasicCheckBox.Checked ? (int)EnumAuthType.PlainText : 0);
             return _authType;
         }
 

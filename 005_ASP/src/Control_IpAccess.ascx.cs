@@ -18,9 +18,9 @@ public partial class System_Control_IpAccess : System.Web.UI.UserControl
         get
         {
             if (AllowButton.Checked)
-                return 0;
+                return (int)AccessType.AllowAllAccess;
             else
-                return 1;
+                return (int)AccessType.DenyAllAccess;
         }
 
         set
@@ -69,7 +69,7 @@ public partial class System_Control_IpAccess : System.Web.UI.UserControl
     {
         if (!IsPostBack)
         {
-            if (_listenType == 0)
+            if (_listenType == (int)AccessType.AllowAllAccess)
                 AllowButton.Checked = true;
             else
                 DenyButton.Checked = true;
