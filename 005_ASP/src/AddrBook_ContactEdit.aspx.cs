@@ -66,11 +66,11 @@ public partial class AddrBook_ContactEdit : System.Web.UI.Page
         }
     }
 
-    private void LoadContact(int _contact)
+    private void LoadContact(int contact)
     {
         using ( SqlConnection conn = new SqlConnection(GlobalConfig.ConnString) )
         {
-            DataSet ds = TORVINIA.Mailer.StgBase.Tmsp.ContactSelectById(conn, _contact);
+            DataSet ds = TORVINIA.Mailer.StgBase.Tmsp.ContactSelectById(conn, contact);
 
             if ( ds.Tables[0].Rows.Count > 0 )
             {

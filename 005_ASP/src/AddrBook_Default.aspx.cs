@@ -52,13 +52,13 @@ public partial class AddrBook_Default : System.Web.UI.Page
     protected void AddrBookGrid_DeleteCommand(object source, GridCommandEventArgs e)
     {
         // 삭제될 아이템의 도메인 아이디
-        System.Guid wdIdx = (System.Guid)e.Item.OwnerTableView.DataKeyValues[e.Item.ItemIndex]["ab_id"];
+        System.Guid addrBookId = (System.Guid)e.Item.OwnerTableView.DataKeyValues[e.Item.ItemIndex]["ab_id"];
 
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
         try
         {
             conn.Open();
-            TORVINIA.Mailer.StgBase.Tmsp.AddrBookDelete(conn, null, wdIdx);
+            TORVINIA.Mailer.StgBase.Tmsp.AddrBookDelete(conn, null, addrBookId);
         }
         finally
         {

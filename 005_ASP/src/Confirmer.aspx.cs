@@ -17,7 +17,7 @@ using TORVINIA.MailCarrier.WebSDK.Mail.PermitSendEx;
 
 public partial class Domain_PermitSend_Confirmer : System.Web.UI.Page, IRequiresSessionState
 {
-	protected bool _newAg;
+	protected bool _new;
 	protected Guid _domainId;
 	protected Guid _crId;
 	private string _page;
@@ -33,7 +33,7 @@ public partial class Domain_PermitSend_Confirmer : System.Web.UI.Page, IRequires
 
 	protected void Page_Load(object sender, EventArgs e)
 	{
-		_newAg = WebParam.GetStrParamValue("new") == "true";
+		_new = WebParam.GetStrParamValue("new") == "true";
 		_domainId = WebParam.GetGuidParamValue("domain");
 		_crId = WebParam.GetGuidParamValue("crid");
 		_page = WebParam.GetStrParamValue("page", "0");
@@ -49,7 +49,7 @@ public partial class Domain_PermitSend_Confirmer : System.Web.UI.Page, IRequires
 				Mcsp.McGlobalConfigGetValue(conn, "PermitSendAutoApvWaitMin", out value);
 				AutoApvCheckBox.Text = string.Format(GetLocalResourceObject("AutoApvText").ToString(), value);
 
-				if (_newAg)
+				if (_new)
 					LoadAllUsersToComboBox(conn);
 				else
 				{
@@ -84,7 +84,7 @@ public partial class Domain_PermitSend_Confirmer : System.Web.UI.Page, IRequires
 
 	protected void ApplyButton_Click(object sender, EventArgs e)
 	{
-		if (_newAg)
+		if (_new)
 			CreateConfirmRule();
 		else
 			UpdateConfirmRule();

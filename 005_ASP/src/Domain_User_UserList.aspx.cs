@@ -430,8 +430,8 @@ public partial class Domain_User_UserList : System.Web.UI.Page
             return "-";
 
         string specials = "`~!@#$%^&*()-_=+\\|[{]};:'\",<.>/?";
-        bool hasUpHangul = false;
-        bool hasLowHangul = false;
+        bool hasUpperCase = false;
+        bool hasLowerCase = false;
         bool hasNumeric = false;
         bool hasSpecial = false;
 
@@ -440,9 +440,9 @@ public partial class Domain_User_UserList : System.Web.UI.Page
         {
             char ch = tmpPasswd[i];
             if (ch >= 'A' && ch <= 'Z')
-                hasUpHangul = true;
+                hasUpperCase = true;
             if (ch >= 'a' && ch <= 'z')
-                hasLowHangul = true;
+                hasLowerCase = true;
             if (ch >= '0' && ch <= '9')
                 hasNumeric = true;
             if (specials.IndexOf(ch) != -1)
@@ -450,8 +450,8 @@ public partial class Domain_User_UserList : System.Web.UI.Page
         }
 
         int weight = 0;
-        if (hasUpHangul == true) weight++;
-        if (hasLowHangul == true) weight++;
+        if (hasUpperCase == true) weight++;
+        if (hasLowerCase == true) weight++;
         if (hasNumeric == true) weight++;
         if (hasSpecial == true) weight++;
 

@@ -74,18 +74,18 @@ public partial class Domain_Filebox_FileboxList : System.Web.UI.Page, System.Web
     protected void FileboxGrid_DeleteCommand(object source, GridCommandEventArgs e)
     {
         int pos = e.Item.ItemIndex;
-        Guid ownerDomainId = (Guid)((Hashtable)e.Item.OwnerTableView.DataKeyValues[pos])["fb_id"];
+        Guid fileboxId = (Guid)((Hashtable)e.Item.OwnerTableView.DataKeyValues[pos])["fb_id"];
         string rsName = (string)((Hashtable)e.Item.OwnerTableView.DataKeyValues[pos])["fb_name"];
 
         SqlConnection cn = new SqlConnection(GlobalConfig.ConnString);
         try
         {
             cn.Open();
-            Mcsp.McRsFileboxDelete(cn, ownerDomainId);
+            Mcsp.McRsFileboxDelete(cn, fileboxId);
 
             // 로그 삽입
             Mcsp.McAdminAccessLogInsert(cn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
-                new SqlString(String.Format("공유 파일함 삭제: {0}/{1}({2})", rsName, WebUtil.GetDomainName(_domainId), ownerDomainId)));
+                new SqlString(String.Format("공유 파일함 삭제: {0}/{1}({2})", rsName, WebUtil.GetDomainName(_domainId), fileboxId)));
         }
         finally
         {

@@ -85,7 +85,7 @@ public partial class AddrBook_ImportContacts2 : System.Web.UI.Page
     private void InsertContactsFromFile(string filePath)
     {
         _progressContext = RadProgressContext.Current;
-        string _progressString = "";
+        string line = "";
 
         _contactsSkipped = 0;
         _contactsInserted = 0;
@@ -109,7 +109,7 @@ public partial class AddrBook_ImportContacts2 : System.Web.UI.Page
             // 전체 행의 개수 계산
             using (StreamReader file = new StreamReader(filePath, System.Text.Encoding.Default))
             {
-                while ((_progressString = file.ReadLine()) != null)
+                while ((line = file.ReadLine()) != null)
                 {
                     totalLines++;
                 }
@@ -120,11 +120,11 @@ public partial class AddrBook_ImportContacts2 : System.Web.UI.Page
 
             using (StreamReader file = new StreamReader(filePath, System.Text.Encoding.Default))
             {
-                _progressString = file.ReadLine();
+                line = file.ReadLine();
 
-                if (_progressString != null)
+                if (line != null)
                 {   //헤더 쓰기
-                    string[] headerFields = r.Split(_progressString);
+                    string[] headerFields = r.Split(line);
                     HeaderFromFile(headerFields);
 
                     Contact contact = new Contact();
@@ -141,18 +141,18 @@ public partial class AddrBook_ImportContacts2 : System.Web.UI.Page
                         }
                         SqlTransaction tran = conn.BeginTransaction();
 
-                        while ((_progressString = file.ReadLine()) != null)
+                        while ((line = file.ReadLine()) != null)
                         {
-                            while (!IsValidLine(_progressString))
+                            while (!IsValidLine(line))
                             {
                                 string nextLine = file.ReadLine();		//엔터처리된 데이터를 처리하기 위해 반복적으로 처리해야함 
                                 if (nextLine == null)
                                     break;
 
-                                _progressString += nextLine;
+                                line += nextLine;
                             }
 
-                            headerFields = r.Split(_progressString);
+                            headerFields = r.Split(line);
                             if (GetContact(headerFields, contact))
                             {
                                 SaveContact(conn, tran, contact, contactTable);
@@ -216,7 +216,7 @@ public partial class AddrBook_ImportContacts2 : System.Web.UI.Page
         }
         catch (Exception e)
         {
-            string script = string.Format("alert('{0}, line {1} - {2}');", HttpUtility.JavaScriptStringEncode(e.Message), totalLines, HttpUtility.JavaScriptStringEncode(_progressString));
+            string script = string.Format("alert('{0}, line {1} - {2}');", HttpUtility.JavaScriptStringEncode(e.Message), totalLines, HttpUtility.JavaScriptStringEncode(line));
             if (!ClientScript.IsClientScriptBlockRegistered(this.GetType(), "clientScript"))
                 ClientScript.RegisterClientScriptBlock(this.GetType(), "clientScript", script, true);
         }
