@@ -56,17 +56,17 @@ public partial class MailServer_ArchiveConfig : System.Web.UI.Page
 
 				// int.Parse throws on an empty or non-numeric value, and the finally still closes
 				// the connection. Example: a stored "25" (0x19) checks Smtpr, Local and Pop3.
-				Mcsp.ArchiveFlag flag1 = (Mcsp.ArchiveFlag)int.Parse(recvFlag);
-				RecvFlagCheckBox1.Checked = (((int)flag1 & (int)Mcsp.ArchiveFlag.Smtpr) > 0);	// Smtpr
-				RecvFlagCheckBox2.Checked = (((int)flag1 & (int)Mcsp.ArchiveFlag.Smtps) > 0);	// Smtps
-				RecvFlagCheckBox4.Checked = (((int)flag1 & (int)Mcsp.ArchiveFlag.Local) > 0);	// Local
-				RecvFlagCheckBox5.Checked = (((int)flag1 & (int)Mcsp.ArchiveFlag.Pop3) > 0);	// Pop3
+				Mcsp.ArchiveFlag recvArchiveFlag = (Mcsp.ArchiveFlag)int.Parse(recvFlag);
+				RecvFlagCheckBox1.Checked = (((int)recvArchiveFlag & (int)Mcsp.ArchiveFlag.Smtpr) > 0);	// Smtpr
+				RecvFlagCheckBox2.Checked = (((int)recvArchiveFlag & (int)Mcsp.ArchiveFlag.Smtps) > 0);	// Smtps
+				RecvFlagCheckBox4.Checked = (((int)recvArchiveFlag & (int)Mcsp.ArchiveFlag.Local) > 0);	// Local
+				RecvFlagCheckBox5.Checked = (((int)recvArchiveFlag & (int)Mcsp.ArchiveFlag.Pop3) > 0);	// Pop3
 
 				// The send side has no Local checkbox, so bit 0x08 is not shown here.
-				Mcsp.ArchiveFlag flag2 = (Mcsp.ArchiveFlag)int.Parse(sendFlag);
-				SendFlagCheckBox1.Checked = (((int)flag2 & (int)Mcsp.ArchiveFlag.Smtpr) > 0);	// Smtpr
-				SendFlagCheckBox2.Checked = (((int)flag2 & (int)Mcsp.ArchiveFlag.Smtps) > 0);	// Smtps
-				SendFlagCheckBox5.Checked = (((int)flag2 & (int)Mcsp.ArchiveFlag.Pop3) > 0);	// Pop3
+				Mcsp.ArchiveFlag sendArchiveFlag = (Mcsp.ArchiveFlag)int.Parse(sendFlag);
+				SendFlagCheckBox1.Checked = (((int)sendArchiveFlag & (int)Mcsp.ArchiveFlag.Smtpr) > 0);	// Smtpr
+				SendFlagCheckBox2.Checked = (((int)sendArchiveFlag & (int)Mcsp.ArchiveFlag.Smtps) > 0);	// Smtps
+				SendFlagCheckBox5.Checked = (((int)sendArchiveFlag & (int)Mcsp.ArchiveFlag.Pop3) > 0);	// Pop3
 
 				// Retrieve server status
 				ArchiveClient cl = new ArchiveClient(serverIp, int.Parse(listenPort));

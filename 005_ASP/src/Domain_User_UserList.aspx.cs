@@ -15,7 +15,7 @@ public partial class Domain_User_UserList : System.Web.UI.Page
     protected int _page;
     protected bool _useEncPasswd;
 
-    protected TORVINIA.MailCarrier.WebSDK.User.PasswordPolicy _pp;
+    protected TORVINIA.MailCarrier.WebSDK.User.PasswordPolicy _passwordPolicy;
 
     override protected void InitializeCulture()
     {
@@ -389,14 +389,14 @@ public partial class Domain_User_UserList : System.Web.UI.Page
 
     protected string GetPasswordPolicyCode(string account, object pwdSetDateField, int userStatus, int pwdLength, int pwdCategoryCount, int pwdAccountDupCheck)
     {
-        if (null == _pp)
-            _pp = new TORVINIA.MailCarrier.WebSDK.User.PasswordPolicy();
+        if (null == _passwordPolicy)
+            _passwordPolicy = new TORVINIA.MailCarrier.WebSDK.User.PasswordPolicy();
 
         bool isAdmin = ((userStatus & (int)Mcsp.UserStatusFlag.Admin) > 0);
         DateTime pwdSetDate = McspUtil.IsNull(pwdSetDateField, DateTime.UtcNow);
 
         string strPolicy;
-        _pp.Check4OnewayPassword(account, pwdSetDate, isAdmin, pwdLength, pwdCategoryCount, pwdAccountDupCheck, out strPolicy);
+        _passwordPolicy.Check4OnewayPassword(account, pwdSetDate, isAdmin, pwdLength, pwdCategoryCount, pwdAccountDupCheck, out strPolicy);
 
         return strPolicy;
     }
@@ -406,17 +406,17 @@ public partial class Domain_User_UserList : System.Web.UI.Page
         if (_useEncPasswd)
             passwd = TORVINIA.MailCarrier.Crypt.CryptPassword.Decrypt(passwd);
 
-        if (null == _pp)
-            _pp = new TORVINIA.MailCarrier.WebSDK.User.PasswordPolicy();
+        if (null == _passwordPolicy)
+            _passwordPolicy = new TORVINIA.MailCarrier.WebSDK.User.PasswordPolicy();
 
         bool isAdmin = ((userStatus & (int)Mcsp.UserStatusFlag.Admin) > 0);
         DateTime pwdSetDate = McspUtil.IsNull(pwdSetDateField, DateTime.UtcNow);
 
         string strPolicy;
         if (TORVINIA.MailCarrier.WebSDK.GlobalConfig.UseOnewayPassword)
-            _pp.Check4OnewayPassword(account, DateTime.UtcNow, false, out strPolicy);
+            _passwordPolicy.Check4OnewayPassword(account, DateTime.UtcNow, false, out strPolicy);
         else
-            _pp.Check(account, passwd, pwdSetDate, isAdmin, out strPolicy);
+            _passwordPolicy.Check(account, passwd, pwdSetDate, isAdmin, out strPolicy);
 
         return strPolicy;
     }

@@ -300,13 +300,13 @@ public partial class Etc_About : System.Web.UI.Page
         int mail = GetMailStorageSpaceUsed(conn);
         int file = GetFileStorageSpaceUsed(conn);
         // The archive size arrives in bytes and is reduced to whole MB, like mail and file.
-        int puar = (int)(GetArchiveStatInfo(conn) / (1024 * 1024));
+        int archive = (int)(GetArchiveStatInfo(conn) / (1024 * 1024));
 
         // Only an exact zero shows "0 MB". Any other value is shown in GB even below 1 GB, e.g.
         // 512 MB shows "0.5 GB".
         MailUsageLabel.Text = mail == 0 ? "0 MB" : string.Format("{0:N1} GB", (mail / 1024.0));
         FileUsageLabel.Text = file == 0 ? "0 MB" : string.Format("{0:N1} GB", (file / 1024.0));
-        ArchiveUsageLabel.Text = puar == 0 ? "0 MB" : string.Format("{0:N1} GB", (puar / 1024.0));
+        ArchiveUsageLabel.Text = archive == 0 ? "0 MB" : string.Format("{0:N1} GB", (archive / 1024.0));
     }
 
  

@@ -429,15 +429,15 @@ public partial class AddrBook_ImportContacts2 : System.Web.UI.Page
     /// "some \n cell"
     protected bool IsValidLine(string line)
     {
-        bool m = false;
+        bool inValue = false;
         // " 기호로 시작하는 셀에 엔터가 있을 경우.
         for (int i = 0; i < line.Length; ++i)
         {
             if (line[i] == '\"')
-                m = !m;
+                inValue = !inValue;
         }
 
-        return !m;
+        return !inValue;
     }
 
     //---------- Event ----------

@@ -213,9 +213,9 @@ public partial class MailServer_LoginInfoView : Page, System.Web.SessionState.IR
 
 		public Location GetLocation(string ip)
 		{
-			bool b;
-			if (this.TryGetValue(ip, out b)) {
-				if (b == false)
+			bool isDomestic;
+			if (this.TryGetValue(ip, out isDomestic)) {
+				if (isDomestic == false)
 					return Location.Overseas;
 				else
 					return Location.Domestic;
