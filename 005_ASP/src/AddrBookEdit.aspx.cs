@@ -50,8 +50,7 @@ public partial class AddrBook_AddrBookEdit : System.Web.UI.Page
 
     protected void RadAjaxManager_AjaxRequest(object sender, AjaxRequestEventArgs e)
     {
-        string arg = e.Argument;
-        if (arg == "InsertAddrBook")
+        if (e.Argument == "InsertAddrBook")
         {
             using (SqlConnection conn = new SqlConnection(GlobalConfig.ConnString))
             {

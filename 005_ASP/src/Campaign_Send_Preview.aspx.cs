@@ -16,9 +16,7 @@ public partial class Campaign_Send_Preview : System.Web.UI.Page
 
     protected void RadAjaxManager_AjaxRequest(object sender, Telerik.Web.UI.AjaxRequestEventArgs e)
     {
-        var argument = e.Argument;
-
-        String[] args = argument.Split('|');
+        String[] args = e.Argument.Split('|');
 
         String connStr = (String)args[0];
         String query = (String)args[1];

@@ -18,9 +18,7 @@ public partial class Campaign_Send_TestSendResult : System.Web.UI.Page
 
     protected void RadAjaxManager_AjaxRequest(object sender, AjaxRequestEventArgs e)
     {
-        var argument = e.Argument;
-
-        string[] args = argument.Split('|');
+        string[] args = e.Argument.Split('|');
 
         if (args[0] == "RequestTestSend")
         {

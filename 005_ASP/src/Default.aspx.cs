@@ -57,9 +57,7 @@ public partial class Media_ImageManager_Default : System.Web.UI.Page
 
     protected void RadAjaxManager_AjaxRequest(object sender, AjaxRequestEventArgs e)
     {
-        string arguments = e.Argument;
-
-        switch (arguments)
+        switch (e.Argument)
         {
             case "New":
                 CreateFolder(this.MainTreeView.SelectedNode);
@@ -251,8 +249,7 @@ public partial class Media_ImageManager_Default : System.Web.UI.Page
 
     private string GetSubFolders(string fullName)
     {
-        string rootPath = _resourcePath;
-        return fullName.Replace('/', '\\').Replace(rootPath.Replace('/', '\\'), "");    // Mono gives full names with '/'
+        return fullName.Replace('/', '\\').Replace(_resourcePath.Replace('/', '\\'), "");    // Mono gives full names with '/'
 
     }
 

@@ -14,8 +14,7 @@ public class FileRemover
     /// </summary>
     public static void RemoveWebTempFiles()
     {
-        string path = GlobalConfig.WebTempPath;
-        RemoveFiles(path);
+        RemoveFiles(GlobalConfig.WebTempPath);
     }
 
     public static void RemoveThumbnailFiles()
@@ -31,8 +30,7 @@ public class FileRemover
         {
             foreach (FileInfo fi in di.GetFiles())
             {
-                DateTime currentTime = DateTime.Now;
-                DateTime criteria = currentTime.AddDays(-14.0F);
+                DateTime criteria = DateTime.Now.AddDays(-14.0F);
 
                 if (fi.LastAccessTime < criteria)
                     fi.Delete();

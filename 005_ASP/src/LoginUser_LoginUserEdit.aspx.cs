@@ -28,9 +28,7 @@ public partial class LoginUser_LoginUserEdit : System.Web.UI.Page
 
     protected void RadAjaxManager_AjaxRequest(object sender, Telerik.Web.UI.AjaxRequestEventArgs e)
     {
-        var argument = e.Argument;
-
-        if (argument == "InsertLoginUser")
+        if (e.Argument == "InsertLoginUser")
         {
             SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
             try
