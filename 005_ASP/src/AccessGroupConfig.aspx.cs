@@ -249,7 +249,7 @@ public partial class Domain_Access_AccessGroupConfig : System.Web.UI.Page, IRequ
             // changes leave no log entry.
             Mc.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
                     WebUser.CurrentUser.UserId,
-                    (int)Mc.ActionDefine.EditDmUsrAccess,
+                    (int)AdminLogType.AdminModified,
                     String.Format("보안 그룹 생성: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), newId));
            
             
@@ -314,7 +314,7 @@ public partial class Domain_Access_AccessGroupConfig : System.Web.UI.Page, IRequ
 
             Mc.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
                     WebUser.CurrentUser.UserId,
-                    (int)Mc.ActionDefine.EditDmUsrAccess,
+                    (int)AdminLogType.AdminModified,
                     String.Format("보안 그룹 수정: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), _groupId));
 
 

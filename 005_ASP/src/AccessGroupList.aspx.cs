@@ -75,7 +75,7 @@ public partial class Domain_Access_AccessGroupList : System.Web.UI.Page, System.
 			conn.Open();
 
 			Mcsp.McAccessGroupDelete(conn, null, agId);
-			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogSubType.AccessGroup,
+			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
 				string.Format("보안 그룹 삭제: {0}/{1}({2})", agName, WebUtil.GetDomainName(_domainId), agId));
 		}
 		finally

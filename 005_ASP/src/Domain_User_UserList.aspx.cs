@@ -347,7 +347,7 @@ public partial class Domain_User_UserList : System.Web.UI.Page
                     Mcsp.McDomainUserTobeDeleted(conn, du_id);
 
                     Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-                        (SqlString)WebUser.CurrentUser.UserId, (int)Mcsp.MenuId.UserDelete,
+                        (SqlString)WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
                         (SqlString)string.Format("계정 삭제: {0}@{1}({2})", row["du_userId"], row["dm_name"], du_id));
                 }
                 catch
@@ -355,7 +355,7 @@ public partial class Domain_User_UserList : System.Web.UI.Page
                     Mcsp.McDomainUserDelete(conn, du_id);
 
                     Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-                        (SqlString)WebUser.CurrentUser.UserId, (int)Mcsp.MenuId.UserDelete,
+                        (SqlString)WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
                         (SqlString)string.Format("계정 즉시 삭제: {0}@{1}({2})", row["du_userId"], row["dm_name"], du_id));
                 }
             }

@@ -127,7 +127,7 @@ public partial class MailServer_ImapConfig : System.Web.UI.Page
 
             // AdminLog
             Mcsp.McAdminAccessLogInsert(connection, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId,
-                (int)Mcsp.AdminMenu.MailServer, string.Format("IMAP 서버 설정 수정: IP({0}) Port({1}) Auth({2})",
+                (int)AdminLogType.AdminModified, string.Format("IMAP 서버 설정 수정: IP({0}) Port({1}) Auth({2})",
                 NetBindPage.IP, NetBindPage.Port, AuthPage.AuthType));
 
             // The client callback is registered only on success.

@@ -192,7 +192,7 @@ public partial class MailServer_MtConfig : System.Web.UI.Page
             Mcsp.McSmtprSetReqFlag(conn);
             OptionNotifier.NotifySmtprOptionChange();
 
-            Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)Mcsp.AdminMenu.MailServer, "서버 환경 설정 수정");
+            Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified, "서버 환경 설정 수정");
             ScriptManager.RegisterClientScriptBlock(this, GetType(), "OptionChangeApplied", "OptionChangeApplied();", true);
         }
         finally

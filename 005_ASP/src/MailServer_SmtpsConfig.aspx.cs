@@ -104,7 +104,7 @@ public partial class MailServer_SmtpsConfig : System.Web.UI.Page
             Mcsp.McGlobalConfigUpdate(conn, "SmtpsUseTLS", SenderQueuePage.UseTLS ? "true" : "false");
 
             OptionNotifier.NotifySmtpsOptionChange();
-            Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)Mcsp.AdminMenu.MailServer, string.Format("SMTPS 서버 설정 수정: IP({0})", NetBindPage.IP));
+            Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified, string.Format("SMTPS 서버 설정 수정: IP({0})", NetBindPage.IP));
 
             ScriptManager.RegisterClientScriptBlock(this, GetType(), "OptionChangeApplied", "OptionChangeApplied();", true);
         }

@@ -144,7 +144,7 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
             Mcsp.McAdminAccessLogInsert(conn, null,
                 WebUtil.GetClientIP(),
                 WebUser.CurrentUser.UserId,
-                (int)AdminLogSubType.AccessGroup,
+                (int)AdminLogType.AdminModified,
                 string.Format("공유 메일함 생성: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), mailboxId));
 
             GotoListPage();
@@ -198,7 +198,7 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
             Mcsp.McAdminAccessLogInsert(conn, null,
                 WebUtil.GetClientIP(),
                 WebUser.CurrentUser.UserId,
-                (int)AdminLogSubType.AccessGroup,
+                (int)AdminLogType.AdminModified,
                 string.Format("공유 메일함 수정: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), _mailboxId));
 
             GotoListPage();

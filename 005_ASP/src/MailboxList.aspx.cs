@@ -83,7 +83,7 @@ public partial class Domain_Mailbox_MailboxList : System.Web.UI.Page
             Mcsp.McAdminAccessLogInsert(conn, null,
                 WebUtil.GetClientIP(), 
                 WebUser.CurrentUser.UserId,
-                (int)AdminLogSubType.AccessGroup,
+                (int)AdminLogType.AdminModified,
                 string.Format("공유 메일함 삭제: {0}/{1}({2})", mbName, WebUtil.GetDomainName(_domainId), mbId));
         }
         finally

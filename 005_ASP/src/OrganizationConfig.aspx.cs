@@ -127,7 +127,7 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 
 			trans.Commit();
 
-			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogSubType.AccessGroup,
+			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
 				string.Format("공유 조직도 생성: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), orgzId));
 
 			GotoListPage();
@@ -175,7 +175,7 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 
 			trans.Commit();
 
-			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogSubType.AccessGroup,
+			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
 				string.Format("공유 조직도 수정: {0}/{1}({2})", NameTextBox.Text, WebUtil.GetDomainName(_domainId), _orgzId));
 
 			GotoListPage();

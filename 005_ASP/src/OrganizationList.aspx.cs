@@ -64,7 +64,7 @@ public partial class Domain_Organization_OrganizationList : System.Web.UI.Page
             Mcsp.McRsOrganizationDelete(cn, orId);
             
             Mcsp.McAdminAccessLogInsert(cn, null, WebUtil.GetClientIP(), (SqlString)WebUser.CurrentUser.UserId,
-                (int)AdminLogSubType.AccessGroup,
+                (int)AdminLogType.AdminModified,
                 (SqlString)String.Format("공유 조직도 삭제: {0}/{1}({2})", orName, WebUtil.GetDomainName(_domainId), orId.ToString()));
         }
         finally

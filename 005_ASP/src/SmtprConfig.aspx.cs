@@ -158,7 +158,7 @@ public partial class MailServer_SmtprConfig : System.Web.UI.Page
             // add for notify
 
             Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId,
-                (int)Mcsp.AdminMenu.MailServer, string.Format("SMTPR 서버 설정 수정: IP({0}) Port({1}) Auth({2})", NetBindPage.IP, NetBindPage.Port, AuthPage.AuthType));
+                (int)AdminLogType.AdminModified, string.Format("SMTPR 서버 설정 수정: IP({0}) Port({1}) Auth({2})", NetBindPage.IP, NetBindPage.Port, AuthPage.AuthType));
 
             ScriptManager.RegisterClientScriptBlock(this, GetType(), "OptionChangeApplied", "OptionChangeApplied();", true);
         }

@@ -93,7 +93,7 @@ public partial class Spamout_SpamasConfig : System.Web.UI.Page
             // add for notify
 
             Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId,
-                (int)Mcsp.AdminMenu.MailServer, string.Format("SpamAssassin 설정 수정: Apply({0}) Score({1}) MaxSize({2})", SpamAsCheckBox.Checked.ToString().ToLower(), ScoreTextBox.Text, LimitTextBox.Text));
+                (int)AdminLogType.AdminModified, string.Format("SpamAssassin 설정 수정: Apply({0}) Score({1}) MaxSize({2})", SpamAsCheckBox.Checked.ToString().ToLower(), ScoreTextBox.Text, LimitTextBox.Text));
 
             ScriptManager.RegisterClientScriptBlock(this, GetType(), "OptionChangeApplied", "OptionChangeApplied();", true);
         }

@@ -115,13 +115,13 @@ public partial class Domain_User_UserRestore : System.Web.UI.Page
                         {
                             Mcsp.McDomainUserDelete(conn, new Guid(item.Value));
                             Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-                                WebUser.CurrentUser.UserId, (int)Mcsp.MenuId.UserDelete,
+                                WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
                                 "계정 즉시 삭제: " + item.Text + "(" + item.Value + ")");
                         }
                         catch (System.Exception)
                         {
                             Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-                                WebUser.CurrentUser.UserId, (int)Mcsp.MenuId.UserDelete,
+                                WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
                                 "계정 즉시 삭제 실패: " + item.Text + "(" + item.Value + ")");
 
                             ErrorLabel.Text = (string)GetLocalResourceObject("Error04");

@@ -13,12 +13,6 @@ namespace TORVINIA.MailCarrier.StgBase
 	/// </summary>
 	public partial class Mcsp
 	{
-		/// <summary>al_operation of a change made from a console menu; 9 is every change's operation.</summary>
-		public enum MenuId
-		{
-			UserDelete = 9,
-		}
-
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SqlCommandMethod(CommandType.StoredProcedure)]
 		public static void McAdminAccessLogInsert(

@@ -20,12 +20,6 @@ namespace TORVINIA.MailCarrier.StgBase
 			ReqRestart = 2,
 		}
 
-		/// <summary>The console's menus, as an administrator's log entry (al_operation) names them.</summary>
-		public enum AdminMenu
-		{
-			MailServer = 9,
-		}
-
 		/// <summary>Which services' mail the archive server keeps (MajRecvFlag, MajSendFlag).</summary>
 		[Flags]
 		public enum ArchiveFlag

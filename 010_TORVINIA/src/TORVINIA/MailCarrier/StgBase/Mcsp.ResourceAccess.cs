@@ -35,12 +35,6 @@ namespace TORVINIA.MailCarrier.StgBase
 			User = ResourceAccessType.DomainUser,
 		}
 
-		/// <summary>al_operation of the admin access log: a domain's users or access changed.</summary>
-		public enum ActionDefine
-		{
-			EditDmUsrAccess = 9,
-		}
-
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SqlCommandMethod(CommandType.StoredProcedure)]
 		public static DataSet McAccessGroupSelectById(
