@@ -145,7 +145,7 @@ public partial class Domain_Mailing_MailingConfig : System.Web.UI.Page
 
             //Log를 기록한다.
             Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId,
-                    9, string.Format("메일링 생성: {0}{1}", userId, DomainLabel.Text));
+                    (int)AdminLogType.AdminModified, string.Format("메일링 생성: {0}{1}", userId, DomainLabel.Text));
             
             //idap에 계정 생성
             var connector = new LdapConnector(GlobalConfig.ConnString, _domainId);
@@ -184,7 +184,7 @@ public partial class Domain_Mailing_MailingConfig : System.Web.UI.Page
 
             //Log를 기록한다.
             Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId,
-                    9, string.Format("메일링 수정: {0}{1}({2})", UserTextBox.Text, DomainLabel.Text, _mailingId));
+                    (int)AdminLogType.AdminModified, string.Format("메일링 수정: {0}{1}({2})", UserTextBox.Text, DomainLabel.Text, _mailingId));
             //ldap에 수정
             var connector = new LdapConnector(GlobalConfig.ConnString, _domainId);
             connector.ModifyUser(UserTextBox.Text, "<LDAP_MAILING_PASSWORD>", NameTextBox.Text);

@@ -104,7 +104,7 @@ public partial class Domain_Mailing_MailingList : System.Web.UI.Page
 			conn.Open();
 			Mcsp.McMailingListDelete(conn, mlId);
 			Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId,
-				   9, String.Format("메일링 삭제: {0}@{1}({2})", accountName, WebUtil.GetDomainName(_domainId), mlId));
+				   (int)AdminLogType.AdminModified, String.Format("메일링 삭제: {0}@{1}({2})", accountName, WebUtil.GetDomainName(_domainId), mlId));
             //ldap 삭제
             var connector = new LdapConnector(GlobalConfig.ConnString, _domainId);
             connector.DeleteUser(accountName);

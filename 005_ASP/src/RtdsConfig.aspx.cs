@@ -71,7 +71,7 @@ public partial class Rtds_RtdsConfig : System.Web.UI.Page
             OptionNotifier.NotifyImapOptionChange();
 
             Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-                WebUser.CurrentUser.UserId, 9,
+                WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
                 String.Format("RTDS 설정 수정: SMTP({0}) POP3({1}) IMAP({2})",
                     SmtpCheckBox.Checked.ToString().ToLower(), Pop3CheckBox.Checked.ToString().ToLower(), ImapCheckBox.Checked.ToString().ToLower()));
 

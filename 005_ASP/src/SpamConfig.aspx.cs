@@ -344,7 +344,7 @@ public partial class Domain_SpamConfig : System.Web.UI.Page, System.Web.SessionS
 				}
 
 				Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId,
-				    9,
+				    (int)AdminLogType.AdminModified,
 					string.Format("도메인 스팸 설정 수정: {0}", DomainLabel.Text));
 
 				// Reached only when every step above succeeded.

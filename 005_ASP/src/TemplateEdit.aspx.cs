@@ -113,7 +113,7 @@ public partial class Domain_Approval_TemplateEdit : System.Web.UI.Page
                                            ApvLineHidden.Value, apvLineFlag, applyFlag);
 
                     // The log keeps the code as typed, untrimmed, together with the domain name.
-                    Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, 9,
+                    Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
                         string.Format("결재 템플릿 생성: {0}/{1}", CodeTextBox.Text, WebUtil.GetDomainName(_domainId)));
                 }
                 else    // 코드 중복 .. 경고 표시
@@ -134,7 +134,7 @@ public partial class Domain_Approval_TemplateEdit : System.Web.UI.Page
                                            code, keepDays, GetRefereesXml(RefereesHidden.Value), CategoryTextBox.Text,
                                            ApvLineHidden.Value, apvLineFlag, applyFlag);
 
-                    Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, 9,
+                    Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
                         string.Format("결재 템플릿 수정: {0}/{1}", CodeTextBox.Text, WebUtil.GetDomainName(_domainId)));
                 }
                 else    // 코드 중복 .. 경고 표시

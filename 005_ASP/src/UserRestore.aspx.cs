@@ -65,13 +65,13 @@ public partial class Domain_User_UserRestore : System.Web.UI.Page
 				        {
                             Mcsp.McDomainUserRecoverFromTobeDeleted(conn, new Guid(item.Value));
 					        Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-						        WebUser.CurrentUser.UserId, 9,
+						        WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
 						        "계정 복원: " + item.Text + "(" + item.Value + ")");
 				        }
 				        catch (System.Exception)
 				        {
 					        Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(),
-						        WebUser.CurrentUser.UserId, 9,
+						        WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified,
 						        "계정 복원 실패: " + item.Text + "(" + item.Value + ")");
 
 					        ErrorLabel.Text = (string)GetLocalResourceObject("Error02");

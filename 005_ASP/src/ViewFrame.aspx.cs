@@ -67,7 +67,7 @@ public partial class Mail_PermitSend_ViewFrame : Page
                     DomainUser du = new DomainUser( (Guid) row["cl_rulerid"] );
                     string logMsg = string.Format( "발송 승인: {0}({1}), 제목: {2}", du.Name, du.MailAddress, (string) row["cl_subject"] );
                     Mcsp.McAdminAccessLogInsert( con, null, WebUtil.GetClientIP(),
-                        WebUser.CurrentUser.UserId, 9, logMsg );
+                        WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified, logMsg );
                 }
                 
                 RadAjaxManager1.ResponseScripts.Add( "RefreshOpenerAndClose()" );
@@ -114,7 +114,7 @@ public partial class Mail_PermitSend_ViewFrame : Page
                     DomainUser du = new DomainUser( (Guid) row["cl_rulerid"] );
                     string logMsg = string.Format( "발송 거부: {0}({1}), 제목: {2}", du.Name, du.MailAddress, (string) row["cl_subject"] );
                     Mcsp.McAdminAccessLogInsert( con, null, WebUtil.GetClientIP(),
-                        WebUser.CurrentUser.UserId, 9, logMsg );
+                        WebUser.CurrentUser.UserId, (int)AdminLogType.AdminModified, logMsg );
                 }
 
                 RadAjaxManager1.ResponseScripts.Add( "RefreshOpenerAndClose()" );
