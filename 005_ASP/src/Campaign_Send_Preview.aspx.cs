@@ -18,8 +18,8 @@ public partial class Campaign_Send_Preview : System.Web.UI.Page
     {
         String[] args = e.Argument.Split('|');
 
-        String connStr = (String)args[0];
-        String query = (String)args[1];
+        String connStr = args[0];
+        String query = args[1];
 
         //ODBC connectionString 확인
         Boolean isOdbc = IsODBCConnectionString(connStr);
