@@ -173,7 +173,6 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
         {
             conn.Open();
             trans = conn.BeginTransaction();
-            committed = false;
 
             // Update Common
             Mcsp.McRsMailboxUpdate(conn, trans, _mailboxId, NameTextBox.Text, DescTextBox.Text, Int32.Parse(ShowOrder.Text));

@@ -30,8 +30,7 @@ public partial class Domain_User_UserRestore : System.Web.UI.Page
 
         if (!IsPostBack)
         {
-            var acInfo = WebUser.CurrentUser;
-            if (acInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && acInfo.DmId != _domainId)
+            if (!CanAccessDomain())
             {
                 RecoverButton.Enabled = false;
                 return;
