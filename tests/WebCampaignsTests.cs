@@ -56,6 +56,17 @@ namespace Backend.Tests
             return id;
         }
 
+        /// <summary>The administrator "boss" (password "pw") of a new domain.</summary>
+        Guid NewDomainAdmin(string domain)
+        {
+            Guid dm = Domains.NewDomain(domain), boss = Domains.NewUser(dm, "boss", "Boss");
+            using (var conn = db.Open())
+                foreach (System.Data.DataRow group in TORVINIA.MailCarrier.StgBase.Mcsp.McAccessGroupSelectByDomain(conn, dm).Tables[0].Rows)
+                    if ((int)group["ag_type"] == (int)TORVINIA.MailCarrier.StgBase.Mcsp.AccessGroupType.DomainAdmin)
+                        TORVINIA.MailCarrier.StgBase.Mcsp.McAccessGroupUserInsert(conn, null, (Guid)group["ag_id"], boss);
+            return boss;
+        }
+
         /// <summary>An address book of the Mailer with these contacts (name, address).</summary>
         Guid NewAddrBook(string name, params string[] emails)
         {
@@ -160,6 +171,16 @@ namespace Backend.Tests
             // A database that can't be had here is refused with the provider's message.
             browser.Post(("__EVENTTARGET", "RadAjaxManager"), ("__EVENTARGUMENT", "Provider=OraOLEDB.Oracle;Data Source=orders|" + query));
             Assert.Contains("provider is not registered", browser.Page);
+
+            // A domain administrator, who is no login user of the Mailer, neither runs nor sets a query.
+            NewDomainAdmin("w12pre.example");
+            var boss = new WebConsole.Session(console);
+            boss.LogOn("boss@w12pre.example", "pw");
+            boss.Get("/Campaign/Send/Preview.aspx");
+            Assert.Equal(0, Rows(boss.Post(("__EVENTTARGET", "RadAjaxManager"), ("__EVENTARGUMENT", OleDbConnString + "|" + query))));
+            boss.Get("/Campaign/Send/DataSource.aspx?campaign=" + c);
+            boss.Post(("QueryTextBox", "SELECT 2"), ("NextButton", "Next"));
+            Assert.Equal(query, Target(c, "ct_query"));
         }
 
         [Fact]
@@ -258,11 +279,7 @@ namespace Backend.Tests
         [Fact]
         public void MailerUserSeesOnlyTheirOwnAndPublicAddressBooks()
         {
-            Guid dm = Domains.NewDomain("w12.example"), boss = Domains.NewUser(dm, "boss", "Boss");
-            using (var conn = db.Open())
-                foreach (System.Data.DataRow group in TORVINIA.MailCarrier.StgBase.Mcsp.McAccessGroupSelectByDomain(conn, dm).Tables[0].Rows)
-                    if ((int)group["ag_type"] == (int)TORVINIA.MailCarrier.StgBase.Mcsp.AccessGroupType.DomainAdmin)
-                        TORVINIA.MailCarrier.StgBase.Mcsp.McAccessGroupUserInsert(conn, null, (Guid)group["ag_id"], boss);
+            Guid boss = NewDomainAdmin("w12.example");
             db.Execute("INSERT INTO LoginUser (lu_id, lu_name, lu_pwd, lu_type, lu_status, lu_desc) VALUES (NEWID(), @n, '', 2, 1, '')", ("@n", "du|" + boss));
             NewAddrBook("Everyone's book");
             db.Execute("UPDATE AddrBook SET ab_public = 1 WHERE ab_name = 'Everyone''s book'");

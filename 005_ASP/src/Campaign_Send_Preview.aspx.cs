@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Odbc;
 using System.Data.OleDb;
+using System.Data.SqlClient;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using TORVINIA.Mailer.StgBase;
 
 public partial class Campaign_Send_Preview : System.Web.UI.Page
 {
@@ -16,6 +18,10 @@ public partial class Campaign_Send_Preview : System.Web.UI.Page
 
     protected void RadAjaxManager_AjaxRequest(object sender, Telerik.Web.UI.AjaxRequestEventArgs e)
     {
+        // Only the Mailer's login users, whose tree holds the campaigns, run a recipients query.
+        if (Tmsp.LoginUserSelectByName(new SqlConnection(GlobalConfig.ConnString), User.Identity.Name).Tables[0].Rows.Count == 0)
+            return;
+
         String[] args = e.Argument.Split('|');
 
         String connStr = args[0];

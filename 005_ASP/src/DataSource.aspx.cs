@@ -82,6 +82,10 @@ public partial class Campaign_Send_DataSource : System.Web.UI.Page
 
     protected void NextButton_Click(object sender, EventArgs e)
     {
+        // Only the Mailer's login users, whose tree holds the campaigns, set a recipients query.
+        if (Tmsp.LoginUserSelectByName(new SqlConnection(GlobalConfig.ConnString), User.Identity.Name).Tables[0].Rows.Count == 0)
+            return;
+
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
         try
         {
