@@ -132,7 +132,7 @@ namespace Backend.Tests
             Guid dm = Domains.NewDomain("w10part.example"), ann = Domains.NewUser(dm, "ann", "Ann");
             byte[] data = { 0, 1, 2, 255, 13, 10, 26 }, gif = Convert.FromBase64String("R0lGODlhAQABAAAAACw=");
             Guid id = Archived(ann, "From: f@f.example\r\nSubject: Parts\r\nMIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=b\r\n\r\n--b\r\n" +
-                "Content-Type: text/html\r\n\r\n<img src=\"cid:logo\">\r\n--b\r\nContent-Type: image/gif\r\nContent-ID: <logo>\r\nContent-Transfer-Encoding: base64\r\n\r\n" +
+                "Content-Type: text/html\r\n\r\n<img src=\"cid:logo\" onerror=\"alert(1)\"><script>alert(2)</script><b>Logo</b>\r\n--b\r\nContent-Type: image/gif\r\nContent-ID: <logo>\r\nContent-Transfer-Encoding: base64\r\n\r\n" +
                 Convert.ToBase64String(gif) + "\r\n--b\r\nContent-Disposition: attachment; filename=\"a b.bin\"\r\nContent-Transfer-Encoding: base64\r\n\r\n" + Convert.ToBase64String(data) + "\r\n--b--\r\n");
             var browser = Admin();
             browser.Get("/MailServer/Archive/Search.aspx");
@@ -145,6 +145,10 @@ namespace Backend.Tests
             var image = browser.Open(Regex.Match(view, "src=\"(Download\\.ashx\\?content=[^\"]+)").Groups[1].Value);
             Assert.Equal("image/gif", image.Content.Headers.ContentType.MediaType);
             Assert.Equal(gif, image.Content.ReadAsByteArrayAsync().Result);
+            // The body shows, without what runs script.
+            Assert.Contains("<b>Logo</b>", view);
+            Assert.DoesNotContain("alert(1)", view);
+            Assert.DoesNotContain("alert(2)", view);
             Assert.Equal(404, (int)browser.Open("Download.ashx?file=none.bin").StatusCode);
         }
 

@@ -81,7 +81,7 @@ public partial class Spamout_MailView : System.Web.UI.Page
 
         if (mailParser.HtmlText != "")
         {
-            this.MsgBodyHolder.Controls.Add(new LiteralControl(mailParser.HtmlText));
+            this.MsgBodyHolder.Controls.Add(new LiteralControl(new TORVINIA.MailCarrier.AuxLib.HtmlStripper().StripScripts(mailParser.HtmlText)));
             return;
         }
 

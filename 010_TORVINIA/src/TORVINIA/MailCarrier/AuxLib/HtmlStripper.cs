@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using Ganss.Xss;
 
 namespace TORVINIA.MailCarrier.AuxLib
 {
@@ -25,12 +26,25 @@ namespace TORVINIA.MailCarrier.AuxLib
 		static readonly Regex RemoteImage = new Regex(@"<img\b[^>]*\bsrc\s*=\s*[""']?https?:[^>]*>", RegexOptions.IgnoreCase);
 
 		/// <summary>
-		/// The body's content for showing inside a page: the body element's content, with images
-		/// from elsewhere replaced by NoImageTag.
+		/// The body's content for showing inside a page: the body element's content without what
+		/// runs script (StripScripts), with images from elsewhere replaced by NoImageTag.
 		/// </summary>
 		public string StripBodyTag(string html)
 		{
-			return RemoteImage.Replace(GetEditableHtml(html), NoImageTag);
+			return RemoteImage.Replace(StripScripts(GetEditableHtml(html)), NoImageTag);
+		}
+
+		/// <summary>
+		/// A mail's HTML without what runs script in the page that shows it (script elements, event
+		/// handler attributes, javascript: links): HtmlSanitizer's safe tags and attributes, with
+		/// the mail's own links (mailto:) and inline parts (cid:) kept.
+		/// </summary>
+		public string StripScripts(string html)
+		{
+			HtmlSanitizer sanitizer = new HtmlSanitizer();
+			sanitizer.AllowedSchemes.Add("mailto");
+			sanitizer.AllowedSchemes.Add("cid");
+			return sanitizer.Sanitize(html);
 		}
 
 		/// <summary>The HTML with the images it loads from elsewhere (which tell a sender the mail was read) replaced by NoImageTag.</summary>
