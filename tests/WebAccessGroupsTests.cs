@@ -139,6 +139,9 @@ namespace Backend.Tests
             Assert.DoesNotContain(">Domain Users</a>", browser.Get("/Domain/Access/AccessGroupList.aspx?value=" + other.Domain));
             string page = browser.Get(Config + "?domain=" + other.Domain + "&group=" + users);
             Assert.DoesNotContain(other.Clerk.ToString(), page);
+            // Nor under his own domain's id.
+            Assert.DoesNotContain("value=\"Domain Users\"", browser.Get(Config + "?domain=" + own.Domain + "&group=" + users));
+            browser.Get(Config + "?domain=" + other.Domain + "&group=" + users);
             browser.Post(("NameTextBox", "Taken"), ("ApplyButton", "Apply"));
             browser.Get(Config + "?new=true&domain=" + other.Domain);
             browser.Post(("NameTextBox", "Taken"), ("ApplyButton", "Apply"));

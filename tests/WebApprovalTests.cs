@@ -213,6 +213,10 @@ namespace Backend.Tests
             boss.Get($"/Domain/Approval/TemplateEdit.aspx?new=true&domain={other.Dm}");
             boss.Post(("CodeTextBox", "X-2"), ("NameTextBox", "Mine"), ("ApplyButton", "Apply"));
             Assert.Equal(0, Templates(other.Dm, "X-2"));
+            // Nor another domain's template under his own domain's id.
+            Guid theirs = (Guid)db.Scalar("SELECT apt_id FROM ApvTemplate WHERE dm_id = @d", ("@d", other.Dm));
+            Assert.DoesNotContain("Theirs", boss.Get($"/Domain/Approval/TemplateEdit.aspx?new=false&template={theirs}&domain={own.Dm}"));
+            Assert.Matches("name=\"ApplyButton\"[^>]*disabled", boss.Page);
 
             boss.Get($"/Domain/Approval/TemplateEdit.aspx?new=true&domain={own.Dm}");
             boss.Post(("CodeTextBox", "X-2"), ("NameTextBox", "Mine"), ("ApplyButton", "Apply"));

@@ -234,14 +234,28 @@ namespace Backend.Tests
         public void DomainAdminWorksInTheOwnDomainOnly()
         {
             Guid own = NewDomain("w5own.example"), other = NewDomain("w5other.example");
+            Guid mb, ab, cal, board;
             using (var conn = db.Open())
-                Mcsp.McRsMailboxInsert(conn, null, other, "Secret", "", 2, 0);
+            {
+                mb = Mcsp.McRsMailboxInsert(conn, null, other, "Secret", "", 2, 0);
+                ab = Mcsp.McRsAddressBookInsert(conn, null, other, "Secret book", "", 2);
+                cal = Mcsp.McRsCalendarInsert(conn, null, other, "Secret dates", "", 2);
+                board = Mcsp.McRsBoardInsert2(conn, null, other, "", "Secret news", "", (int)Mcsp.RsType.BOARD, 0, 0, 1);
+                Mcsp.McMailingListInsert(conn, other, "secretlist", "Secret list", "");
+            }
+            Guid ml = (Guid)db.Scalar("SELECT ml_id FROM McMailingList WHERE dm_id = @d", ("@d", other));
             var boss = Admin("boss@w5own.example", "pw");
 
             Assert.DoesNotContain(">Secret<", boss.Get("/Domain/Mailbox/MailboxList.aspx?value=" + other));
             boss.Get("/Domain/Mailbox/MailboxConfig.aspx?new=true&domain=" + other);
             Assert.Matches("name=\"ApplyButton\"[^>]*disabled", boss.Page);
             Assert.Matches("name=\"ApplyButton\"[^>]*disabled", boss.Get("/Domain/FilterConfig.aspx?value=" + other));
+            // Nor another domain's resource under his own domain's id.
+            foreach (string form in new[] { $"Mailbox/MailboxConfig.aspx?id={mb}", $"Addrbook/AddrbookConfig.aspx?id={ab}", $"Calendar/CalendarConfig.aspx?id={cal}", $"Board/BoardConfig.aspx?id={board}", $"Mailing/MailingConfig.aspx?mailing={ml}" })
+            {
+                Assert.DoesNotContain("Secret", boss.Get($"/Domain/{form}&domain={own}"));
+                Assert.Matches("name=\"ApplyButton\"[^>]*disabled", boss.Page);
+            }
 
             boss.Get("/Domain/Mailbox/MailboxConfig.aspx?new=true&domain=" + own);
             boss.Post(("NameTextBox", "Desk"), ("ShowOrder", "0"), ("ApplyButton", "Apply"));

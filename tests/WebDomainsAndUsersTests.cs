@@ -259,6 +259,11 @@ namespace Backend.Tests
             Assert.Matches("name=\"NewButton\"[^>]*disabled", list);
             Assert.DoesNotContain("clerk (Clerk)", boss.Get("/Domain/User/UserRestore.aspx?domain=" + other));
             Assert.Matches("name=\"ApplyButton\"[^>]*disabled", boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={other}"));
+            // Nor another domain's user under his own domain's id.
+            db.Execute("UPDATE McDomainUser SET du_name = 'Theirs' WHERE du_id = @id", ("@id", clerk));
+            Assert.DoesNotContain("Theirs", boss.Get($"/Domain/User/UserInfo.aspx?user={clerk}&domain={own}"));
+            Assert.Matches("name=\"ApplyButton\"[^>]*disabled", boss.Page);
+            Assert.DoesNotContain("Theirs", boss.Get($"/Domain/User/UserConfig.aspx?user={clerk}&domain={own}"));
             Assert.DoesNotContain("clerk (Clerk)", boss.Get("/Domain/User/SendMail.aspx?domain=" + other));
         }
     }

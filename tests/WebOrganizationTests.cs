@@ -137,6 +137,17 @@ namespace Backend.Tests
             string page = browser.Get($"/Domain/Organization/OrgzPartSelect.aspx?orid={c.Chart}&id={parts[1]}");
             Assert.Contains("data-value=\"" + parts[0] + "\"", page);
             Assert.DoesNotContain("data-value=\"" + parts[1] + "\"", page);
+
+            // A domain administrator of another domain, under his own domain's id, gets none of them.
+            var o = NewChart("w4items2.example");
+            var boss = Admin("boss@w4items2.example", "pw");
+            Assert.DoesNotContain("Sales", boss.Get("/Domain/Organization/OrgzPartItem.aspx?id=" + parts[0]));
+            Assert.DoesNotContain("Bo B.", boss.Get($"/Domain/Organization/OrgzItem.aspx?orid={c.Chart}&id={bo}"));
+            Assert.DoesNotContain("eve@outside.example", boss.Get($"/Domain/Organization/OrgzExtItem.aspx?orid={c.Chart}&id={ext}"));
+            Assert.DoesNotContain(parts[0].ToString(), boss.Get($"/Domain/Organization/OrgzPartSelect.aspx?orid={c.Chart}&id={parts[1]}"));
+            Assert.DoesNotContain("Bo B.", boss.Get($"/Domain/Organization/OrganizationEdit.aspx?id={c.Chart}&domain={o.Domain}"));
+            Assert.DoesNotContain("Chief", boss.Get($"/Domain/Organization/OrgzTitleEdit.aspx?id={c.Chart}&domain={o.Domain}"));
+            Assert.DoesNotContain("value=\"Chart\"", boss.Get($"/Domain/Organization/OrganizationConfig.aspx?id={c.Chart}&domain={o.Domain}"));
         }
 
         [Fact]
@@ -161,6 +172,10 @@ namespace Backend.Tests
                 Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT COUNT(*) FROM McRsMailbox WHERE mb_ownerId = @u AND mb_name = 'Referred'", ("@u", user))));
                 Assert.Equal(1, Convert.ToInt32(db.Scalar("SELECT uf_sequence FROM McUserFilter WHERE du_id = @u AND uf_name = 'Copies'", ("@u", user))));
             }
+
+            // A domain administrator of another domain, under his own domain's id, gets none of them.
+            var o = NewChart("w4ref2.example");
+            Assert.DoesNotContain("bo@w4ref.example", Admin("boss@w4ref2.example", "pw").Get($"/Domain/Organization/AddSendMailReferer.aspx?id={part}&orid={c.Chart}&domain={o.Domain}"));
         }
 
         [Fact]

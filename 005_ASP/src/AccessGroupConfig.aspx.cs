@@ -31,9 +31,9 @@ public partial class Domain_Access_AccessGroupConfig : System.Web.UI.Page, IRequ
 
         if (!IsPostBack)
         {
-            WebUser.AdminInfo ai = WebUser.CurrentUser;
-            // A domain admin of another domain can't apply, and no data is loaded.
-            if (ai.GroupType == Mc.AccessGroupType.DomainAdmin && ai.DmId != _domainId)
+            // A domain admin of another domain, or of a group another domain holds, can't apply,
+            // and no data is loaded.
+            if (!IsDomainAccessAllowed())
             {
                 ApplyButton.Enabled = false;
                 return;

@@ -23,6 +23,10 @@ public partial class Domain_Organization_AddSendMailReferer : System.Web.UI.Page
         
         if (IsPostBack == false)
         {
+            WebUser.AdminInfo admin = WebUser.CurrentUser;
+            if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && (admin.DmId != _domainId || admin.DmId != WebUtil.GetOrgzOwnerId(_orzId)))
+                return;
+
             string almDomain = "";
             SqlConnection cn = new SqlConnection(GlobalConfig.ConnString);
             DataSet ds = Mcsp.McDomainSelectById(cn, _domainId);
@@ -85,6 +89,10 @@ public partial class Domain_Organization_AddSendMailReferer : System.Web.UI.Page
 
     protected void OKButton_Click(object sender, EventArgs e)
     {
+        WebUser.AdminInfo admin = WebUser.CurrentUser;
+        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && (admin.DmId != _domainId || admin.DmId != WebUtil.GetOrgzOwnerId(_orzId)))
+            return;
+
         // create referer string
         string refererString = "";
         foreach (ListItem item in RefererListBox.Items)

@@ -41,7 +41,7 @@ public partial class Domain_Addrbook_AddrbookConfig : System.Web.UI.Page, System
             // A domain admin is limited to their own domain. For any other domain the form stays
             // empty and Apply is disabled.
             if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin &&
-                adminInfo.DmId != _domainId)
+                (adminInfo.DmId != _domainId || !_new && adminInfo.DmId != AddrbookOwnerId()))
             {
                 ApplyButton.Enabled = false;
                 return;
@@ -68,7 +68,7 @@ public partial class Domain_Addrbook_AddrbookConfig : System.Web.UI.Page, System
         // The check is repeated on postback because the domain comes from the query string on
         // every request.
         if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin &&
-            adminInfo.DmId != _domainId)
+            (adminInfo.DmId != _domainId || !_new && adminInfo.DmId != AddrbookOwnerId()))
         {
             ApplyButton.Enabled = false;
             return;
@@ -89,6 +89,12 @@ public partial class Domain_Addrbook_AddrbookConfig : System.Web.UI.Page, System
         GotoListPage();
     }
     
+    /// <summary>The domain that holds the address book the query names.</summary>
+    private Guid AddrbookOwnerId()
+    {
+        return WebUtil.GetOwnerId(Mcsp.McRsAddressBookSelectById(new SqlConnection(GlobalConfig.ConnString), _addrbookId), "ab_ownerId");
+    }
+
     private void SetNewAddrbookConfig()
     {
         ResAccess.DomainId = _domainId;

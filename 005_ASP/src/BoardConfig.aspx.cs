@@ -99,7 +99,7 @@ public class Domain_Board_BoardConfig : System.Web.UI.Page, IRequiresSessionStat
 		if (!IsPostBack)
 		{
 			WebUser.AdminInfo adm = WebUser.CurrentUser;
-			if (adm.GroupType == Mcsp.AccessGroupType.DomainAdmin && adm.DmId != _domainId)
+			if (adm.GroupType == Mcsp.AccessGroupType.DomainAdmin && (adm.DmId != _domainId || !_new && adm.DmId != BoardOwnerId()))
 			{
 				ApplyButton.Enabled = false;
 				return;
@@ -119,6 +119,10 @@ public class Domain_Board_BoardConfig : System.Web.UI.Page, IRequiresSessionStat
 
 	protected void ApplyButton_Click(object sender, EventArgs e)
 	{
+		WebUser.AdminInfo adm = WebUser.CurrentUser;
+		if (adm.GroupType == Mcsp.AccessGroupType.DomainAdmin && (adm.DmId != _domainId || !_new && adm.DmId != BoardOwnerId()))
+			return;
+
 		if (_new)
 			CreateBoardConfig();
 		else
@@ -133,6 +137,12 @@ public class Domain_Board_BoardConfig : System.Web.UI.Page, IRequiresSessionStat
 	#endregion
 
 	#region Sever-side codes
+
+	/// <summary>The domain that holds the board the query names.</summary>
+	private Guid BoardOwnerId()
+	{
+		return WebUtil.GetOwnerId(Mcsp.McRsBoardSelectById(new SqlConnection(GlobalConfig.ConnString), _boardId), "b_ownerId");
+	}
 
 	private void SetNewBoardConfig()
 	{

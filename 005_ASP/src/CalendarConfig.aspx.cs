@@ -47,7 +47,7 @@ public partial class Domain_Calendar_CalendarConfig : System.Web.UI.Page
         if (!IsPostBack)
         {
             WebUser.AdminInfo ai = WebUser.CurrentUser;
-            if ((ai.GroupType == Mcsp.AccessGroupType.DomainAdmin) && (ai.DmId != _domainId))
+            if ((ai.GroupType == Mcsp.AccessGroupType.DomainAdmin) && (ai.DmId != _domainId || !_new && ai.DmId != CalendarOwnerId()))
             {
                 ApplyButton.Enabled = false;
                 return;
@@ -65,6 +65,10 @@ public partial class Domain_Calendar_CalendarConfig : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
+        WebUser.AdminInfo ai = WebUser.CurrentUser;
+        if ((ai.GroupType == Mcsp.AccessGroupType.DomainAdmin) && (ai.DmId != _domainId || !_new && ai.DmId != CalendarOwnerId()))
+            return;
+
         if (_new)
         {
             CreateCalendarConfig();
@@ -80,6 +84,12 @@ public partial class Domain_Calendar_CalendarConfig : System.Web.UI.Page
         GotoListPage();
     }
     #region
+    /// <summary>The domain that holds the calendar the query names.</summary>
+    private Guid CalendarOwnerId()
+    {
+        return WebUtil.GetOwnerId(Mcsp.McRsCalendarSelectById(new SqlConnection(GlobalConfig.ConnString), _calendarId), "c_owner_id");
+    }
+
     // New mode method
     private void SetNewCalendarConfig()
     {

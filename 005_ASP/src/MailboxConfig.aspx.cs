@@ -56,7 +56,7 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
         {
             WebUser.AdminInfo user = WebUser.CurrentUser;
             if (user.GroupType == Mcsp.AccessGroupType.DomainAdmin &&
-                user.DmId != _domainId)
+                (user.DmId != _domainId || !_new && user.DmId != MailboxOwnerId()))
             {
                 ApplyButton.Enabled = false;
                 return;
@@ -74,7 +74,7 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
         WebUser.AdminInfo user = WebUser.CurrentUser;
-        if (user.GroupType == Mcsp.AccessGroupType.DomainAdmin && user.DmId != _domainId)
+        if (user.GroupType == Mcsp.AccessGroupType.DomainAdmin && (user.DmId != _domainId || !_new && user.DmId != MailboxOwnerId()))
             return;
 
         if (_new)
@@ -90,6 +90,12 @@ public partial class Domain_Mailbox_MailboxConfig : System.Web.UI.Page
     #endregion
 
     #region private method
+    /// <summary>The domain that holds the mailbox the query names.</summary>
+    private Guid MailboxOwnerId()
+    {
+        return WebUtil.GetOwnerId(Mcsp.McRsMailboxSelectById(new SqlConnection(GlobalConfig.ConnString), _mailboxId), "mb_ownerId");
+    }
+
     private void SetNewMailboxConfig()
     {
         ResAccess.DomainId = _domainId;

@@ -42,7 +42,7 @@ public partial class Domain_Mailing_MailingConfig : System.Web.UI.Page
 		if(IsPostBack == false)
 		{
 			WebUser.AdminInfo admin = WebUser.CurrentUser;
-			if(admin.GroupType == AccessGroupType.DomainAdmin && admin.DmId != _domainId)
+			if(admin.GroupType == AccessGroupType.DomainAdmin && (admin.DmId != _domainId || !_new && admin.DmId != MailingOwnerId()))
 			{
 				ApplyButton.Enabled = false;
 				return;
@@ -72,7 +72,7 @@ public partial class Domain_Mailing_MailingConfig : System.Web.UI.Page
 	protected void ApplyButton_Click(object sender, EventArgs e)
 	{
 		WebUser.AdminInfo admin = WebUser.CurrentUser;
-		if(admin.GroupType == AccessGroupType.DomainAdmin && admin.DmId != _domainId)
+		if(admin.GroupType == AccessGroupType.DomainAdmin && (admin.DmId != _domainId || !_new && admin.DmId != MailingOwnerId()))
 			return;
 
 		if(_new)
@@ -88,6 +88,12 @@ public partial class Domain_Mailing_MailingConfig : System.Web.UI.Page
 	protected void GoListButton_Click(object sender, EventArgs e)
 	{
 		GotoListPage();
+	}
+
+	/// <summary>The domain that holds the mailing list the query names.</summary>
+	private Guid MailingOwnerId()
+	{
+		return WebUtil.GetOwnerId(Mcsp.McMailingListSelectById(new SqlConnection(GlobalConfig.ConnString), _mailingId), "dm_id");
 	}
 
 	private void SetNewMailingConfig()

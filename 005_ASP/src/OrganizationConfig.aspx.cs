@@ -42,7 +42,7 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 		{
 			WebUser.AdminInfo adminInfo = WebUser.CurrentUser;
 
-			if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && adminInfo.DmId != this._domainId)
+			if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && (adminInfo.DmId != this._domainId || !_new && adminInfo.DmId != OrganizationOwnerId()))
 			{
 				ApplyButton.Enabled = false;
 				return;
@@ -61,6 +61,10 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 
 	protected void ApplyButton_Click(object sender, EventArgs e)
 	{
+		WebUser.AdminInfo adminInfo = WebUser.CurrentUser;
+		if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && (adminInfo.DmId != this._domainId || !_new && adminInfo.DmId != OrganizationOwnerId()))
+			return;
+
 		if (_new)
 		{
 			CreateOrganizationConfig();
@@ -74,6 +78,12 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 	protected void GoListButton_Click(object sender, EventArgs e)
 	{
 		GotoListPage();
+	}
+
+	/// <summary>The domain that holds the organization chart the query names.</summary>
+	private Guid OrganizationOwnerId()
+	{
+		return WebUtil.GetOwnerId(Mcsp.McRsOrganizationSelectById(new SqlConnection(GlobalConfig.ConnString), _orgzId), "or_owner_id");
 	}
 
 	private void SetNewOrganizationConfig()

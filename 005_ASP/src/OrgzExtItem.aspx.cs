@@ -44,6 +44,10 @@ public partial class Domain_Organization_OrgzExtItem : System.Web.UI.Page, Syste
 	{
 		if (!IsPostBack)
 		{
+			WebUser.AdminInfo admin = WebUser.CurrentUser;
+			if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != WebUtil.GetOrgzOwnerId(WebParam.GetGuidParamValue("id")))
+				return;
+
 			SqlConnection conn = new SqlConnection(TORVINIA.MailCarrier.WebSDK.GlobalConfig.ConnString);
 			Guid orId = WebParam.GetGuidParamValue("orid");
 
@@ -72,6 +76,10 @@ public partial class Domain_Organization_OrgzExtItem : System.Web.UI.Page, Syste
 
 	protected void OKButton_Click(object sender, EventArgs e)
 	{
+		WebUser.AdminInfo admin = WebUser.CurrentUser;
+		if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != WebUtil.GetOrgzOwnerId(WebParam.GetGuidParamValue("id")))
+			return;
+
 		SqlConnection conn = new SqlConnection(TORVINIA.MailCarrier.WebSDK.GlobalConfig.ConnString);
 
 		try

@@ -14,6 +14,10 @@ public partial class Domain_Organization_OrgzItem : System.Web.UI.Page
 	{
         if (IsPostBack == false)
         {
+            WebUser.AdminInfo admin = WebUser.CurrentUser;
+            if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != WebUtil.GetOrgzOwnerId(WebParam.GetGuidParamValue("id")))
+                return;
+
             SqlConnection cn = new SqlConnection(GlobalConfig.ConnString);
             Guid orId = WebParam.GetGuidParamValue("orid");
             DataSet ds = Mcsp.McOrgzTitleSelectByOrId(cn, orId);
@@ -46,6 +50,10 @@ public partial class Domain_Organization_OrgzItem : System.Web.UI.Page
 
     protected void OKButton_Click(object sender, EventArgs e)
     {
+        WebUser.AdminInfo admin = WebUser.CurrentUser;
+        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != WebUtil.GetOrgzOwnerId(WebParam.GetGuidParamValue("id")))
+            return;
+
         SqlConnection cn = new SqlConnection(GlobalConfig.ConnString);
         try
         {

@@ -45,6 +45,10 @@ public partial class Domain_Organization_OrgzPartItem : System.Web.UI.Page, Syst
 	{
 		if (!IsPostBack)
 		{
+			WebUser.AdminInfo admin = WebUser.CurrentUser;
+			if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != WebUtil.GetOrgzOwnerId(WebParam.GetGuidParamValue("id")))
+				return;
+
 			SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
 
 			// 공유 조직도의 조직원 정보
@@ -68,6 +72,10 @@ public partial class Domain_Organization_OrgzPartItem : System.Web.UI.Page, Syst
 
 	protected void OKButton_Click(object sender, EventArgs e)
 	{
+		WebUser.AdminInfo admin = WebUser.CurrentUser;
+		if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != WebUtil.GetOrgzOwnerId(WebParam.GetGuidParamValue("id")))
+			return;
+
 		SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
 		SqlTransaction trans = null;
 

@@ -48,7 +48,8 @@ public partial class Domain_Organization_OrgzPartSelect : System.Web.UI.Page
         _orId = WebParam.GetGuidParamValue("orid");
         _movOrzId = WebParam.GetStrParamValue("id");
 
-        if (!IsPostBack)
+        WebUser.AdminInfo admin = WebUser.CurrentUser;
+        if (!IsPostBack && !(admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != WebUtil.GetOwnerId(Mcsp.McRsOrganizationSelectById(new SqlConnection(GlobalConfig.ConnString), _orId), "or_owner_id")))
         {
             LoadOrganization();
         }

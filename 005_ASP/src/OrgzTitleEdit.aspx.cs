@@ -25,6 +25,12 @@ public partial class Domain_Organization_OrgzTitleEdit : System.Web.UI.Page
         _page = WebParam.GetStrParamValue("page", "0");
 	}
 
+    /// <summary>The domain that holds the organization chart the query names.</summary>
+    private Guid OrganizationOwnerId()
+    {
+        return WebUtil.GetOwnerId(Mcsp.McRsOrganizationSelectById(new SqlConnection(GlobalConfig.ConnString), _orId), "or_owner_id");
+    }
+
     protected override void InitializeCulture()
     {
         WebUser.AdminInfo admin = WebUser.CurrentUser;
@@ -38,7 +44,7 @@ public partial class Domain_Organization_OrgzTitleEdit : System.Web.UI.Page
     {
         WebUser.AdminInfo admin = WebUser.CurrentUser;
 
-        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != _domainId)
+        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && (admin.DmId != _domainId || admin.DmId != OrganizationOwnerId()))
             return;
 
         SqlConnection cn = new SqlConnection(GlobalConfig.ConnString);
@@ -50,7 +56,7 @@ public partial class Domain_Organization_OrgzTitleEdit : System.Web.UI.Page
     protected void TitleGrid_ItemCommand(object source, GridCommandEventArgs e)
     {
         WebUser.AdminInfo admin = WebUser.CurrentUser;
-        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != _domainId &&
+        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && (admin.DmId != _domainId || admin.DmId != OrganizationOwnerId()) &&
             (e.CommandName == "PerformInsert" || e.CommandName == "Update" || e.CommandName == "Delete"))
             return;
 

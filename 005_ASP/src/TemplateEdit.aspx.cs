@@ -57,7 +57,7 @@ public partial class Domain_Approval_TemplateEdit : System.Web.UI.Page
             WebUser.AdminInfo user = WebUser.CurrentUser;
             // A domain Administrator opening another domain's template gets the page with Apply
             // disabled and no template data loaded.
-            if (user.GroupType == Mcsp.AccessGroupType.DomainAdmin && user.DmId != _domainId)
+            if (user.GroupType == Mcsp.AccessGroupType.DomainAdmin && (user.DmId != _domainId || !_new && user.DmId != TemplateOwnerId()))
             {
                 ApplyButton.Enabled = false;    // 도메인 관리자는 타 도메인 변경 불가.
                 return;
@@ -84,7 +84,7 @@ public partial class Domain_Approval_TemplateEdit : System.Web.UI.Page
         WebUser.AdminInfo user = WebUser.CurrentUser;
         // The check is repeated here because the disabled button only covers the first render, and
         // a postback still reaches this handler.
-        if (user.GroupType == Mcsp.AccessGroupType.DomainAdmin && user.DmId != _domainId)
+        if (user.GroupType == Mcsp.AccessGroupType.DomainAdmin && (user.DmId != _domainId || !_new && user.DmId != TemplateOwnerId()))
             return;     // 도메인 관리자는 타 도메인 변경 불가.
 
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
@@ -205,6 +205,12 @@ public partial class Domain_Approval_TemplateEdit : System.Web.UI.Page
         }
     }
     
+    /// <summary>The domain that holds the template the query names.</summary>
+    private Guid TemplateOwnerId()
+    {
+        return WebUtil.GetOwnerId(Mcsp.ApvTemplateSelectById(new SqlConnection(GlobalConfig.ConnString), _templateId), "dm_id");
+    }
+
     private void GotoListPage()
     {
         Response.Redirect("TemplateList.aspx?type=domain_template&value=" + _domainId);

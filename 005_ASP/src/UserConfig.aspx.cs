@@ -55,7 +55,7 @@ public partial class Domain_User_UserConfig : System.Web.UI.Page
 
             // 사용자가 relay이면 ApplyButton을 disable한다.
             WebUser.AdminInfo admin = WebUser.CurrentUser;
-            if (admin.GroupType == AccessGroupType.DomainAdmin && admin.DmId != _domainId)
+            if (admin.GroupType == AccessGroupType.DomainAdmin && (admin.DmId != _domainId || !_newUser && admin.DmId != UserDomainId()))
             {
                 ApplyButton.Enabled = false;
                 return;
@@ -414,10 +414,20 @@ public partial class Domain_User_UserConfig : System.Web.UI.Page
     #region update or insert
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
+        WebUser.AdminInfo admin = WebUser.CurrentUser;
+        if (admin.GroupType == AccessGroupType.DomainAdmin && (admin.DmId != _domainId || !_newUser && admin.DmId != UserDomainId()))
+            return;
+
         if (_newUser)
             CreateNewUser();
         else
             UpdateUser();
+    }
+
+    /// <summary>The domain of the user the query names.</summary>
+    private Guid UserDomainId()
+    {
+        return WebUtil.GetOwnerId(Mcsp.McDomainUserSelectById(new SqlConnection(GlobalConfig.ConnString), _userId), "dm_id");
     }
 
     private bool CheckDomainPermitSize(long mboxSize, long fboxSize)

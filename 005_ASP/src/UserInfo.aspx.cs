@@ -52,7 +52,7 @@ public partial class Domain_User_UserInfo : System.Web.UI.Page
         if (!IsPostBack)
         {
             var acInfo = WebUser.CurrentUser;
-            if (acInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && acInfo.DmId != _domainId)
+            if (acInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && (acInfo.DmId != _domainId || acInfo.DmId != UserDomainId()))
             {
 		        ApplyButton.Enabled = false;
                 return;
@@ -64,6 +64,12 @@ public partial class Domain_User_UserInfo : System.Web.UI.Page
                 GoListButton.Visible = false;
         }
         
+    }
+
+    /// <summary>The domain of the user the query names.</summary>
+    private Guid UserDomainId()
+    {
+        return WebUtil.GetOwnerId(Mcsp.McDomainUserSelectById(new SqlConnection(GlobalConfig.ConnString), UserID), "dm_id");
     }
 
     private void LoadUserInfo()
@@ -115,6 +121,10 @@ public partial class Domain_User_UserInfo : System.Web.UI.Page
 
     protected void ApplyButton_Click(object sender, EventArgs e)
     {
+        var acInfo = WebUser.CurrentUser;
+        if (acInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && (acInfo.DmId != _domainId || acInfo.DmId != UserDomainId()))
+            return;
+
         UpdateUserInfo();
     }
         

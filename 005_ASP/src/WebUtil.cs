@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Web;
 using System.Text;
 using System.IO;
@@ -30,6 +31,22 @@ public class WebUtil
         {
             return string.Format("{0:N1}GB", fileSize / (1024.0 * 1024.0 * 1024.0));
         }
+    }
+
+    /// <summary>
+    /// The id in a column of a select's first row (Guid.Empty without a row): the domain that holds
+    /// what the query names, which a domain administrator changes only where it is his own.
+    /// </summary>
+    public static Guid GetOwnerId(DataSet ds, string column)
+    {
+        return ds.Tables[0].Rows.Count > 0 ? (Guid)ds.Tables[0].Rows[0][column] : Guid.Empty;
+    }
+
+    /// <summary>The domain that holds the organization chart of a chart's item (orz_id).</summary>
+    public static Guid GetOrgzOwnerId(Guid orzId)
+    {
+        System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(GlobalConfig.ConnString);
+        return GetOwnerId(Mcsp.McRsOrganizationSelectById(conn, GetOwnerId(Mcsp.McOrganizationSelectById(conn, orzId), "or_id")), "or_owner_id");
     }
 
     public static string GetFormattedPlainText(string text)
