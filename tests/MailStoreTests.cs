@@ -128,6 +128,9 @@ namespace Backend.Tests
         public void MboximportKeepsLabelledMessagesInTheRootWithoutCAndMakesAMissingMailbox()
         {
             Guid duId = NewUser("mbox2.example");
+            // Without an Impersonation value, as without impersonation, it imports all the same.
+            using (var key = Tool.SystemKey())
+                key.DeleteValue("Impersonation");
             string mbox = Path.Combine(Tool.NewFolder("mbox"), "all.mbox");
             File.WriteAllText(mbox, "From x Mon Mar  4 10:00:00 2024\n" + Eml("labelled", "Mon, 04 Mar 2024 10:00:00 +0900", "X-Gmail-Labels: Work\r\n").Replace("\r\n", "\n"));
 
@@ -143,6 +146,8 @@ namespace Backend.Tests
         public void EmlimportWithoutCMakesNoMailboxAndNoSubfolder()
         {
             Guid duId = NewUser("eml2.example");
+            using (var key = Tool.SystemKey())
+                key.DeleteValue("Impersonation");
             string root = Tool.NewFolder("eml");
             WriteEml(root, "1.eml", "top", "Mon, 04 Mar 2024 10:00:00 +0900");
             WriteEml(Path.Combine(root, "News"), "2.eml", "news", "Mon, 04 Mar 2024 11:00:00 +0900");

@@ -53,7 +53,7 @@ namespace mboximport
 				if(key != null)
 				{
 					connString = (string) key.GetValue("Conn String", "");
-					impersonate = (string) key.GetValue("Impersonation");
+					impersonate = (string) key.GetValue("Impersonation", "");
 				}
 			}
 

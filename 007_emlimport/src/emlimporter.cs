@@ -121,7 +121,7 @@ namespace emlimport
 			using (RegistryKey systemKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Tab\\MailCarrier Enterprise\\7\\System")) {
 				if (systemKey != null) {
 					connString = (string)systemKey.GetValue("Conn String", "");
-					impersonation = (string)systemKey.GetValue("Impersonation");
+					impersonation = (string)systemKey.GetValue("Impersonation", "");
 				}
 			}
 			// Impersonation is stored as "account;password". Any other number of ';'-separated
