@@ -95,10 +95,11 @@ namespace Backend.Tests
 
             browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "IpAccess|1|10.7.2.1|a10.7.2.1"));
             browser.Post(("__EVENTTARGET", "RadAjaxManager1"), ("__EVENTARGUMENT", "IpAccess|1|10.7.3.0(255.255.255.0)|b10.7.3.0,255.255.255.0"));
-            browser.Post(("NetBindPage$PortTextBox", "1110"), ("IpAccessPage$IpAccess", "DenyButton"), ("LogOptionPage$DbCheckBox", null), ("ApplyButton", "Apply"));
+            browser.Post(("NetBindPage$PortTextBox", "1110"), ("NetBindPage$SslPortTextBox", "1995"), ("IpAccessPage$IpAccess", "DenyButton"), ("LogOptionPage$DbCheckBox", null), ("ApplyButton", "Apply"));
 
             var row = Row($"SELECT * FROM {table} WHERE {p}_id = @id", ("@id", id));
             Assert.Equal(1110, row[p + "_port"]);
+            Assert.Equal(1995, row[p + "_ssl_port"]);
             Assert.Equal(1, row[p + "_listenType"]);
             Assert.Equal("a10.7.2.1;b10.7.3.0,255.255.255.0;", row[p + "_listenAllowIps"]);
             Assert.Equal(1, row[p + "_etcflag"]);

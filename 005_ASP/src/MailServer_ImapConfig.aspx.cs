@@ -112,7 +112,7 @@ public partial class MailServer_ImapConfig : System.Web.UI.Page
             int etcFlag = LogOptionPage.EtcFlag;
 
             // IMAP 설정 반영
-            Mcsp.McImapUpdate(connection, imapId, NetBindPage.IP, NetBindPage.Port, (int)reqFlag, 
+            Mcsp.McImapUpdate(connection, imapId, NetBindPage.IP, NetBindPage.Port, NetBindPage.SslPort, (int)reqFlag, 
                 IpAccessPage.ListenType, IpAccessPage.AllowIps, IpAccessPage.DenyIps, 
                 AuthPage.AuthType, etcFlag);
 

@@ -114,7 +114,7 @@ public partial class MailServer_Pop3Config : System.Web.UI.Page
             int etcFlag = LogOptionPage.EtcFlag;
 
             // POP3 설정 반영
-            Mcsp.McPop3Update(connection, pop3Id, NetBindPage.IP, NetBindPage.Port, (int)reqFlag, 
+            Mcsp.McPop3Update(connection, pop3Id, NetBindPage.IP, NetBindPage.Port, NetBindPage.SslPort, (int)reqFlag, 
                 IpAccessPage.ListenType, IpAccessPage.AllowIps, IpAccessPage.DenyIps,
                 AuthPage.AuthType, etcFlag);
 

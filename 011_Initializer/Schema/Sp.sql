@@ -2920,6 +2920,7 @@ CREATE PROCEDURE [dbo].[McPop3Update]
 	@p3Id uniqueidentifier,
 	@p3Ip nvarchar(40),
 	@p3Port int,
+	@p3SslPort int,
 	@p3Reqflag int,
 	@p3ListenType int,
 	@p3ListenAllowIps nvarchar(2000),
@@ -2928,7 +2929,7 @@ CREATE PROCEDURE [dbo].[McPop3Update]
 	@p3Etcflag int
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McPop3 SET p3_ip = @p3Ip, p3_port = @p3Port, p3_reqflag = @p3Reqflag, p3_listenType = @p3ListenType,
+	UPDATE dbo.McPop3 SET p3_ip = @p3Ip, p3_port = @p3Port, p3_ssl_port = @p3SslPort, p3_reqflag = @p3Reqflag, p3_listenType = @p3ListenType,
 		p3_listenAllowIps = @p3ListenAllowIps, p3_listenDenyIps = @p3ListenDenyIps, p3_authType = @p3AuthType, p3_etcflag = @p3Etcflag
 	WHERE p3_id = @p3Id
 GO
@@ -2964,6 +2965,7 @@ CREATE PROCEDURE [dbo].[McImapUpdate]
 	@imId uniqueidentifier,
 	@imIp nvarchar(40),
 	@imPort int,
+	@imSslPort int,
 	@imReqflag int,
 	@imListenType int,
 	@imListenAllowIps nvarchar(2000),
@@ -2972,7 +2974,7 @@ CREATE PROCEDURE [dbo].[McImapUpdate]
 	@imEtcflag int
 AS
 	SET NOCOUNT ON
-	UPDATE dbo.McImap SET im_ip = @imIp, im_port = @imPort, im_reqflag = @imReqflag, im_listenType = @imListenType,
+	UPDATE dbo.McImap SET im_ip = @imIp, im_port = @imPort, im_ssl_port = @imSslPort, im_reqflag = @imReqflag, im_listenType = @imListenType,
 		im_listenAllowIps = @imListenAllowIps, im_listenDenyIps = @imListenDenyIps, im_authType = @imAuthType, im_etcflag = @imEtcflag
 	WHERE im_id = @imId
 GO

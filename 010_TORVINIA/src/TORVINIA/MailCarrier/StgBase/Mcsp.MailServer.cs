@@ -138,6 +138,7 @@ namespace TORVINIA.MailCarrier.StgBase
 			, Guid p3Id
 			, [SqlParameter(40)] string p3Ip
 			, int p3Port
+			, int p3SslPort
 			, int p3Reqflag
 			, int p3ListenType
 			, [SqlParameter(2000)] string p3ListenAllowIps
@@ -152,6 +153,7 @@ namespace TORVINIA.MailCarrier.StgBase
 				, p3Id
 				, p3Ip
 				, p3Port
+				, p3SslPort
 				, p3Reqflag
 				, p3ListenType
 				, p3ListenAllowIps
@@ -169,6 +171,7 @@ namespace TORVINIA.MailCarrier.StgBase
 			, Guid imId
 			, [SqlParameter(40)] string imIp
 			, int imPort
+			, int imSslPort
 			, int imReqflag
 			, int imListenType
 			, [SqlParameter(2000)] string imListenAllowIps
@@ -183,6 +186,7 @@ namespace TORVINIA.MailCarrier.StgBase
 				, imId
 				, imIp
 				, imPort
+				, imSslPort
 				, imReqflag
 				, imListenType
 				, imListenAllowIps
