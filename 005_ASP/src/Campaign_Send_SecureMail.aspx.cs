@@ -91,8 +91,9 @@ public partial class Campaign_Send_SecureMail : System.Web.UI.Page
         finally
         {
             conn.Close();
-            Response.Redirect("CampaignSend.aspx?campaign=" + _campaign.ToString());
         }
+
+        Response.Redirect("CampaignSend.aspx?campaign=" + _campaign.ToString());
     }
 
     private void LoadPasswordField(String connStr, String query)

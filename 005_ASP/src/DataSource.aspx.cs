@@ -96,8 +96,8 @@ public partial class Campaign_Send_DataSource : System.Web.UI.Page
         finally
         {
             conn.Close();
-
-            Response.Redirect("MailMessage.aspx?campaign=" + _campaign.ToString());
         }
+
+        Response.Redirect("MailMessage.aspx?campaign=" + _campaign.ToString());
     }
 }

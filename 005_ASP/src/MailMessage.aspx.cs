@@ -96,9 +96,9 @@ public partial class Campaign_Send_MailMessage : System.Web.UI.Page
         finally
         {
             conn.Close();
-
-            Response.Redirect("DataSource.aspx?campaign=" + _campaign.ToString());
         }
+
+        Response.Redirect("DataSource.aspx?campaign=" + _campaign.ToString());
     }
 
     protected void NextButton_Click(object sender, EventArgs e)
@@ -126,9 +126,9 @@ public partial class Campaign_Send_MailMessage : System.Web.UI.Page
         finally
         {
             conn.Close();
-
-            Response.Redirect("MailMessage2.aspx?campaign=" + _campaign.ToString());
         }
+
+        Response.Redirect("MailMessage2.aspx?campaign=" + _campaign.ToString());
     }
 
     private void LoadRcptToField(string connStr, string query)

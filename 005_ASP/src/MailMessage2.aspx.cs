@@ -131,9 +131,9 @@ public partial class Campaign_Send_MailMessage2 : System.Web.UI.Page
         finally
         {
             conn.Close();
-
-            Response.Redirect("MailMessage.aspx?campaign=" + _campaign.ToString());
         }
+
+        Response.Redirect("MailMessage.aspx?campaign=" + _campaign.ToString());
     }
 
     private bool IsValidDbFields(string text, out string errorField)
@@ -200,9 +200,9 @@ public partial class Campaign_Send_MailMessage2 : System.Web.UI.Page
         finally
         {
             conn.Close();
-
-            Response.Redirect("MailMessageLink.aspx?campaign=" + _campaign.ToString());
         }
+
+        Response.Redirect("MailMessageLink.aspx?campaign=" + _campaign.ToString());
     }
 
     protected void RadAjaxManager_AjaxRequest(object sender, AjaxRequestEventArgs e)
