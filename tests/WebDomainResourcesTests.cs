@@ -118,6 +118,9 @@ namespace Backend.Tests
             browser.Post((form + "NameTextBox", "Founding day"), (form + "MonthComboBox1", "4"), (form + "DayComboBox1", "20"), (form + "InsertButton", "Add"));
             Assert.Contains(">Founding day<", browser.Page);
             Assert.Contains("Gregorian 4 - 20", browser.Page);
+            // The same day again is refused, and the form says so.
+            browser.Post(("HolidayGrid$CommandTop$AddButton", "Add a holiday"));
+            Assert.Contains("The holiday could not be added", browser.Post((form + "NameTextBox", "Founding day"), (form + "MonthComboBox1", "4"), (form + "DayComboBox1", "20"), (form + "InsertButton", "Add")));
 
             browser.Post(("HolidayGrid$CommandTop$AddKoButton", "Add the Korean holidays"));
             browser.Post(("HolidayGrid$CommandTop$AddKoButton", "Add the Korean holidays"));

@@ -74,7 +74,8 @@ public partial class Domain_Calendar_HolidayList : System.Web.UI.Page
                 CheckBox dayoff = item.FindControl("DayOffCheckBox") as CheckBox;
                 int l = int.Parse(lunar.SelectedValue); int m = int.Parse(month.SelectedItem.Text); int d = int.Parse(day.SelectedItem.Text);
                 string n = name.Text;
-                InsertHoliday(l, m, d, n, (dayoff.Checked ? 1 : 0));
+                if (!InsertHoliday(l, m, d, n, (dayoff.Checked ? 1 : 0)))
+                    ShowInsertError(e);
             }
             else
             {
@@ -85,7 +86,8 @@ public partial class Domain_Calendar_HolidayList : System.Web.UI.Page
                 CheckBox dayoff = item.FindControl("DayOffCheckBox") as CheckBox;
                 int y = int.Parse(year.SelectedItem.Text); int m = int.Parse(month.SelectedItem.Text); int d = int.Parse(day.SelectedItem.Text);
                 string n = name.Text;
-                InsertHoliday2(y, m, d, n, (dayoff.Checked ? 1 : 0));
+                if (!InsertHoliday2(y, m, d, n, (dayoff.Checked ? 1 : 0)))
+                    ShowInsertError(e);
             }
         }
         else if (e.CommandName == "Delete")
@@ -101,7 +103,15 @@ public partial class Domain_Calendar_HolidayList : System.Web.UI.Page
         }
     }
 
-    private void InsertHoliday(int lunar, int month, int day, string name, int dayoff)
+    /// <summary>Keeps the form open and tells that the holiday was not added.</summary>
+    private void ShowInsertError(GridCommandEventArgs e)
+    {
+        e.Canceled = true;
+        ClientScript.RegisterStartupScript(GetType(), "InsertFail", "alert('" + HttpUtility.JavaScriptStringEncode(Resources.ErrorMsg.HolidayInsertFail) + "');", true);
+    }
+
+    /// <summary>False where the database refuses it (a day the domain has already).</summary>
+    private bool InsertHoliday(int lunar, int month, int day, string name, int dayoff)
     {
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
         try
@@ -109,14 +119,15 @@ public partial class Domain_Calendar_HolidayList : System.Web.UI.Page
             conn.Open();
             Mcsp.McHolidayInsert(conn, _domainId, 1, 0, month, day, name, lunar, dayoff, "ko");
         }
-        catch (SqlException) { }
+        catch (SqlException) { return false; }
         finally
         {
             conn.Close();
         }
+        return true;
     }
 
-    private void InsertHoliday2(int year, int month, int day, string name, int dayoff)
+    private bool InsertHoliday2(int year, int month, int day, string name, int dayoff)
     {
         SqlConnection conn = new SqlConnection(GlobalConfig.ConnString);
         try
@@ -124,11 +135,12 @@ public partial class Domain_Calendar_HolidayList : System.Web.UI.Page
             conn.Open();
             Mcsp.McHolidayInsert(conn, _domainId, 2, year, month, day, name, 0, dayoff, "ko");
         }
-        catch (SqlException) { }
+        catch (SqlException) { return false; }
         finally
         {
             conn.Close();
         }
+        return true;
     }
 
     private static Guid DeleteHoliday(Guid id)
