@@ -187,6 +187,7 @@ public partial class Domain_User_UserInfo : System.Web.UI.Page
 		catch (SqlException ex)
 		{
 			Response.Write(string.Format("UserInfo.aspx Error: {0}", ex.Message));
+			return;
 		}
 		finally
 		{
