@@ -611,6 +611,8 @@ public partial class Domain_User_UserConfig : System.Web.UI.Page
             if (PwdTextBox1.Text.Length == 0) {    // 비밀번호를 수정하지 않음
                 pwd = (string)drUser["du_pwd"];
                 decodedPassword = pwd;
+                if (!OnewayPassword.Applied && GlobalConfig.GetAppValue("UseEncryptPassword", "false") == "true")
+                    decodedPassword = TORVINIA.MailCarrier.Crypt.CryptPassword.Decrypt(pwd);
             } else {
                 pwd = PwdTextBox1.Text.Trim();
                 pwdLength = pwd.Length;
