@@ -798,7 +798,7 @@ CREATE TABLE [dbo].[McHoliday] (
 )
 GO
 
--- A day a domain has already is refused (the holiday screen passes over it).
+-- A day a domain has already is refused (the holiday screen says so; its Korean list passes over it).
 CREATE UNIQUE INDEX [IX_McHoliday_day] ON [dbo].[McHoliday] ([dm_id], [h_culture], [h_type], [h_year], [h_month], [h_day], [h_lunar])
 GO
 
