@@ -105,7 +105,7 @@ namespace Backend.Tests
         public void EmlimportImportsAFolderTreeIntoNewSubfolders()
         {
             Guid duId = NewUser("eml1.example");
-            string root = Tool.NewFolder("eml");
+            string root = Path.Combine(Tool.NewFolder("eml"), "kim.export");
             WriteEml(root, "1.eml", "top", "Mon, 04 Mar 2024 10:00:00 +0900");
             WriteEml(Path.Combine(root, "News"), "2.eml", "news", "Mon, 04 Mar 2024 11:00:00 +0900");
             WriteEml(Path.Combine(root, "News", "Old"), "3.eml", "old news", "Mon, 04 Mar 2024 12:00:00 +0900");

@@ -354,10 +354,9 @@ namespace emlimport
 			int num = 0;
 			DirectoryInfo dirInfo;
 			FileInfo[] fileInfos;
-			// A path with an extension is imported as a single file, whatever that extension is. A
-			// folder name containing a dot is taken this way too. A bare file name is in the current
-			// folder.
-			if (Path.HasExtension(emlFolder)) {
+			// A path with an extension that is no folder is imported as a single file, whatever that
+			// extension is. A bare file name is in the current folder.
+			if (Path.HasExtension(emlFolder) && !Directory.Exists(emlFolder)) {
 				dirInfo = new DirectoryInfo(Path.GetDirectoryName(Path.GetFullPath(emlFolder)));
 				fileInfos = new FileInfo[] {new FileInfo(emlFolder)};
 			}
