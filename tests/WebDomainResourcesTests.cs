@@ -186,10 +186,11 @@ namespace Backend.Tests
             browser.Get("/Domain/Mailing/MailingConfig.aspx?new=true&domain=" + dm);
             browser.Post(("EmailTextBox", "Ann@Partner.example"), ("EmailAddButton", "Add"));
             browser.Post(("UserListBox", "boss@w5ml.example"), ("UserAddButton", "Add"));
-            browser.Post(("UserTextBox", "team"), ("NameTextBox", "Team"), ("ApplyButton", "Apply"));
+            browser.Post(("UserTextBox", "team"), ("NameTextBox", "Team"), ("OnlyAuthCheckBox", "on"), ("ApplyButton", "Apply"));
             Assert.Equal("/Domain/Mailing/MailingList.aspx", browser.Url);
             Assert.Contains(">ann@partner.example, boss@w5ml.example<", browser.Page);
             Assert.Equal("ann@partner.example;boss@w5ml.example;", db.Scalar("SELECT ml_list FROM McMailingList WHERE dm_id = @id", ("@id", dm)));
+            Assert.Equal(1, Count("SELECT ml_flag FROM McMailingList WHERE dm_id = @id", dm));
 
             foreach (string taken in new[] { "team", "boss" })
             {
@@ -244,7 +245,7 @@ namespace Backend.Tests
                 ab = Mcsp.McRsAddressBookInsert(conn, null, other, "Secret book", "", 2);
                 cal = Mcsp.McRsCalendarInsert(conn, null, other, "Secret dates", "", 2);
                 board = Mcsp.McRsBoardInsert2(conn, null, other, "", "Secret news", "", (int)Mcsp.RsType.BOARD, 0, 0, 1);
-                Mcsp.McMailingListInsert(conn, other, "secretlist", "Secret list", "");
+                Mcsp.McMailingListInsert(conn, other, "secretlist", "Secret list", "", 0);
             }
             Guid ml = (Guid)db.Scalar("SELECT ml_id FROM McMailingList WHERE dm_id = @d", ("@d", other));
             var boss = Admin("boss@w5own.example", "pw");

@@ -147,7 +147,7 @@ public partial class Domain_Mailing_MailingConfig : System.Web.UI.Page
 
 			//메일링을 등록한다. 
 			Mcsp.McMailingListInsert(conn,_domainId, userId,
-				  NameTextBox.Text, GetMailingList());
+				  NameTextBox.Text, GetMailingList(), (OnlyAuthCheckBox.Checked) ? 1 : 0);
 
             //Log를 기록한다.
             Mcsp.McAdminAccessLogInsert(conn, null, WebUtil.GetClientIP(), WebUser.CurrentUser.UserId,

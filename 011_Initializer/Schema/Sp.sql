@@ -1859,10 +1859,11 @@ CREATE PROCEDURE [dbo].[McMailingListInsert]
 	@dmId uniqueidentifier,
 	@mailId nvarchar(64),
 	@name nvarchar(128),
-	@list nvarchar(max)
+	@list nvarchar(max),
+	@flag int
 AS
 	SET NOCOUNT ON
-	INSERT INTO dbo.McMailingList (ml_id, dm_id, ml_mailId, ml_name, ml_list) VALUES (NEWID(), @dmId, @mailId, @name, @list)
+	INSERT INTO dbo.McMailingList (ml_id, dm_id, ml_mailId, ml_name, ml_list, ml_flag) VALUES (NEWID(), @dmId, @mailId, @name, @list, @flag)
 GO
 
 CREATE PROCEDURE [dbo].[McMailingListUpdate]

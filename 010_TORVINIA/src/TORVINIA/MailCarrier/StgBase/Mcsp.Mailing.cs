@@ -52,6 +52,7 @@ namespace TORVINIA.MailCarrier.StgBase
 			, [SqlParameter(64)] string mailId
 			, [SqlParameter(128)] string name
 			, string list
+			, int flag
 		)
 		{
 			SqlCommand command = SqlCommandGenerator.GenerateCommand(
@@ -61,6 +62,7 @@ namespace TORVINIA.MailCarrier.StgBase
 				, mailId
 				, name
 				, list
+				, flag
 			);
 			command.ExecuteNonQuery();
 		}
