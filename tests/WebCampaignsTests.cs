@@ -303,6 +303,8 @@ namespace Backend.Tests
             browser.Post(("__EVENTTARGET", "RadAjaxManager"), ("__EVENTARGUMENT", "RequestTestSend|not an address"));
             Assert.Contains("유효한 이메일 주소를 입력해주십시오.", browser.Page);
             Assert.Equal("", Target(c, "ct_test_toaddr"));
+            // The message step opens before the recipients are chosen.
+            Assert.Contains("SubjectTextBox", browser.Get("/Campaign/Send/MailMessage2.aspx?campaign=" + c));
 
             // The attachment page posts the file as a browser does (multipart), in the same session.
             var client = (System.Net.Http.HttpClient)typeof(WebConsole.Session).GetField("client", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(browser);

@@ -329,6 +329,11 @@ public partial class Campaign_Send_MailMessage2 : System.Web.UI.Page
 
             this.ViewState["fieldNames"] = fieldNames;
         }
+        catch
+        {
+            // No fields where the data source is not chosen yet or does not answer.
+            this.ViewState["fieldNames"] = "";
+        }
         finally
         {
             if (reader != null)
