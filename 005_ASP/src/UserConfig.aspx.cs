@@ -936,7 +936,7 @@ public partial class Domain_User_UserConfig : System.Web.UI.Page
             AccessGroupType groupType = GetGroupType(groupId);
             if (WebUser.CurrentUser.GroupType == AccessGroupType.SystemAdmin || groupType == AccessGroupType.Custom)
             {
-                string aValue = "A" + GroupListBox.SelectedItem.Value.Substring(1);
+                string aValue = (GroupListBox.SelectedItem.Value[0] == 'D' ? "N" : "A") + GroupListBox.SelectedItem.Value.Substring(1);
                 ListItem li = new ListItem(GroupListBox.SelectedItem.Text, aValue);
 
                 MyGroupListBox.Items.Add(li);
@@ -959,7 +959,7 @@ public partial class Domain_User_UserConfig : System.Web.UI.Page
             AccessGroupType groupType = GetGroupType(groupId);
             if (WebUser.CurrentUser.GroupType == AccessGroupType.SystemAdmin || groupType == AccessGroupType.Custom)
             {
-                string dValue = "D" + MyGroupListBox.SelectedItem.Value.Substring(1);
+                string dValue = (MyGroupListBox.SelectedItem.Value[0] == 'A' ? "N" : "D") + MyGroupListBox.SelectedItem.Value.Substring(1);
                 ListItem li = new ListItem(MyGroupListBox.SelectedItem.Text, dValue);
 
                 GroupListBox.Items.Add(li);
