@@ -42,7 +42,7 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 		{
 			WebUser.AdminInfo adminInfo = WebUser.CurrentUser;
 
-			if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && (adminInfo.DmId != this._domainId || !_new && adminInfo.DmId != OrganizationOwnerId()))
+			if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && (adminInfo.DmId != this._domainId || !_new && adminInfo.DmId != WebUtil.GetOrganizationOwnerId(_orgzId)))
 			{
 				ApplyButton.Enabled = false;
 				return;
@@ -62,7 +62,7 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 	protected void ApplyButton_Click(object sender, EventArgs e)
 	{
 		WebUser.AdminInfo adminInfo = WebUser.CurrentUser;
-		if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && (adminInfo.DmId != this._domainId || !_new && adminInfo.DmId != OrganizationOwnerId()))
+		if (adminInfo.GroupType == Mcsp.AccessGroupType.DomainAdmin && (adminInfo.DmId != this._domainId || !_new && adminInfo.DmId != WebUtil.GetOrganizationOwnerId(_orgzId)))
 			return;
 
 		if (_new)
@@ -78,12 +78,6 @@ public partial class Domain_Organization_OrganizationConfig : System.Web.UI.Page
 	protected void GoListButton_Click(object sender, EventArgs e)
 	{
 		GotoListPage();
-	}
-
-	/// <summary>The domain that holds the organization chart the query names.</summary>
-	private Guid OrganizationOwnerId()
-	{
-		return WebUtil.GetOwnerId(Mcsp.McRsOrganizationSelectById(new SqlConnection(GlobalConfig.ConnString), _orgzId), "or_owner_id");
 	}
 
 	private void SetNewOrganizationConfig()

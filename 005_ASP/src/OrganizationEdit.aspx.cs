@@ -85,7 +85,7 @@ public class Domain_Organization_OrganizationEdit : System.Web.UI.Page
         _page     = WebParam.GetStrParamValue("page", "0");
 
         WebUser.AdminInfo user = WebUser.CurrentUser;
-        if ( user.GroupType == AccessGroupType.DomainAdmin && ( user.DmId != _domainId || user.DmId != WebUtil.GetOwnerId( Mcsp.McRsOrganizationSelectById( new SqlConnection( GlobalConfig.ConnString ), _orId ), "or_owner_id" ) ) )
+        if ( user.GroupType == AccessGroupType.DomainAdmin && ( user.DmId != _domainId || user.DmId != WebUtil.GetOrganizationOwnerId( _orId ) ) )
         {
             MemberAddButton.Enabled = false;
             if ( IsPostBack ) Response.End();

@@ -49,7 +49,7 @@ public partial class Domain_Organization_OrgzPartSelect : System.Web.UI.Page
         _movOrzId = WebParam.GetStrParamValue("id");
 
         WebUser.AdminInfo admin = WebUser.CurrentUser;
-        if (!IsPostBack && !(admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != WebUtil.GetOwnerId(Mcsp.McRsOrganizationSelectById(new SqlConnection(GlobalConfig.ConnString), _orId), "or_owner_id")))
+        if (!IsPostBack && !(admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && admin.DmId != WebUtil.GetOrganizationOwnerId(_orId)))
         {
             LoadOrganization();
         }

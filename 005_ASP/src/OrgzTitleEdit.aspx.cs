@@ -25,12 +25,6 @@ public partial class Domain_Organization_OrgzTitleEdit : System.Web.UI.Page
         _page = WebParam.GetStrParamValue("page", "0");
 	}
 
-    /// <summary>The domain that holds the organization chart the query names.</summary>
-    private Guid OrganizationOwnerId()
-    {
-        return WebUtil.GetOwnerId(Mcsp.McRsOrganizationSelectById(new SqlConnection(GlobalConfig.ConnString), _orId), "or_owner_id");
-    }
-
     protected override void InitializeCulture()
     {
         WebUser.AdminInfo admin = WebUser.CurrentUser;
@@ -44,7 +38,7 @@ public partial class Domain_Organization_OrgzTitleEdit : System.Web.UI.Page
     {
         WebUser.AdminInfo admin = WebUser.CurrentUser;
 
-        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && (admin.DmId != _domainId || admin.DmId != OrganizationOwnerId()))
+        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && (admin.DmId != _domainId || admin.DmId != WebUtil.GetOrganizationOwnerId(_orId)))
             return;
 
         SqlConnection cn = new SqlConnection(GlobalConfig.ConnString);
@@ -56,8 +50,9 @@ public partial class Domain_Organization_OrgzTitleEdit : System.Web.UI.Page
     protected void TitleGrid_ItemCommand(object source, GridCommandEventArgs e)
     {
         WebUser.AdminInfo admin = WebUser.CurrentUser;
-        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin && (admin.DmId != _domainId || admin.DmId != OrganizationOwnerId()) &&
-            (e.CommandName == "PerformInsert" || e.CommandName == "Update" || e.CommandName == "Delete"))
+        if (admin.GroupType == Mcsp.AccessGroupType.DomainAdmin &&
+            (e.CommandName == "PerformInsert" || e.CommandName == "Update" || e.CommandName == "Delete") &&
+            (admin.DmId != _domainId || admin.DmId != WebUtil.GetOrganizationOwnerId(_orId)))
             return;
 
         if (e.CommandName == "InitInsert")

@@ -42,11 +42,17 @@ public class WebUtil
         return ds.Tables[0].Rows.Count > 0 ? (Guid)ds.Tables[0].Rows[0][column] : Guid.Empty;
     }
 
+    /// <summary>The domain that holds an organization chart (or_id).</summary>
+    public static Guid GetOrganizationOwnerId(Guid orId)
+    {
+        return GetOwnerId(Mcsp.McRsOrganizationSelectById(new System.Data.SqlClient.SqlConnection(GlobalConfig.ConnString), orId), "or_owner_id");
+    }
+
     /// <summary>The domain that holds the organization chart of a chart's item (orz_id).</summary>
     public static Guid GetOrgzOwnerId(Guid orzId)
     {
         System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(GlobalConfig.ConnString);
-        return GetOwnerId(Mcsp.McRsOrganizationSelectById(conn, GetOwnerId(Mcsp.McOrganizationSelectById(conn, orzId), "or_id")), "or_owner_id");
+        return GetOrganizationOwnerId(GetOwnerId(Mcsp.McOrganizationSelectById(conn, orzId), "or_id"));
     }
 
     public static string GetFormattedPlainText(string text)
